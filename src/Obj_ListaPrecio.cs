@@ -1,0 +1,108 @@
+using System;
+
+namespace Ventas
+{
+    public class Obj_ListaPrecio
+    {
+        private object COD_LISTA;
+        private object DESCRIPCION;
+        private object VIGENTE;
+
+        public object CodLista
+        {
+            get {
+
+                if (COD_LISTA == null) return DBNull.Value;
+                else return COD_LISTA;
+            }
+            set {
+                int Integers = 0;
+                int Decimals = 0;
+                int TamIntegers = 3;
+                int TamDecimals = 0;
+                string Err1 = "El código de la lista de precios no puede estar vacío.";
+                string Err2 = "El código de la lista de precios no puede tener más de " + TamIntegers.ToString() + " enteros.";
+                string Err3 = "El código de la lista de precios no puede tener más de " + TamDecimals.ToString() + " decimales";
+                string Err4 = "El código de la lista de precios debe ser numérico.";
+                string Err5 = "El código de la lista de precios no puede ser menor que cero.";
+
+                string[] parts = new string[0];
+                if (value != null)
+                {
+                    // Both '.' and the culture separator must end up as one character before
+                    // splitting, so "12.5" and "12,5" count digits the same way.
+                    value = value.ToString().Replace(".", separador);
+                    parts = value.ToString().Split(separador.ToCharArray());
+                }
+
+                // The digit limits are counted on the text before parsing, so a leading sign or
+                // leading zeros use up integer places: "0012" has 4 and fails.
+                if (parts.GetLength(0) > 0) Integers = parts[0].Length;
+                if (parts.GetLength(0) > 1) Decimals = parts[1].Length;
+                
+                if (value == null) COD_LISTA = DBNull.Value;
+                else if (value.ToString().Equals("null") | value == DBNull.Value) COD_LISTA = DBNull.Value;
+                else 
+                {
+                    if (value.ToString().Equals("")) throw new Exception(Err1);
+                    if (Integers > TamIntegers) throw new Exception(Err2);
+                    // The decimal limit is zero, so any value with a fractional part, such as
+                    // "1.5", is refused here before parsing.
+                    if (Decimals > TamDecimals) throw new Exception(Err3);
+
+                    try {
+                        // Decimal.Parse uses the current culture, which is why the separator was
+                        // normalised above.
+                        decimal d = Decimal.Parse(value.ToString());
+                        if (d < 0) throw new Exception(Err5);
+                        else COD_LISTA = d;
+                    }
+                    catch (FormatException) { throw new Exception(Err4); }
+                }
+                
+                
+            }
+        }
+        public object Descripcion
+        {
+            get {
+                
+                if (DESCRIPCION == null) return DBNull.Value;
+                else return DESCRIPCION;
+            }
+            set {
+                if (value == null) DESCRIPCION = DBNull.Value;
+                else if (value.Equals("null") | value == DBNull.Value) DESCRIPCION = DBNull.Value;
+                else {
+                    if (value.Equals("")) throw new Exception("La descripción no puede estar vacía.");
+                    // The length is checked before trimming, so padding spaces count toward the 50
+                    // characters.
+                    if (value.ToString().Length > 50) throw new Exception("La descripción no puede tener más de 50 carácteres");
+                    DESCRIPCION = value.ToString().Trim(); 
+                }
+            }
+        }
+        public object Vigente
+        {
+            get {
+               
+                if (VIGENTE == null) return DBNull.Value;
+                else return VIGENTE;
+            }
+            set {
+                if (value == null) VIGENTE = DBNull.Value;
+                else {
+                    // bool.Parse accepts only "True" or "False" in any case, with no "1" or "0".
+                    try { VIGENTE = bool.Parse(value.ToString()); }
+                    catch { throw new Exception("El formato de la vigencia es incorrecto."); }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Field initialisers run before the constructor, so the separator is read once for each
+        /// instance.
+        /// </summary>
+        private String separador = new BD_Util().getSeparadorDecimales();
+    }
+}
