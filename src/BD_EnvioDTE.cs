@@ -1,5 +1,5 @@
 using dte;
-using dte.Tipos;
+using static dte.Tipos;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -487,7 +487,7 @@ namespace Ventas
                 var detalleDocumentos = string.Join("\n", edte.ArchivosPDF
       .Select(a => $"{a.DescripcionTipoDocumento} N°: {a.NumeroDocumento}"));
 
-                new Util.Mensaje(TipoMensaje.ERROR,
+                new Util.Mensaje(TipoMensaje.Error,
                     $"Error al notificar al cliente\nReceptor: {edte.RazonSocialReceptor}\n\n{detalleDocumentos}\n\nError: {ex.Message}",
                     ex, null);
             }

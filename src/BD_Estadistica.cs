@@ -1,4 +1,3 @@
-using Obj_Compras;
 using System;
 using System.Collections.Generic;
 using System.Data;

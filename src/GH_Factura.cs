@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.IO;
-using Obj_Compras;
 using Util;
 using dte;
 using System.Xml;

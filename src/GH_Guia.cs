@@ -1,5 +1,4 @@
 using dte;
-using Obj_Compras;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -264,7 +263,7 @@ namespace Ventas
             // an item line number.
             int nLinDet = 1, nLinDR = 1;
             decimal precioArt;
-            foreach (Obj_GuiaDespacho.DetalleProducto dp in gu.Detalle)
+            foreach (Obj_GuiaDespacho dp in gu.Detalle)
             {
                 precioArt = System.Convert.ToDecimal(dp.PrecioUnitarioNeto);
                 Tipos.IndicadorExencion indicadorExencion = Tipos.IndicadorExencion.NoSeIndicaAfecto;
@@ -389,7 +388,7 @@ namespace Ventas
                 xmlEnvioXML.PreserveWhitespace = true;
                 // The envelope stored in the database is sent, not the envioDTE argument. This
                 // assumes a row exists for the code.
-                edte.EnvioDTEXML = new BD_EnvioDTE().getEnvioDTE(gu.CodEnvioDTE.ToString(), "Código EnvioDTE", true).Rows[0]["EnvioDTE"].ToString();
+                edte.EnvioDTEXML = new BD_EnvioDTE().getEnvioDTE(gu.CodEnvioDTE.ToString(), "Código EnvioDTE", true, "", "", true, null).Rows[0]["EnvioDTE"].ToString();
                 xmlEnvioXML.LoadXml(edte.EnvioDTEXML.ToString());
 
                 while (resEnvio == DialogResult.Yes)
@@ -470,7 +469,7 @@ namespace Ventas
                         {
                             try
                             {
-                                await new BD_EnvioDTE().notificarCliente(edte);
+                                await new BD_EnvioDTE().notificarCliente(edte, false);
                             }
                             catch (Exception ex)
                             {

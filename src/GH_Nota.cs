@@ -7,7 +7,6 @@ using System.Data;
 using dte;
 using Util;
 using System.Windows.Forms;
-using Obj_Compras;
 using Util;
 using System.Xml;
 using SDecimal = System.Decimal;
@@ -452,7 +451,7 @@ namespace Ventas
                         // Each reported error is appended on its own line to the detail of the
                         // result message.
                         foreach (String s in edte.Errores) err = err + "\nError: " + s;
-                        new Mensaje(TipoMensaje.Info, eled[1],
+                        new Mensaje(TipoMensaje.Informacion, eled[1],
                             new Exception("Mensaje: " + eled[1] + "\nStatus: " + edte.Status + "\nTrack ID: " + edte.TrackID + "\nFecha: " + edte.FechaEnvio + err),prin);
                     }
                     catch

@@ -221,7 +221,7 @@ namespace Ventas
                     // Rows.Count is not checked, so an empty guide throws here and shows the
                     // generic import error.
                     if (dtGuia.Rows[0]["Código Punto"].ToString() != string.Empty)
-                        dtClienteMaestro = new BD_Cliente().getCodigoProductoClienteCookchill(dtGuia.Rows[0]["Código Punto"].ToString(), "Código Punto", string.Empty, string.Empty, true);
+                        dtClienteMaestro = new BD_Cliente().getCodigoProductoClienteBelvoro(dtGuia.Rows[0]["Código Punto"].ToString(), "Código Punto", string.Empty, string.Empty, true);
                     DataTable dt = this.ghf.getDTDetalleFactura();
 
                     foreach (DataRow dr in dtGuia.Rows)
@@ -506,7 +506,7 @@ namespace Ventas
                 if (factura.DetalleFactura.Rows.Count < 1)
                     throw new S_Excepcion("E", "Debe agregar al menos 1 ítem.");
                 string codProForma = new BD_Factura().setFactura(factura, cliente, sucursal, empresa, this.contexto);
-                new Mensaje(TipoMensaje.Info, "Factura ProForma " + codProForma + " guardada, haga click en Aceptar para comenzar la impresión", this);
+                new Mensaje(TipoMensaje.Informacion, "Factura ProForma " + codProForma + " guardada, haga click en Aceptar para comenzar la impresión", this);
                 // Only a new invoice takes the code that setFactura returns; when editing, the
                 // invoice keeps the code it already had.
                 if (this.contexto == Listados.Opciones.Insertar)

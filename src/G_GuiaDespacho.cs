@@ -1,5 +1,5 @@
 using dte;
-using Listados;
+using static Ventas.Listados;
 using Util;
 using System;
 using System.Collections.Generic;

@@ -7,9 +7,8 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Ventas.Properties;
-using Listados;
+using static Ventas.Listados;
 using Util;
-using Obj_Compras;
 
 namespace Ventas
 {

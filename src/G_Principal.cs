@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Util;
-using Obj_Compras;
 using System.Deployment.Application;
 
 namespace Ventas
@@ -718,7 +717,7 @@ namespace Ventas
             {
                 if (S_ConexionBD.getConexion() == null)
                 {
-                    Util.Obj_Conectar c = new Obj_Conectar();
+                    Obj_Conectar c = new Obj_Conectar();
                     c.Contrasena = "<ADMIN_PASSWORD>";
                     c.Nombre_Usuario = "admin";
                     c.Servidor = "localhost";

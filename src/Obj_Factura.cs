@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Util;
 using System.Xml;
-using Obj_Compras;
 using System.ComponentModel;
 
 namespace Ventas

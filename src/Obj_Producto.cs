@@ -32,7 +32,7 @@ namespace Ventas
         /// Decimal separator comes from BD_Util and is read once per instance; the numeric setters
         /// split and parse on it.
         /// </summary>
-        private string separador = new Util.BD_Util().getSeparadorDecimales();
+        private string separador = new BD_Util().getSeparadorDecimales();
         private bool permitirValoresVacios = false;
 
         #region CONSTRUCTORES

@@ -1,4 +1,3 @@
-using Obj_Compras;
 using System;
 using System.Data;
 using System.Drawing;

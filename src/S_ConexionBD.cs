@@ -12,15 +12,16 @@ namespace Ventas
     {
         private static String StringConexion = null;
         private static SqlConnection ConexionSQL = null;
-        public static void setConnectionStringBuilder(Obj_Conectar c )
+        public static String setConnectionStringBuilder(Obj_Conectar c )
         {
-            StringConexion = new SqlConnectionStringBuilder { DataSource = c.Servidor, InitialCatalog = c.Base_Datos, UserID = c.Nombre_Usuario, Password = c.Contrasena }.ConnectionString;
+            return StringConexion = new SqlConnectionStringBuilder { DataSource = c.Servidor, InitialCatalog = c.Base_Datos, UserID = c.Nombre_Usuario, Password = c.Contrasena }.ConnectionString;
         }
 
         public static void setConnectionString(String cadena,String password)
         {
             // Replaces only the password and keeps every other setting in the given string.
             StringConexion = new SqlConnectionStringBuilder { ConnectionString = cadena, Password = password }.ConnectionString;
+            if (ConexionSQL != null) ConexionSQL.ConnectionString = StringConexion;
         }
         public static SqlConnection getConexion()
         {
@@ -66,6 +67,17 @@ namespace Ventas
             
             return ConexionSQL ;
             
+        }
+
+        /// <summary>
+        /// A new connection (not opened) on the same connection string, for work done on another
+        /// thread; null when nobody is logged in.
+        /// </summary>
+        public static SqlConnection getConexion2()
+        {
+            if (StringConexion == null)
+                return null;
+            return new SqlConnection(StringConexion);
         }
 
         public static void Desconectar()

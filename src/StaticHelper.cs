@@ -5,7 +5,6 @@ using System.Data;
 using System.Windows.Forms;
 using Util;
 using System.Net.NetworkInformation;
-using Obj_Compras;
 using System.Net.Mail;
 using System.Net.Sockets;
 using System.Security.Authentication;
@@ -86,7 +85,7 @@ namespace Ventas
         }
         #endregion
 
-        public static Util.Obj_Conectar DatosConexion { get; set; }
+        public static Obj_Conectar DatosConexion { get; set; }
         public static G_Principal VentanaPrincipal { get; set; }
 
         public static System.Data.DataTable permisosUsuario { get; set; }

@@ -173,7 +173,7 @@ namespace Ventas
                 DTE_EncabezadoDocumento docE = new DTE_EncabezadoDocumento(true);
                 docE.DTEid = "F27T33";
 
-                docE.TipoDTE = Tipos.TipoDTE.FacturaElectronica;
+                docE.TipoDTE = Tipos.TipoDT.FacturaElectronica;
                 docE.Folio = 27;
                 docE.Fecha = "2003-09-08";
                 docE.RutEmisor = "97975000-5";

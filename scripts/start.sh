@@ -1,0 +1,11 @@
+#!/usr/bin/env bash
+# Starts the stand-ins and then the program (Archivo > Conectar...: server localhost, database Ventas,
+# user ventas, password ventas).
+set -e
+source "$(dirname "$0")/services.sh"
+instalar
+compilar
+iniciar_servicios
+trap detener_servicios EXIT
+cd "$RAIZ/src/bin/Release/net48"
+mono Ventas.exe

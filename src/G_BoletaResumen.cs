@@ -1,0 +1,13 @@
+using System;
+using System.Windows.Forms;
+
+namespace Ventas
+{
+    public class G_BoletaResumen : Form
+    {
+        public G_BoletaResumen()
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

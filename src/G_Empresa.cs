@@ -1,0 +1,13 @@
+using System;
+using System.Windows.Forms;
+
+namespace Ventas
+{
+    public class G_Empresa : Form
+    {
+        public G_Empresa()
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Windows.Forms;
+
+namespace Ventas
+{
+    public class G_ImprimeDevolucion : Form
+    {
+        public G_ImprimeDevolucion()
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Windows.Forms;
+
+namespace Ventas
+{
+    public class G_Nota : Form
+    {
+        public G_Nota(Listados.Opciones contexto, G_Principal principal)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Util
+{
+    public enum TipoMensaje
+    {
+        Error,
+        INTERNO,
+        Informacion,
+        Advertencia,
+        Alerta,
+        Aviso,
+        Peligro
+    }
+}
