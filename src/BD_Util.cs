@@ -30,9 +30,12 @@ namespace Ventas
             return new string[] { "33", "34", "52", "56", "61" };
         }
 
+        /// <summary>
+        /// Archivo de ayuda junto al programa; cada ventana abre en él su tópico (un ancla del archivo).
+        /// </summary>
         public string getRutaAyuda()
         {
-            throw new NotImplementedException();
+            return System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "Ayuda.html");
         }
 
         public string getNombreDocumentoImpresoSII(int tipoDocumento)

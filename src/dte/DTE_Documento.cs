@@ -9,12 +9,10 @@ namespace dte
     /// </summary>
     public class DTE_EncabezadoDocumento
     {
+        /// <summary>Los valores vacíos o DBNull se omiten del XML; los que el SII exige se validan al crear el DTE.</summary>
         public DTE_EncabezadoDocumento(bool permiteValoresVacios)
         {
-            this.PermiteValoresVacios = permiteValoresVacios;
         }
-
-        internal bool PermiteValoresVacios { get; private set; }
 
         public object DTEid { get; set; }
         public object TipoDTE { get; set; }
@@ -65,12 +63,10 @@ namespace dte
     /// <summary>Línea de detalle (Detalle) de un DTE.</summary>
     public class DTE_DetalleDocumento
     {
+        /// <summary>Los valores vacíos o DBNull se omiten del XML; los que el SII exige se validan al crear el DTE.</summary>
         public DTE_DetalleDocumento(bool permiteValoresVacios)
         {
-            this.PermiteValoresVacios = permiteValoresVacios;
         }
-
-        internal bool PermiteValoresVacios { get; private set; }
 
         public object NumeroLineaDetalle { get; set; }
         public object NombreItem { get; set; }
@@ -97,12 +93,10 @@ namespace dte
     /// <summary>Referencia a otro documento (Referencia).</summary>
     public class DTE_ReferenciaDocumento
     {
+        /// <summary>Los valores vacíos o DBNull se omiten del XML; los que el SII exige se validan al crear el DTE.</summary>
         public DTE_ReferenciaDocumento(bool permiteValoresVacios)
         {
-            this.PermiteValoresVacios = permiteValoresVacios;
         }
-
-        internal bool PermiteValoresVacios { get; private set; }
 
         public int NumeroLineaReferencia { get; set; }
         public object TipoDocumentoReferencia { get; set; }

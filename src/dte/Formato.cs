@@ -17,7 +17,8 @@ namespace dte
         internal static string Texto(object valor, int largoMaximo)
         {
             if (Vacio(valor)) return null;
-            string s = valor.ToString().Trim();
+            // Solo caracteres ISO-8859-1: el envío viaja en ese juego y la firma debe calzar.
+            string s = Firma.ISO88591.GetString(Firma.ISO88591.GetBytes(valor.ToString().Trim()));
             return s.Length > largoMaximo ? s.Substring(0, largoMaximo) : s;
         }
 

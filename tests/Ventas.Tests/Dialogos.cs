@@ -7,12 +7,13 @@ using System.Windows.Forms;
 namespace Ventas.Tests
 {
     /// <summary>
-    /// Cierra, como lo haría el usuario, los cuadros de mensaje que el programa muestra durante una
-    /// prueba, y guarda su título para que la prueba lo revise.
+    /// Hace de usuario frente a las ventanas modales que el programa abre durante una prueba: cierra
+    /// los cuadros de mensaje (y guarda su título) y responde los formularios que la prueba indica.
     /// </summary>
     public static class Dialogos
     {
         public static readonly List<string> Titulos = new List<string>();
+        private static readonly Dictionary<string, Action<Form>> respuestas = new Dictionary<string, Action<Form>>();
         private static Thread vigilante;
 
         public static void Cerrar()
@@ -20,10 +21,22 @@ namespace Ventas.Tests
             lock (Titulos)
             {
                 Titulos.Clear();
+                respuestas.Clear();
                 if (vigilante != null) return;
                 vigilante = new Thread(Vigilar) { IsBackground = true };
                 vigilante.Start();
             }
+        }
+
+        public static void Responder(string formulario, Action<Form> respuesta)
+        {
+            Cerrar();
+            lock (Titulos) respuestas[formulario] = respuesta;
+        }
+
+        public static T Control<T>(Form f, string nombre) where T : Control
+        {
+            return (T)f.Controls.Find(nombre, true)[0];
         }
 
         private static void Vigilar()
@@ -31,10 +44,22 @@ namespace Ventas.Tests
             while (true)
             {
                 Thread.Sleep(100);
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList().Where(f => f.Modal && f.GetType().Name == "MessageBoxForm"))
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList().Where(f => f.Modal && f.Visible))
                 {
-                    lock (Titulos) Titulos.Add(f.Text);
-                    f.BeginInvoke(new Action(f.Close));
+                    Action<Form> respuesta;
+                    lock (Titulos)
+                    {
+                        if (f.GetType().Name == "MessageBoxForm")
+                        {
+                            Titulos.Add(f.Text);
+                            respuesta = m => m.Close();
+                        }
+                        else if (respuestas.TryGetValue(f.GetType().Name, out respuesta))
+                            respuestas.Remove(f.GetType().Name);
+                        else
+                            continue;
+                    }
+                    f.BeginInvoke(respuesta, f);
                 }
             }
         }

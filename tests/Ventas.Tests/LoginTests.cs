@@ -1,0 +1,62 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Util;
+using Ventas;
+using Xunit;
+
+namespace Ventas.Tests
+{
+    public class LoginTests : IDisposable
+    {
+        public void Dispose()
+        {
+            StaticHelper.permisosUsuario = null;
+            StaticHelper.DatosConexion = null;
+            new BD_Util().Desconectar();
+        }
+
+        [Fact]
+        public void Conectar_carga_los_permisos_del_usuario_y_el_IVA()
+        {
+            Dialogos.Cerrar();
+            BaseDatos.CrearUsuario("prueba_vendedor", "Clave.123", 2, 4);
+            BaseDatos.Conectar("prueba_vendedor", "Clave.123");
+
+            Assert.Equal(new[] { "2", "4" }, StaticHelper.permisosUsuario.Rows.Cast<System.Data.DataRow>().Select(r => r["Código Permiso"].ToString()));
+            Assert.Equal("prueba_vendedor", S_NivelAcceso.Nombre_Usuario);
+            Assert.Equal(0.19m, Obj_Parametros.Iva);
+        }
+
+        [Fact]
+        public void Conectar_con_clave_incorrecta_es_rechazado()
+        {
+            Dialogos.Cerrar();
+            BaseDatos.CrearUsuario("prueba_clave", "Clave.123");
+            S_Excepcion ex = Assert.Throws<S_Excepcion>(() => BaseDatos.Conectar("prueba_clave", "otra"));
+
+            Assert.Equal("Error al conectar, verifique su nombre de usuario y contraseña", ex.Message);
+            Assert.Null(S_ConexionBD.getConexion());
+            Assert.Null(StaticHelper.permisosUsuario);
+        }
+
+        [Fact]
+        public void Clave_expirada_se_cambia_y_la_nueva_conecta()
+        {
+            BaseDatos.CrearUsuario("prueba_expira", "Clave.123", 3);
+            BaseDatos.Ejecutar("ALTER USER 'prueba_expira'@'%' PASSWORD EXPIRE;");
+            Dialogos.Responder("G_CambiaPassword", f =>
+            {
+                Dialogos.Control<TextBox>(f, "textBox_contrasena").Text = "Nueva.456";
+                Dialogos.Control<TextBox>(f, "textBox_confirmacion").Text = "Nueva.456";
+                Dialogos.Control<Button>(f, "button_aceptar").PerformClick();
+            });
+            BaseDatos.Conectar("prueba_expira", "Clave.123");
+            Assert.Equal("3", StaticHelper.permisosUsuario.Rows[0]["Código Permiso"].ToString());
+
+            Dispose();
+            BaseDatos.Conectar("prueba_expira", "Nueva.456");
+            Assert.Equal("prueba_expira", S_NivelAcceso.Nombre_Usuario);
+        }
+    }
+}
