@@ -1,8 +1,8 @@
 -- Ventas: clientes, sucursales, puntos de consumo, listas de precio, productos, precios y unidades.
 --
--- getPrecioProductos(@codLista) es una función de tabla en SQL Server. Aquí es la vista getPrecioProductos,
--- con una fila por producto y lista (columna [Código Lista]); el traductor del stand-in reescribe
---   from getPrecioProductos(<arg>)  →  from (select * from getPrecioProductos where [Código Lista] = <arg>) getPrecioProductos
+-- getPrecioProductos(@codLista) es una función de tabla en SQL Server. Aquí es la vista getPrecioProductos, una fila
+-- por producto y lista, cuya primera columna es el parámetro ([Código Lista]); el stand-in traduce
+--   from getPrecioProductos(<arg>)  →  from (select * from getPrecioProductos where [Código Lista] <=> <arg>) getPrecioProductos
 SET sql_mode = 'MSSQL';
 
 -- Texto de fecha es-CL (dd-MM-yyyy [H:mm:ss]) o ISO → datetime; NULL si viene vacío.
@@ -161,7 +161,7 @@ SELECT p.cod_producto AS [Código Producto], p.producto AS [Producto], p.descrip
 FROM producto p;
 
 CREATE OR REPLACE VIEW getPrecioProductos AS
-SELECT pr.cod_producto AS [Código Producto], pr.cod_lista AS [Código Lista], l.descripcion AS [Lista Precio],
+SELECT pr.cod_lista AS [Código Lista], pr.cod_producto AS [Código Producto], l.descripcion AS [Lista Precio],
        p.producto AS [Producto], pr.descripcion AS [Descripción], p.tipo_producto AS [Tipo Producto],
        p.tamano AS [Tamaño], p.unidad_medida AS [Unidad Medida], pr.precio AS [Precio], pr.fecha_precio AS [Fecha Precio],
        p.medida_popular AS [Medida Popular], p.peso_bruto AS [Peso Bruto], p.merma AS [Merma], p.impuesto AS [Impuesto],

@@ -1,8 +1,10 @@
--- OAuth2 tokens of the program's mail accounts (Util.Email): one row per account, written at sign-in and
--- refresh, all deleted by "Restablecer logins de emails".
-create table email_token (
-    usuario varchar(100) not null primary key,
-    access_token varchar(2048) not null,
-    refresh_token varchar(512) null,
-    expira datetime not null
+-- Tokens OAuth2 de las cuentas de correo del programa (Util.Email): una fila por cuenta, escrita al iniciar
+-- sesión y al renovar; "Restablecer logins de emails" las borra todas. rol_ventas la alcanza por Ventas.*.
+SET sql_mode = 'MSSQL';
+
+CREATE TABLE IF NOT EXISTS email_token (
+  usuario varchar(100) NOT NULL PRIMARY KEY,
+  access_token varchar(2048) NOT NULL,
+  refresh_token varchar(512) NULL,
+  expira datetime NOT NULL
 );

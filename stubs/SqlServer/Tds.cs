@@ -255,7 +255,7 @@ class Lector
             {
                 if (B() != 0) { BVarchar(); BVarchar(); Unicode(U16()); }
                 var b = Plp();
-                return b == null ? null : Encoding.Unicode.GetString(b);
+                return b == null ? null : Encoding.Unicode.GetString(b).TrimStart('\uFEFF');
             }
             case 0x23: case 0x63: case 0x22:
             {

@@ -89,7 +89,7 @@ static class Lexico
 
     static readonly HashSet<string> Inicios = new HashSet<string> {
         "select", "update", "delete", "insert", "exec", "execute", "revert", "declare", "commit", "rollback",
-        "begin", "use", "print", "truncate", "create", "drop", "alter", "set", "merge", "with" };
+        "begin", "use", "print", "truncate", "create", "drop", "alter", "set", "merge" };
 
     /// <summary>Splits a T-SQL batch into statements, at ';' and where a new statement begins without one.</summary>
     public static List<List<Tok>> Sentencias(List<Tok> t)
@@ -475,7 +475,11 @@ class Traductor
         if (v is Crudo) return ((Crudo)v).Texto;
         if (v is bool) return (bool)v ? "1" : "0";
         if (v is string) return "'" + ((string)v).Replace("\\", "\\\\").Replace("'", "''").Replace("\0", "\\0") + "'";
-        if (v is DateTime) return "'" + ((DateTime)v).ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture) + "'";
+        if (v is DateTime)
+        {
+            var f = (DateTime)v;
+            return "'" + f.ToString(f.Ticks % TimeSpan.TicksPerSecond == 0 ? "yyyy-MM-dd HH:mm:ss" : "yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture) + "'";
+        }
         if (v is byte[]) return "X'" + Convert.ToHexString((byte[])v) + "'";
         if (v is double) return ((double)v).ToString("R", CultureInfo.InvariantCulture);
         return Convert.ToString(v, CultureInfo.InvariantCulture);

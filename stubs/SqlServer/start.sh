@@ -20,10 +20,14 @@ if ! sql -e 'select 1' >/dev/null 2>&1; then
     sql -e 'select 1' >/dev/null || { echo "MariaDB no responde (ver $RUN/mariadb.log)" >&2; exit 1; }
 fi
 
-if [ -z "$(sql -N -e "show databases like 'Ventas'")" ]; then
-    sql -e 'create database Ventas; create database Compras; create database Produccion; create database DatosComunes'
-    for f in $(ls "$RAIZ"/db/*.sql 2>/dev/null | sort); do sql Ventas < "$f"; done
-    for f in $(ls "$DIR"/db/*.sql 2>/dev/null | sort); do sql < "$f"; done
+cargar() {
+    sql -e 'create database Ventas; create database Compras; create database Produccion; create database DatosComunes' || return 1
+    for f in $(ls "$RAIZ"/db/*.sql 2>/dev/null | sort); do sql Ventas < "$f" || { echo "error al cargar $f" >&2; return 1; }; done
+    for f in $(ls "$DIR"/db/*.sql 2>/dev/null | sort); do sql < "$f" || { echo "error al cargar $f" >&2; return 1; }; done
+}
+if [ -z "$(sql -N -e "show databases like 'Ventas'")" ] && ! cargar; then
+    sql -e 'drop database if exists Ventas; drop database if exists Compras; drop database if exists Produccion; drop database if exists DatosComunes'
+    exit 1
 fi
 
 if [ -f "$RUN/pids/sqlserver.pid" ] && kill -0 "$(cat "$RUN/pids/sqlserver.pid")" 2>/dev/null; then exit 0; fi
