@@ -5,7 +5,7 @@ set -e
 source "$(dirname "$0")/services.sh"
 instalar
 compilar
-iniciar_servicios
 trap detener_servicios EXIT
+iniciar_servicios
 cd "$RAIZ/src/bin/Release/net48"
 mono Ventas.exe

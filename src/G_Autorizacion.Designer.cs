@@ -234,7 +234,7 @@ namespace Ventas
             // 
             this.dataGridView_autorizaciones.AllowUserToAddRows = false;
             this.dataGridView_autorizaciones.AllowUserToDeleteRows = false;
-            this.dataGridView_autorizaciones.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.AllCells;
+            this.dataGridView_autorizaciones.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
             this.dataGridView_autorizaciones.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dataGridView_autorizaciones.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dataGridView_autorizaciones.Name = "dataGridView_autorizaciones";
@@ -242,6 +242,7 @@ namespace Ventas
             this.dataGridView_autorizaciones.RowHeadersWidth = 15;
             this.dataGridView_autorizaciones.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.dataGridView_autorizaciones.TabIndex = 0;
+            this.dataGridView_autorizaciones.DataBindingComplete += new System.Windows.Forms.DataGridViewBindingCompleteEventHandler(this.dataGridView_autorizaciones_DataBindingComplete);
             // 
             // button_cerrar
             // 

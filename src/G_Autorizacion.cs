@@ -29,6 +29,10 @@ namespace Ventas
         private void cargarAutorizaciones()
         {
             this.dataGridView_autorizaciones.DataSource = new BD_Autorizacion().getAutorizaciones("", "Cualquiera", false, " order by [Empresa], [Tipo DT], [Folio Desde]");
+        }
+
+        private void dataGridView_autorizaciones_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
             this.dataGridView_autorizaciones.Columns["XML"].Visible = false;
         }
 

@@ -271,7 +271,7 @@ namespace Ventas
             this.dataGridView_certificados.AllowUserToAddRows = false;
             this.dataGridView_certificados.AllowUserToDeleteRows = false;
             this.dataGridView_certificados.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.dataGridView_certificados.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.AllCells;
+            this.dataGridView_certificados.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
             this.dataGridView_certificados.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dataGridView_certificados.Name = "dataGridView_certificados";
             this.dataGridView_certificados.ReadOnly = true;

@@ -26,10 +26,11 @@ namespace Ventas
 
         private void cargarCertificados()
         {
+            // El archivo y la contraseña cifrada no se muestran; "Probar" los lee de la base.
             DataTable dt = new BD_Certificado().getCertificados("", "Cualquiera", false, "");
+            dt.Columns.Remove("Certificado");
+            dt.Columns.Remove("Contraseña Certificado");
             this.dataGridView_certificados.DataSource = dt;
-            this.dataGridView_certificados.Columns["Certificado"].Visible = false;
-            this.dataGridView_certificados.Columns["Contraseña Certificado"].Visible = false;
         }
 
         private void button_examinar_Click(object sender, EventArgs e)

@@ -152,6 +152,7 @@ namespace Ventas
                 if (opcion == Opciones.Insertar)
                     codigo = new BD_Cliente().getClientes(cl.Rut.ToString(), "Rut", false, "", " order by [Código Cliente] desc").Rows[0]["Código Cliente"];
                 cargarCliente(codigo, cl.Rut + "-" + cl.Dv);
+                button_buscar_Click(sender, e);
                 new Mensaje("Cliente guardado.", this);
             }
             catch (S_Excepcion) { }

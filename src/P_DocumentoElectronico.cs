@@ -16,8 +16,8 @@ namespace Ventas
     /// <summary>
     /// Representación impresa de un DTE (factura, guía o nota) en hoja carta, como la pide el SII:
     /// recuadro con RUT, tipo y folio, unidad del SII, emisor, receptor, detalle, referencias,
-    /// totales y el timbre electrónico (TED) en PDF417. El mismo dibujo sirve a la impresora
-    /// (PrintDocument, centésimas de pulgada) y al PDF (P_DocumentoElectronicoPDF).
+    /// totales y el timbre electrónico (TED) en PDF417. La misma imagen de cada hoja va a la
+    /// impresora (PrintDocument, centésimas de pulgada) y al PDF (P_DocumentoElectronicoPDF).
     /// </summary>
     public class P_DocumentoElectronico
     {
@@ -25,11 +25,12 @@ namespace Ventas
         private PrintDocument printDoc = new PrintDocument();
         private PaperSize papel = new PaperSize("Carta", 850, 1100);
         private PageSettings pgSettings = new PageSettings();
-        private Font fuenteGrande = new Font("Arial", 12, FontStyle.Bold),
-                     fuente = new Font("Arial", 9),
-                     fuenteNegrita = new Font("Arial", 9, FontStyle.Bold),
-                     fuenteChica = new Font("Arial", 8);
-        private readonly float altoArial = 1.533203f;
+        private Font fuenteGrande = new Font("Microsoft Sans Serif", 12, FontStyle.Bold),
+                     fuente = new Font("Microsoft Sans Serif", 9),
+                     fuenteNegrita = new Font("Microsoft Sans Serif", 9, FontStyle.Bold),
+                     fuenteChica = new Font("Microsoft Sans Serif", 8);
+        private readonly float altoSansSerif = 1.509114f;
+        internal const int resolucion = 250; //Puntos por pulgada de la imagen de cada hoja
         private const float ancho = 770, //Ancho útil de la página
                             inicioPie = 730, //Sobre esta altura termina el detalle de la última hoja
                             finPagina = 1040; //Sobre esta altura termina el detalle de las demás hojas
@@ -141,9 +142,13 @@ namespace Ventas
 
         private void printDoc_PrintPage(object sender, PrintPageEventArgs e)
         {
+            // La hoja se dibuja en una imagen y la imagen va a la impresora: con libgdiplus (Mono)
+            // el texto dibujado directo en la impresora queda desplazado y recortado.
             S_PrinterBounds bounds = new S_PrinterBounds(e);
-            // El dibujo parte a 40 y 30 centésimas del borde de la hoja en cualquier impresora.
-            e.HasMorePages = DibujarPagina(e.Graphics, 40 - bounds.HardMarginLeft, 30 - bounds.HardMarginTop);
+            bool masPaginas;
+            using (Bitmap hoja = DibujarHoja(out masPaginas))
+                e.Graphics.DrawImage(hoja, new RectangleF(-bounds.HardMarginLeft, -bounds.HardMarginTop, 850, 1100));
+            e.HasMorePages = masPaginas;
         }
         #endregion
 
@@ -192,8 +197,29 @@ namespace Ventas
                 opciones[EncodeHintType.DISABLE_ECI] = true;
                 opciones[EncodeHintType.MARGIN] = 0;
                 opciones[EncodeHintType.PDF417_DIMENSIONS] = new Dimensions(10, 18, 3, 90);
+                opciones[EncodeHintType.PDF417_ASPECT_RATIO] = 3;
                 timbre = new PDF417Writer().encode(ted, BarcodeFormat.PDF_417, 0, 0, opciones);
             }
+        }
+
+        /// <summary>
+        /// La hoja siguiente como imagen carta de 250 ppp; así la ven la impresora y el PDF.
+        /// </summary>
+        internal Bitmap DibujarHoja(out bool masPaginas)
+        {
+            Bitmap hoja = new Bitmap(resolucion * 85 / 10, resolucion * 11);
+            hoja.SetResolution(resolucion, resolucion);
+            using (Graphics g = Graphics.FromImage(hoja))
+            {
+                g.Clear(Color.White);
+                // Centésimas de pulgada, como en la impresora. Con libgdiplus las unidades Inch con
+                // PageScale no se respetan; Display con escala sí.
+                g.PageUnit = GraphicsUnit.Display;
+                g.ScaleTransform(resolucion / 100f, resolucion / 100f);
+                g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
+                masPaginas = DibujarPagina(g, 40, 30);
+            }
+            return hoja;
         }
 
         private void Agregar(string etiqueta, string valor, bool siempre)
@@ -207,12 +233,12 @@ namespace Ventas
         /// receptor van en todas las hojas; referencias, totales y timbre sólo en la última.
         /// Devuelve true mientras quedan hojas.
         /// </summary>
-        internal bool DibujarPagina(Graphics g, float x0, float y0)
+        private bool DibujarPagina(Graphics g, float x0, float y0)
         {
             DataRow d = datos.Rows[0];
             Brush negro = Brushes.Black;
             Brush rojo = Brushes.Red;
-            float altoLetra = altoArial * fuente.Size + 2;
+            float altoLetra = altoSansSerif * fuente.Size + 2;
             StringFormat centro = new StringFormat();
             centro.Alignment = StringAlignment.Center;
             StringFormat derecha = new StringFormat();
@@ -265,9 +291,9 @@ namespace Ventas
             for (int k = 0; k < datosReceptor.Count; k++)
             {
                 float x = x0 + 5 + (k % 2) * (ancho / 2 + 50), yFila = y + 4 + (k / 2) * altoLetra;
-                float anchoValor = (k % 2 == 0 ? ancho / 2 + 40 : ancho / 2 - 60) - 100;
+                float anchoValor = (k % 2 == 0 ? ancho / 2 + 40 : ancho / 2 - 60) - 110;
                 g.DrawString(datosReceptor[k][0], fuenteNegrita, negro, x, yFila);
-                g.DrawString(": " + datosReceptor[k][1], fuente, negro, new RectangleF(x + 95, yFila, anchoValor, altoLetra), recorte);
+                g.DrawString(": " + datosReceptor[k][1], fuente, negro, new RectangleF(x + 105, yFila, anchoValor, altoLetra), recorte);
             }
             y += filas * altoLetra + 20;
             #endregion
@@ -281,7 +307,7 @@ namespace Ventas
             g.DrawString("Precio Unitario", fuenteNegrita, negro, new RectangleF(col[2], y + 2, col[3] - col[2] - 5, altoLetra), derecha);
             g.DrawString("Total", fuenteNegrita, negro, new RectangleF(col[3], y + 2, col[4] - col[3] - 5, altoLetra), derecha);
             y += altoLetra + 8;
-            float altoFila = altoArial * fuenteChica.Size + 3;
+            float altoFila = altoSansSerif * fuenteChica.Size + 3;
             int restantes = datos.Rows.Count - i;
             int capacidadUltima = (int)((y0 + inicioPie - y) / altoFila);
             int capacidad = restantes <= capacidadUltima ? restantes : Math.Min(restantes, (int)((y0 + finPagina - y) / altoFila));
@@ -374,11 +400,13 @@ namespace Ventas
 
             #region Timbre electrónico
             // El SII pide el timbre abajo a la izquierda, entre 2x5 y 4x9 cm, con la leyenda debajo.
+            // El módulo es de 0,2 mm (0,8 centésimas: 2 puntos justos en la imagen de 250 ppp) mientras
+            // el timbre quepa en 340x150.
             y = y0 + 880;
-            float anchoTimbre = 340, altoTimbre = 140;
+            float anchoTimbre = 340, altoTimbre = 150;
             if (timbre != null)
             {
-                float modulo = Math.Min(anchoTimbre / timbre.Width, altoTimbre / timbre.Height);
+                float modulo = Math.Min(0.8f, Math.Min(anchoTimbre / timbre.Width, altoTimbre / timbre.Height));
                 float xt = x0 + 10 + (anchoTimbre - modulo * timbre.Width) / 2;
                 for (int fy = 0; fy < timbre.Height; fy++)
                     for (int fx = 0; fx < timbre.Width; fx++)

@@ -8,13 +8,11 @@ using PdfSharp.Pdf;
 namespace Ventas
 {
     /// <summary>
-    /// Escribe en un archivo PDF la misma representación impresa de P_DocumentoElectronico: cada
-    /// hoja se dibuja en una imagen de 200 ppp y se pone en una página carta del PDF.
+    /// Escribe en un archivo PDF la misma representación impresa de P_DocumentoElectronico: la
+    /// imagen de cada hoja ocupa una página carta del PDF.
     /// </summary>
     public class P_DocumentoElectronicoPDF
     {
-        private const int resolucion = 200;
-
         /// <summary>
         /// El archivo queda escrito al volver. mostrarDialogo no se usa: no hay impresora que elegir.
         /// </summary>
@@ -28,19 +26,9 @@ namespace Ventas
                 bool masPaginas = true;
                 while (masPaginas)
                 {
-                    using (Bitmap hoja = new Bitmap(resolucion * 85 / 10, resolucion * 11))
+                    using (Bitmap hoja = pde.DibujarHoja(out masPaginas))
                     using (MemoryStream imagen = new MemoryStream())
                     {
-                        hoja.SetResolution(resolucion, resolucion);
-                        using (Graphics g = Graphics.FromImage(hoja))
-                        {
-                            g.Clear(Color.White);
-                            // Centésimas de pulgada, como en la impresora.
-                            g.PageUnit = GraphicsUnit.Inch;
-                            g.PageScale = 0.01f;
-                            g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
-                            masPaginas = pde.DibujarPagina(g, 40, 30);
-                        }
                         hoja.Save(imagen, ImageFormat.Png);
                         imagen.Position = 0;
                         PdfPage pagina = pdf.AddPage();
@@ -48,7 +36,10 @@ namespace Ventas
                         pagina.Height = XUnit.FromInch(11);
                         using (XGraphics xg = XGraphics.FromPdfPage(pagina))
                         using (XImage xi = XImage.FromStream(imagen))
+                        {
+                            xi.Interpolate = false;
                             xg.DrawImage(xi, 0, 0, pagina.Width.Point, pagina.Height.Point);
+                        }
                     }
                 }
                 pdf.Save(rutaArchivo);
