@@ -291,9 +291,9 @@ namespace Ventas
             for (int k = 0; k < datosReceptor.Count; k++)
             {
                 float x = x0 + 5 + (k % 2) * (ancho / 2 + 50), yFila = y + 4 + (k / 2) * altoLetra;
-                float anchoValor = (k % 2 == 0 ? ancho / 2 + 40 : ancho / 2 - 60) - 110;
+                float anchoValor = (k % 2 == 0 ? ancho / 2 + 40 : ancho / 2 - 60) - 117;
                 g.DrawString(datosReceptor[k][0], fuenteNegrita, negro, x, yFila);
-                g.DrawString(": " + datosReceptor[k][1], fuente, negro, new RectangleF(x + 105, yFila, anchoValor, altoLetra), recorte);
+                g.DrawString(": " + datosReceptor[k][1], fuente, negro, new RectangleF(x + 112, yFila, anchoValor, altoLetra), recorte);
             }
             y += filas * altoLetra + 20;
             #endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
@@ -285,12 +286,9 @@ namespace Ventas.Tests
             Assert.NotEmpty(alterado.Errores);
         }
 
-        [Fact]
-        public void Resultado_con_reparo_del_SII_queda_con_factor_de_aceptacion_menor_a_1()
+        /// <summary>Como lo hace el programa tras cada ingreso: revisa el correo del sistema hasta encontrar el resultado del SII.</summary>
+        private static DataRow Resultado(Obj_EnvioDTE edte)
         {
-            // El total no cuadra con neto + exento + IVA: el SII lo acepta con reparos.
-            string token = new BD_EnvioDTE().getToken(PrepararEmisor());
-            Obj_EnvioDTE edte = Subir(Factura(9, 14901), token, new XmlDocument());
             DataRow guardado = null;
             for (int i = 0; i < 30 && (guardado == null || guardado["Factor Aceptación"] == DBNull.Value); i++)
             {
@@ -298,9 +296,65 @@ namespace Ventas.Tests
                 new BD_EnvioDTE().ComprobarResultadosEnvioDTE().Wait();
                 guardado = Guardado(edte);
             }
+            return guardado;
+        }
+
+        /// <summary>Correos recibidos hoy en el buzón de una cuenta, leídos con el cliente de correo del programa.</summary>
+        private static List<EmailMensaje> Correos(string cuenta)
+        {
+            EmailConfig cfg = new EmailConfig { UsuarioMail = cuenta, ServidorSaliente = "smtp.gmail.com", PuertoSaliente = 587,
+                ServidorEntrante = "imap.gmail.com", PuertoEntrante = 993, SSLentrante = true, ClientID = "pruebas", ClientSecret = "pruebas" };
+            Email email = new Email(cfg, S_ConexionBD.getConexion2());
+            email.ValidarConexionOAuth().Wait();
+            return email.GetEmails("Inbox", null, null, null, false, DateTime.Today).Result;
+        }
+
+        [Fact]
+        public void Resultado_aceptado_del_SII_se_lee_del_correo_y_se_guarda()
+        {
+            string token = new BD_EnvioDTE().getToken(PrepararEmisor());
+            DataRow guardado = Resultado(Subir(Factura(10), token, new XmlDocument()));
+            Assert.Equal(1m, guardado["Factor Aceptación"]);
+            Assert.NotEqual(DBNull.Value, guardado["Fecha Resultado"]);
+            Assert.Contains("<ACEPTA>1</ACEPTA>", guardado["Resultado XML"].ToString());
+        }
+
+        [Fact]
+        public void Resultado_con_reparo_del_SII_avisa_al_jefe_de_ventas()
+        {
+            // El total no cuadra con neto + exento + IVA: el SII lo acepta con reparos.
+            string token = new BD_EnvioDTE().getToken(PrepararEmisor());
+            Obj_EnvioDTE edte = Subir(Factura(9, 14901), token, new XmlDocument());
+            DataRow guardado = Resultado(edte);
             Assert.Equal(0m, guardado["Factor Aceptación"]);
             Assert.Contains("Reparo", guardado["Resultado"].ToString());
             Assert.Contains("<REPARO>1</REPARO>", guardado["Resultado XML"].ToString());
+            Assert.Contains(Correos(Obj_Parametros.CorreoJefeVentas), m => m.Asunto.Contains("Envio DTE " + edte.CodEnvioDTE + " tiene rechazo o reparo"));
+        }
+
+        [Fact]
+        public void Cliente_recibe_el_sobre_y_los_PDF_del_envio()
+        {
+            PrepararEmisor();
+            EnvioDTE envio = Factura(11);
+            Obj_EnvioDTE edte = new Obj_EnvioDTE();
+            edte.EnvioDTEXML = envio.EnvioDTEFirmado.OuterXml;
+            edte.RutEmisor = envio.Caratula.RutEmisor;
+            edte.RutEnvia = envio.Caratula.RutEnvia;
+            edte.RutReceptor = envio.Caratula.RutReceptor;
+            edte.Vigente = true;
+            edte.CodEnvioDTE = new BD_EnvioDTE().setEnvioDTE(edte, "Guardar");
+            edte.EmailCliente = "intercambio." + codEmpresa + "@cliente.example";
+            Obj_Archivo pdf = new Obj_Archivo(carpeta, "DTE_F11T33", "pdf");
+            pdf.DatosArchivo = new byte[] { 37, 80, 68, 70, 1, 2, 3 };
+            edte.ArchivosPDF = new List<Obj_Archivo> { pdf };
+
+            new BD_EnvioDTE().notificarCliente(edte, false).Wait();
+
+            EmailMensaje m = Correos(edte.EmailCliente.ToString()).Single(c => c.Asunto.Contains("(Cod " + edte.CodEnvioDTE + ")"));
+            Assert.Equal(new[] { "Envio_DTE_" + edte.CodEnvioDTE + ".xml", "DTE_F11T33.pdf" }, m.Adjuntos.Select(a => a.NombreArchivo));
+            Assert.Contains("<Folio>11</Folio>", Encoding.GetEncoding(28591).GetString(m.Adjuntos[0].Adjunto));
+            Assert.Equal(pdf.DatosArchivo, m.Adjuntos[1].Adjunto);
         }
     }
 }
