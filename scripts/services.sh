@@ -7,7 +7,7 @@ mkdir -p "$VENTAS_RUN/pids"
 
 instalar() {
     local falta=""
-    for p in mono-complete xvfb mariadb-server openssl xauth; do
+    for p in mono-complete xvfb mariadb-server openssl xauth cups printer-driver-cups-pdf fonts-dejavu-core; do
         dpkg -s "$p" >/dev/null 2>&1 || falta="$falta $p"
     done
     if [ -n "$falta" ]; then
@@ -34,9 +34,21 @@ pantalla() {
     fi
 }
 
+# The default printer is cups-pdf: a print job becomes a PDF under ~/PDF.
+impresora() {
+    if ! lpstat -r >/dev/null 2>&1; then
+        cupsd -f >/dev/null 2>&1 &
+        echo $! > "$VENTAS_RUN/pids/cups.pid"
+        for _ in $(seq 40); do lpstat -r >/dev/null 2>&1 && break; sleep 0.5; done
+    fi
+    lpstat -p PDF >/dev/null 2>&1 || lpadmin -p PDF -v cups-pdf:/ -E -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
+    lpadmin -d PDF
+}
+
 iniciar_servicios() {
     sembrar_registro
     pantalla
+    impresora
     for s in SqlServer Sii Mail; do
         if [ -f "$RAIZ/stubs/$s/start.sh" ]; then
             bash "$RAIZ/stubs/$s/start.sh" || { echo "no se pudo iniciar stubs/$s" >&2; return 1; }

@@ -35,6 +35,7 @@ namespace Ventas
             this.textBox_listaOrigen.Size = new Size(250, 20);
             this.textBox_listaOrigen.TabIndex = 0;
             this.textBox_listaOrigen.ReadOnly = true;
+            this.textBox_listaOrigen.TabStop = false;
             this.textBox_listaOrigen.Name = "textBox_listaOrigen";
             this.label2.AutoSize = true;
             this.label2.Location = new Point(12, 45);

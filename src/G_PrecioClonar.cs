@@ -26,7 +26,7 @@ namespace Ventas
                 Obj_ListaPrecio nueva = new Obj_ListaPrecio();
                 nueva.Descripcion = textBox_nuevaLista.Text;
                 new BD_ListaPrecio().clonarLista(lista, nueva);
-                new Mensaje("Lista " + lista.Descripcion + " clonada en la lista " + nueva.Descripcion + ".", this);
+                new Mensaje("Se clonó " + lista.Descripcion + " en " + nueva.Descripcion + ".", this);
                 Close();
             }
             catch (Exception ex)
