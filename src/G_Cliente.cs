@@ -143,7 +143,8 @@ namespace Ventas
                 cl.FactorPrecio = textBox_factorPrecio.Text.Trim();
                 cl.Vigente = checkBox_vigente.Checked;
                 Obj_ListaPrecio l = new Obj_ListaPrecio();
-                l.Descripcion = comboBox_listaPrecio.Text;
+                if (comboBox_listaPrecio.Text != "")
+                    l.Descripcion = comboBox_listaPrecio.Text;
 
                 new BD_Cliente().setCliente(cl, l, opcion);
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -8,11 +9,13 @@ namespace Ventas.Tests
 {
     /// <summary>
     /// Hace de usuario frente a las ventanas modales que el programa abre durante una prueba: cierra
-    /// los cuadros de mensaje (y guarda su título) y responde los formularios que la prueba indica.
+    /// los cuadros de mensaje (y guarda su título y su texto, que Mono tiene en el campo msgbox_text) y responde
+    /// los formularios que la prueba indica.
     /// </summary>
     public static class Dialogos
     {
         public static readonly List<string> Titulos = new List<string>();
+        public static readonly List<string> Mensajes = new List<string>();
         private static readonly Dictionary<string, Action<Form>> respuestas = new Dictionary<string, Action<Form>>();
         private static Thread vigilante;
 
@@ -21,6 +24,7 @@ namespace Ventas.Tests
             lock (Titulos)
             {
                 Titulos.Clear();
+                Mensajes.Clear();
                 respuestas.Clear();
                 if (vigilante != null) return;
                 vigilante = new Thread(Vigilar) { IsBackground = true };
@@ -52,6 +56,7 @@ namespace Ventas.Tests
                         if (f.GetType().Name == "MessageBoxForm")
                         {
                             Titulos.Add(f.Text);
+                            Mensajes.Add(f.Text + ": " + f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
                             respuesta = m => m.Close();
                         }
                         else if (respuestas.TryGetValue(f.GetType().Name, out respuesta))
