@@ -17,15 +17,34 @@ namespace Ventas.Tests
         }
 
         [Fact]
-        public void Conectar_carga_los_permisos_del_usuario_y_el_IVA()
+        public void Conectar_en_G_Conectar_muestra_los_menus_del_usuario_y_carga_el_IVA()
         {
             Dialogos.Cerrar();
             BaseDatos.CrearUsuario("prueba_vendedor", "Clave.123", 2, 4);
-            BaseDatos.Conectar("prueba_vendedor", "Clave.123");
+            using (G_Principal principal = new G_Principal())
+            using (G_Conectar g = new G_Conectar(principal))
+            {
+                g.Show();
+                Dialogos.Control<TextBox>(g, "textBox_servidor").Text = "localhost";
+                Dialogos.Control<TextBox>(g, "textBox_baseDatos").Text = "Ventas";
+                Dialogos.Control<TextBox>(g, "textBox_usuario").Text = "prueba_vendedor";
+                Dialogos.Control<TextBox>(g, "textBox_contrasena").Text = "Clave.123";
+                Dialogos.Control<Button>(g, "button_conectar").PerformClick();
 
-            Assert.Equal(new[] { "2", "4" }, StaticHelper.permisosUsuario.Rows.Cast<System.Data.DataRow>().Select(r => r["Código Permiso"].ToString()));
-            Assert.Equal("prueba_vendedor", S_NivelAcceso.Nombre_Usuario);
-            Assert.Equal(0.19m, Obj_Parametros.Iva);
+                Assert.Equal(new[] { "2", "4" }, StaticHelper.permisosUsuario.Rows.Cast<System.Data.DataRow>().Select(r => r["Código Permiso"].ToString()));
+                Assert.Equal(0.19m, Obj_Parametros.Iva);
+                Assert.Equal("Sistema de Ventas - prueba_vendedor@localhost\\SQLEXPRESS", principal.Text);
+                ToolStripItemCollection menu = Dialogos.Control<MenuStrip>(principal, "menuStrip1").Items;
+                Assert.Equal(new[] { "ventasToolStripMenuItem", "configuraciónToolStripMenuItem" },
+                    new[] { "búsquedasEInformaciónToolStripMenuItem", "ventasToolStripMenuItem", "documentosToolStripMenuItem", "configuraciónToolStripMenuItem" }
+                    .Where(m => menu[m].Available));
+                Assert.Equal("localhost", Ventas.Properties.Settings.Default.Server);
+
+                menu["archivoToolStripMenuItem"].PerformClick();
+                ((ToolStripMenuItem)menu["archivoToolStripMenuItem"]).DropDownItems["desconectarToolStripMenuItem"].PerformClick();
+                Assert.False(menu["ventasToolStripMenuItem"].Available);
+                Assert.Equal("Sistema de Ventas", principal.Text);
+            }
         }
 
         [Fact]
