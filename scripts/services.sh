@@ -36,10 +36,10 @@ pantalla() {
 
 # The default printer is cups-pdf: a print job becomes a PDF under ~/PDF.
 impresora() {
-    if ! lpstat -r >/dev/null 2>&1; then
+    if [ "$(lpstat -r 2>/dev/null)" != "scheduler is running" ]; then
         cupsd -f >/dev/null 2>&1 &
         echo $! > "$VENTAS_RUN/pids/cups.pid"
-        for _ in $(seq 40); do lpstat -r >/dev/null 2>&1 && break; sleep 0.5; done
+        for _ in $(seq 40); do [ "$(lpstat -r 2>/dev/null)" = "scheduler is running" ] && break; sleep 0.5; done
     fi
     lpstat -p PDF >/dev/null 2>&1 || lpadmin -p PDF -v cups-pdf:/ -E -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
     lpadmin -d PDF
@@ -48,7 +48,7 @@ impresora() {
 iniciar_servicios() {
     sembrar_registro
     pantalla
-    impresora
+    impresora || echo "no se pudo preparar la impresora PDF" >&2
     for s in SqlServer Sii Mail; do
         if [ -f "$RAIZ/stubs/$s/start.sh" ]; then
             bash "$RAIZ/stubs/$s/start.sh" || { echo "no se pudo iniciar stubs/$s" >&2; return 1; }
