@@ -30,6 +30,16 @@ namespace Ventas.Tests
             }
         }
 
+        /// <summary>Dígito verificador (módulo 11) de un RUT, para que las pruebas hagan RUT válidos.</summary>
+        public static char Dv(int numero)
+        {
+            int suma = 0, factor = 2;
+            for (; numero > 0; numero /= 10, factor = factor == 7 ? 2 : factor + 1)
+                suma += numero % 10 * factor;
+            int dv = 11 - suma % 11;
+            return dv == 11 ? '0' : dv == 10 ? 'K' : (char)('0' + dv);
+        }
+
         /// <summary>Crea un login del programa con los permisos dados.</summary>
         public static void CrearUsuario(string nombre, string clave, params int[] permisos)
         {

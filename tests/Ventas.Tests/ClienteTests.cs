@@ -34,15 +34,6 @@ namespace Ventas.Tests
             Thread.CurrentThread.CurrentCulture = cultura;
         }
 
-        private static char Dv(int n)
-        {
-            int suma = 0, factor = 2;
-            for (; n > 0; n /= 10, factor = factor == 7 ? 2 : factor + 1)
-                suma += n % 10 * factor;
-            int dv = 11 - suma % 11;
-            return dv == 11 ? '0' : dv == 10 ? 'K' : (char)('0' + dv);
-        }
-
         /// <summary>Lista de precios de las pruebas; se crea si falta (los códigos de lista tienen 3 dígitos).</summary>
         private static string Lista(string nombre)
         {
@@ -99,7 +90,7 @@ namespace Ventas.Tests
             using (G_Cliente g = new G_Cliente())
             {
                 g.Show();
-                LlenarCliente(g, numero + "-" + Dv(numero));
+                LlenarCliente(g, numero + "-" + BaseDatos.Dv(numero));
                 Clic(g, "button_guardar");
                 string codigo = Dialogos.Control<TextBox>(g, "textBox_codigo").Text;
                 Assert.NotEqual("", codigo);
@@ -110,7 +101,7 @@ namespace Ventas.Tests
                     Escribir(g, "comboBox_columna", busqueda[0], "textBox_filtroValor", busqueda[1]);
                     Clic(g, "button_buscar");
                     DataGridViewRow fila = Assert.Single(grilla.Rows.Cast<DataGridViewRow>());
-                    Assert.Equal(new object[] { codigo, numero.ToString(), Dv(numero).ToString(), "", "Ñuñoa" },
+                    Assert.Equal(new object[] { codigo, numero.ToString(), BaseDatos.Dv(numero).ToString(), "", "Ñuñoa" },
                         new[] { "Código Cliente", "Rut", "Dv", "Lista Precios", "Comuna Facturación" }.Select(c => fila.Cells[c].Value.ToString()));
                 }
 
@@ -130,7 +121,7 @@ namespace Ventas.Tests
             using (G_Cliente g = new G_Cliente())
             {
                 g.Show();
-                LlenarCliente(g, numero + "-" + (Dv(numero) == '1' ? '2' : '1'));
+                LlenarCliente(g, numero + "-" + (BaseDatos.Dv(numero) == '1' ? '2' : '1'));
                 Clic(g, "button_guardar");
 
                 Assert.Equal(new[] { "Error: No se puede guardar el cliente.\n\nEl Rut del cliente es incorrecto" }, Dialogos.Mensajes);
@@ -142,7 +133,7 @@ namespace Ventas.Tests
         [Fact]
         public void Sucursal_y_punto_de_consumo_guardados_en_G_Cliente_se_leen_del_cliente()
         {
-            BaseDatos.Ejecutar("INSERT INTO cliente (rut, dv, razon_social) VALUES (" + numero + ", '" + Dv(numero) + "', 'Cliente " + numero + "');");
+            BaseDatos.Ejecutar("INSERT INTO cliente (rut, dv, razon_social) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) + "', 'Cliente " + numero + "');");
             using (G_Cliente g = new G_Cliente())
             {
                 g.Show();

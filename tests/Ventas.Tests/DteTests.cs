@@ -36,11 +36,11 @@ namespace Ventas.Tests
             BaseDatos.CrearUsuario("prueba_dte", "Clave.123", 1);
             BaseDatos.Conectar("prueba_dte", "Clave.123");
             int numero = 50000000 + new Random().Next(40000000);
-            rut = numero + "-" + Dv(numero);
+            rut = numero + "-" + BaseDatos.Dv(numero);
             nombre = "Ñandú " + numero;
             codEmpresa = BaseDatos.Ejecutar("INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
                 "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
-                "codigo_actividad_economica, sitio_web) VALUES (" + numero + ", '" + Dv(numero) + "', 'Comercial " + nombre + " Ltda.', '" + nombre +
+                "codigo_actividad_economica, sitio_web) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) + "', 'Comercial " + nombre + " Ltda.', '" + nombre +
                 "', 'Venta de alimentos', 'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', '463020', 'www.empresa.example');" +
                 "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
                 "SELECT cod_empresa FROM empresa WHERE rut=" + numero + ";");
@@ -50,15 +50,6 @@ namespace Ventas.Tests
         {
             new BD_Util().Desconectar();
             Directory.Delete(carpeta, true);
-        }
-
-        private static char Dv(int numero)
-        {
-            int suma = 0, factor = 2;
-            for (; numero > 0; numero /= 10, factor = factor == 7 ? 2 : factor + 1)
-                suma += numero % 10 * factor;
-            int dv = 11 - suma % 11;
-            return dv == 11 ? '0' : dv == 10 ? 'K' : (char)('0' + dv);
         }
 
         private string CrearPfx([CallerFilePath] string fuente = "")
