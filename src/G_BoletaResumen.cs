@@ -9,5 +9,10 @@ namespace Ventas
         {
             throw new NotImplementedException();
         }
+
+        public G_BoletaResumen(string codBoletaResumen)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

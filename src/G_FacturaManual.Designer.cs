@@ -46,6 +46,11 @@ namespace Ventas
             throw new NotImplementedException();
         }
 
+        public G_FacturaManual(Listados.Opciones contexto, G_Principal principal, string codFactura)
+        {
+            throw new NotImplementedException();
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))

@@ -34,6 +34,11 @@ namespace Ventas
             throw new NotImplementedException();
         }
 
+        public G_GuiaDespacho(Listados.Opciones contexto, G_Principal principal, string codGuia)
+        {
+            throw new NotImplementedException();
+        }
+
         private Obj_Cliente guardarCliente() { throw new NotImplementedException(); }
         private Obj_GuiaDespacho guardarGuia(bool imprimir) { throw new NotImplementedException(); }
     }

@@ -9,5 +9,10 @@ namespace Ventas
         {
             throw new NotImplementedException();
         }
+
+        public G_GuiaDespachoDevolucion(Listados.Opciones contexto, string codGuia)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -9,5 +9,10 @@ namespace Ventas
         {
             throw new NotImplementedException();
         }
+
+        public G_Nota(Listados.Opciones contexto, G_Principal principal, string codNota)
+        {
+            throw new NotImplementedException();
+        }
     }
 }
