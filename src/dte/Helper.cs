@@ -77,29 +77,33 @@ namespace dte
         }
 
         /// <summary>
-        /// Sube un envío firmado al SII (DTEUpload). Devuelve [0] la respuesta RECEPCIONDTE del SII y
-        /// [1] un mensaje para el usuario. sitioWeb es el sitio de la empresa, que va como Referer.
+        /// Sube un envío firmado al SII (DTEUpload; un AEC, al registro de cesiones, RTCAnotEnvio). Devuelve
+        /// [0] la respuesta RECEPCIONDTE (o RECEPCIONAEC) del SII y [1] un mensaje para el usuario. sitioWeb
+        /// es el sitio de la empresa, que va como Referer.
         /// </summary>
         public static List<string> EnviarDocumento(XmlDocument documento, string token, string sitioWeb,
             Tipos.TipoDocumentoEnvioSII tipo = Tipos.TipoDocumentoEnvioSII.EnvioDTE)
         {
-            XmlNodeList envia = documento.GetElementsByTagName("RutEnvia"), emisor = documento.GetElementsByTagName("RutEmisor");
+            bool aec = tipo == Tipos.TipoDocumentoEnvioSII.AEC;
+            // En el AEC la empresa es el cedente y avisa al correo de contacto de la carátula.
+            XmlNodeList envia = documento.GetElementsByTagName(aec ? "MailContacto" : "RutEnvia"), emisor = documento.GetElementsByTagName(aec ? "RutCedente" : "RutEmisor");
             if (envia.Count == 0 || emisor.Count == 0)
-                throw new Exception("El documento no tiene carátula con RutEnvia y RutEmisor.");
-            string[] rutEnvia = Formato.Rut(envia[0].InnerText).Split('-'), rutEmisor = Formato.Rut(emisor[0].InnerText).Split('-');
+                throw new Exception(aec ? "El AEC no tiene carátula con RutCedente y MailContacto." : "El documento no tiene carátula con RutEnvia y RutEmisor.");
+            string[] rutEnvia = aec ? null : Formato.Rut(envia[0].InnerText).Split('-'), rutEmisor = Formato.Rut(emisor[0].InnerText).Split('-');
             byte[] archivo = Firma.ISO88591.GetBytes(DTE.Declaracion + documento.DocumentElement.OuterXml);
 
             string limite = "----------" + DateTime.Now.Ticks.ToString("x");
             MemoryStream cuerpo = new MemoryStream();
             Action<string> escribir = t => { byte[] b = Firma.ISO88591.GetBytes(t); cuerpo.Write(b, 0, b.Length); };
-            string[,] campos = { { "rutSender", rutEnvia[0] }, { "dvSender", rutEnvia[1] }, { "rutCompany", rutEmisor[0] }, { "dvCompany", rutEmisor[1] } };
+            string[,] campos = aec ? new string[,] { { "emailNotif", envia[0].InnerText }, { "rutCompany", rutEmisor[0] }, { "dvCompany", rutEmisor[1] } }
+                : new string[,] { { "rutSender", rutEnvia[0] }, { "dvSender", rutEnvia[1] }, { "rutCompany", rutEmisor[0] }, { "dvCompany", rutEmisor[1] } };
             for (int i = 0; i < campos.GetLength(0); i++)
                 escribir("--" + limite + "\r\nContent-Disposition: form-data; name=\"" + campos[i, 0] + "\"\r\n\r\n" + campos[i, 1] + "\r\n");
             escribir("--" + limite + "\r\nContent-Disposition: form-data; name=\"archivo\"; filename=\"" + tipo + ".xml\"\r\nContent-Type: text/xml\r\n\r\n");
             cuerpo.Write(archivo, 0, archivo.Length);
             escribir("\r\n--" + limite + "--\r\n");
 
-            HttpWebRequest pedido = (HttpWebRequest)WebRequest.Create(servidor() + "/cgi_dte/UPL/DTEUpload");
+            HttpWebRequest pedido = (HttpWebRequest)WebRequest.Create(servidor() + (aec ? "/cgi_rtc/RTC/RTCAnotEnvio.cgi" : "/cgi_dte/UPL/DTEUpload"));
             pedido.Method = "POST";
             pedido.ContentType = "multipart/form-data; boundary=" + limite;
             pedido.UserAgent = "Mozilla/4.0 (compatible; PROG 1.0; Windows NT 5.0; YComp 5.0.2.4)";

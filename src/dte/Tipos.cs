@@ -124,7 +124,8 @@ namespace dte
         public enum TipoDocumentoEnvioSII
         {
             [Description("Envío de DTE")] EnvioDTE,
-            [Description("Set de documentos")] Set
+            [Description("Set de documentos")] Set,
+            [Description("Archivo electrónico de cesión")] AEC
         }
 
         public static string GetDescription(Enum value)

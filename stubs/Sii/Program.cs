@@ -1,6 +1,6 @@
 // Stand-in for the SII (Servicio de Impuestos Internos) web services, for running the program on this
 // machine. HTTP on 127.0.0.1:8088 (SII_PUERTO): CrSeed.jws / GetTokenFromSeed.jws (SOAP), DTEUpload
-// (multipart, answers RECEPCIONDTE), and GET /caf?rut=&tipo=&desde=&hasta=[&razon=] handing out a CAF
+// (multipart, answers RECEPCIONDTE), RTCAnotEnvio.cgi (an AEC for the cession registry, answers RECEPCIONAEC), and GET /caf?rut=&tipo=&desde=&hasta=[&razon=] handing out a CAF
 // signed with the stand-in's own key. After an accepted upload it mails the RESULTADO_ENVIO, as SII
 // does, to sistema@empresa.example by SMTP on 127.0.0.1:2525 (skipped if nothing listens).
 // State under ${VENTAS_RUN:-/tmp/ventas-run}/sii/: clave_sii.pem, contador.txt, recibidos/.
@@ -60,7 +60,8 @@ class Sii
             Log(ctx.Request.HttpMethod + " " + ctx.Request.Url.PathAndQuery + " (" + cuerpo.Length + " bytes)");
             if (ruta.EndsWith("/CrSeed.jws")) resp = Soap("getSeed", Semilla());
             else if (ruta.EndsWith("/GetTokenFromSeed.jws")) resp = Soap("getToken", Token(Encoding.UTF8.GetString(cuerpo)));
-            else if (ruta.EndsWith("/DTEUpload")) resp = Upload(ctx.Request, cuerpo);
+            else if (ruta.EndsWith("/DTEUpload")) resp = Upload(ctx.Request, cuerpo, false);
+            else if (ruta.EndsWith("/RTCAnotEnvio.cgi")) resp = Upload(ctx.Request, cuerpo, true).Replace("RECEPCIONDTE>", "RECEPCIONAEC>");
             else if (ruta == "/caf") resp = Caf(ctx.Request.QueryString);
             else { codigo = 404; resp = "<ERROR>No existe " + WebUtility.HtmlEncode(ruta) + "</ERROR>"; }
         }
@@ -207,7 +208,7 @@ class Sii
         (trackId != null ? "<TRACKID>" + trackId + "</TRACKID>\n" : "") +
         (error != null ? "<DETAIL>\n<ERROR>" + WebUtility.HtmlEncode(error) + "</ERROR>\n</DETAIL>\n" : "") + "</RECEPCIONDTE>\n";
 
-    static string Upload(HttpListenerRequest req, byte[] cuerpo)
+    static string Upload(HttpListenerRequest req, byte[] cuerpo, bool aec)
     {
         Dictionary<string, string> campos = new(), nombres = new();
         string ct = req.ContentType ?? "";
@@ -243,6 +244,7 @@ class Sii
         ns.AddNamespace("s", NsSii);
         try { doc.LoadXml(xml); }
         catch (Exception ex) { return Recepcion(rutSender, rutCompany, nombre, 7, null, "XML mal formado: " + ex.Message); }
+        if (aec) return RecibirAEC(doc, ns, rutCompany, nombre);
         XmlElement set = (XmlElement)doc.SelectSingleNode("/s:EnvioDTE/s:SetDTE[@ID]", ns);
         XmlNode car = set?.SelectSingleNode("s:Caratula", ns);
         if (set == null || car == null || set.SelectNodes("s:DTE", ns).Count == 0)
@@ -255,20 +257,68 @@ class Sii
         if (error != null)
             return Recepcion(rutSender, rutCompany, nombre, 8, null, "Firma del SetDTE: " + error);
 
-        string track;
-        lock (candado)
-        {
-            string cont = Path.Combine(dir, "contador.txt");
-            long n = File.Exists(cont) ? long.Parse(File.ReadAllText(cont).Trim()) + 1 : 1000000001;
-            File.WriteAllText(cont, n.ToString());
-            track = n.ToString();
-        }
+        string track = NuevoTrack();
         string recepcion = Recepcion(rutSender, rutCompany, nombre, 0, track, null);
         File.WriteAllText(Path.Combine(recibidos, track + "_envio.xml"), xml, Latin1);
         File.WriteAllText(Path.Combine(recibidos, track + "_recepcion.xml"), recepcion, Latin1);
         Log("envio recibido, track " + track + " de " + rutCompany);
         DateTime recibido = DateTime.Now;
         Task.Run(() => Revisar(doc, ns, track, rutEmisor, rutEnvia, recibido));
+        return recepcion;
+    }
+
+    static string NuevoTrack()
+    {
+        lock (candado)
+        {
+            string cont = Path.Combine(dir, "contador.txt");
+            long n = File.Exists(cont) ? long.Parse(File.ReadAllText(cont).Trim()) + 1 : 1000000001;
+            File.WriteAllText(cont, n.ToString());
+            return n.ToString();
+        }
+    }
+
+    /// <summary>
+    /// AEC: la carátula es del cedente (rutCompany); se verifican la firma del AEC, la del DTECedido, la de cada
+    /// Cesion y la del DTE cedido, y que la cesión identifique a ese DTE.
+    /// </summary>
+    static string RecibirAEC(XmlDocument doc, XmlNamespaceManager ns, string rutCompany, string nombre)
+    {
+        XmlElement docAec = (XmlElement)doc.SelectSingleNode("/s:AEC/s:DocumentoAEC[@ID]", ns);
+        XmlElement dteCedido = (XmlElement)docAec?.SelectSingleNode("s:Cesiones/s:DTECedido", ns);
+        XmlElement docDte = (XmlElement)dteCedido?.SelectSingleNode("s:DocumentoDTECedido[@ID]", ns);
+        XmlElement dte = (XmlElement)docDte?.SelectSingleNode("s:DTE", ns);
+        XmlElement documento = (XmlElement)dte?.SelectSingleNode("s:Documento[@ID]", ns);
+        XmlNodeList cesiones = docAec?.SelectNodes("s:Cesiones/s:Cesion", ns);
+        if (documento == null || cesiones.Count == 0)
+            return Recepcion("", rutCompany, nombre, 7, null, "No es un AEC con DocumentoAEC, DTECedido con su DTE y Cesion");
+        string rutCedente = docAec.SelectSingleNode("s:Caratula/s:RutCedente", ns)?.InnerText;
+        if (rutCedente != rutCompany)
+            return Recepcion("", rutCompany, nombre, 1, null, "rutCompany no coincide con el RutCedente de la caratula (" + rutCedente + ")");
+        var firmas = new List<(XmlElement padre, string id, string que)>
+            { (doc.DocumentElement, docAec.GetAttribute("ID"), "AEC"), (dteCedido, docDte.GetAttribute("ID"), "DTECedido"), (dte, documento.GetAttribute("ID"), "DTE cedido") };
+        foreach (XmlElement c in cesiones)
+        {
+            XmlElement dc = (XmlElement)c.SelectSingleNode("s:DocumentoCesion[@ID]", ns);
+            if (dc == null) return Recepcion("", rutCompany, nombre, 7, null, "Cesion sin DocumentoCesion");
+            firmas.Add((c, dc.GetAttribute("ID"), "Cesion " + dc.SelectSingleNode("s:SeqCesion", ns)?.InnerText));
+            string V(XmlNode n, string r) => n.SelectSingleNode(r, ns)?.InnerText;
+            string enc = "s:Encabezado/", idDte = "s:IdDTE/";
+            if (V(dc, idDte + "s:TipoDTE") != V(documento, enc + "s:IdDoc/s:TipoDTE") || V(dc, idDte + "s:Folio") != V(documento, enc + "s:IdDoc/s:Folio")
+                || V(dc, idDte + "s:RUTEmisor") != V(documento, enc + "s:Emisor/s:RUTEmisor") || V(dc, idDte + "s:RUTReceptor") != V(documento, enc + "s:Receptor/s:RUTRecep")
+                || V(dc, idDte + "s:MntTotal") != V(documento, enc + "s:Totales/s:MntTotal"))
+                return Recepcion("", rutCompany, nombre, 7, null, "La cesion no identifica al DTE cedido (IdDTE)");
+        }
+        foreach (var (padre, id, que) in firmas)
+        {
+            XmlElement firma = FirmaDe(padre);
+            string error = firma == null ? "sin firma" : VerificarXml(doc, firma, "#" + id);
+            if (error != null) return Recepcion("", rutCompany, nombre, 8, null, "Firma del " + que + ": " + error);
+        }
+        string track = NuevoTrack();
+        string recepcion = Recepcion("", rutCompany, nombre, 0, track, null);
+        File.WriteAllText(Path.Combine(recibidos, track + "_aec.xml"), doc.OuterXml, Latin1);
+        Log("AEC recibido, track " + track + " de " + rutCompany);
         return recepcion;
     }
 
