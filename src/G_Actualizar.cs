@@ -109,7 +109,17 @@ namespace Ventas
         /// </summary>
         private void mostrarCesion(DataGridViewRow fila)
         {
-            throw new NotImplementedException();
+            if (fila.Cells["XML Cesion"].Value == DBNull.Value)
+            {
+                new Mensaje(TipoMensaje.Advertencia, "La cesión no tiene AEC.", this);
+                return;
+            }
+            System.Xml.XmlDocument aec = new System.Xml.XmlDocument();
+            aec.LoadXml(fila.Cells["XML Cesion"].Value.ToString());
+            Form ventana = new Form() { Text = "AEC de la cesión " + fila.Cells["Código Cesion"].Value, ClientSize = new System.Drawing.Size(800, 600), StartPosition = FormStartPosition.CenterParent };
+            ventana.Controls.Add(new TextBox() { Name = "textBox_aec", Multiline = true, ReadOnly = true, WordWrap = false, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill,
+                Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 9), Text = dte.Helper.IndentarXML(aec, false) });
+            ventana.Show(this);
         }
 
         private void buscar()

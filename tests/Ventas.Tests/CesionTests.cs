@@ -1,0 +1,238 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography.X509Certificates;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using dte;
+using Util;
+using Ventas;
+using Xunit;
+
+namespace Ventas.Tests
+{
+    /// <summary>
+    /// Resúmenes de boletas (G_BoletaResumen) y cesiones de facturas electrónicas (G_Cesiones, el AEC y su
+    /// subida al SII de reemplazo). Cada prueba crea su propia empresa; corre con la cultura es-CL.
+    /// </summary>
+    public class CesionTests : IDisposable
+    {
+        private const string Clave = "Clave123";
+        private readonly CultureInfo cultura = Thread.CurrentThread.CurrentCulture;
+        private readonly string carpeta = Path.Combine(Path.GetTempPath(), "cesion_" + Guid.NewGuid().ToString("N"));
+        private readonly string rut, nombre, codEmpresa;
+
+        public CesionTests()
+        {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
+            Directory.CreateDirectory(carpeta);
+            Dialogos.Cerrar();
+            BaseDatos.CrearUsuario("prueba_cesiones", "Clave.123", 1);
+            BaseDatos.Conectar("prueba_cesiones", "Clave.123");
+            int numero = 50000000 + new Random().Next(40000000);
+            rut = numero + "-" + BaseDatos.Dv(numero);
+            nombre = "Cedente " + numero;
+            codEmpresa = BaseDatos.Ejecutar("INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
+                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
+                "codigo_actividad_economica, sitio_web, contacto, telefono) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) + "', 'Comercial " + nombre +
+                " Ltda.', '" + nombre + "', 'Venta de alimentos', 'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', '463020', 'www.empresa.example', " +
+                "'Ana Pérez', '+56 2 2222 3333');" +
+                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
+                "SELECT cod_empresa FROM empresa WHERE rut=" + numero + ";");
+        }
+
+        public void Dispose()
+        {
+            new BD_Util().Desconectar();
+            Directory.Delete(carpeta, true);
+            Thread.CurrentThread.CurrentCulture = cultura;
+        }
+
+        private static void Escribir(Form f, params string[] controlTexto)
+        {
+            for (int i = 0; i < controlTexto.Length; i += 2)
+                Dialogos.Control<Control>(f, controlTexto[i]).Text = controlTexto[i + 1];
+        }
+
+        private static void Clic(Form f, string boton)
+        {
+            Dialogos.Control<Button>(f, boton).PerformClick();
+        }
+
+        private DataTable Resumenes()
+        {
+            return new BD_Boleta().getBoletasResumen(codEmpresa, "Código Empresa", "", "", false);
+        }
+
+        private void LlenarResumen(G_BoletaResumen g)
+        {
+            Dialogos.Control<ComboBox>(g, "comboBox_empresa").SelectedValue = short.Parse(codEmpresa);
+            Dialogos.Control<DateTimePicker>(g, "dateTimePicker_periodo").Value = new DateTime(2026, 11, 17);
+            Dialogos.Control<ComboBox>(g, "comboBox_tipoDT").SelectedItem = "Boleta electrónica";
+            Escribir(g, "textBox_cantidadBoletas", "25", "textBox_cantidadAnuladas", "2", "textBox_tasaIVA", "19", "textBox_totalExento", "500",
+                "textBox_totalNeto", "10000", "textBox_totalIVA", "1900", "textBox_total", "12400", "textBox_ajusteIVA", "-1", "textBox_observacion", "Noviembre");
+        }
+
+        [Fact]
+        public void Resumen_de_boletas_se_guarda_se_lee_el_mismo_periodo_se_rechaza_y_se_modifica()
+        {
+            using (G_BoletaResumen g = new G_BoletaResumen())
+            {
+                g.Show();
+                LlenarResumen(g);
+                Clic(g, "button_guardar");
+            }
+            Assert.Equal(new[] { "Información" }, Dialogos.Titulos);
+            DataRow r = Assert.Single(Resumenes().Rows.Cast<DataRow>());
+            Assert.Equal("01-11-2026 39 25 2 19,00 500 10000 1900 12400 -1 Noviembre",
+                string.Join(" ", ((DateTime)r["Periodo"]).ToString("dd-MM-yyyy"), r["Tipo DT"], r["Cantidad Boletas"], r["Cantidad Boletas Anuladas"], r["Tasa IVA"],
+                    r["Total Exento"], r["Total Neto"], r["Total IVA"], r["Total"], r["Ajuste IVA"], r["Observación"]));
+
+            // El mismo periodo y tipo de la empresa otra vez: el mensaje de la clave repetida, y nada nuevo.
+            Dialogos.Cerrar();
+            using (G_BoletaResumen g = new G_BoletaResumen())
+            {
+                g.Show();
+                LlenarResumen(g);
+                Clic(g, "button_guardar");
+            }
+            Assert.Equal(new[] { "Error" }, Dialogos.Titulos);
+            Assert.Contains("La boleta ya existe!", Dialogos.Mensajes[0]);
+            Assert.Single(Resumenes().Rows);
+
+            // Abierto desde Modificar Resumen de Boletas: muestra lo guardado y guarda el cambio sobre el mismo resumen.
+            Dialogos.Cerrar();
+            string codigo = r["Código Boleta Resumen"].ToString();
+            using (G_BoletaResumen g = new G_BoletaResumen(codigo))
+            {
+                g.Show();
+                Assert.Equal(new[] { "Boleta electrónica", "12400", "Noviembre" },
+                    new[] { "comboBox_tipoDT", "textBox_total", "textBox_observacion" }.Select(c => Dialogos.Control<Control>(g, c).Text));
+                Escribir(g, "textBox_cantidadBoletas", "30", "textBox_total", "13000");
+                Clic(g, "button_guardar");
+            }
+            Assert.Equal(new[] { "Información" }, Dialogos.Titulos);
+            r = Assert.Single(Resumenes().Rows.Cast<DataRow>());
+            Assert.Equal(codigo + " 30 13000", string.Join(" ", r["Código Boleta Resumen"], r["Cantidad Boletas"], r["Total"]));
+        }
+
+        /// <summary>Certificado y CAF de la empresa, como los guardan las ventanas de configuración.</summary>
+        private X509Certificate2 PrepararEmisor([CallerFilePath] string fuente = "")
+        {
+            string pfx = Path.Combine(carpeta, "firma.pfx");
+            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh") +
+                "\" \"" + pfx + "\" " + Clave) { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+            }
+            byte[] datos = File.ReadAllBytes(pfx);
+            X509Certificate2 x509 = new X509Certificate2(datos, Clave);
+            Obj_Certificado ce = new Obj_Certificado();
+            ce.CodCertificado = null;
+            ce.NombreDescriptivo = nombre;
+            ce.NumeroSerie = x509.SerialNumber;
+            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
+            ce.RutPara = "11111111-1";
+            ce.ValidoDesde = x509.NotBefore;
+            ce.ValidoHasta = x509.NotAfter;
+            ce.CertificadoByte = datos;
+            ce.Contrasena = new S_Cifrado().Encriptar(Clave);
+            ce.Vigente = true;
+            new BD_Certificado().setCertificado(ce);
+            BaseDatos.Ejecutar("UPDATE empresa SET cod_certificado=(SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber +
+                "') WHERE cod_empresa=" + codEmpresa + ";");
+            XmlDocument caf = new XmlDocument();
+            caf.LoadXml(new WebClient().DownloadString("http://127.0.0.1:8088/caf?rut=" + rut + "&tipo=33&desde=1&hasta=50"));
+            Obj_Empresa em = new Obj_Empresa();
+            em.CodEmpresa = codEmpresa;
+            new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = 33, FolioDesde = 1, FolioHasta = 50,
+                Fecha = DateTime.Today, XML = caf.DocumentElement.OuterXml, Vigente = true }, em);
+            return x509;
+        }
+
+        /// <summary>Factura electrónica folio 3 por 11.900, timbrada y firmada por GH_Factura, guardada con su DTE.</summary>
+        private string FacturaElectronica()
+        {
+            Obj_Factura f = new Obj_Factura();
+            f.TipoDT = 33;
+            f.NumeroFactura = 3;
+            f.Fecha = DateTime.Today;
+            f.FechaImpresion = DateTime.Now;
+            f.FormaPago = Tipos.FormaPago.Credito;
+            f.Neto = 10000;
+            f.Iva = 1900;
+            f.TotalExento = 0;
+            f.Total = 11900;
+            DataTable detalle = new DataTable();
+            foreach (string c in new[] { "Descripción", "Cantidad", "Precio Neto", "Exento", "Unidad Referencia", "Cantidad Referencia", "Precio Referencia" })
+                detalle.Columns.Add(c);
+            detalle.Rows.Add("Harina", "2", "5000", "False", "", "", "");
+            f.DetalleFactura = detalle;
+            Obj_Cliente cl = new Obj_Cliente();
+            cl.Rut = "12345678";
+            cl.Dv = "5";
+            cl.RazonSocial = "Deudor de Prueba";
+            cl.Giro = "Comercio";
+            cl.DireccionFacturacion = "Calle 1";
+            cl.ComunaFacturacion = "Santiago";
+            cl.CiudadFacturacion = "Santiago";
+            EnvioDTE envio = new GH_Factura().getEnvioDTE(f, cl, new BD_Empresa().getDirecciones(codEmpresa, "Código Empresa", true, ""), null);
+            return BaseDatos.Ejecutar("INSERT INTO factura (cod_empresa, tipo_dt, numero_factura, electronica, fecha, rut_cliente, dv_cliente, " +
+                "razon_social_cliente, neto, iva, total, fecha_vencimiento, dte) VALUES (" + codEmpresa + ", 33, 3, 1, CURDATE(), 12345678, '5', " +
+                "'Deudor de Prueba', 10000, 1900, 11900, CURDATE() + INTERVAL 30 DAY, '" + envio.DTEincluidos[0].DTETimbradoFirmado.Replace("'", "''") + "');" +
+                "SELECT LAST_INSERT_ID();");
+        }
+
+        [Fact]
+        public void Cesion_de_factura_electronica_firma_el_AEC_lo_sube_al_SII_y_se_encuentra()
+        {
+            PrepararEmisor();
+            string codFactura = FacturaElectronica();
+            using (G_Cesiones g = new G_Cesiones())
+            {
+                g.Show();
+                Escribir(g, "textBox_buscar", nombre);
+                Clic(g, "button_buscar");
+                DataGridView grilla = Dialogos.Control<DataGridView>(g, "dataGridView_facturas");
+                DataGridViewRow fila = Assert.Single(grilla.Rows.Cast<DataGridViewRow>());
+                grilla.CurrentCell = fila.Cells["Código Factura"];
+                Assert.Equal(new[] { "11900", "1" }, new[] { "textBox_montoCesion", "textBox_secuencia" }.Select(c => Dialogos.Control<Control>(g, c).Text));
+                Escribir(g, "textBox_nombreContacto", "Ana Pérez", "textBox_telefonoContacto", "+56 2 2222 3333", "textBox_emailContacto", "ana@cedente.example",
+                    "textBox_emailCedente", "cobranza@cedente.example", "textBox_rutAutorizado", "11111111-1", "textBox_nombreAutorizado", "Ana Pérez",
+                    "textBox_rutCesionario", "96666666-7", "textBox_nombreCesionario", "Factoring Ñuble S.A.", "textBox_direccionCesionario", "Huérfanos 100",
+                    "textBox_emailCesionario", "cesiones@factoring.example", "textBox_emailDeudor", "pagos@deudor.example");
+                Clic(g, "button_ceder");
+                Assert.Equal(new[] { "Información" }, Dialogos.Titulos);
+                Assert.Contains("Track ID", Dialogos.Mensajes[0]);
+
+                // Ceder más que el total de la factura se rechaza y no se guarda.
+                Dialogos.Cerrar();
+                Assert.Equal("2", Dialogos.Control<TextBox>(g, "textBox_secuencia").Text);
+                Escribir(g, "textBox_montoCesion", "11901");
+                Clic(g, "button_ceder");
+                Assert.Equal(new[] { "Error" }, Dialogos.Titulos);
+                Assert.Contains("no puede ser mayor que el monto del documento", Dialogos.Mensajes[0]);
+            }
+
+            DataRow cesion = Assert.Single(new BD_Cesion().getCesion(codFactura, "Código Factura", "", false, "").Rows.Cast<DataRow>());
+            Assert.Equal("1 3 11900 96666666-7 Deudor de Prueba", string.Join(" ", cesion["Secuencia"], cesion["Folio"], cesion["Monto Cesión"], cesion["Rut Cesionario"], cesion["Deudor"]));
+            XmlDocument aec = new XmlDocument();
+            aec.PreserveWhitespace = true;
+            aec.LoadXml(cesion["XML Cesion"].ToString());
+            XmlNodeList firmas = aec.GetElementsByTagName("Signature", "http://www.w3.org/2000/09/xmldsig#");
+            Assert.Equal(4, firmas.Count);
+            foreach (XmlElement firma in firmas)
+                Assert.True(Firma.VerificarFirmaXml(aec, firma), firma.ParentNode.LocalName);
+            Assert.Equal(rut, aec.GetElementsByTagName("RutCedente")[0].InnerText);
+            Assert.Equal("11900", aec.GetElementsByTagName("MontoCesion")[0].InnerText);
+            Assert.StartsWith("Se declara bajo juramento que Comercial " + nombre, aec.GetElementsByTagName("DeclaracionJurada")[0].InnerText);
+        }
+    }
+}
