@@ -117,8 +117,8 @@ namespace Ventas
             System.Xml.XmlDocument aec = new System.Xml.XmlDocument();
             aec.LoadXml(fila.Cells["XML Cesion"].Value.ToString());
             Form ventana = new Form() { Text = "AEC de la cesión " + fila.Cells["Código Cesion"].Value, ClientSize = new System.Drawing.Size(800, 600), StartPosition = FormStartPosition.CenterParent };
-            ventana.Controls.Add(new TextBox() { Name = "textBox_aec", Multiline = true, ReadOnly = true, WordWrap = false, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill,
-                Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 9), Text = dte.Helper.IndentarXML(aec, false) });
+            ventana.Controls.Add(new TextBox() { Name = "textBox_aec", Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill,
+                Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 9), Text = dte.Helper.IndentarXML(aec, true) });
             ventana.Show(this);
         }
 

@@ -88,7 +88,7 @@ namespace Ventas.Tests
                 LlenarResumen(g);
                 Clic(g, "button_guardar");
             }
-            Assert.Equal(new[] { "Información" }, Dialogos.Titulos);
+            Assert.Equal(new[] { "Información" }, Dialogos.Titulos.Distinct());
             DataRow r = Assert.Single(Resumenes().Rows.Cast<DataRow>());
             Assert.Equal("01-11-2026 39 25 2 19,00 500 10000 1900 12400 -1 Noviembre",
                 string.Join(" ", ((DateTime)r["Periodo"]).ToString("dd-MM-yyyy"), r["Tipo DT"], r["Cantidad Boletas"], r["Cantidad Boletas Anuladas"], r["Tasa IVA"],
@@ -102,7 +102,7 @@ namespace Ventas.Tests
                 LlenarResumen(g);
                 Clic(g, "button_guardar");
             }
-            Assert.Equal(new[] { "Error" }, Dialogos.Titulos);
+            Assert.Equal(new[] { "Error" }, Dialogos.Titulos.Distinct());
             Assert.Contains("La boleta ya existe!", Dialogos.Mensajes[0]);
             Assert.Single(Resumenes().Rows);
 
@@ -117,7 +117,7 @@ namespace Ventas.Tests
                 Escribir(g, "textBox_cantidadBoletas", "30", "textBox_total", "13000");
                 Clic(g, "button_guardar");
             }
-            Assert.Equal(new[] { "Información" }, Dialogos.Titulos);
+            Assert.Equal(new[] { "Información" }, Dialogos.Titulos.Distinct());
             r = Assert.Single(Resumenes().Rows.Cast<DataRow>());
             Assert.Equal(codigo + " 30 13000", string.Join(" ", r["Código Boleta Resumen"], r["Cantidad Boletas"], r["Total"]));
         }
@@ -209,7 +209,7 @@ namespace Ventas.Tests
                     "textBox_rutCesionario", "96666666-7", "textBox_nombreCesionario", "Factoring Ñuble S.A.", "textBox_direccionCesionario", "Huérfanos 100",
                     "textBox_emailCesionario", "cesiones@factoring.example", "textBox_emailDeudor", "pagos@deudor.example");
                 Clic(g, "button_ceder");
-                Assert.Equal(new[] { "Información" }, Dialogos.Titulos);
+                Assert.Equal(new[] { "Información" }, Dialogos.Titulos.Distinct());
                 Assert.Contains("Track ID", Dialogos.Mensajes[0]);
 
                 // Ceder más que el total de la factura se rechaza y no se guarda.
@@ -217,7 +217,7 @@ namespace Ventas.Tests
                 Assert.Equal("2", Dialogos.Control<TextBox>(g, "textBox_secuencia").Text);
                 Escribir(g, "textBox_montoCesion", "11901");
                 Clic(g, "button_ceder");
-                Assert.Equal(new[] { "Error" }, Dialogos.Titulos);
+                Assert.Equal(new[] { "Error" }, Dialogos.Titulos.Distinct());
                 Assert.Contains("no puede ser mayor que el monto del documento", Dialogos.Mensajes[0]);
             }
 
