@@ -416,6 +416,7 @@ BEGIN
       SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'Opción no válida para el envio DTE';
     END IF;
   END IF;
+  CALL registrar(opcion, CONCAT('Envío DTE ', v_cod));
   SELECT v_cod AS [Código EnvioDTE];
 END //
 DELIMITER ;

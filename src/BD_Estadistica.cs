@@ -168,6 +168,11 @@ namespace Ventas
             return ConsultaBD.BuscarCualquierColumna(columna, filtroValor, string.Empty, filtroAdicional, "order by [Fecha Guía] desc", "getProductosVendidos", "[Código Producto]", primeros200, S_ConexionBD.getConexion());
         }
 
+        internal DataTable getProductosVendidosFactura(string filtroValor, string columna, string filtroAdicional, bool primeros200)
+        {
+            return ConsultaBD.BuscarCualquierColumna(columna, filtroValor, string.Empty, filtroAdicional, "order by [Fecha Factura] desc", "getProductosVendidosFactura", "[Código Producto]", primeros200, S_ConexionBD.getConexion());
+        }
+
         internal DataTable getProductosVendidosTotalizados(string filtroValor, string columna, string filtroAdicional, bool primeros200)
         {
             try
