@@ -21,8 +21,6 @@ namespace Ventas
 
         private void InitializeComponent()
         {
-            ChartArea chartArea1 = new ChartArea();
-            Series series1 = new Series();
             this.label1 = new Label();
             this.comboBox_cliente = new ComboBox();
             this.label2 = new Label();
@@ -32,7 +30,6 @@ namespace Ventas
             this.button_graficar = new Button();
             this.chart_ventas = new Chart();
             this.button_cerrar = new Button();
-            ((System.ComponentModel.ISupportInitialize)(this.chart_ventas)).BeginInit();
             this.SuspendLayout();
             this.label1.AutoSize = true;
             this.label1.Location = new Point(12, 15);
@@ -67,19 +64,13 @@ namespace Ventas
             this.button_graficar.Text = "Graficar";
             this.button_graficar.Name = "button_graficar";
             this.button_graficar.Click += new System.EventHandler(this.button_graficar_Click);
-            chartArea1.Name = "ChartArea1";
-            this.chart_ventas.ChartAreas.Add(chartArea1);
-            series1.ChartArea = "ChartArea1";
-            series1.ChartType = SeriesChartType.Column;
-            series1.Name = "Ventas Netas";
-            series1.IsValueShownAsLabel = true;
-            this.chart_ventas.Series.Add(series1);
             this.chart_ventas.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
+            this.chart_ventas.BackColor = Color.White;
             this.chart_ventas.Location = new Point(12, 44);
             this.chart_ventas.Size = new Size(760, 360);
             this.chart_ventas.TabIndex = 4;
             this.chart_ventas.Name = "chart_ventas";
-            this.chart_ventas.PostPaint += new System.EventHandler<ChartPaintEventArgs>(this.chart_ventas_PostPaint);
+            this.chart_ventas.Paint += new PaintEventHandler(this.chart_ventas_Paint);
             this.button_cerrar.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Right));
             this.button_cerrar.Location = new Point(682, 413);
             this.button_cerrar.Size = new Size(90, 25);
@@ -105,7 +96,6 @@ namespace Ventas
             this.Controls.Add(this.button_cerrar);
             this.Name = "G_Grafico3";
             this.Text = "Estadísticas: Ventas Netas Mensuales";
-            ((System.ComponentModel.ISupportInitialize)(this.chart_ventas)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
         }

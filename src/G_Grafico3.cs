@@ -3,7 +3,6 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using System.Windows.Forms.DataVisualization.Charting;
 using Util;
 
 namespace Ventas
@@ -31,16 +30,17 @@ namespace Ventas
             }
         }
 
+        /// <summary>
+        /// Las ventas del último gráfico: [Fecha] (aaaa-mm) y [Ventas Netas].
+        /// </summary>
+        internal DataTable ventas;
+
         private void button_graficar_Click(object sender, EventArgs e)
         {
             try
             {
                 Cursor = Cursors.WaitCursor;
-                DataTable ventas = new BD_Estadistica().getVentasMensuales(comboBox_cliente.Text, maskedTextBox_desde.Text, maskedTextBox_hasta.Text);
-                Series serie = chart_ventas.Series["Ventas Netas"];
-                serie.Points.Clear();
-                foreach (DataRow r in ventas.Rows)
-                    serie.Points.AddXY(r["Fecha"].ToString(), Convert.ToDouble(r["Ventas Netas"]));
+                ventas = new BD_Estadistica().getVentasMensuales(comboBox_cliente.Text, maskedTextBox_desde.Text, maskedTextBox_hasta.Text);
                 chart_ventas.Invalidate();
             }
             catch (Exception ex)
@@ -54,27 +54,26 @@ namespace Ventas
         }
 
         /// <summary>
-        /// El Chart de Mono no dibuja las series: allí las columnas se dibujan aquí, con su mes y su monto.
+        /// El Chart de Mono no agrega series ni puntos (lanza NotImplementedException) y no dibuja datos: las columnas
+        /// de cada mes, con su monto, se dibujan sobre él.
         /// </summary>
-        private void chart_ventas_PostPaint(object sender, ChartPaintEventArgs e)
+        private void chart_ventas_Paint(object sender, PaintEventArgs e)
         {
-            Series serie = e.ChartElement as Series;
-            if (serie == null || Type.GetType("Mono.Runtime") == null || serie.Points.Count == 0)
+            if (ventas == null || ventas.Rows.Count == 0)
                 return;
-            Graphics g = e.ChartGraphics.Graphics;
             Rectangle area = Rectangle.Inflate(chart_ventas.ClientRectangle, -30, -30);
-            double maximo = Math.Max(1, serie.Points.Max(p => p.YValues[0]));
-            int ancho = area.Width / serie.Points.Count;
-            for (int i = 0; i < serie.Points.Count; i++)
+            double maximo = Math.Max(1, ventas.Rows.Cast<DataRow>().Max(r => Convert.ToDouble(r["Ventas Netas"])));
+            int ancho = area.Width / ventas.Rows.Count;
+            for (int i = 0; i < ventas.Rows.Count; i++)
             {
-                DataPoint p = serie.Points[i];
-                int alto = (int)(p.YValues[0] / maximo * (area.Height - 20));
+                double monto = Convert.ToDouble(ventas.Rows[i]["Ventas Netas"]);
+                int alto = (int)(Math.Max(0, monto) / maximo * (area.Height - 20));
                 Rectangle barra = new Rectangle(area.Left + i * ancho + ancho / 6, area.Bottom - alto, ancho * 2 / 3, alto);
-                g.FillRectangle(Brushes.SteelBlue, barra);
-                g.DrawString(p.AxisLabel, Font, Brushes.Black, barra.Left, area.Bottom + 4);
-                g.DrawString(p.YValues[0].ToString("N0"), Font, Brushes.Black, barra.Left, barra.Top - 16);
+                e.Graphics.FillRectangle(Brushes.SteelBlue, barra);
+                e.Graphics.DrawString(ventas.Rows[i]["Fecha"].ToString(), Font, Brushes.Black, barra.Left, area.Bottom + 4);
+                e.Graphics.DrawString(monto.ToString("N0"), Font, Brushes.Black, barra.Left, barra.Top - 16);
             }
-            g.DrawLine(Pens.Black, area.Left, area.Bottom, area.Right, area.Bottom);
+            e.Graphics.DrawLine(Pens.Black, area.Left, area.Bottom, area.Right, area.Bottom);
         }
 
         private void button_cerrar_Click(object sender, EventArgs e)

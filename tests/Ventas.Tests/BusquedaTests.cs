@@ -50,8 +50,7 @@ namespace Ventas.Tests
         [Fact]
         public void Centro_de_busquedas_encuentra_un_cliente_por_Contiene_en_cualquier_columna_y_en_una()
         {
-            BaseDatos.Ejecutar("INSERT INTO cliente (rut, dv, razon_social, nombre_fantasia) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) +
-                "', 'Cliente Búsqueda " + numero + "', 'Fantasía " + numero + "');");
+            Cliente();
             using (G_CentroBusquedas g = new G_CentroBusquedas())
             {
                 g.Show();
@@ -62,17 +61,90 @@ namespace Ventas.Tests
             }
         }
 
-        [Fact]
-        public void Registro_de_actividades_muestra_el_envio_guardado_por_el_usuario()
+        /// <summary>Cliente de la prueba, con nombre de fantasía propio; devuelve su código.</summary>
+        private string Cliente()
         {
-            string codigo = new BD_EnvioDTE().setEnvioDTE(new Obj_EnvioDTE { RutEmisor = "76123456-0", FechaEnvio = DateTime.Now }, "Guardar");
+            return BaseDatos.Ejecutar("INSERT INTO cliente (rut, dv, razon_social, nombre_fantasia) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) +
+                "', 'Cliente Búsqueda " + numero + "', 'Fantasía " + numero + "'); SELECT LAST_INSERT_ID();");
+        }
+
+        /// <summary>Factura del cliente de la prueba; devuelve su código.</summary>
+        private string Factura(string cliente, string fecha, long neto, long total, int vigente = 1)
+        {
+            return BaseDatos.Ejecutar("INSERT INTO factura (cod_empresa, tipo_dt, fecha, cod_cliente, rut_cliente, dv_cliente, razon_social_cliente, " +
+                "neto, iva, total, vigente) VALUES (1, 33, '" + fecha + "', " + cliente + ", " + numero + ", '" + BaseDatos.Dv(numero) + "', 'Cliente Búsqueda " +
+                numero + "', " + neto + ", " + (total - neto) + ", " + total + ", " + vigente + "); SELECT LAST_INSERT_ID();");
+        }
+
+        [Fact]
+        public void Centro_de_busquedas_encuentra_facturas_por_Mayor_que_en_el_total_y_sus_productos_vendidos()
+        {
+            string cliente = Cliente();
+            long total = 3000000000L + numero;
+            string menor = Factura(cliente, "2026-05-02", total - 100, total);
+            string mayor = Factura(cliente, "2026-05-03", total - 99, total + 1);
+            BaseDatos.Ejecutar("INSERT INTO detalle_factura (cod_factura, cod_producto, descripcion, cantidad, precio_neto) VALUES (" + mayor + ", 1001, 'Botella', 3, 5990);");
+            using (G_CentroBusquedas g = new G_CentroBusquedas())
+            {
+                g.Show();
+                DataGridView facturas = Buscar(g, "Facturas", "Total", "Mayor que", total.ToString());
+                Assert.Contains(mayor, Columna(facturas, "Código Factura"));
+                Assert.DoesNotContain(menor, Columna(facturas, "Código Factura"));
+                Assert.All(Columna(facturas, "Total"), t => Assert.True(long.Parse(t) > total));
+
+                DataGridView productos = Buscar(g, "Productos Vendidos (Factura)", "Código Factura", "Igual a", mayor);
+                Assert.Equal(new[] { "Aceite de oliva 3,00" }, productos.Rows.Cast<DataGridViewRow>()
+                    .Select(r => r.Cells["Producto"].Value + " " + r.Cells["Cantidad Producto"].FormattedValue));
+                Assert.Empty(Dialogos.Mensajes);
+            }
+        }
+
+        private static string[] Ventas(G_Grafico3 g)
+        {
+            return g.ventas.Rows.Cast<System.Data.DataRow>().Select(r => r["Fecha"] + " " + r["Ventas Netas"]).ToArray();
+        }
+
+        [Fact]
+        public void Estadisticas_grafican_las_ventas_netas_mensuales_del_cliente_entre_las_fechas()
+        {
+            string cliente = Cliente();
+            Factura(cliente, "2026-01-15", 1000, 1190);
+            Factura(cliente, "2026-01-20", 500, 595);
+            Factura(cliente, "2026-03-05", 2000, 2380);
+            Factura(cliente, "2026-03-06", 9999, 11899, 0);
+            using (G_Grafico3 g = new G_Grafico3())
+            {
+                g.Show();
+                Dialogos.Control<ComboBox>(g, "comboBox_cliente").SelectedItem = "Fantasía " + numero;
+                Dialogos.Control<Button>(g, "button_graficar").PerformClick();
+                Assert.Equal(new[] { "2026-01 1500", "2026-03 2000" }, Ventas(g));
+
+                Dialogos.Control<MaskedTextBox>(g, "maskedTextBox_desde").Text = "01-02-2026";
+                Dialogos.Control<MaskedTextBox>(g, "maskedTextBox_hasta").Text = "31-12-2026";
+                Dialogos.Control<Button>(g, "button_graficar").PerformClick();
+                Assert.Equal(new[] { "2026-03 2000" }, Ventas(g));
+                Assert.Empty(Dialogos.Mensajes);
+            }
+        }
+
+        [Fact]
+        public void Registro_de_actividades_muestra_la_guia_guardada_por_el_usuario()
+        {
+            Obj_Cliente cl = new Obj_Cliente();
+            cl.CodCliente = Cliente();
+            cl.Rut = numero.ToString();
+            cl.Dv = BaseDatos.Dv(numero).ToString();
+            Obj_GuiaDespacho guia = new Obj_GuiaDespacho();
+            guia.TipoDT = 50;
+            guia.Fecha = DateTime.Today;
+            string codigo = new BD_GuiaDespacho().setGuiaDespacho(guia, new Obj_Empresa { CodEmpresa = 1 }, cl, new Obj_Sucursal(), Listados.Opciones.Insertar);
             using (G_Registro g = new G_Registro())
             {
                 g.Show();
                 Dialogos.Control<ComboBox>(g, "comboBox_usuario").SelectedItem = "prueba_busquedas";
                 Dialogos.Control<Button>(g, "button_buscar").PerformClick();
                 DataGridViewRow fila = Dialogos.Control<DataGridView>(g, "dataGridView_registro").Rows[0];
-                Assert.Equal(new[] { "prueba_busquedas", "Guardar", "Envío DTE " + codigo },
+                Assert.Equal(new[] { "prueba_busquedas", "Insertar", "Guía de despacho " + codigo },
                     new[] { "Usuario", "Acción", "Documento" }.Select(c => fila.Cells[c].Value.ToString()));
                 Assert.Empty(Dialogos.Mensajes);
             }
