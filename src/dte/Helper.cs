@@ -84,8 +84,10 @@ namespace dte
             Tipos.TipoDocumentoEnvioSII tipo = Tipos.TipoDocumentoEnvioSII.EnvioDTE)
         {
             XmlNodeList envia = documento.GetElementsByTagName("RutEnvia"), emisor = documento.GetElementsByTagName("RutEmisor");
+            if (emisor.Count == 0)
+                emisor = documento.GetElementsByTagName("RutEmisorLibro");
             if (envia.Count == 0 || emisor.Count == 0)
-                throw new Exception("El documento no tiene carátula con RutEnvia y RutEmisor.");
+                throw new Exception("El documento no tiene carátula con RutEnvia y RutEmisor (o RutEmisorLibro).");
             string[] rutEnvia = Formato.Rut(envia[0].InnerText).Split('-'), rutEmisor = Formato.Rut(emisor[0].InnerText).Split('-');
             byte[] archivo = Firma.ISO88591.GetBytes(DTE.Declaracion + documento.DocumentElement.OuterXml);
 

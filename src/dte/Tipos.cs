@@ -124,7 +124,9 @@ namespace dte
         public enum TipoDocumentoEnvioSII
         {
             [Description("Envío de DTE")] EnvioDTE,
-            [Description("Set de documentos")] Set
+            [Description("Set de documentos")] Set,
+            [Description("Libro de compras y ventas")] LibroCompraVenta,
+            [Description("Libro de guías")] LibroGuia
         }
 
         public static string GetDescription(Enum value)

@@ -1,6 +1,6 @@
 // Stand-in for the SII (Servicio de Impuestos Internos) web services, for running the program on this
 // machine. HTTP on 127.0.0.1:8088 (SII_PUERTO): CrSeed.jws / GetTokenFromSeed.jws (SOAP), DTEUpload
-// (multipart, answers RECEPCIONDTE), and GET /caf?rut=&tipo=&desde=&hasta=[&razon=] handing out a CAF
+// (multipart, answers RECEPCIONDTE; an EnvioDTE or a book: LibroCompraVenta, LibroGuia), and GET /caf?rut=&tipo=&desde=&hasta=[&razon=] handing out a CAF
 // signed with the stand-in's own key. After an accepted upload it mails the RESULTADO_ENVIO, as SII
 // does, to sistema@empresa.example by SMTP on 127.0.0.1:2525 (skipped if nothing listens).
 // State under ${VENTAS_RUN:-/tmp/ventas-run}/sii/: clave_sii.pem, contador.txt, recibidos/.
@@ -243,6 +243,8 @@ class Sii
         ns.AddNamespace("s", NsSii);
         try { doc.LoadXml(xml); }
         catch (Exception ex) { return Recepcion(rutSender, rutCompany, nombre, 7, null, "XML mal formado: " + ex.Message); }
+        if (doc.DocumentElement.LocalName == "LibroCompraVenta" || doc.DocumentElement.LocalName == "LibroGuia")
+            return UploadLibro(doc, ns, rutSender, rutCompany, nombre, xml);
         XmlElement set = (XmlElement)doc.SelectSingleNode("/s:EnvioDTE/s:SetDTE[@ID]", ns);
         XmlNode car = set?.SelectSingleNode("s:Caratula", ns);
         if (set == null || car == null || set.SelectNodes("s:DTE", ns).Count == 0)
@@ -255,14 +257,7 @@ class Sii
         if (error != null)
             return Recepcion(rutSender, rutCompany, nombre, 8, null, "Firma del SetDTE: " + error);
 
-        string track;
-        lock (candado)
-        {
-            string cont = Path.Combine(dir, "contador.txt");
-            long n = File.Exists(cont) ? long.Parse(File.ReadAllText(cont).Trim()) + 1 : 1000000001;
-            File.WriteAllText(cont, n.ToString());
-            track = n.ToString();
-        }
+        string track = NuevoTrack();
         string recepcion = Recepcion(rutSender, rutCompany, nombre, 0, track, null);
         File.WriteAllText(Path.Combine(recibidos, track + "_envio.xml"), xml, Latin1);
         File.WriteAllText(Path.Combine(recibidos, track + "_recepcion.xml"), recepcion, Latin1);
@@ -270,6 +265,90 @@ class Sii
         DateTime recibido = DateTime.Now;
         Task.Run(() => Revisar(doc, ns, track, rutEmisor, rutEnvia, recibido));
         return recepcion;
+    }
+
+    static string NuevoTrack()
+    {
+        lock (candado)
+        {
+            string cont = Path.Combine(dir, "contador.txt");
+            long n = File.Exists(cont) ? long.Parse(File.ReadAllText(cont).Trim()) + 1 : 1000000001;
+            File.WriteAllText(cont, n.ToString());
+            return n.ToString();
+        }
+    }
+
+    // ---------- libros (LibroCompraVenta, LibroGuia) ----------
+
+    /// <summary>Un libro se recibe como un envío: carátula con RutEmisorLibro y RutEnvia, EnvioLibro firmado; track y resultado por correo.</summary>
+    static string UploadLibro(XmlDocument doc, XmlNamespaceManager ns, string rutSender, string rutCompany, string nombre, string xml)
+    {
+        string raiz = doc.DocumentElement.LocalName;
+        XmlElement envio = (XmlElement)doc.SelectSingleNode("/s:" + raiz + "/s:EnvioLibro[@ID]", ns);
+        XmlNode car = envio?.SelectSingleNode("s:Caratula", ns);
+        if (envio == null || car == null)
+            return Recepcion(rutSender, rutCompany, nombre, 7, null, "No es un " + raiz + " con EnvioLibro y Caratula");
+        string rutEmisor = car.SelectSingleNode("s:RutEmisorLibro", ns)?.InnerText, rutEnvia = car.SelectSingleNode("s:RutEnvia", ns)?.InnerText;
+        if (rutEmisor != rutCompany || rutEnvia != rutSender)
+            return Recepcion(rutSender, rutCompany, nombre, 1, null, "rutCompany/rutSender no coinciden con la caratula (" + rutEmisor + ", " + rutEnvia + ")");
+        XmlElement firma = FirmaDe(doc.DocumentElement);
+        string error = firma == null ? "El libro no esta firmado" : VerificarXml(doc, firma, "#" + envio.GetAttribute("ID"));
+        if (error != null)
+            return Recepcion(rutSender, rutCompany, nombre, 8, null, "Firma del libro: " + error);
+        string track = NuevoTrack(), recepcion = Recepcion(rutSender, rutCompany, nombre, 0, track, null);
+        File.WriteAllText(Path.Combine(recibidos, track + "_libro.xml"), xml, Latin1);
+        File.WriteAllText(Path.Combine(recibidos, track + "_recepcion.xml"), recepcion, Latin1);
+        Log(raiz + " recibido, track " + track + " de " + rutCompany);
+        DateTime recibido = DateTime.Now;
+        Task.Run(() => RevisarLibro(envio, ns, raiz, track, rutEmisor, rutEnvia, recibido));
+        return recepcion;
+    }
+
+    /// <summary>El libro está cuadrado si los totales del resumen coinciden con la suma de sus detalles (por tipo de documento, o de las guías de venta).</summary>
+    static void RevisarLibro(XmlElement envio, XmlNamespaceManager ns, string raiz, string track, string rutEmisor, string rutEnvia, DateTime recibido)
+    {
+        try
+        {
+            long N(XmlNode n, string r) => long.TryParse(n?.SelectSingleNode(r, ns)?.InnerText, out long v) ? v : 0;
+            var detalles = envio.SelectNodes("s:Detalle", ns).Cast<XmlElement>().ToList();
+            var revision = new List<(string tipo, int informados, string error)>();
+            if (raiz == "LibroCompraVenta")
+                foreach (XmlElement tot in envio.SelectNodes("s:ResumenPeriodo/s:TotalesPeriodo", ns))
+                {
+                    string tipo = tot.SelectSingleNode("s:TpoDoc", ns)?.InnerText ?? "?";
+                    var docs = detalles.Where(d => d.SelectSingleNode("s:TpoDoc", ns)?.InnerText == tipo && d.SelectSingleNode("s:Anulado", ns) == null).ToList();
+                    string e = docs.Count != N(tot, "s:TotDoc") ? "TotDoc no coincide con el detalle"
+                        : docs.Sum(d => N(d, "s:MntTotal")) != N(tot, "s:TotMntTotal") ? "TotMntTotal no coincide con el detalle"
+                        : docs.Sum(d => N(d, "s:MntNeto")) != N(tot, "s:TotMntNeto") ? "TotMntNeto no coincide con el detalle" : null;
+                    revision.Add((tipo, docs.Count, e));
+                }
+            else
+            {
+                XmlNode res = envio.SelectSingleNode("s:ResumenPeriodo", ns);
+                var ventas = detalles.Where(d => d.SelectSingleNode("s:TpoOper", ns)?.InnerText == "1" && d.SelectSingleNode("s:Anulado", ns) == null).ToList();
+                string e = ventas.Count != N(res, "s:TotGuiaVenta") || ventas.Sum(d => N(d, "s:MntTotal")) != N(res, "s:TotMntGuiaVta")
+                    ? "Los totales de guias de venta no coinciden con el detalle" : null;
+                revision.Add(("52", detalles.Count, e));
+            }
+            bool cuadrado = revision.All(r => r.error == null);
+            string estado = cuadrado ? "LOK - Libro Cuadrado" : "LRH - Libro Rechazado";
+            StringBuilder est = new StringBuilder(), txt = new StringBuilder();
+            foreach (var r in revision)
+            {
+                est.Append("<SUBTOTAL><TIPODOC>" + r.tipo + "</TIPODOC><INFORMADO>" + r.informados + "</INFORMADO><ACEPTA>" + (r.error == null ? r.informados : 0) +
+                    "</ACEPTA><RECHAZO>" + (r.error == null ? 0 : r.informados) + "</RECHAZO><REPARO>0</REPARO></SUBTOTAL>");
+                txt.Append("Tipo " + r.tipo + ": informados " + r.informados + (r.error == null ? ", cuadrado" : ", rechazado (" + r.error + ")") + "\r\n");
+            }
+            string resultado = "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?>\n<RESULTADO_ENVIO><IDENTIFICACION><RUTEMISOR>" + rutEmisor + "</RUTEMISOR><RUTENVIA>" + rutEnvia +
+                "</RUTENVIA><TRACKID>" + track + "</TRACKID><TMSTRECEPCION>" + recibido.ToString("yyyy-MM-dd HH:mm:ss") + "</TMSTRECEPCION><ESTADO>" + estado +
+                "</ESTADO></IDENTIFICACION><ESTADISTICA>" + est + "</ESTADISTICA></RESULTADO_ENVIO>\n";
+            string texto = "Resultado de la revision del libro " + track + " (" + raiz + ")\r\nRut Emisor: " + rutEmisor + "\r\nRut Envia: " + rutEnvia +
+                "\r\nRecibido: " + recibido.ToString("yyyy-MM-dd HH:mm:ss") + "\r\nEstado: " + estado + "\r\n" + txt;
+            File.WriteAllText(Path.Combine(recibidos, track + "_resultado.xml"), resultado, Latin1);
+            Log("libro " + track + " revisado: " + estado);
+            Correo(track, rutEmisor, resultado, texto);
+        }
+        catch (Exception ex) { Log("error al revisar el libro " + track + ": " + ex); }
     }
 
     /// <summary>Revisa cada DTE (firma, timbre, folio, montos), guarda el RESULTADO_ENVIO y lo envía por correo.</summary>
