@@ -6,7 +6,7 @@ SET sql_mode = 'MSSQL';
 CREATE OR REPLACE VIEW getLibroVentasDetalle AS
 SELECT f.cod_empresa AS [Código Empresa], e.nombre_fantasia AS [Empresa], DATE_FORMAT(f.fecha, '%Y-%m') AS [Periodo],
        f.tipo_dt AS [Tipo Documento], f.numero_factura AS [Número Documento], f.fecha AS [Fecha Documento],
-       CONCAT(f.rut_cliente, '-', f.dv_cliente) AS [Rut Receptor], f.razon_social_cliente AS [Razón Social Receptor],
+       CONCAT(f.rut_cliente, '-', f.dv_cliente) AS [Rut Receptor], LEFT(f.razon_social_cliente, 50) AS [Razón Social Receptor],
        IF(f.vigente = 1, NULL, 'A') AS [Anulado], IF(COALESCE(f.iva, 0) <> 0, 19, NULL) AS [Tasa Impuesto],
        COALESCE(f.total_exento, 0) AS [Monto Exento], COALESCE(f.neto, 0) AS [Monto Neto], COALESCE(f.iva, 0) AS [Monto IVA],
        COALESCE(f.total, 0) AS [Monto Total]
@@ -14,7 +14,7 @@ FROM factura f JOIN empresa e ON e.cod_empresa = f.cod_empresa
 WHERE f.numero_factura IS NOT NULL
 UNION ALL
 SELECT n.cod_empresa, e.nombre_fantasia, DATE_FORMAT(n.fecha_nota, '%Y-%m'), n.tipo_documento, n.numero_nota, n.fecha_nota,
-       CONCAT(n.rut_cliente, '-', n.dv_cliente), n.razon_social_cliente, IF(n.vigente = 1, NULL, 'A'),
+       CONCAT(n.rut_cliente, '-', n.dv_cliente), LEFT(n.razon_social_cliente, 50), IF(n.vigente = 1, NULL, 'A'),
        IF(COALESCE(n.iva, 0) <> 0, 19, NULL), COALESCE(n.total_exento, 0), COALESCE(n.neto, 0), COALESCE(n.iva, 0),
        COALESCE(n.total, 0)
 FROM nota n JOIN empresa e ON e.cod_empresa = n.cod_empresa
@@ -74,7 +74,7 @@ CREATE OR REPLACE VIEW getLibroGuiasPreDetalle AS
 SELECT g.cod_guia AS [Código Guía], g.cod_empresa AS [Código Empresa], e.nombre_fantasia AS [Empresa],
        DATE_FORMAT(g.fecha, '%Y-%m') AS [Periodo], g.numero_guia AS [Número Documento], IF(g.vigente = 1, NULL, 2) AS [Anulado],
        COALESCE(g.tipo_guia, 1) AS [Tipo Guía], g.fecha AS [Fecha Documento], CONCAT(g.rut_cliente, '-', g.dv_cliente) AS [Rut Receptor],
-       g.razon_social_cliente AS [Razón Social Receptor], COALESCE(g.neto, 0) AS [Monto Neto],
+       LEFT(g.razon_social_cliente, 50) AS [Razón Social Receptor], COALESCE(g.neto, 0) AS [Monto Neto],
        IF(COALESCE(g.iva, 0) <> 0, 19, NULL) AS [Tasa Impuesto], COALESCE(g.iva, 0) AS [Monto IVA], COALESCE(g.total, 0) AS [Monto Total]
 FROM guia_despacho g JOIN empresa e ON e.cod_empresa = g.cod_empresa
 WHERE g.tipo_dt = 52 AND g.numero_guia IS NOT NULL;

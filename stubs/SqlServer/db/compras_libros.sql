@@ -152,7 +152,7 @@ CREATE OR REPLACE VIEW Ventas.getDocumentosTributariosCompras AS
 SELECT d.cod_documento AS [Código Documento], e.cod_empresa AS [Código Empresa], e.nombre_fantasia AS [Empresa],
        DATE_FORMAT(d.fecha_documento, '%Y-%m') AS [Periodo], d.tipo_documento AS [Tipo Documento],
        d.numero_documento AS [Número Documento], d.fecha_documento AS [Fecha Documento], d.rut_emisor AS [Rut Emisor],
-       d.razon_social_emisor AS [Razón Social Emisor], d.anulado AS [Anulado], d.tasa_impuesto AS [Tasa Impuesto],
+       LEFT(d.razon_social_emisor, 50) AS [Razón Social Emisor], d.anulado AS [Anulado], d.tasa_impuesto AS [Tasa Impuesto],
        d.monto_exento AS [Monto Exento], d.monto_neto AS [Monto Neto], d.monto_iva AS [Monto IVA], d.monto_total AS [Monto Total],
        d.tipo_impuesto AS [Tipo Impuesto], d.cod_iva_no_recuperable AS [Código IVA No Recuperable],
        d.monto_iva_no_recuperable AS [Monto IVA No Recuperable], d.iva_uso_comun AS [IVA Uso Común],
