@@ -664,9 +664,8 @@ namespace Ventas
             }
             set
             {
-                // This limit is ten characters, unlike the fifty allowed for the issuer name.
-                // Longer receiver names throw.
-                int largo = 10;
+                // Fifty characters, as for the issuer name.
+                int largo = 50;
 
                 if (value == null)
                     _RazonSocialReceptor = DBNull.Value;

@@ -1,0 +1,337 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography.X509Certificates;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using System.Xml;
+using dte;
+using Util;
+using Ventas;
+using Xunit;
+
+namespace Ventas.Tests
+{
+    /// <summary>
+    /// Libros para el SII (ventas, compras, guías) y envíos DTE, por sus ventanas. Cada prueba crea su empresa con
+    /// certificado y documentos de noviembre de 2026; las ventanas filtran por la empresa elegida.
+    /// </summary>
+    public class LibroTests : IDisposable
+    {
+        private const string Clave = "Clave123";
+        private static readonly DateTime Periodo = new DateTime(2026, 11, 1);
+        private readonly string carpeta = Path.Combine(Path.GetTempPath(), "libro_" + Guid.NewGuid().ToString("N"));
+        private readonly int numero;
+        private readonly string rut, nombre, codEmpresa;
+
+        public LibroTests()
+        {
+            Directory.CreateDirectory(carpeta);
+            Dialogos.Cerrar();
+            BaseDatos.CrearUsuario("prueba_libro", "Clave.123", 1);
+            BaseDatos.Conectar("prueba_libro", "Clave.123");
+            numero = 50000000 + new Random().Next(40000000);
+            rut = numero + "-" + BaseDatos.Dv(numero);
+            nombre = "Libros " + numero;
+            codEmpresa = BaseDatos.Ejecutar("INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
+                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
+                "codigo_actividad_economica, sitio_web) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) + "', 'Comercial " + nombre + " Ltda.', '" + nombre +
+                "', 'Venta de alimentos', 'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', '463020', 'www.empresa.example');" +
+                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
+                "SELECT cod_empresa FROM empresa WHERE rut=" + numero + ";");
+            Certificado();
+        }
+
+        public void Dispose()
+        {
+            new BD_Util().Desconectar();
+            Directory.Delete(carpeta, true);
+        }
+
+        /// <summary>Certificado de prueba guardado como lo hace Configuración > Certificados digitales, asignado a la empresa.</summary>
+        private void Certificado([CallerFilePath] string fuente = "")
+        {
+            string pfx = Path.Combine(carpeta, "firma.pfx");
+            string script = Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh");
+            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\" \"" + pfx + "\" " + Clave) { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+            }
+            byte[] datos = File.ReadAllBytes(pfx);
+            X509Certificate2 x509 = new X509Certificate2(datos, Clave);
+            Obj_Certificado ce = new Obj_Certificado();
+            ce.CodCertificado = null;
+            ce.NombreDescriptivo = nombre;
+            ce.NumeroSerie = x509.SerialNumber;
+            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
+            ce.RutPara = "11111111-1";
+            ce.ValidoDesde = x509.NotBefore;
+            ce.ValidoHasta = x509.NotAfter;
+            ce.CertificadoByte = datos;
+            ce.Contrasena = new S_Cifrado().Encriptar(Clave);
+            ce.Vigente = true;
+            new BD_Certificado().setCertificado(ce);
+            BaseDatos.Ejecutar("UPDATE empresa SET cod_certificado=(SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber + "') WHERE cod_empresa=" + codEmpresa + ";");
+        }
+
+        private void Elegir(Form g)
+        {
+            ComboBox empresas = Dialogos.Control<ComboBox>(g, "comboBox_empresa");
+            empresas.SelectedIndex = empresas.Items.Cast<DataRowView>().ToList().FindIndex(r => r["Código Empresa"].ToString() == codEmpresa);
+            Dialogos.Control<DateTimePicker>(g, "dateTimePicker_periodo").Value = Periodo.AddDays(9);
+        }
+
+        private void SinErrores()
+        {
+            Assert.True(!Dialogos.Titulos.Contains("Error"), string.Join("\n", Dialogos.Mensajes));
+        }
+
+        private static DataTable DeLaEmpresa(DataTable dt, string codEmpresa)
+        {
+            return new DataView(dt, "[Código Empresa] = " + codEmpresa, "", DataViewRowState.CurrentRows).ToTable();
+        }
+
+        private static DataRow Envio(object codEnvio)
+        {
+            return new BD_EnvioDTE().getEnvioDTE(codEnvio.ToString(), "Código EnvioDTE", true, "", "", true, null).Rows[0];
+        }
+
+        /// <summary>Como lo hace el programa: revisa el correo del sistema hasta encontrar el resultado del SII del envío.</summary>
+        private static DataRow Resultado(object codEnvio)
+        {
+            DataRow guardado = null;
+            for (int i = 0; i < 30 && (guardado == null || guardado["Factor Aceptación"] == DBNull.Value); i++)
+            {
+                Thread.Sleep(500);
+                Task.Run(() => new BD_EnvioDTE().ComprobarResultadosEnvioDTE()).Wait();
+                guardado = Envio(codEnvio);
+            }
+            return guardado;
+        }
+
+        [Fact]
+        public void Libro_de_ventas_del_periodo_totaliza_por_tipo_de_documento_y_el_SII_lo_acepta()
+        {
+            BaseDatos.Ejecutar("INSERT INTO factura (cod_empresa, tipo_dt, numero_factura, electronica, fecha, rut_cliente, dv_cliente, razon_social_cliente, neto, iva, total_exento, total) VALUES " +
+                "(" + codEmpresa + ", 33, 1, 1, '2026-11-05', 12345678, '5', 'Cliente Uno', 10000, 1900, 0, 11900)," +
+                "(" + codEmpresa + ", 33, 2, 1, '2026-11-20', 12345678, '5', 'Cliente Uno', 20000, 3800, 1000, 24800)," +
+                "(" + codEmpresa + ", 33, 3, 1, '2026-12-01', 12345678, '5', 'Otro mes', 5000, 950, 0, 5950);" +
+                "INSERT INTO nota (cod_empresa, tipo_documento, numero_nota, nota_electronica, fecha_nota, rut_cliente, dv_cliente, razon_social_cliente, neto, iva, total_exento, total) VALUES " +
+                "(" + codEmpresa + ", 61, 1, 1, '2026-11-25', 12345678, '5', 'Cliente Uno', 5000, 950, 0, 5950);");
+            using (G_LibroCompraVenta g = new G_LibroCompraVenta())
+            {
+                g.Show();
+                Elegir(g);
+                Dialogos.Control<Button>(g, "button_buscar").PerformClick();
+                Assert.Equal(3, Dialogos.Control<DataGridView>(g, "dataGridView_documentos").Rows.Count);
+                Dialogos.Control<Button>(g, "button_enviar").PerformClick();
+                SinErrores();
+                Assert.Equal(2, Dialogos.Control<DataGridView>(g, "dataGridView_libros").Rows.Count);
+            }
+
+            DataTable resumen = DeLaEmpresa(new BD_Estadistica().getLibroVentasResumenPeriodo("Periodo", "2026-11", "", "order by [Tipo Documento]"), codEmpresa);
+            Assert.Equal(new[] { "33 2 1000 30000 5700 36700", "61 1 0 5000 950 5950" }, resumen.Rows.Cast<DataRow>().Select(r => string.Join(" ",
+                r["Tipo Documento"], r["Total Documentos"], r["Monto Exento"], r["Monto Neto"], r["Monto IVA"], r["Monto Total"])));
+
+            // El libro firmado trae los mismos totales, el SII (stand-in) lo recibe y lo da por cuadrado.
+            DataRow envio = Envio(resumen.Rows[0]["Código EnvioDTE"]);
+            Assert.Equal("0", envio["Status"].ToString());
+            XmlDocument libro = new XmlDocument();
+            libro.LoadXml(envio["EnvioDTE"].ToString());
+            XmlNamespaceManager ns = new XmlNamespaceManager(libro.NameTable);
+            ns.AddNamespace("s", "http://www.sii.cl/SiiDte");
+            Assert.Equal("VENTA", libro.SelectSingleNode("//s:Caratula/s:TipoOperacion", ns).InnerText);
+            Assert.Equal("36700", libro.SelectSingleNode("//s:TotalesPeriodo[s:TpoDoc='33']/s:TotMntTotal", ns).InnerText);
+            Assert.Equal(1m, Resultado(envio["Código EnvioDTE"])["Factor Aceptación"]);
+        }
+
+        [Fact]
+        public void Libro_de_compras_guarda_los_documentos_del_proveedor_en_Compras()
+        {
+            BaseDatos.Ejecutar("INSERT INTO Compras.documento_tributario (rut_empresa, tipo_documento, numero_documento, fecha_documento, rut_emisor, " +
+                "razon_social_emisor, tasa_impuesto, monto_exento, monto_neto, monto_iva, monto_total, cod_iva_no_recuperable, monto_iva_no_recuperable) VALUES " +
+                "(" + numero + ", 33, 501, '2026-11-03', '96543210-1', 'Proveedor Harinas S.A.', 19, 0, 100000, 19000, 119000, NULL, NULL)," +
+                "(" + numero + ", 33, 77, '2026-11-15', '77777777-7', 'Ferretería Ñuble Ltda.', 19, 0, 10000, 1900, 11900, 1, 1900);");
+            using (G_LibroCompraVenta g = new G_LibroCompraVenta())
+            {
+                g.Show();
+                Elegir(g);
+                Dialogos.Control<ComboBox>(g, "comboBox_libro").SelectedItem = "Compras";
+                Dialogos.Control<Button>(g, "button_buscar").PerformClick();
+                Assert.Equal(2, Dialogos.Control<DataGridView>(g, "dataGridView_documentos").Rows.Count);
+                Dialogos.Control<Button>(g, "button_enviar").PerformClick();
+                SinErrores();
+            }
+
+            DataRow resumen = DeLaEmpresa(new BD_Estadistica().getLibroComprasResumenPeriodo("Periodo", "2026-11", "", ""), codEmpresa).Rows.Cast<DataRow>().Single();
+            Assert.Equal("2 110000 20900 1900 130900", string.Join(" ", resumen["Total Documentos"], resumen["Monto Neto"], resumen["Monto IVA"],
+                resumen["Monto IVA No Recuperable"], resumen["Monto Total"]));
+            DataTable detalle = new BD_Estadistica().getLibroComprasDetalleDocumento("Código Libro", resumen["Código Libro"].ToString(), "", "order by [Número Documento]");
+            Assert.Equal(new[] { "77 Ferretería Ñuble Ltda.", "501 Proveedor Harinas S.A." },
+                detalle.Rows.Cast<DataRow>().Select(r => r["Número Documento"] + " " + r["Razón Social Emisor"]));
+            DataRow envio = Envio(resumen["Código EnvioDTE"]);
+            Assert.Equal("0", envio["Status"].ToString());
+            Assert.Contains("<CodIVANoRec>1</CodIVANoRec>", envio["EnvioDTE"].ToString());
+        }
+
+        [Fact]
+        public void Libro_de_guias_del_periodo_separa_ventas_traslados_y_anuladas()
+        {
+            BaseDatos.Ejecutar("INSERT INTO guia_despacho (cod_empresa, tipo_dt, numero_guia, electronica, fecha, rut_cliente, dv_cliente, razon_social_cliente, neto, iva, total, tipo_guia, vigente) VALUES " +
+                "(" + codEmpresa + ", 52, 10, 1, '2026-11-02', 12345678, '5', 'Cliente Uno', 10000, 1900, 11900, 1, 1)," +
+                "(" + codEmpresa + ", 52, 11, 1, '2026-11-09', 12345678, '5', 'Cliente Uno', 3000, 570, 3570, 5, 1)," +
+                "(" + codEmpresa + ", 52, 12, 1, '2026-11-10', 12345678, '5', 'Cliente Uno', 4000, 760, 4760, 1, 0);");
+            using (G_LibroGuias g = new G_LibroGuias())
+            {
+                g.Show();
+                Elegir(g);
+                Dialogos.Control<Button>(g, "button_buscar").PerformClick();
+                Assert.Equal(3, Dialogos.Control<DataGridView>(g, "dataGridView_guias").Rows.Count);
+                Dialogos.Control<Button>(g, "button_enviar").PerformClick();
+                SinErrores();
+                DataGridView libros = Dialogos.Control<DataGridView>(g, "dataGridView_libros");
+                Assert.Equal(1, libros.Rows.Count);
+                Assert.Equal("3 1 1 11900", string.Join(" ", new[] { "Total Guías", "Guías Anuladas", "Guías Venta", "Monto Guías Venta" }.Select(c => libros.Rows[0].Cells[c].Value)));
+                libros.Rows[0].Cells[0].Selected = true;
+                g.GetType().GetMethod("dataGridView_libros_CellClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(g, new object[] { libros, new DataGridViewCellEventArgs(0, 0) });
+                Assert.Equal(3, Dialogos.Control<DataGridView>(g, "dataGridView_detalle").Rows.Count);
+                DataRow envio = Envio(libros.Rows[0].Cells["Código EnvioDTE"].Value);
+                Assert.Equal("0", envio["Status"].ToString());
+                Assert.Contains("<TotGuiaVenta>1</TotGuiaVenta>", envio["EnvioDTE"].ToString());
+            }
+        }
+
+        [Fact]
+        public void Libro_sin_documentos_no_se_envia()
+        {
+            using (G_LibroGuias g = new G_LibroGuias())
+            {
+                g.Show();
+                Elegir(g);
+                Dialogos.Control<Button>(g, "button_buscar").PerformClick();
+                Dialogos.Control<Button>(g, "button_enviar").PerformClick();
+                Assert.Contains(Dialogos.Mensajes, m => m.Contains("No hay guías del periodo"));
+            }
+            Assert.Equal("0", BaseDatos.Ejecutar("SELECT COUNT(*) FROM libro_guias WHERE cod_empresa=" + codEmpresa + ";"));
+        }
+
+        /// <summary>Sobre de una factura electrónica (folio del CAF del SII de reemplazo), guardado sin subir, como el de GH_Factura.</summary>
+        private Obj_EnvioDTE SobreFactura(string emailCliente)
+        {
+            string caf = Path.Combine(carpeta, "caf.xml");
+            new WebClient().DownloadFile("http://127.0.0.1:8088/caf?rut=" + rut + "&tipo=33&desde=1&hasta=10", caf);
+            XmlDocument xcaf = new XmlDocument();
+            xcaf.Load(caf);
+            Obj_Empresa em = new Obj_Empresa();
+            em.CodEmpresa = codEmpresa;
+            new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = 33, FolioDesde = 1, FolioHasta = 10,
+                Fecha = DateTime.Today, XML = xcaf.DocumentElement.OuterXml, Vigente = true }, em);
+            Obj_Factura f = new Obj_Factura();
+            f.TipoDT = 33;
+            f.NumeroFactura = 1;
+            f.Fecha = DateTime.Today;
+            f.FechaImpresion = DateTime.Now;
+            f.FormaPago = Tipos.FormaPago.Contado;
+            f.Neto = 10000;
+            f.Iva = 1900;
+            f.TotalExento = 0;
+            f.Total = 11900;
+            DataTable detalle = new DataTable();
+            foreach (string c in new[] { "Descripción", "Cantidad", "Precio Neto", "Exento", "Unidad Referencia", "Cantidad Referencia", "Precio Referencia" })
+                detalle.Columns.Add(c);
+            detalle.Rows.Add("Harina", "2", "5000", "False", "", "", "");
+            f.DetalleFactura = detalle;
+            Obj_Cliente cl = new Obj_Cliente();
+            cl.Rut = "12345678";
+            cl.Dv = "5";
+            cl.RazonSocial = "Cliente de Prueba";
+            cl.Giro = "Comercio";
+            cl.DireccionFacturacion = "Calle 1";
+            cl.ComunaFacturacion = "Santiago";
+            cl.CiudadFacturacion = "Santiago";
+            EnvioDTE envio = new GH_Factura().getEnvioDTE(f, cl, new BD_Empresa().getDirecciones(codEmpresa, "Código Empresa", true, ""), null);
+            Obj_EnvioDTE edte = new Obj_EnvioDTE();
+            edte.EnvioDTEXML = envio.EnvioDTEFirmado.OuterXml;
+            edte.RutEmisor = envio.Caratula.RutEmisor;
+            edte.RazonSocialEmisor = "Comercial " + nombre + " Ltda.";
+            edte.RutEnvia = envio.Caratula.RutEnvia;
+            edte.RutReceptor = envio.Caratula.RutReceptor;
+            edte.RutCliente = "12345678-5";
+            edte.RazonSocialCliente = "Cliente de Prueba";
+            edte.EmailCliente = emailCliente;
+            edte.Vigente = true;
+            edte.CodEnvioDTE = new BD_EnvioDTE().setEnvioDTE(edte, "Guardar");
+            return edte;
+        }
+
+        private static G_EnvioDTE AbrirEnvio(Obj_EnvioDTE edte)
+        {
+            G_EnvioDTE g = new G_EnvioDTE(null);
+            g.Show();
+            DataGridView envios = Dialogos.Control<DataGridView>(g, "dataGridView_envios");
+            envios.CurrentCell = envios.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["Código EnvioDTE"].Value.ToString() == edte.CodEnvioDTE.ToString()).Cells["Código EnvioDTE"];
+            return g;
+        }
+
+        [Fact]
+        public void Envio_DTE_guardado_se_reenvia_al_SII_desde_G_EnvioDTE()
+        {
+            Obj_EnvioDTE edte = SobreFactura(null);
+            Assert.Equal(DBNull.Value, Envio(edte.CodEnvioDTE)["Track ID"]);
+            using (G_EnvioDTE g = AbrirEnvio(edte))
+            {
+                Assert.Contains("<Folio>1</Folio>", Dialogos.Control<TextBox>(g, "textBox_xml").Text);
+                Dialogos.Control<Button>(g, "button_reenviar").PerformClick();
+                SinErrores();
+            }
+            DataRow guardado = Envio(edte.CodEnvioDTE);
+            Assert.Equal("0", guardado["Status"].ToString());
+            Assert.Matches("^[0-9]+$", guardado["Track ID"].ToString());
+            Assert.Equal(1m, Resultado(edte.CodEnvioDTE)["Factor Aceptación"]);
+        }
+
+        [Fact]
+        public void Email_de_intercambio_corregido_recibe_de_nuevo_el_sobre()
+        {
+            BaseDatos.Ejecutar("INSERT IGNORE INTO DatosComunes.contribuyente_electronico (rut, dv, razon_social, email_intercambio) VALUES (12345678, '5', 'Cliente de Prueba', 'viejo@cliente.example');");
+            Obj_EnvioDTE edte = SobreFactura("viejo@cliente.example");
+            string nuevo = "dte." + codEmpresa + "@cliente.example";
+            using (G_EnvioDTE g = AbrirEnvio(edte))
+            {
+                Assert.Equal("viejo@cliente.example", Dialogos.Control<TextBox>(g, "textBox_email").Text);
+                Dialogos.Control<TextBox>(g, "textBox_email").Text = nuevo;
+                Dialogos.Control<Button>(g, "button_cambiarEmail").PerformClick();
+                Dialogos.Control<Button>(g, "button_notificar").PerformClick();
+                List<EmailMensaje> correos = new List<EmailMensaje>();
+                for (int i = 0; i < 50 && correos.Count == 0; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(200);
+                    correos = Task.Run(() => Correos(nuevo)).Result.Where(c => c.Asunto.Contains("(Cod " + edte.CodEnvioDTE + ")")).ToList();
+                }
+                SinErrores();
+                Assert.Equal("Envio_DTE_" + edte.CodEnvioDTE + ".xml", correos.Single().Adjuntos.Single().NombreArchivo);
+            }
+            Assert.Equal(nuevo, Envio(edte.CodEnvioDTE)["Email Cliente"]);
+            Assert.Equal(nuevo, BaseDatos.Ejecutar("SELECT email_intercambio FROM DatosComunes.contribuyente_electronico WHERE rut=12345678;"));
+        }
+
+        /// <summary>Correos recibidos hoy en el buzón de una cuenta, leídos con el cliente de correo del programa.</summary>
+        private static List<EmailMensaje> Correos(string cuenta)
+        {
+            EmailConfig cfg = new EmailConfig { UsuarioMail = cuenta, ServidorSaliente = "smtp.gmail.com", PuertoSaliente = 587,
+                ServidorEntrante = "imap.gmail.com", PuertoEntrante = 993, SSLentrante = true, ClientID = "pruebas", ClientSecret = "pruebas" };
+            Email email = new Email(cfg, S_ConexionBD.getConexion2());
+            email.ValidarConexionOAuth().Wait();
+            return email.GetEmails("Inbox", null, null, null, false, DateTime.Today).Result;
+        }
+    }
+}
