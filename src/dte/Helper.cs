@@ -85,10 +85,13 @@ namespace dte
             Tipos.TipoDocumentoEnvioSII tipo = Tipos.TipoDocumentoEnvioSII.EnvioDTE)
         {
             bool aec = tipo == Tipos.TipoDocumentoEnvioSII.AEC;
-            // En el AEC la empresa es el cedente y avisa al correo de contacto de la carátula.
+            // En el AEC la empresa es el cedente y avisa al correo de contacto de la carátula; en un libro el
+            // emisor es RutEmisorLibro.
             XmlNodeList envia = documento.GetElementsByTagName(aec ? "MailContacto" : "RutEnvia"), emisor = documento.GetElementsByTagName(aec ? "RutCedente" : "RutEmisor");
+            if (emisor.Count == 0)
+                emisor = documento.GetElementsByTagName("RutEmisorLibro");
             if (envia.Count == 0 || emisor.Count == 0)
-                throw new Exception(aec ? "El AEC no tiene carátula con RutCedente y MailContacto." : "El documento no tiene carátula con RutEnvia y RutEmisor.");
+                throw new Exception(aec ? "El AEC no tiene carátula con RutCedente y MailContacto." : "El documento no tiene carátula con RutEnvia y RutEmisor (o RutEmisorLibro).");
             string[] rutEnvia = aec ? null : Formato.Rut(envia[0].InnerText).Split('-'), rutEmisor = Formato.Rut(emisor[0].InnerText).Split('-');
             byte[] archivo = Firma.ISO88591.GetBytes(DTE.Declaracion + documento.DocumentElement.OuterXml);
 

@@ -125,7 +125,9 @@ namespace dte
         {
             [Description("Envío de DTE")] EnvioDTE,
             [Description("Set de documentos")] Set,
-            [Description("Archivo electrónico de cesión")] AEC
+            [Description("Archivo electrónico de cesión")] AEC,
+            [Description("Libro de compras y ventas")] LibroCompraVenta,
+            [Description("Libro de guías")] LibroGuia
         }
 
         public static string GetDescription(Enum value)
