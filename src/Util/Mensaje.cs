@@ -1,11 +1,14 @@
 using System;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace Util
 {
     /// <summary>
     /// Muestra un mensaje al usuario, sobre la ventana indicada. El tipo decide el título y el icono;
-    /// el mensaje de la excepción, si dice algo más, se agrega al texto.
+    /// la explicación de la excepción (su Source) y su mensaje, si dicen algo más, se agregan al texto.
     /// </summary>
     public class Mensaje
     {
@@ -22,8 +25,11 @@ namespace Util
         public Mensaje(TipoMensaje tipo, string mensaje, Exception ex, IWin32Window ventana)
         {
             string texto = mensaje;
+            string explicacion = Explicacion(ex);
+            if (explicacion != null && explicacion != mensaje)
+                texto += "\n\n" + explicacion;
             if (ex != null && ex.Message != mensaje)
-                texto += "\n\n" + ex.Message;
+                texto += "\n\n" + Detalle(ex);
 
             string titulo;
             MessageBoxIcon icono;
@@ -44,6 +50,36 @@ namespace Util
                 control.Invoke((MethodInvoker)delegate { MessageBox.Show(ventana, texto, titulo, MessageBoxButtons.OK, icono); });
             else
                 MessageBox.Show(ventana, texto, titulo, MessageBoxButtons.OK, icono);
+        }
+
+        /// <summary>
+        /// El mensaje de la excepción; de una SqlException, los textos del servidor, una vez cada uno (el
+        /// Message de la SqlException de Mono los repite).
+        /// </summary>
+        private static string Detalle(Exception ex)
+        {
+            SqlException sql = ex as SqlException;
+            if (sql == null || sql.Errors.Count == 0)
+                return ex.Message;
+            return string.Join("\n", sql.Errors.Cast<SqlError>().Select(e => e.Message));
+        }
+
+        /// <summary>
+        /// La explicación que los BD_* dejan en Source ("Esa lista de precio ya existe!"). Se lee del campo de
+        /// Exception porque SqlException responde Source con el nombre de su proveedor; sin explicación el
+        /// campo está vacío o nombra el ensamblado que lanzó la excepción.
+        /// </summary>
+        private static string Explicacion(Exception ex)
+        {
+            if (ex == null)
+                return null;
+            string fuente = (string)typeof(Exception).GetField("_source", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ex);
+            if (string.IsNullOrEmpty(fuente))
+                return null;
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                if (a.GetName().Name == fuente)
+                    return null;
+            return fuente;
         }
     }
 }

@@ -20,5 +20,31 @@ namespace System.Deployment.Application
         {
             get { return false; }
         }
+
+        // Never reached here (CurrentDeployment throws); with no deployment there is nothing newer.
+        public UpdateCheckInfo CheckForUpdate()
+        {
+            return new UpdateCheckInfo();
+        }
+
+        public bool Update()
+        {
+            return false;
+        }
+    }
+
+    public class UpdateCheckInfo
+    {
+        internal UpdateCheckInfo() { }
+
+        public bool UpdateAvailable
+        {
+            get { return false; }
+        }
+
+        public Version AvailableVersion
+        {
+            get { return null; }
+        }
     }
 }

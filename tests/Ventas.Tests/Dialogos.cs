@@ -18,6 +18,8 @@ namespace Ventas.Tests
         public static readonly List<string> Mensajes = new List<string>();
         private static readonly Dictionary<string, Action<Form>> respuestas = new Dictionary<string, Action<Form>>();
         private static Thread vigilante;
+        // Un cuadro que tarda en cerrarse sigue visible en la vuelta siguiente: se anota una sola vez.
+        private static readonly HashSet<Form> vistos = new HashSet<Form>();
 
         public static void Cerrar()
         {
@@ -55,6 +57,8 @@ namespace Ventas.Tests
                     {
                         if (f.GetType().Name == "MessageBoxForm")
                         {
+                            if (!vistos.Add(f))
+                                continue;
                             Titulos.Add(f.Text);
                             Mensajes.Add(f.Text + ": " + f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
                             respuesta = m => m.Close();
