@@ -157,7 +157,8 @@ CREATE OR REPLACE VIEW getProductos AS
 SELECT p.cod_producto AS [Código Producto], p.producto AS [Producto], p.descripcion AS [Descripción], p.marca AS [Marca],
        p.tipo_producto AS [Tipo Producto], p.tamano AS [Tamaño], p.unidad_medida AS [Unidad Medida],
        p.medida_popular AS [Medida Popular], p.peso_bruto AS [Peso Bruto], p.merma AS [Merma], p.impuesto AS [Impuesto],
-       p.embalaje AS [Embalaje], p.unidades_embalaje AS [Unidades Embalaje], p.vigente AS [Vigente]
+       p.embalaje AS [Embalaje], p.unidades_embalaje AS [Unidades Embalaje], p.vigente AS [Vigente],
+       CAST(NULL AS char(20)) AS [Código Cookchill]
 FROM producto p;
 
 CREATE OR REPLACE VIEW getPrecioProductos AS

@@ -134,7 +134,7 @@ LEFT JOIN cliente c ON c.cod_cliente = f.cod_cliente
 LEFT JOIN detalle_factura d ON d.cod_factura = f.cod_factura
 LEFT JOIN guia_despacho g ON g.cod_guia = d.cod_guia;
 
--- @opcion: Insertar (nueva; la de papel recibe el número siguiente de su empresa y tipo), Actualizar (reemplaza el
+-- @opcion: Insertar (nueva; la de papel, 30 o 32, recibe el número siguiente de su empresa y tipo), Actualizar (reemplaza el
 -- encabezado; el programa vuelve a mandar todas las líneas), Anular (no vigente, sus guías quedan sin facturar) e
 -- Imprimir (marca la fecha de impresión). Devuelve el código de la factura.
 DROP PROCEDURE IF EXISTS setFactura;
@@ -180,7 +180,7 @@ BEGIN
       END IF;
       SET v_num = COALESCE(v_num, (SELECT f.numero_factura FROM factura f WHERE f.cod_factura = v_cod));
     END IF;
-    IF v_num IS NULL AND NOT COALESCE(ELECTRONICA, 0) THEN
+    IF v_num IS NULL AND TIPO_DT IN (30, 32) THEN
       SET v_num = (SELECT COALESCE(MAX(f.numero_factura), 0) + 1 FROM factura f
                    WHERE f.cod_empresa = v_emp AND f.tipo_dt = TIPO_DT);
     END IF;

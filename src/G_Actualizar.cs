@@ -41,7 +41,7 @@ namespace Ventas
                 case Listados.TipoBusqueda.DetalleFactura:
                     return new BD_Factura().getFactura(filtro, "Cualquiera", false, "", true, " order by [Código Factura] desc");
                 case Listados.TipoBusqueda.FacturaPendienteImpresion:
-                    return new BD_Factura().getFactura(filtro, "Cualquiera", true, " and [Fecha Impresión] is null", true, " order by [Código Factura] desc");
+                    return new BD_Factura().getFactura(filtro, "Cualquiera", true, " and [Fecha Impresión] is null and [Tipo Documento] in (30,32)", true, " order by [Código Factura] desc");
                 case Listados.TipoBusqueda.Nota:
                     return new BD_Nota().getNota(filtro, "Cualquiera", true, " and [Fecha Impresión] is null");
                 case Listados.TipoBusqueda.DetalleNota:
@@ -101,7 +101,17 @@ namespace Ventas
         /// </summary>
         private void imprimirFacturasPendientes()
         {
-            throw new NotImplementedException();
+            foreach (DataGridViewRow fila in dataGridView_resultados.SelectedRows)
+            {
+                Obj_Factura f = new Obj_Factura();
+                f.CodFactura = fila.Cells["Código Factura"].Value.ToString();
+                f.Electronica = false;
+                new P_Factura().Imprimir(new BD_Factura().getFacturaImprime(f), true, 0);
+                // Impresa: deja la lista de pendientes.
+                f.FechaImpresion = DateTime.Now;
+                new BD_Factura().setFactura(f, new Obj_Cliente(), new Obj_Sucursal(), new Obj_Empresa(), Listados.Opciones.Imprimir);
+            }
+            buscar();
         }
 
         /// <summary>

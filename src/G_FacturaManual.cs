@@ -648,5 +648,487 @@ namespace Ventas
 
         #endregion
 
+        #region Ventana y Datos de la Factura
+
+        private G_Principal principal;
+        private GH_Factura ghf;
+        private Listados.Opciones contexto;
+        private int maxItemsDetalle;
+        private DataTable conversiones;
+        // Factura abierta para modificar (null en una nueva), su número y su sucursal ("null": sin sucursal).
+        private string codFactura;
+        private object numeroFactura = DBNull.Value;
+        private object codSucursal = "null";
+        // Totales que calcula validar().
+        private long neto, exento, iva, otrosImpuestos, otrosImpuestosRecuperables, total;
+
+        public G_FacturaManual(Listados.Opciones contexto, G_Principal principal)
+        {
+            InitializeComponent();
+            this.contexto = contexto;
+            this.principal = principal;
+            this.ghf = new GH_Factura();
+            foreach (DataRow r in new BD_Empresa().getEmpresas("", "Cualquiera", true, " order by [Nombre Fantasía]").Rows)
+                this.listBox_emisores.Items.Add(r["Nombre Fantasía"].ToString());
+            if (this.listBox_emisores.Items.Count > 0)
+                this.listBox_emisores.SelectedIndex = 0;
+            foreach (dte.Tipos.TipoDT t in TiposFactura)
+                this.comboBox_tipoDocumento.Items.Add(t.GetDescription());
+            this.comboBox_tipoDocumento.SelectedIndex = 0;
+            this.DGVUnidadReferencia.Items.Add(string.Empty);
+            this.DGVUnidadReferencia.Items.AddRange(new BD_UnidadMedida().getListaUnidadesMedida().ToArray());
+            // El despacho se enlaza antes que el indicador de servicio, cuyo cambio lo modifica.
+            Enlazar(this.comboBox_formaPago, Opciones(typeof(dte.Tipos.FormaPago), null));
+            Enlazar(this.comboBox_tipoVenta, Opciones(typeof(dte.Tipos.TipoTransaccionVenta), null));
+            Enlazar(this.comboBox_tipoDespacho, Opciones(typeof(dte.Tipos.TipoDespacho), "Sin despacho"));
+            DataTable servicios = Opciones(typeof(dte.Tipos.FormaPago), "Venta de bienes (sin servicio)");
+            servicios.Rows.Clear();
+            servicios.Rows.Add(0, "Venta de bienes (sin servicio)");
+            servicios.Rows.Add(1, "Servicios periódicos domiciliarios");
+            servicios.Rows.Add(2, "Otros servicios periódicos");
+            servicios.Rows.Add(3, "Servicios");
+            Enlazar(this.comboBox_indicadorServicio, servicios);
+            this.comboBox_chofer.DisplayMember = "Chofer";
+            this.comboBox_chofer.DataSource = new BD_Factura().GetDatosTransporte();
+            this.comboBox_chofer.SelectedIndex = -1;
+            this.conversiones = new BD_UnidadMedida().getConversiones();
+            this.Text = contexto == Listados.Opciones.Insertar ? "Nueva Factura" : "Modificar Factura";
+            checkElectronica(this.comboBox_tipoDocumento.Text);
+            EvaluarEstadoTransporte(true);
+        }
+
+        /// <summary>
+        /// Abre una factura guardada y aún no impresa para modificarla (G_Actualizar).
+        /// </summary>
+        public G_FacturaManual(Listados.Opciones contexto, G_Principal principal, string codFactura) : this(contexto, principal)
+        {
+            DataRow f = new BD_Factura().getFactura(codFactura, "Código Factura", false, "", false, "").Rows[0];
+            this.codFactura = codFactura;
+            this.numeroFactura = f["Número Factura"];
+            if (f["Código Sucursal"] != DBNull.Value)
+                this.codSucursal = f["Código Sucursal"].ToString();
+            this.Text = "Modificar Factura código " + codFactura;
+            this.listBox_emisores.SelectedItem = f["Nombre Empresa"].ToString();
+            this.listBox_emisores.Enabled = false;
+            string codCliente = f["Código Cliente"].ToString();
+            DataTable clientes = new BD_Cliente().getClientes(codCliente, "Código Cliente", false, "", "");
+            foreach (DataRow r in clientes.Select())
+                if (r["Código Cliente"].ToString() != codCliente)
+                    clientes.Rows.Remove(r);
+            this.dataGridView_clientes.DataSource = clientes;
+            this.comboBox_tipoDocumento.SelectedItem = ((dte.Tipos.TipoDT)Convert.ToInt32(f["Tipo Documento"])).GetDescription();
+            this.dateTimePicker_fecha.Value = (DateTime)f["Fecha Factura"];
+            if (f["Forma Pago"] != DBNull.Value) this.comboBox_formaPago.SelectedValue = Convert.ToInt32(f["Forma Pago"]);
+            this.textBox_diasCredito.Text = f["Días Crédito"] == DBNull.Value ? "0" : f["Días Crédito"].ToString();
+            if (f["Tipo Venta"] != DBNull.Value) this.comboBox_tipoVenta.SelectedValue = Convert.ToInt32(f["Tipo Venta"]);
+            this.comboBox_indicadorServicio.SelectedValue = f["Indicador Servicio"] == DBNull.Value ? 0 : Convert.ToInt32(f["Indicador Servicio"]);
+            this.comboBox_tipoDespacho.SelectedValue = f["Tipo Despacho"] == DBNull.Value ? 0 : Convert.ToInt32(f["Tipo Despacho"]);
+            this.textBox_ordenCompra.Text = f["Orden Compra"].ToString();
+            if (f["Fecha OC"] != DBNull.Value) this.dateTimePicker_fechaOC.Value = (DateTime)f["Fecha OC"];
+            this.textBox_notaPedido.Text = f["Nota Pedido"].ToString();
+            if (f["Fecha Nota Pedido"] != DBNull.Value) this.dateTimePicker_fechaNP.Value = (DateTime)f["Fecha Nota Pedido"];
+            this.textBox_observacion.Text = f["Observación"].ToString();
+            this.comboBox_chofer.Text = f["Chofer"].ToString();
+            this.textBox_rutChofer.Text = f["Rut Chofer"].ToString();
+            this.textBox_patente.Text = f["Patente"].ToString();
+            this.textBox_patenteCarro.Text = f["Patente Carro"].ToString();
+            this.textBox_rutTransportista.Text = f["Rut Transportista"].ToString();
+            this.numericUpDown_ajusteIVA.Value = f["Ajuste Iva"] == DBNull.Value ? 0 : Convert.ToDecimal(f["Ajuste Iva"]);
+            this.textBox_impuestoAdic.Text = f["Otros Impuestos"] == DBNull.Value ? "0" : f["Otros Impuestos"].ToString();
+            this.textBox_impuestoAdicRecuperable.Text = f["Otros Impuestos Recuperables"] == DBNull.Value ? "0" : f["Otros Impuestos Recuperables"].ToString();
+            Obj_Factura factura = new Obj_Factura();
+            factura.CodFactura = codFactura;
+            this.ghf.setDetalleFactura(new BD_Factura().getDetalleFactura(factura), this.dataGridView_detalleFactura, this.dataGridView_docRef);
+            checkElectronica(this.comboBox_tipoDocumento.Text);
+            EvaluarEstadoTransporte(false);
+            try { validar(); } catch (S_Excepcion) { }
+        }
+
+        private static readonly dte.Tipos.TipoDT[] TiposFactura = {
+            dte.Tipos.TipoDT.FacturaElectronica, dte.Tipos.TipoDT.FacturaExentaElectronica,
+            dte.Tipos.TipoDT.Factura, dte.Tipos.TipoDT.FacturaExenta };
+
+        /// <summary>Código del tipo de documento de su descripción (o el mismo texto si ya es un código).</summary>
+        private static string CodigoTipo(string tipoDocumento)
+        {
+            foreach (dte.Tipos.TipoDT t in TiposFactura)
+                if (t.GetDescription() == tipoDocumento)
+                    return ((int)t).ToString();
+            return tipoDocumento;
+        }
+
+        /// <summary>Tabla Código/Descripción de un enumerado de dte.Tipos; ninguno agrega el código 0.</summary>
+        private static DataTable Opciones(Type enumerado, string ninguno)
+        {
+            DataTable dt = new DataTable();
+            dt.Columns.Add("Código", typeof(int));
+            dt.Columns.Add("Descripción");
+            if (ninguno != null)
+                dt.Rows.Add(0, ninguno);
+            foreach (Enum v in Enum.GetValues(enumerado))
+                dt.Rows.Add(Convert.ToInt32(v), v.GetDescription());
+            return dt;
+        }
+
+        private static void Enlazar(ComboBox combo, DataTable opciones)
+        {
+            combo.DisplayMember = "Descripción";
+            combo.ValueMember = "Código";
+            combo.DataSource = opciones;
+        }
+
+        private static decimal Numero(object valor)
+        {
+            if (valor == null || valor == DBNull.Value || valor.ToString() == string.Empty)
+                return 0;
+            return decimal.Parse(valor.ToString());
+        }
+
+        private static long Entero(string texto, string campo)
+        {
+            long valor = 0;
+            if (texto.Trim() != string.Empty && !long.TryParse(texto.Trim(), out valor))
+                throw new S_Excepcion("E", campo + " debe ser un número entero.");
+            return valor;
+        }
+
+        /// <summary>
+        /// Calcula subtotales, referencias, neto, exento, IVA (con su ajuste), impuestos adicionales y total.
+        /// </summary>
+        private void validar()
+        {
+            decimal afecto = 0, exentoTotal = 0;
+            int lineas = 0;
+            foreach (DataGridViewRow dgvr in this.dataGridView_detalleFactura.Rows)
+            {
+                if (dgvr.IsNewRow)
+                    continue;
+                lineas++;
+                decimal subTotal = Math.Round(Numero(dgvr.Cells[DGVCantidad.Name].Value) * Numero(dgvr.Cells[DGVPrecioNeto.Name].Value), 0, MidpointRounding.AwayFromZero);
+                dgvr.Cells[DGVSubTotal.Name].Value = subTotal;
+                if (dgvr.Cells[DGVExento.Name].Value is bool && (bool)dgvr.Cells[DGVExento.Name].Value)
+                    exentoTotal += subTotal;
+                else
+                    afecto += subTotal;
+                if (dgvr.Cells[DGVUnidadReferencia.Name].Value != null && dgvr.Cells[DGVUnidadReferencia.Name].Value.ToString() != string.Empty)
+                    this.ghf.CalculaReferencia(dgvr, this.conversiones);
+            }
+            if (lineas + this.dataGridView_docRef.Rows.Count > this.maxItemsDetalle)
+                throw new S_Excepcion("E", "La factura admite hasta " + this.maxItemsDetalle + " ítems, contando líneas y documentos de referencia.");
+            if (checkExenta() && afecto != 0)
+                throw new S_Excepcion("E", "Una factura exenta no puede tener líneas afectas, márquelas como exentas.");
+            this.neto = (long)afecto;
+            this.exento = (long)exentoTotal;
+            this.iva = (long)Math.Round(afecto * Obj_Parametros.Iva, 0, MidpointRounding.AwayFromZero) + (long)this.numericUpDown_ajusteIVA.Value;
+            this.otrosImpuestos = Entero(this.textBox_impuestoAdic.Text, "El impuesto adicional");
+            this.otrosImpuestosRecuperables = Entero(this.textBox_impuestoAdicRecuperable.Text, "El impuesto adicional recuperable");
+            this.total = this.neto + this.exento + this.iva + this.otrosImpuestos + this.otrosImpuestosRecuperables;
+        }
+
+        private bool checkExenta()
+        {
+            string tipo = CodigoTipo(this.comboBox_tipoDocumento.Text);
+            return tipo == ((int)dte.Tipos.TipoDT.FacturaExenta).ToString() || tipo == ((int)dte.Tipos.TipoDT.FacturaExentaElectronica).ToString();
+        }
+
+        /// <summary>
+        /// Acepta la descripción o el código del tipo. Fija también el máximo de ítems: 60 en el DTE, 30 en el formulario de papel.
+        /// </summary>
+        private bool checkElectronica(string tipoDocumento)
+        {
+            bool electronica = Array.IndexOf(new BD_Util().getCodigosTipoDTElectronicos(), CodigoTipo(tipoDocumento)) >= 0;
+            this.maxItemsDetalle = electronica ? 60 : 30;
+            return electronica;
+        }
+
+        /// <summary>
+        /// Los datos de transporte se llenan en una venta con despacho que no trae guías (la guía ya los lleva).
+        /// habilitar: el cambio vino del despacho o del servicio, y entonces se borran los datos que dejan de aplicar.
+        /// </summary>
+        private void EvaluarEstadoTransporte(bool habilitar)
+        {
+            bool transporte = this.dataGridView_docRef.Rows.Count == 0 && Convert.ToInt32(this.comboBox_tipoDespacho.SelectedValue ?? 0) > 0;
+            this.groupBox_transporte.Enabled = transporte;
+            if (habilitar && !transporte)
+                foreach (Control c in this.groupBox_transporte.Controls)
+                    if (c is TextBox || c is ComboBox)
+                        c.Text = string.Empty;
+        }
+
+        private void tabControl1_Selected(object sender, TabControlEventArgs e)
+        {
+            if (e.TabPage != this.tabPage_factura)
+                return;
+            try
+            {
+                validar();
+            }
+            catch (S_Excepcion) { }
+            catch (Exception ex) { new Mensaje(TipoMensaje.Error, ex.Message, ex, this); }
+            DataTable dt = new DataTable();
+            dt.Columns.Add("Concepto");
+            dt.Columns.Add("Valor");
+            dt.Rows.Add("Emisor", this.listBox_emisores.Text);
+            if (this.dataGridView_clientes.CurrentRow != null)
+                dt.Rows.Add("Cliente", this.dataGridView_clientes.CurrentRow.Cells["Razón Social"].Value + " (" +
+                    this.dataGridView_clientes.CurrentRow.Cells["Rut"].Value + "-" + this.dataGridView_clientes.CurrentRow.Cells["Dv"].Value + ")");
+            dt.Rows.Add("Documento", this.comboBox_tipoDocumento.Text);
+            dt.Rows.Add("Líneas", this.dataGridView_detalleFactura.Rows.Count - 1);
+            dt.Rows.Add("Documentos de referencia", this.dataGridView_docRef.Rows.Count);
+            dt.Rows.Add("Neto", this.neto.ToString("N0"));
+            dt.Rows.Add("Exento", this.exento.ToString("N0"));
+            dt.Rows.Add("IVA", this.iva.ToString("N0"));
+            dt.Rows.Add("Impuesto adicional", this.otrosImpuestos.ToString("N0"));
+            dt.Rows.Add("Impuesto adicional recuperable", this.otrosImpuestosRecuperables.ToString("N0"));
+            dt.Rows.Add("Total", this.total.ToString("N0"));
+            this.dataGridView_resumenFactura.DataSource = dt;
+        }
+
+        /// <summary>El cliente elegido en la grilla de clientes.</summary>
+        private Obj_Cliente guardarCliente()
+        {
+            if (this.dataGridView_clientes.CurrentRow == null)
+                throw new S_Excepcion("E", "Seleccione un cliente.");
+            DataGridViewRow r = this.dataGridView_clientes.CurrentRow;
+            Obj_Cliente cl = new Obj_Cliente();
+            cl.CodCliente = r.Cells["Código Cliente"].Value.ToString();
+            cl.Rut = r.Cells["Rut"].Value.ToString();
+            cl.Dv = r.Cells["Dv"].Value.ToString();
+            cl.RazonSocial = r.Cells["Razón Social"].Value.ToString();
+            cl.Giro = r.Cells["Giro"].Value;
+            cl.NombreFantasia = r.Cells["Nombre Fantasía"].Value;
+            cl.DireccionFacturacion = r.Cells["Dirección Facturación"].Value;
+            cl.ComunaFacturacion = r.Cells["Comuna Facturación"].Value;
+            cl.CiudadFacturacion = r.Cells["Ciudad Facturación"].Value;
+            cl.Telefono = r.Cells["Teléfono"].Value;
+            cl.Email = r.Cells["Email"].Value;
+            cl.Validar_Rut();
+            return cl;
+        }
+
+        private Obj_Sucursal guardarSucursal()
+        {
+            Obj_Sucursal su = new Obj_Sucursal();
+            su.CodSucursal = this.codSucursal;
+            return su;
+        }
+
+        /// <summary>
+        /// La factura de la ventana con sus líneas; electronica es falso en la proforma, que no lleva DTE.
+        /// </summary>
+        private Obj_Factura guardarFactura(bool electronica)
+        {
+            Obj_Cliente cl = guardarCliente();
+            Obj_Factura f = new Obj_Factura();
+            if (this.codFactura != null)
+                f.CodFactura = this.codFactura;
+            if (this.numeroFactura != DBNull.Value)
+                f.NumeroFactura = this.numeroFactura.ToString();
+            f.TipoDT = CodigoTipo(this.comboBox_tipoDocumento.Text);
+            f.Electronica = electronica;
+            f.Exenta = checkExenta();
+            f.Fecha = this.dateTimePicker_fecha.Value.Date;
+            f.Direccion = cl.DireccionFacturacion;
+            f.Comuna = cl.ComunaFacturacion;
+            f.TotalExento = this.exento;
+            f.Neto = this.neto;
+            f.Iva = this.iva;
+            f.AjusteIva = (int)this.numericUpDown_ajusteIVA.Value;
+            f.IvaRetenido = 0;
+            f.OtrosImpuestos = this.otrosImpuestos;
+            f.OtrosImpuestosRecuperables = this.otrosImpuestosRecuperables;
+            f.Total = this.total;
+            f.Observacion = this.textBox_observacion.Text.Trim() == string.Empty ? "null" : this.textBox_observacion.Text.Trim();
+            if (this.textBox_ordenCompra.Text.Trim() != string.Empty)
+            {
+                f.OrdenCompra = this.textBox_ordenCompra.Text.Trim();
+                f.FechaOC = this.dateTimePicker_fechaOC.Value.Date;
+            }
+            if (this.textBox_notaPedido.Text.Trim() != string.Empty)
+            {
+                f.NotaPedido = this.textBox_notaPedido.Text.Trim();
+                f.FechaNotaPedido = this.dateTimePicker_fechaNP.Value.Date;
+            }
+            f.FormaPago = this.comboBox_formaPago.SelectedValue;
+            f.DiasCredito = this.textBox_diasCredito.Text.Trim() == string.Empty ? "0" : this.textBox_diasCredito.Text.Trim();
+            f.FechaVencimiento = this.dateTimePicker_fecha.Value.Date.AddDays(Convert.ToInt32(f.DiasCredito));
+            f.TipoVenta = this.comboBox_tipoVenta.SelectedValue;
+            f.IndicadorServicio = this.comboBox_indicadorServicio.SelectedValue;
+            if (Convert.ToInt32(this.comboBox_tipoDespacho.SelectedValue ?? 0) > 0)
+                f.TipoDespacho = this.comboBox_tipoDespacho.SelectedValue;
+            if (this.groupBox_transporte.Enabled)
+            {
+                f.Chofer = this.comboBox_chofer.Text.Trim();
+                f.RutChofer = this.textBox_rutChofer.Text.Trim();
+                f.Patente = this.textBox_patente.Text.Trim();
+                f.PatenteCarro = this.textBox_patenteCarro.Text.Trim();
+                f.RutTransportista = this.textBox_rutTransportista.Text.Trim();
+            }
+            f.Vigente = true;
+            DataTable detalle = f.getDTDetalleFactura();
+            foreach (DataGridViewRow dgvr in this.dataGridView_detalleFactura.Rows)
+            {
+                if (dgvr.IsNewRow)
+                    continue;
+                DataRow dr = detalle.NewRow();
+                dr["Código Guía"] = dgvr.Cells[this.DGVCodGuia.Name].Value;
+                dr["Código Producto"] = dgvr.Cells[this.DGVCodProducto.Name].Value;
+                dr["Descripción"] = dgvr.Cells[this.DGVDescripcion.Name].Value;
+                dr["Cantidad"] = dgvr.Cells[this.DGVCantidad.Name].Value;
+                dr["Precio Neto"] = dgvr.Cells[this.DGVPrecioNeto.Name].Value;
+                dr["Exento"] = dgvr.Cells[this.DGVExento.Name].Value is bool && (bool)dgvr.Cells[this.DGVExento.Name].Value;
+                dr["Tamaño"] = dgvr.Cells[this.DGVTamano.Name].Value;
+                dr["Unidad Medida"] = dgvr.Cells[this.DGVMedida.Name].Value;
+                dr["Unidad Referencia"] = dgvr.Cells[this.DGVUnidadReferencia.Name].Value;
+                dr["Cantidad Referencia"] = dgvr.Cells[this.DGVCantidadReferencia.Name].Value;
+                dr["Precio Referencia"] = dgvr.Cells[this.DGVPrecioReferencia.Name].Value;
+                dr["SubTotal"] = dgvr.Cells[this.DGVSubTotal.Name].Value;
+                detalle.Rows.Add(dr);
+            }
+            if (detalle.Rows.Count < 1)
+                throw new S_Excepcion("E", "Debe agregar al menos 1 ítem.");
+            f.DetalleFactura = detalle;
+            return f;
+        }
+
+        /// <summary>
+        /// Guarda la factura y la imprime: la de papel con P_Factura; la electrónica toma su folio, arma y guarda el
+        /// sobre, y GH_Factura la imprime, la sube al SII y la manda al cliente según la opción.
+        /// </summary>
+        private void Imprimir(string opcion)
+        {
+            try
+            {
+                this.Cursor = Cursors.WaitCursor;
+                validar();
+                Obj_Cliente cliente = guardarCliente();
+                Obj_Sucursal sucursal = guardarSucursal();
+                bool electronica = checkElectronica(this.comboBox_tipoDocumento.Text);
+                Obj_Factura factura = guardarFactura(electronica);
+                factura.FechaImpresion = DateTime.Now;
+                Obj_Empresa empresa = new Obj_Empresa();
+                empresa.NombreFantasia = this.listBox_emisores.Text;
+                if (electronica)
+                {
+                    DataTable empresaDireccion = new BD_Empresa().getDirecciones(this.listBox_emisores.Text, "Nombre Fantasía", true, "");
+                    factura.NumeroFactura = new BD_Factura().getNumeroFacturaElectronica(factura, empresa)[0];
+                    Obj_EnvioDTE edte = new Obj_EnvioDTE();
+                    // Un envío vacío da el código que identifica el sobre; sin envío el sobre queda como "SetDoc".
+                    if (!opcion.Contains("NO Enviar"))
+                    {
+                        edte.CodEnvioDTE = new BD_EnvioDTE().setEnvioDTE(edte, "Guardar");
+                        factura.CodEnvioDTE = edte.CodEnvioDTE;
+                    }
+                    dte.EnvioDTE envio = this.ghf.getEnvioDTE(factura, cliente, empresaDireccion, Referencias());
+                    factura.DTE = envio.DTEincluidos[0].DTETimbradoFirmado;
+                    factura.TED = envio.DTEincluidos[0].TimbreTED;
+                    edte.EnvioDTEXML = envio.EnvioDTEFirmado.OuterXml;
+                    edte.RutEmisor = envio.Caratula.RutEmisor;
+                    edte.RazonSocialEmisor = empresaDireccion.Rows[0]["Razón Social"].ToString();
+                    edte.RutEnvia = envio.Caratula.RutEnvia;
+                    edte.RutReceptor = envio.Caratula.RutReceptor;
+                    edte.RutCliente = cliente.Rut + "-" + cliente.Dv;
+                    edte.RazonSocialCliente = cliente.RazonSocial;
+                    DataTable email = new BD_Cliente().getEmailFacturacionDTE(edte.RutCliente.ToString());
+                    if (email.Rows.Count > 0)
+                        edte.EmailCliente = email.Rows[0]["Email Intercambio"].ToString();
+                    else
+                        new Mensaje(TipoMensaje.Alerta, "No se encuentra el email de intercambio del cliente.", null, this);
+                    edte.Vigente = true;
+                    if (!opcion.Contains("NO Enviar"))
+                        new BD_EnvioDTE().setEnvioDTE(edte, "Guardar");
+                    factura.CodFactura = new BD_Factura().setFactura(factura, cliente, sucursal, empresa, this.contexto);
+                    this.ghf.ImprimiryEnviarFacturaElectronica(factura, empresaDireccion, edte, envio, this.principal, opcion);
+                }
+                else
+                {
+                    factura.CodFactura = new BD_Factura().setFactura(factura, cliente, sucursal, empresa, this.contexto);
+                    new Mensaje(TipoMensaje.Informacion, "Factura código " + factura.CodFactura + " guardada, haga click en Aceptar para comenzar la impresión", this);
+                    new P_Factura().Imprimir(new BD_Factura().getFacturaImprime(factura), true, 0);
+                }
+                this.Dispose();
+            }
+            catch (S_Excepcion) { }
+            catch (Exception ex) { new Mensaje(TipoMensaje.Error, "Error al guardar la factura: " + ex.Message, ex, this); }
+            finally { this.Cursor = Cursors.Default; }
+        }
+
+        /// <summary>Las guías de la grilla de referencias, como referencias del DTE (TpoDocRef 52/50).</summary>
+        private List<dte.DTE_ReferenciaDocumento> Referencias()
+        {
+            List<dte.DTE_ReferenciaDocumento> referencias = new List<dte.DTE_ReferenciaDocumento>();
+            foreach (DataGridViewRow r in this.dataGridView_docRef.Rows)
+            {
+                string tipo = r.Cells[1].Value.ToString();
+                foreach (dte.Tipos.TipoDT t in Enum.GetValues(typeof(dte.Tipos.TipoDT)))
+                    if (t.GetDescription() == tipo)
+                        tipo = ((int)t).ToString();
+                referencias.Add(new dte.DTE_ReferenciaDocumento(false)
+                {
+                    NumeroLineaReferencia = referencias.Count + 1,
+                    TipoDocumentoReferencia = int.Parse(tipo),
+                    FolioReferencia = r.Cells[2].Value.ToString(),
+                    FechaReferencia = DateTime.Parse(r.Cells[3].Value.ToString()).ToShortDateString()
+                });
+            }
+            return referencias;
+        }
+
+        private void button_buscarCliente_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                Cursor = Cursors.WaitCursor;
+                this.dataGridView_clientes.DataSource = new BD_Cliente().getClientes(this.textBox_buscarCliente.Text.Trim(), "Cualquiera", true, "", "");
+                Utilidades.FillAllCells(this.dataGridView_clientes, true);
+            }
+            catch (Exception err) { new Mensaje(TipoMensaje.Error, err.Message, err, this); }
+            finally { Cursor = Cursors.Default; }
+        }
+
+        private void textBox_buscarCliente_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+                button_buscarCliente_Click(sender, e);
+        }
+
+        private void button_buscarProducto_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                Cursor = Cursors.WaitCursor;
+                this.dataGridView_resultadoProductos.DataSource = new BD_Producto().getProductos(this.textBox_buscarProducto.Text.Trim(), "Cualquiera", true, "", true);
+                Utilidades.FillAllCells(this.dataGridView_resultadoProductos, true);
+            }
+            catch (Exception err) { new Mensaje(TipoMensaje.Error, err.Message, err, this); }
+            finally { Cursor = Cursors.Default; }
+        }
+
+        private void textBox_buscarProducto_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+                button_buscarProducto_Click(sender, e);
+        }
+
+        private void dataGridView_resultadoProductos_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex >= 0)
+                button_agregarProducto_Click(sender, e);
+        }
+
+        /// <summary>Un chofer de las últimas facturas trae su RUT y patentes.</summary>
+        private void comboBox_chofer_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            DataRowView r = this.comboBox_chofer.SelectedItem as DataRowView;
+            if (r == null)
+                return;
+            this.textBox_rutChofer.Text = r["Rut Chofer"].ToString();
+            this.textBox_patente.Text = r["Patente"].ToString();
+            this.textBox_patenteCarro.Text = r["Patente Carro"].ToString();
+            this.textBox_rutTransportista.Text = r["Rut Transportista"].ToString();
+        }
+
+        #endregion
+
     }
 }
