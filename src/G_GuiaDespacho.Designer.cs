@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace Ventas
@@ -7,39 +8,540 @@ namespace Ventas
     partial class G_GuiaDespacho
     {
         private System.ComponentModel.IContainer components = null;
-        private Listados.Opciones contexto;
-        private G_Principal p;
-        private GH_Guia ghg;
-        private DataTable guia_update;
-        private DataTable empresaDireccion;
-        private DataTable documentosAutorizados;
-        private int maxItemsDetalle;
+
+        #region Windows Form Designer generated code
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            this.label_empresa = new Label();
+            this.dataGridView_empresa = new DataGridView();
+            this.label_cliente = new Label();
+            this.textBox_buscarCliente = new TextBox();
+            this.dataGridView_cliente = new DataGridView();
+            this.label_tipoDocumento = new Label();
+            this.comboBox_tipoDocumento = new ComboBox();
+            this.label_numeroGuia = new Label();
+            this.textBox_numeroGuia = new TextBox();
+            this.label_fecha = new Label();
+            this.dateTimePicker_fecha = new DateTimePicker();
+            this.label_tipoGuia = new Label();
+            this.comboBox_tipoGuia = new ComboBox();
+            this.label_tipoDespacho = new Label();
+            this.comboBox_tipoDespacho = new ComboBox();
+            this.label_direccion = new Label();
+            this.textBox_direccionDespacho = new TextBox();
+            this.label_comuna = new Label();
+            this.textBox_comunaDespacho = new TextBox();
+            this.label_puntoConsumo = new Label();
+            this.comboBox_puntoConsumo = new ComboBox();
+            this.label_chofer = new Label();
+            this.comboBox_chofer = new ComboBox();
+            this.label_rutChofer = new Label();
+            this.textBox_rutChofer = new TextBox();
+            this.label_patente = new Label();
+            this.comboBox_patenteVehiculo = new ComboBox();
+            this.label_patenteAcoplado = new Label();
+            this.textBox_patenteAcoplado = new TextBox();
+            this.label_rutTransportista = new Label();
+            this.textBox_rutTransportista = new TextBox();
+            this.label_ordenCompra = new Label();
+            this.textBox_ordenCompra = new TextBox();
+            this.dateTimePicker_fechaOC = new DateTimePicker();
+            this.label_notaPedido = new Label();
+            this.textBox_notaPedido = new TextBox();
+            this.dateTimePicker_fechaNP = new DateTimePicker();
+            this.label_observacion = new Label();
+            this.textBox_observacion = new TextBox();
+            this.label_producto = new Label();
+            this.textBox_buscarProducto = new TextBox();
+            this.dataGridView_productos = new DataGridView();
+            this.dataGridView_detalleGuia = new DataGridView();
+            this.DGVCodProducto = new DataGridViewTextBoxColumn();
+            this.DGVProducto = new DataGridViewTextBoxColumn();
+            this.DGVDescripcion = new DataGridViewTextBoxColumn();
+            this.DGVTamano = new DataGridViewTextBoxColumn();
+            this.DGVUnidadMedida = new DataGridViewTextBoxColumn();
+            this.DGVTipoProducto = new DataGridViewTextBoxColumn();
+            this.DGVCantidad = new DataGridViewTextBoxColumn();
+            this.DGVPrecioUnitario = new DataGridViewTextBoxColumn();
+            this.DGVPrecioTotal = new DataGridViewTextBoxColumn();
+            this.DGVImpuesto = new DataGridViewTextBoxColumn();
+            this.DGVValorImpuesto = new DataGridViewTextBoxColumn();
+            this.DGVPrecioLista = new DataGridViewTextBoxColumn();
+            this.DGVPesoBruto = new DataGridViewTextBoxColumn();
+            this.DGVUnidadReferencia = new DataGridViewComboBoxColumn();
+            this.DGVCantidadReferencia = new DataGridViewTextBoxColumn();
+            this.DGVPrecioReferencia = new DataGridViewTextBoxColumn();
+            this.label_neto = new Label();
+            this.textBox_neto = new TextBox();
+            this.label_iva = new Label();
+            this.textBox_iva = new TextBox();
+            this.label_impuesto = new Label();
+            this.textBox_otrosImpuestos = new TextBox();
+            this.label_total = new Label();
+            this.textBox_total = new TextBox();
+            this.button_quitar = new Button();
+            this.button_imprimir = new Button();
+            this.button_cerrar = new Button();
+            this.contextMenuStrip1 = new ContextMenuStrip(this.components);
+            this.toolStripMenuItem_guardaEnviaImprime = new ToolStripMenuItem();
+            this.toolStripMenuItem_guardaEnvia = new ToolStripMenuItem();
+            this.toolStripMenuItem_guardaImprime = new ToolStripMenuItem();
+            this.toolStripMenuItem_guarda = new ToolStripMenuItem();
+            ((System.ComponentModel.ISupportInitialize)(this.dataGridView_empresa)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.dataGridView_cliente)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.dataGridView_productos)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.dataGridView_detalleGuia)).BeginInit();
+            this.contextMenuStrip1.SuspendLayout();
+            this.SuspendLayout();
+            // empresa
+            this.label_empresa.AutoSize = true;
+            this.label_empresa.Location = new Point(12, 12);
+            this.label_empresa.Text = "Empresa emisora:";
+            this.label_empresa.Name = "label_empresa";
+            this.dataGridView_empresa.AllowUserToAddRows = false;
+            this.dataGridView_empresa.AllowUserToDeleteRows = false;
+            this.dataGridView_empresa.ReadOnly = true;
+            this.dataGridView_empresa.MultiSelect = false;
+            this.dataGridView_empresa.RowHeadersVisible = false;
+            this.dataGridView_empresa.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            this.dataGridView_empresa.Location = new Point(12, 34);
+            this.dataGridView_empresa.Size = new Size(330, 100);
+            this.dataGridView_empresa.TabIndex = 0;
+            this.dataGridView_empresa.Name = "dataGridView_empresa";
+            this.dataGridView_empresa.SelectionChanged += new EventHandler(this.dataGridView_empresa_SelectionChanged);
+            // cliente
+            this.label_cliente.AutoSize = true;
+            this.label_cliente.Location = new Point(355, 12);
+            this.label_cliente.Text = "Cliente (Enter para buscar):";
+            this.label_cliente.Name = "label_cliente";
+            this.textBox_buscarCliente.Location = new Point(520, 9);
+            this.textBox_buscarCliente.Size = new Size(250, 20);
+            this.textBox_buscarCliente.TabIndex = 1;
+            this.textBox_buscarCliente.Name = "textBox_buscarCliente";
+            this.textBox_buscarCliente.KeyDown += new KeyEventHandler(this.textBox_buscarCliente_KeyDown);
+            this.dataGridView_cliente.AllowUserToAddRows = false;
+            this.dataGridView_cliente.AllowUserToDeleteRows = false;
+            this.dataGridView_cliente.ReadOnly = true;
+            this.dataGridView_cliente.MultiSelect = false;
+            this.dataGridView_cliente.RowHeadersVisible = false;
+            this.dataGridView_cliente.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            this.dataGridView_cliente.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right));
+            this.dataGridView_cliente.Location = new Point(355, 34);
+            this.dataGridView_cliente.Size = new Size(633, 100);
+            this.dataGridView_cliente.TabIndex = 2;
+            this.dataGridView_cliente.Name = "dataGridView_cliente";
+            this.dataGridView_cliente.SelectionChanged += new EventHandler(this.dataGridView_cliente_SelectionChanged);
+            // documento
+            this.label_tipoDocumento.AutoSize = true;
+            this.label_tipoDocumento.Location = new Point(12, 147);
+            this.label_tipoDocumento.Text = "Documento:";
+            this.label_tipoDocumento.Name = "label_tipoDocumento";
+            this.comboBox_tipoDocumento.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.comboBox_tipoDocumento.Location = new Point(90, 144);
+            this.comboBox_tipoDocumento.Size = new Size(200, 21);
+            this.comboBox_tipoDocumento.TabIndex = 3;
+            this.comboBox_tipoDocumento.Name = "comboBox_tipoDocumento";
+            this.comboBox_tipoDocumento.SelectedIndexChanged += new EventHandler(this.comboBox_tipoDocumento_SelectedIndexChanged);
+            this.label_numeroGuia.AutoSize = true;
+            this.label_numeroGuia.Location = new Point(300, 147);
+            this.label_numeroGuia.Text = "N° Guía:";
+            this.label_numeroGuia.Name = "label_numeroGuia";
+            this.textBox_numeroGuia.Location = new Point(355, 144);
+            this.textBox_numeroGuia.Size = new Size(80, 20);
+            this.textBox_numeroGuia.TabIndex = 4;
+            this.textBox_numeroGuia.Name = "textBox_numeroGuia";
+            this.label_fecha.AutoSize = true;
+            this.label_fecha.Location = new Point(445, 147);
+            this.label_fecha.Text = "Fecha:";
+            this.label_fecha.Name = "label_fecha";
+            this.dateTimePicker_fecha.Format = DateTimePickerFormat.Short;
+            this.dateTimePicker_fecha.Location = new Point(490, 144);
+            this.dateTimePicker_fecha.Size = new Size(100, 20);
+            this.dateTimePicker_fecha.TabIndex = 5;
+            this.dateTimePicker_fecha.Name = "dateTimePicker_fecha";
+            this.label_tipoGuia.AutoSize = true;
+            this.label_tipoGuia.Location = new Point(600, 147);
+            this.label_tipoGuia.Text = "Tipo guía:";
+            this.label_tipoGuia.Name = "label_tipoGuia";
+            this.comboBox_tipoGuia.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.comboBox_tipoGuia.Location = new Point(665, 144);
+            this.comboBox_tipoGuia.Size = new Size(323, 21);
+            this.comboBox_tipoGuia.TabIndex = 6;
+            this.comboBox_tipoGuia.Name = "comboBox_tipoGuia";
+            this.label_tipoDespacho.AutoSize = true;
+            this.label_tipoDespacho.Location = new Point(12, 175);
+            this.label_tipoDespacho.Text = "Despacho:";
+            this.label_tipoDespacho.Name = "label_tipoDespacho";
+            this.comboBox_tipoDespacho.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.comboBox_tipoDespacho.Location = new Point(90, 172);
+            this.comboBox_tipoDespacho.Size = new Size(345, 21);
+            this.comboBox_tipoDespacho.TabIndex = 7;
+            this.comboBox_tipoDespacho.Name = "comboBox_tipoDespacho";
+            this.label_puntoConsumo.AutoSize = true;
+            this.label_puntoConsumo.Location = new Point(445, 175);
+            this.label_puntoConsumo.Text = "Punto consumo:";
+            this.label_puntoConsumo.Name = "label_puntoConsumo";
+            this.comboBox_puntoConsumo.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.comboBox_puntoConsumo.Location = new Point(540, 172);
+            this.comboBox_puntoConsumo.Size = new Size(448, 21);
+            this.comboBox_puntoConsumo.TabIndex = 8;
+            this.comboBox_puntoConsumo.Name = "comboBox_puntoConsumo";
+            this.label_direccion.AutoSize = true;
+            this.label_direccion.Location = new Point(12, 203);
+            this.label_direccion.Text = "Dirección:";
+            this.label_direccion.Name = "label_direccion";
+            this.textBox_direccionDespacho.Location = new Point(90, 200);
+            this.textBox_direccionDespacho.Size = new Size(345, 20);
+            this.textBox_direccionDespacho.TabIndex = 9;
+            this.textBox_direccionDespacho.Name = "textBox_direccionDespacho";
+            this.label_comuna.AutoSize = true;
+            this.label_comuna.Location = new Point(445, 203);
+            this.label_comuna.Text = "Comuna:";
+            this.label_comuna.Name = "label_comuna";
+            this.textBox_comunaDespacho.Location = new Point(540, 200);
+            this.textBox_comunaDespacho.Size = new Size(200, 20);
+            this.textBox_comunaDespacho.TabIndex = 10;
+            this.textBox_comunaDespacho.Name = "textBox_comunaDespacho";
+            // transporte
+            this.label_chofer.AutoSize = true;
+            this.label_chofer.Location = new Point(12, 231);
+            this.label_chofer.Text = "Chofer:";
+            this.label_chofer.Name = "label_chofer";
+            this.comboBox_chofer.Location = new Point(90, 228);
+            this.comboBox_chofer.Size = new Size(200, 21);
+            this.comboBox_chofer.TabIndex = 11;
+            this.comboBox_chofer.Name = "comboBox_chofer";
+            this.comboBox_chofer.SelectedIndexChanged += new EventHandler(this.comboBox_chofer_SelectedIndexChanged);
+            this.label_rutChofer.AutoSize = true;
+            this.label_rutChofer.Location = new Point(300, 231);
+            this.label_rutChofer.Text = "Rut:";
+            this.label_rutChofer.Name = "label_rutChofer";
+            this.textBox_rutChofer.Location = new Point(335, 228);
+            this.textBox_rutChofer.Size = new Size(100, 20);
+            this.textBox_rutChofer.TabIndex = 12;
+            this.textBox_rutChofer.Name = "textBox_rutChofer";
+            this.label_patente.AutoSize = true;
+            this.label_patente.Location = new Point(445, 231);
+            this.label_patente.Text = "Patente:";
+            this.label_patente.Name = "label_patente";
+            this.comboBox_patenteVehiculo.Location = new Point(500, 228);
+            this.comboBox_patenteVehiculo.Size = new Size(90, 21);
+            this.comboBox_patenteVehiculo.TabIndex = 13;
+            this.comboBox_patenteVehiculo.Name = "comboBox_patenteVehiculo";
+            this.label_patenteAcoplado.AutoSize = true;
+            this.label_patenteAcoplado.Location = new Point(600, 231);
+            this.label_patenteAcoplado.Text = "Acoplado:";
+            this.label_patenteAcoplado.Name = "label_patenteAcoplado";
+            this.textBox_patenteAcoplado.Location = new Point(665, 228);
+            this.textBox_patenteAcoplado.Size = new Size(75, 20);
+            this.textBox_patenteAcoplado.TabIndex = 14;
+            this.textBox_patenteAcoplado.Name = "textBox_patenteAcoplado";
+            this.label_rutTransportista.AutoSize = true;
+            this.label_rutTransportista.Location = new Point(750, 231);
+            this.label_rutTransportista.Text = "Rut transportista:";
+            this.label_rutTransportista.Name = "label_rutTransportista";
+            this.textBox_rutTransportista.Location = new Point(850, 228);
+            this.textBox_rutTransportista.Size = new Size(138, 20);
+            this.textBox_rutTransportista.TabIndex = 15;
+            this.textBox_rutTransportista.Name = "textBox_rutTransportista";
+            // referencias
+            this.label_ordenCompra.AutoSize = true;
+            this.label_ordenCompra.Location = new Point(12, 259);
+            this.label_ordenCompra.Text = "Orden compra:";
+            this.label_ordenCompra.Name = "label_ordenCompra";
+            this.textBox_ordenCompra.Location = new Point(90, 256);
+            this.textBox_ordenCompra.Size = new Size(90, 20);
+            this.textBox_ordenCompra.TabIndex = 16;
+            this.textBox_ordenCompra.Name = "textBox_ordenCompra";
+            this.dateTimePicker_fechaOC.Format = DateTimePickerFormat.Short;
+            this.dateTimePicker_fechaOC.Location = new Point(185, 256);
+            this.dateTimePicker_fechaOC.Size = new Size(100, 20);
+            this.dateTimePicker_fechaOC.TabIndex = 17;
+            this.dateTimePicker_fechaOC.Name = "dateTimePicker_fechaOC";
+            this.label_notaPedido.AutoSize = true;
+            this.label_notaPedido.Location = new Point(300, 259);
+            this.label_notaPedido.Text = "Nota pedido:";
+            this.label_notaPedido.Name = "label_notaPedido";
+            this.textBox_notaPedido.Location = new Point(375, 256);
+            this.textBox_notaPedido.Size = new Size(90, 20);
+            this.textBox_notaPedido.TabIndex = 18;
+            this.textBox_notaPedido.Name = "textBox_notaPedido";
+            this.dateTimePicker_fechaNP.Format = DateTimePickerFormat.Short;
+            this.dateTimePicker_fechaNP.Location = new Point(470, 256);
+            this.dateTimePicker_fechaNP.Size = new Size(100, 20);
+            this.dateTimePicker_fechaNP.TabIndex = 19;
+            this.dateTimePicker_fechaNP.Name = "dateTimePicker_fechaNP";
+            this.label_observacion.AutoSize = true;
+            this.label_observacion.Location = new Point(580, 259);
+            this.label_observacion.Text = "Observación:";
+            this.label_observacion.Name = "label_observacion";
+            this.textBox_observacion.Location = new Point(665, 256);
+            this.textBox_observacion.Size = new Size(323, 20);
+            this.textBox_observacion.TabIndex = 20;
+            this.textBox_observacion.Name = "textBox_observacion";
+            // productos
+            this.label_producto.AutoSize = true;
+            this.label_producto.Location = new Point(12, 290);
+            this.label_producto.Text = "Producto (Enter para buscar, doble clic para agregar):";
+            this.label_producto.Name = "label_producto";
+            this.textBox_buscarProducto.Location = new Point(300, 287);
+            this.textBox_buscarProducto.Size = new Size(250, 20);
+            this.textBox_buscarProducto.TabIndex = 21;
+            this.textBox_buscarProducto.Name = "textBox_buscarProducto";
+            this.textBox_buscarProducto.KeyDown += new KeyEventHandler(this.textBox_buscarProducto_KeyDown);
+            this.dataGridView_productos.AllowUserToAddRows = false;
+            this.dataGridView_productos.AllowUserToDeleteRows = false;
+            this.dataGridView_productos.ReadOnly = true;
+            this.dataGridView_productos.MultiSelect = false;
+            this.dataGridView_productos.RowHeadersVisible = false;
+            this.dataGridView_productos.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            this.dataGridView_productos.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right));
+            this.dataGridView_productos.Location = new Point(12, 312);
+            this.dataGridView_productos.Size = new Size(976, 100);
+            this.dataGridView_productos.TabIndex = 22;
+            this.dataGridView_productos.Name = "dataGridView_productos";
+            this.dataGridView_productos.CellDoubleClick += new DataGridViewCellEventHandler(this.dataGridView_productos_CellDoubleClick);
+            // detalle: las columnas en el orden en que GH_Guia.setDetalleGuia agrega las celdas
+            this.DGVCodProducto.HeaderText = "Código";
+            this.DGVCodProducto.Name = "DGVCodProducto";
+            this.DGVCodProducto.ReadOnly = true;
+            this.DGVProducto.HeaderText = "Producto";
+            this.DGVProducto.Name = "DGVProducto";
+            this.DGVProducto.ReadOnly = true;
+            this.DGVDescripcion.HeaderText = "Descripción";
+            this.DGVDescripcion.Name = "DGVDescripcion";
+            this.DGVTamano.HeaderText = "Tamaño";
+            this.DGVTamano.Name = "DGVTamano";
+            this.DGVTamano.ReadOnly = true;
+            this.DGVUnidadMedida.HeaderText = "Unidad";
+            this.DGVUnidadMedida.Name = "DGVUnidadMedida";
+            this.DGVUnidadMedida.ReadOnly = true;
+            this.DGVTipoProducto.HeaderText = "Tipo";
+            this.DGVTipoProducto.Name = "DGVTipoProducto";
+            this.DGVTipoProducto.Visible = false;
+            this.DGVCantidad.HeaderText = "Cantidad";
+            this.DGVCantidad.Name = "DGVCantidad";
+            this.DGVPrecioUnitario.HeaderText = "Precio Unitario";
+            this.DGVPrecioUnitario.Name = "DGVPrecioUnitario";
+            this.DGVPrecioTotal.HeaderText = "Precio Total";
+            this.DGVPrecioTotal.Name = "DGVPrecioTotal";
+            this.DGVPrecioTotal.ReadOnly = true;
+            this.DGVImpuesto.HeaderText = "% Impuesto";
+            this.DGVImpuesto.Name = "DGVImpuesto";
+            this.DGVImpuesto.ReadOnly = true;
+            this.DGVValorImpuesto.HeaderText = "Impuesto";
+            this.DGVValorImpuesto.Name = "DGVValorImpuesto";
+            this.DGVValorImpuesto.ReadOnly = true;
+            this.DGVPrecioLista.HeaderText = "Precio Lista";
+            this.DGVPrecioLista.Name = "DGVPrecioLista";
+            this.DGVPrecioLista.ReadOnly = true;
+            this.DGVPesoBruto.HeaderText = "Peso Bruto";
+            this.DGVPesoBruto.Name = "DGVPesoBruto";
+            this.DGVUnidadReferencia.HeaderText = "Unidad Ref.";
+            this.DGVUnidadReferencia.Name = "DGVUnidadReferencia";
+            this.DGVCantidadReferencia.HeaderText = "Cantidad Ref.";
+            this.DGVCantidadReferencia.Name = "DGVCantidadReferencia";
+            this.DGVPrecioReferencia.HeaderText = "Precio Ref.";
+            this.DGVPrecioReferencia.Name = "DGVPrecioReferencia";
+            this.dataGridView_detalleGuia.AllowUserToAddRows = false;
+            this.dataGridView_detalleGuia.RowHeadersVisible = false;
+            this.dataGridView_detalleGuia.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
+            this.dataGridView_detalleGuia.Columns.AddRange(new DataGridViewColumn[] {
+                this.DGVCodProducto, this.DGVProducto, this.DGVDescripcion, this.DGVTamano, this.DGVUnidadMedida,
+                this.DGVTipoProducto, this.DGVCantidad, this.DGVPrecioUnitario, this.DGVPrecioTotal, this.DGVImpuesto,
+                this.DGVValorImpuesto, this.DGVPrecioLista, this.DGVPesoBruto, this.DGVUnidadReferencia,
+                this.DGVCantidadReferencia, this.DGVPrecioReferencia });
+            this.dataGridView_detalleGuia.Location = new Point(12, 420);
+            this.dataGridView_detalleGuia.Size = new Size(976, 200);
+            this.dataGridView_detalleGuia.TabIndex = 23;
+            this.dataGridView_detalleGuia.Name = "dataGridView_detalleGuia";
+            this.dataGridView_detalleGuia.CellEndEdit += new DataGridViewCellEventHandler(this.dataGridView_detalleGuia_CellEndEdit);
+            // totales y botones
+            this.label_neto.AutoSize = true;
+            this.label_neto.Location = new Point(12, 635);
+            this.label_neto.Text = "Neto:";
+            this.label_neto.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left));
+            this.label_neto.Name = "label_neto";
+            this.textBox_neto.Location = new Point(50, 632);
+            this.textBox_neto.Size = new Size(90, 20);
+            this.textBox_neto.ReadOnly = true;
+            this.textBox_neto.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left));
+            this.textBox_neto.Name = "textBox_neto";
+            this.label_iva.AutoSize = true;
+            this.label_iva.Location = new Point(150, 635);
+            this.label_iva.Text = "IVA:";
+            this.label_iva.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left));
+            this.label_iva.Name = "label_iva";
+            this.textBox_iva.Location = new Point(180, 632);
+            this.textBox_iva.Size = new Size(90, 20);
+            this.textBox_iva.ReadOnly = true;
+            this.textBox_iva.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left));
+            this.textBox_iva.Name = "textBox_iva";
+            this.label_impuesto.AutoSize = true;
+            this.label_impuesto.Location = new Point(280, 635);
+            this.label_impuesto.Text = "Otros imp.:";
+            this.label_impuesto.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left));
+            this.label_impuesto.Name = "label_impuesto";
+            this.textBox_otrosImpuestos.Location = new Point(345, 632);
+            this.textBox_otrosImpuestos.Size = new Size(90, 20);
+            this.textBox_otrosImpuestos.ReadOnly = true;
+            this.textBox_otrosImpuestos.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left));
+            this.textBox_otrosImpuestos.Name = "textBox_otrosImpuestos";
+            this.label_total.AutoSize = true;
+            this.label_total.Location = new Point(445, 635);
+            this.label_total.Text = "Total:";
+            this.label_total.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left));
+            this.label_total.Name = "label_total";
+            this.textBox_total.Location = new Point(485, 632);
+            this.textBox_total.Size = new Size(100, 20);
+            this.textBox_total.ReadOnly = true;
+            this.textBox_total.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left));
+            this.textBox_total.Name = "textBox_total";
+            this.button_quitar.Location = new Point(600, 630);
+            this.button_quitar.Size = new Size(110, 25);
+            this.button_quitar.Text = "Quitar producto";
+            this.button_quitar.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left));
+            this.button_quitar.Name = "button_quitar";
+            this.button_quitar.Click += new EventHandler(this.button_quitar_Click);
+            this.button_imprimir.Location = new Point(768, 630);
+            this.button_imprimir.Size = new Size(120, 25);
+            this.button_imprimir.Text = "Guardar e Imprimir";
+            this.button_imprimir.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Right));
+            this.button_imprimir.Name = "button_imprimir";
+            this.button_imprimir.MouseDown += new MouseEventHandler(this.button_imprimir_MouseDown);
+            this.button_cerrar.Location = new Point(898, 630);
+            this.button_cerrar.Size = new Size(90, 25);
+            this.button_cerrar.Text = "Cerrar";
+            this.button_cerrar.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Right));
+            this.button_cerrar.Name = "button_cerrar";
+            this.button_cerrar.Click += new EventHandler(this.button_cerrar_Click);
+            // opciones de guardado (clic derecho en Guardar e Imprimir)
+            this.toolStripMenuItem_guardaEnviaImprime.Text = "Guardar, Enviar e Imprimir";
+            this.toolStripMenuItem_guardaEnviaImprime.Name = "toolStripMenuItem_guardaEnviaImprime";
+            this.toolStripMenuItem_guardaEnviaImprime.Click += new EventHandler(this.toolStripMenuItem_guardaEnviaImprime_Click);
+            this.toolStripMenuItem_guardaEnvia.Text = "Guardar, Enviar y NO Imprimir";
+            this.toolStripMenuItem_guardaEnvia.Name = "toolStripMenuItem_guardaEnvia";
+            this.toolStripMenuItem_guardaEnvia.Click += new EventHandler(this.toolStripMenuItem_guardaEnvia_Click);
+            this.toolStripMenuItem_guardaImprime.Text = "Guardar, NO Enviar e Imprimir";
+            this.toolStripMenuItem_guardaImprime.Name = "toolStripMenuItem_guardaImprime";
+            this.toolStripMenuItem_guardaImprime.Click += new EventHandler(this.toolStripMenuItem_guardaImprime_Click);
+            this.toolStripMenuItem_guarda.Text = "Guardar, NO Enviar y NO Imprimir";
+            this.toolStripMenuItem_guarda.Name = "toolStripMenuItem_guarda";
+            this.toolStripMenuItem_guarda.Click += new EventHandler(this.toolStripMenuItem_guarda_Click);
+            this.contextMenuStrip1.Items.AddRange(new ToolStripItem[] {
+                this.toolStripMenuItem_guardaEnviaImprime, this.toolStripMenuItem_guardaEnvia,
+                this.toolStripMenuItem_guardaImprime, this.toolStripMenuItem_guarda });
+            this.contextMenuStrip1.Name = "contextMenuStrip1";
+            // G_GuiaDespacho
+            this.AutoScaleDimensions = new SizeF(6F, 13F);
+            this.AutoScaleMode = AutoScaleMode.Font;
+            this.ClientSize = new Size(1000, 667);
+            this.MinimumSize = new Size(900, 600);
+            this.Text = "Guía de Despacho";
+            this.CancelButton = this.button_cerrar;
+            this.Controls.AddRange(new Control[] {
+                this.label_empresa, this.dataGridView_empresa, this.label_cliente, this.textBox_buscarCliente,
+                this.dataGridView_cliente, this.label_tipoDocumento, this.comboBox_tipoDocumento, this.label_numeroGuia,
+                this.textBox_numeroGuia, this.label_fecha, this.dateTimePicker_fecha, this.label_tipoGuia,
+                this.comboBox_tipoGuia, this.label_tipoDespacho, this.comboBox_tipoDespacho, this.label_puntoConsumo,
+                this.comboBox_puntoConsumo, this.label_direccion, this.textBox_direccionDespacho, this.label_comuna,
+                this.textBox_comunaDespacho, this.label_chofer, this.comboBox_chofer, this.label_rutChofer,
+                this.textBox_rutChofer, this.label_patente, this.comboBox_patenteVehiculo, this.label_patenteAcoplado,
+                this.textBox_patenteAcoplado, this.label_rutTransportista, this.textBox_rutTransportista,
+                this.label_ordenCompra, this.textBox_ordenCompra, this.dateTimePicker_fechaOC, this.label_notaPedido,
+                this.textBox_notaPedido, this.dateTimePicker_fechaNP, this.label_observacion, this.textBox_observacion,
+                this.label_producto, this.textBox_buscarProducto, this.dataGridView_productos,
+                this.dataGridView_detalleGuia, this.label_neto, this.textBox_neto, this.label_iva, this.textBox_iva,
+                this.label_impuesto, this.textBox_otrosImpuestos, this.label_total, this.textBox_total,
+                this.button_quitar, this.button_imprimir, this.button_cerrar });
+            this.Name = "G_GuiaDespacho";
+            ((System.ComponentModel.ISupportInitialize)(this.dataGridView_empresa)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.dataGridView_cliente)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.dataGridView_productos)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.dataGridView_detalleGuia)).EndInit();
+            this.contextMenuStrip1.ResumeLayout(false);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        #endregion
+
+        private Label label_empresa;
         private DataGridView dataGridView_empresa;
+        private Label label_cliente;
+        private TextBox textBox_buscarCliente;
         private DataGridView dataGridView_cliente;
+        private Label label_tipoDocumento;
         private ComboBox comboBox_tipoDocumento;
-        private ComboBox comboBox_chofer;
-        private ComboBox comboBox_patenteVehiculo;
-        private ComboBox comboBox_tipoGuia;
-        private ComboBox comboBox_tipoDespacho;
-        private TextBox textBox_ordenCompra;
-        private TextBox textBox_notaPedido;
-        private TextBox textBox_rutChofer;
-        private TextBox textBox_patenteAcoplado;
+        private Label label_numeroGuia;
         private TextBox textBox_numeroGuia;
+        private Label label_fecha;
+        private DateTimePicker dateTimePicker_fecha;
+        private Label label_tipoGuia;
+        private ComboBox comboBox_tipoGuia;
+        private Label label_tipoDespacho;
+        private ComboBox comboBox_tipoDespacho;
+        private Label label_direccion;
+        private TextBox textBox_direccionDespacho;
+        private Label label_comuna;
+        private TextBox textBox_comunaDespacho;
+        private Label label_puntoConsumo;
+        private ComboBox comboBox_puntoConsumo;
+        private Label label_chofer;
+        private ComboBox comboBox_chofer;
+        private Label label_rutChofer;
+        private TextBox textBox_rutChofer;
+        private Label label_patente;
+        private ComboBox comboBox_patenteVehiculo;
+        private Label label_patenteAcoplado;
+        private TextBox textBox_patenteAcoplado;
+        private Label label_rutTransportista;
+        private TextBox textBox_rutTransportista;
+        private Label label_ordenCompra;
+        private TextBox textBox_ordenCompra;
         private DateTimePicker dateTimePicker_fechaOC;
+        private Label label_notaPedido;
+        private TextBox textBox_notaPedido;
         private DateTimePicker dateTimePicker_fechaNP;
-
-        public G_GuiaDespacho(Listados.Opciones contexto, G_Principal principal)
-        {
-            throw new NotImplementedException();
-        }
-
-        public G_GuiaDespacho(Listados.Opciones contexto, G_Principal principal, string codGuia)
-        {
-            throw new NotImplementedException();
-        }
-
-        private Obj_Cliente guardarCliente() { throw new NotImplementedException(); }
-        private Obj_GuiaDespacho guardarGuia(bool imprimir) { throw new NotImplementedException(); }
+        private Label label_observacion;
+        private TextBox textBox_observacion;
+        private Label label_producto;
+        private TextBox textBox_buscarProducto;
+        private DataGridView dataGridView_productos;
+        private DataGridView dataGridView_detalleGuia;
+        private DataGridViewTextBoxColumn DGVCodProducto;
+        private DataGridViewTextBoxColumn DGVProducto;
+        private DataGridViewTextBoxColumn DGVDescripcion;
+        private DataGridViewTextBoxColumn DGVTamano;
+        private DataGridViewTextBoxColumn DGVUnidadMedida;
+        private DataGridViewTextBoxColumn DGVTipoProducto;
+        private DataGridViewTextBoxColumn DGVCantidad;
+        private DataGridViewTextBoxColumn DGVPrecioUnitario;
+        private DataGridViewTextBoxColumn DGVPrecioTotal;
+        private DataGridViewTextBoxColumn DGVImpuesto;
+        private DataGridViewTextBoxColumn DGVValorImpuesto;
+        private DataGridViewTextBoxColumn DGVPrecioLista;
+        private DataGridViewTextBoxColumn DGVPesoBruto;
+        private DataGridViewComboBoxColumn DGVUnidadReferencia;
+        private DataGridViewTextBoxColumn DGVCantidadReferencia;
+        private DataGridViewTextBoxColumn DGVPrecioReferencia;
+        private Label label_neto;
+        private TextBox textBox_neto;
+        private Label label_iva;
+        private TextBox textBox_iva;
+        private Label label_impuesto;
+        private TextBox textBox_otrosImpuestos;
+        private Label label_total;
+        private TextBox textBox_total;
+        private Button button_quitar;
+        private Button button_imprimir;
+        private Button button_cerrar;
+        private ContextMenuStrip contextMenuStrip1;
+        private ToolStripMenuItem toolStripMenuItem_guardaEnviaImprime;
+        private ToolStripMenuItem toolStripMenuItem_guardaEnvia;
+        private ToolStripMenuItem toolStripMenuItem_guardaImprime;
+        private ToolStripMenuItem toolStripMenuItem_guarda;
     }
 }
