@@ -31,7 +31,7 @@ namespace Ventas
             switch (tipo)
             {
                 case Listados.TipoBusqueda.GuiaDespacho:
-                    return new BD_GuiaDespacho().getGuiaDespacho(filtro, "Cualquiera", true, " and [Fecha Impresión] is null order by [Código Guía] desc", true);
+                    return new BD_GuiaDespacho().getGuiaDespacho(filtro, "Cualquiera", true, " and ([Fecha Impresión] is null or [Fecha Impresión] > dateadd(hour, -1, getdate())) and [Código Factura] is null order by [Código Guía] desc", true);
                 case Listados.TipoBusqueda.DetalleGuia:
                     return new BD_GuiaDespacho().getGuiaDespacho(filtro, "Cualquiera", false, " order by [Código Guía] desc", true);
                 case Listados.TipoBusqueda.Devolucion:
