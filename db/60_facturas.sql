@@ -229,3 +229,73 @@ BEGIN
   END IF;
 END //
 DELIMITER ;
+
+-- Cierre de mes (@periodo 'aaaa-mm', @codEmpresa): una factura de papel (30) por cliente con sus guías de venta
+-- (tipos 1, 2, 3 y 9) del período aún sin facturar, una línea por guía, menos las devoluciones de esas guías como
+-- lo hace GH_Factura.agregaDevolucion. Quedan pendientes de impresión.
+DROP PROCEDURE IF EXISTS calcula_factura;
+DELIMITER //
+CREATE PROCEDURE calcula_factura(periodo varchar(10), codEmpresa varchar(10))
+BEGIN
+  DECLARE v_desde date;
+  DECLARE v_hasta date;
+  DECLARE v_emp smallint;
+  DECLARE v_cliente int;
+  DECLARE v_cod bigint;
+  DECLARE v_neto bigint;
+  DECLARE fin boolean DEFAULT 0;
+  DECLARE clientes CURSOR FOR
+    SELECT DISTINCT g.cod_cliente FROM guia_despacho g
+    WHERE g.cod_empresa = v_emp AND g.vigente = 1 AND g.cod_factura IS NULL AND g.numero_guia IS NOT NULL
+      AND g.tipo_guia IN (1, 2, 3, 9) AND g.cod_cliente IS NOT NULL AND g.fecha >= v_desde AND g.fecha < v_hasta;
+  DECLARE CONTINUE HANDLER FOR NOT FOUND SET fin = 1;
+
+  SET v_desde = STR_TO_DATE(CONCAT(periodo, '-01'), '%Y-%m-%d');
+  IF v_desde IS NULL THEN
+    SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'El período debe tener la forma aaaa-mm';
+  END IF;
+  SET v_hasta = v_desde + INTERVAL 1 MONTH;
+  SET v_emp = (SELECT e.cod_empresa FROM empresa e WHERE e.cod_empresa = codEmpresa);
+  IF v_emp IS NULL THEN
+    SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'La empresa emisora no existe';
+  END IF;
+
+  OPEN clientes;
+  lazo: LOOP
+    FETCH clientes INTO v_cliente;
+    IF fin THEN
+      LEAVE lazo;
+    END IF;
+    INSERT INTO factura (cod_empresa, tipo_dt, numero_factura, electronica, fecha, cod_cliente, rut_cliente, dv_cliente,
+      razon_social_cliente, giro_cliente, telefono_cliente, direccion, comuna, total_exento, ajuste_iva, iva_retenido,
+      otros_impuestos, otros_impuestos_recuperables, exenta, forma_pago, dias_credito, tipo_venta, observacion, vigente)
+    SELECT v_emp, 30, (SELECT COALESCE(MAX(f.numero_factura), 0) + 1 FROM factura f WHERE f.cod_empresa = v_emp AND f.tipo_dt = 30),
+      0, v_hasta - INTERVAL 1 DAY, c.cod_cliente, c.rut, c.dv, c.razon_social, c.giro, c.telefono, c.direccion_facturacion,
+      c.comuna_facturacion, 0, 0, 0, 0, 0, 0, 1, 0, 1, CONCAT('Facturación del período ', periodo), 1
+    FROM cliente c WHERE c.cod_cliente = v_cliente;
+    SET v_cod = LAST_INSERT_ID();
+    INSERT INTO detalle_factura (cod_factura, cod_guia, descripcion, cantidad, precio_neto, exento, tamano, unidad_medida)
+    SELECT v_cod, g.cod_guia, CONCAT('Venta según guía de despacho número: ', g.numero_guia), 1, COALESCE(g.neto, 0), 0, 1, 'UNIDAD'
+    FROM guia_despacho g
+    WHERE g.cod_empresa = v_emp AND g.cod_cliente = v_cliente AND g.vigente = 1 AND g.cod_factura IS NULL
+      AND g.numero_guia IS NOT NULL AND g.tipo_guia IN (1, 2, 3, 9) AND g.fecha >= v_desde AND g.fecha < v_hasta
+    ORDER BY g.numero_guia;
+    INSERT INTO detalle_factura (cod_factura, cod_guia, descripcion, cantidad, precio_neto, exento)
+    SELECT DISTINCT v_cod, r.cod_guia, CONCAT('Menos devolución según guía de despacho número: ', r.numero_guia), 1,
+      -COALESCE(r.neto, 0), 0
+    FROM devolucion v
+    JOIN guia_despacho r ON r.cod_guia = v.cod_guia
+    JOIN detalle_factura d ON d.cod_guia = v.cod_guia_devuelta AND d.cod_factura = v_cod
+    WHERE r.vigente = 1 AND r.cod_factura IS NULL;
+    UPDATE guia_despacho g JOIN detalle_factura d ON d.cod_guia = g.cod_guia SET g.cod_factura = v_cod
+    WHERE d.cod_factura = v_cod;
+    SET v_neto = (SELECT SUM(ROUND(d.cantidad * d.precio_neto, 0)) FROM detalle_factura d WHERE d.cod_factura = v_cod);
+    UPDATE factura f SET f.neto = v_neto,
+      f.iva = ROUND(v_neto * (SELECT p.VALOR_NUMERICO FROM parametros p WHERE p.PARAMETRO = 'IVA'), 0),
+      f.total = v_neto + ROUND(v_neto * (SELECT p.VALOR_NUMERICO FROM parametros p WHERE p.PARAMETRO = 'IVA'), 0)
+    WHERE f.cod_factura = v_cod;
+    CALL registrar('Insertar', CONCAT('Factura ', v_cod, ' del cierre de ', periodo));
+  END LOOP;
+  CLOSE clientes;
+END //
+DELIMITER ;
