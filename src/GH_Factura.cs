@@ -199,7 +199,7 @@ namespace Ventas
                 {
                     DataRow dri = dt.NewRow();
                     dri["Código Guía"] = dr["Código Guía"].ToString();
-                    dri["Tipo Documento"] = Listados.GetDescription((dte.Tipos.TipoDT)int.Parse(dr["Tipo Documento"].ToString()));
+                    dri["Tipo Documento"] = dr["Tipo Documento"].ToString();
                     dri["Número Guía"] = dr["Número Guía"].ToString();
                     dri["Fecha Guía"] = dr["Fecha Guía"].ToString();
                     dri["Código Cliente"] = dr["Código Cliente"].ToString();

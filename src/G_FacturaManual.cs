@@ -804,6 +804,11 @@ namespace Ventas
                 if (dgvr.IsNewRow)
                     continue;
                 lineas++;
+                // Una línea sin tamaño ni unidad (la devolución) lleva los de una guía completa: 1 UNIDAD.
+                if (Convert.ToString(dgvr.Cells[DGVTamano.Name].Value) == string.Empty)
+                    dgvr.Cells[DGVTamano.Name].Value = 1m;
+                if (Convert.ToString(dgvr.Cells[DGVMedida.Name].Value) == string.Empty)
+                    dgvr.Cells[DGVMedida.Name].Value = "UNIDAD";
                 decimal subTotal = Math.Round(Numero(dgvr.Cells[DGVCantidad.Name].Value) * Numero(dgvr.Cells[DGVPrecioNeto.Name].Value), 0, MidpointRounding.AwayFromZero);
                 dgvr.Cells[DGVSubTotal.Name].Value = subTotal;
                 if (dgvr.Cells[DGVExento.Name].Value is bool && (bool)dgvr.Cells[DGVExento.Name].Value)

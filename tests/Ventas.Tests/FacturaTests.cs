@@ -1,0 +1,356 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography.X509Certificates;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using Util;
+using Ventas;
+using Xunit;
+
+namespace Ventas.Tests
+{
+    /// <summary>
+    /// Facturas: G_FacturaManual (de guías, electrónica, exenta, proforma), G_GenerarFactura (cierre de mes),
+    /// las facturas pendientes de impresión de G_Actualizar y la anulación. Cada prueba crea su empresa emisora,
+    /// su cliente y sus guías; corre con la cultura es-CL, como el programa.
+    /// </summary>
+    public class FacturaTests : IDisposable
+    {
+        private const string Clave = "Clave123";
+        private readonly CultureInfo cultura = Thread.CurrentThread.CurrentCulture;
+        private readonly int numero = 50000000 + new Random().Next(40000000);
+        private readonly string carpeta = Path.Combine(Path.GetTempPath(), "facturas_" + Guid.NewGuid().ToString("N"));
+        private readonly G_Principal principal;
+        private readonly string empresa, codEmpresa, codCliente;
+
+        public FacturaTests()
+        {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
+            Directory.CreateDirectory(carpeta);
+            Dialogos.Cerrar();
+            BaseDatos.CrearUsuario("prueba_facturas", "Clave.123", 1, 2, 3);
+            BaseDatos.Conectar("prueba_facturas", "Clave.123");
+            principal = new G_Principal();
+            empresa = "Emisor " + numero;
+            codEmpresa = BaseDatos.Ejecutar("INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
+                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
+                "nombre_sucursal_sii, codigo_actividad_economica, sitio_web) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) + "', 'Comercial " +
+                empresa + " Ltda.', '" + empresa + "', 'Venta de alimentos', 'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', 'Casa Matriz', " +
+                "'463020', 'www.empresa.example');" +
+                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
+                "SELECT cod_empresa FROM empresa WHERE rut=" + numero + ";");
+            int rut = numero + 1;
+            codCliente = BaseDatos.Ejecutar("INSERT INTO cliente (rut, dv, razon_social, giro, nombre_fantasia, direccion_facturacion, " +
+                "comuna_facturacion, ciudad_facturacion, telefono, email) VALUES (" + rut + ", '" + BaseDatos.Dv(rut) + "', 'Cliente " + rut +
+                " SpA', 'Restaurante', 'Cliente " + rut + "', 'Av. Grecia 100', 'Macul', 'Santiago', '22223333', 'compras@cliente.example');" +
+                "SELECT cod_cliente FROM cliente WHERE rut=" + rut + ";");
+        }
+
+        public void Dispose()
+        {
+            principal.Dispose();
+            new BD_Util().Desconectar();
+            Directory.Delete(carpeta, true);
+            Thread.CurrentThread.CurrentCulture = cultura;
+        }
+
+        /// <summary>Guía de despacho ya impresa del cliente (tipoGuia 1: venta, 7: devolución); devuelve su código.</summary>
+        private string Guia(int numeroGuia, long neto, int tipoGuia, string fecha = "2026-11-10")
+        {
+            return BaseDatos.Ejecutar("INSERT INTO guia_despacho (cod_empresa, tipo_dt, numero_guia, electronica, fecha, cod_cliente, " +
+                "rut_cliente, dv_cliente, razon_social_cliente, neto, iva, total, tipo_guia, fecha_impresion) SELECT " + codEmpresa +
+                ", 52, " + numeroGuia + ", 1, '" + fecha + "', c.cod_cliente, c.rut, c.dv, c.razon_social, " + neto + ", " + neto * 19 / 100 +
+                ", " + neto * 119 / 100 + ", " + tipoGuia + ", '" + fecha + "' FROM cliente c WHERE c.cod_cliente=" + codCliente + ";" +
+                "SELECT LAST_INSERT_ID();");
+        }
+
+        private static void Devolucion(string codGuia, string codGuiaDevuelta)
+        {
+            BaseDatos.Ejecutar("INSERT INTO devolucion (cod_guia, cod_guia_devuelta) VALUES (" + codGuia + ", " + codGuiaDevuelta + ");");
+        }
+
+        private static T Campo<T>(Form f, string nombre)
+        {
+            return (T)f.GetType().GetField(nombre, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+        }
+
+        /// <summary>Clic en un botón, mostrando antes la pestaña que lo tiene.</summary>
+        private static void Clic(Form f, string boton)
+        {
+            Button b = Dialogos.Control<Button>(f, boton);
+            if (b.Parent is TabPage)
+                ((TabControl)b.Parent.Parent).SelectedTab = (TabPage)b.Parent;
+            b.PerformClick();
+        }
+
+        /// <summary>Nueva factura del tipo dado para el cliente de la prueba, como la llena el usuario.</summary>
+        private G_FacturaManual NuevaFactura(string tipoDocumento)
+        {
+            G_FacturaManual g = new G_FacturaManual(Listados.Opciones.Insertar, principal);
+            g.Show();
+            Dialogos.Control<ListBox>(g, "listBox_emisores").SelectedItem = empresa;
+            Dialogos.Control<TextBox>(g, "textBox_buscarCliente").Text = "Cliente " + (numero + 1);
+            Clic(g, "button_buscarCliente");
+            Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento").SelectedItem = tipoDocumento;
+            g.GetType().GetMethod("comboBox_tipoDocumento_SelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(g, new object[] { g, EventArgs.Empty });
+            return g;
+        }
+
+        /// <summary>Busca las guías sin facturar del cliente y agrega la del número dado.</summary>
+        private static void AgregarGuia(G_FacturaManual g, int numeroGuia)
+        {
+            Clic(g, "button_buscarGuias");
+            DataGridView guias = Dialogos.Control<DataGridView>(g, "dataGridView_guiasDespacho");
+            guias.CurrentCell = guias.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["Número Guía"].Value.ToString() == numeroGuia.ToString()).Cells["Número Guía"];
+            Clic(g, "button_agregaGuia");
+        }
+
+        private static void Opcion(G_FacturaManual g, string texto)
+        {
+            Campo<ContextMenuStrip>(g, "contextMenuStrip1").Items.Cast<ToolStripItem>().Single(i => i.Text == texto).PerformClick();
+        }
+
+        private DataRow Factura(string filtroAdicional = "")
+        {
+            DataTable dt = new BD_Factura().getFactura(codCliente, "Código Cliente", false, filtroAdicional, false, " order by [Código Factura] desc");
+            return dt.Rows.Count == 0 ? null : dt.Rows[0];
+        }
+
+        private static Obj_Factura Codigo(DataRow factura)
+        {
+            Obj_Factura f = new Obj_Factura();
+            f.CodFactura = factura["Código Factura"].ToString();
+            return f;
+        }
+
+        private static string[] Lineas(DataRow factura)
+        {
+            return new BD_Factura().getDetalleFactura(Codigo(factura)).Rows.Cast<DataRow>()
+                .Select(r => r["Descripción"] + " | " + r["Cantidad"] + " | " + r["Precio Neto"] + " | " + r["SubTotal"]).ToArray();
+        }
+
+        /// <summary>Certificado de la empresa y un CAF (folios 1 a 50) por cada tipo, como los guardan las ventanas de configuración.</summary>
+        private void PrepararEmisor(int[] tipos, [CallerFilePath] string fuente = "")
+        {
+            string pfx = Path.Combine(carpeta, "firma.pfx");
+            string script = Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh");
+            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\" \"" + pfx + "\" " + Clave) { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+            }
+            byte[] datos = File.ReadAllBytes(pfx);
+            X509Certificate2 x509 = new X509Certificate2(datos, Clave);
+            Obj_Certificado ce = new Obj_Certificado();
+            ce.CodCertificado = null;
+            ce.NombreDescriptivo = empresa;
+            ce.NumeroSerie = x509.SerialNumber;
+            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
+            ce.RutPara = "11111111-1";
+            ce.ValidoDesde = x509.NotBefore;
+            ce.ValidoHasta = x509.NotAfter;
+            ce.CertificadoByte = datos;
+            ce.Contrasena = new S_Cifrado().Encriptar(Clave);
+            ce.Vigente = true;
+            new BD_Certificado().setCertificado(ce);
+            BaseDatos.Ejecutar("UPDATE empresa SET cod_certificado=(SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber +
+                "') WHERE cod_empresa=" + codEmpresa + ";");
+            Obj_Empresa em = new Obj_Empresa();
+            em.CodEmpresa = codEmpresa;
+            foreach (int tipo in tipos)
+            {
+                XmlDocument caf = new XmlDocument();
+                caf.LoadXml(new WebClient().DownloadString("http://127.0.0.1:8088/caf?rut=" + numero + "-" + BaseDatos.Dv(numero) + "&tipo=" + tipo + "&desde=1&hasta=50"));
+                new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = tipo, FolioDesde = 1, FolioHasta = 50,
+                    Fecha = DateTime.Today, XML = caf.DocumentElement.OuterXml, Vigente = true }, em);
+            }
+        }
+
+        [Fact]
+        public void Factura_de_dos_guias_descuenta_la_devolucion_y_deja_las_guias_facturadas()
+        {
+            string g1 = Guia(100, 10000, 1), g2 = Guia(101, 5000, 1), dev = Guia(102, 2000, 7);
+            Devolucion(dev, g1);
+            G_FacturaManual g = NuevaFactura("Factura");
+            AgregarGuia(g, 100);
+            AgregarGuia(g, 101);
+            Assert.Equal(3, Dialogos.Control<DataGridView>(g, "dataGridView_docRef").Rows.Count);
+            Dialogos.Responder("DialogForm", f => f.Close());
+            Opcion(g, "Guardar, NO Enviar y NO Imprimir");
+
+            DataRow factura = Factura();
+            Assert.Equal(new object[] { 30, 13000L, 2470L, 15470L, false, "Av. Grecia 100" },
+                new[] { Convert.ToInt32(factura["Tipo Documento"]), factura["Neto"], factura["Iva"], factura["Total"], factura["Electrónica"], factura["Dirección"] });
+            Assert.NotEqual(DBNull.Value, factura["Número Factura"]);
+            Assert.Contains("Información: Factura código " + factura["Código Factura"] + " guardada, haga click en Aceptar para comenzar la impresión", Dialogos.Mensajes);
+            Assert.Equal(new[] {
+                "Venta según guía de despacho número: 100 | 1,00 | 10000,00 | 10000",
+                "Venta según guía de despacho número: 101 | 1,00 | 5000,00 | 5000",
+                "Menos devolución según guía de despacho número: 102 | 1,00 | -2000,00 | -2000" }, Lineas(factura));
+            Assert.Equal(new[] { "100", "101", "102" }, new BD_Factura().getReferenciasFactura(Codigo(factura)).Rows.Cast<DataRow>()
+                .Select(r => r["Número Guía"].ToString()).OrderBy(n => n));
+            Assert.Equal(factura["Código Factura"].ToString() + " 3", BaseDatos.Ejecutar("SELECT CONCAT(MIN(cod_factura), ' ', COUNT(*)) FROM guia_despacho " +
+                "WHERE cod_guia IN (" + g1 + "," + g2 + "," + dev + ");"));
+        }
+
+        [Fact]
+        public void Factura_electronica_33_sube_al_SII_con_su_folio_y_totales()
+        {
+            PrepararEmisor(new[] { 33 });
+            Guia(200, 20000, 1);
+            G_FacturaManual g = NuevaFactura("Factura electrónica");
+            AgregarGuia(g, 200);
+            Opcion(g, "Guardar, Enviar y NO Imprimir");
+
+            DataRow factura = Factura();
+            Assert.Equal(new object[] { 33, "1", 20000L, 3800L, 23800L, true }, new[] { Convert.ToInt32(factura["Tipo Documento"]),
+                factura["Número Factura"].ToString(), factura["Neto"], factura["Iva"], factura["Total"], factura["Electrónica"] });
+            Assert.NotEqual(DBNull.Value, factura["Fecha Impresión"]);
+            DataRow envio = new BD_EnvioDTE().getEnvioDTE(factura["Código EnvioDTE"].ToString(), "Código EnvioDTE", true, "", "", true, null).Rows[0];
+            Assert.Equal("0", envio["Status"].ToString());
+            // El sobre que recibió el SII (stand-in) lleva el folio, los totales y la guía como referencia.
+            string run = Environment.GetEnvironmentVariable("VENTAS_RUN") ?? "/tmp/ventas-run";
+            XmlDocument recibido = new XmlDocument();
+            recibido.Load(Path.Combine(run, "sii", "recibidos", envio["Track ID"] + "_envio.xml"));
+            XmlNamespaceManager ns = new XmlNamespaceManager(recibido.NameTable);
+            ns.AddNamespace("s", "http://www.sii.cl/SiiDte");
+            Func<string, string> v = ruta => recibido.SelectSingleNode("//s:" + ruta, ns).InnerText;
+            Assert.Equal(new[] { "33", "1", "20000", "3800", "23800", "52", "200" }, new[] { v("IdDoc/s:TipoDTE"), v("IdDoc/s:Folio"),
+                v("Totales/s:MntNeto"), v("Totales/s:IVA"), v("Totales/s:MntTotal"), v("Referencia/s:TpoDocRef"), v("Referencia/s:FolioRef") });
+        }
+
+        [Fact]
+        public void Factura_exenta_34_marca_sus_lineas_exentas_y_no_lleva_IVA()
+        {
+            PrepararEmisor(new[] { 34 });
+            Guia(300, 7000, 1);
+            G_FacturaManual g = NuevaFactura("Factura");
+            AgregarGuia(g, 300);
+            // Al elegir el tipo exento, las líneas quedan exentas.
+            Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento").SelectedItem = "Factura exenta electrónica";
+            g.GetType().GetMethod("comboBox_tipoDocumento_SelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(g, new object[] { g, EventArgs.Empty });
+            Opcion(g, "Guardar, NO Enviar y NO Imprimir");
+
+            DataRow factura = Factura();
+            Assert.Equal(new object[] { 34, true, 0L, 0L, 7000L, 7000L }, new[] { Convert.ToInt32(factura["Tipo Documento"]), factura["Exenta"],
+                factura["Neto"], factura["Iva"], factura["Total Exento"], factura["Total"] });
+            Assert.Equal("True", new BD_Factura().getDetalleFactura(Codigo(factura)).Rows[0]["Exento"].ToString());
+            XmlDocument dte = new XmlDocument();
+            dte.LoadXml(factura["DTE"].ToString());
+            Assert.Equal("7000", dte.SelectSingleNode("//*[local-name()='MntExe']").InnerText);
+            Assert.Equal("7000", dte.SelectSingleNode("//*[local-name()='MntTotal']").InnerText);
+        }
+
+        [Fact]
+        public void Exenta_con_lineas_afectas_es_rechazada()
+        {
+            Guia(310, 7000, 1);
+            G_FacturaManual g = NuevaFactura("Factura exenta");
+            AgregarGuia(g, 310);
+            Assert.Contains("Error: Una factura exenta no puede tener líneas afectas, márquelas como exentas.", Dialogos.Mensajes);
+            Opcion(g, "Guardar, NO Enviar y NO Imprimir");
+            Assert.Null(Factura());
+        }
+
+        [Fact]
+        public void Proforma_queda_guardada_sin_folio_ni_impresion_y_se_abre_para_modificar()
+        {
+            Guia(400, 3000, 1);
+            G_FacturaManual g = NuevaFactura("Factura electrónica");
+            AgregarGuia(g, 400);
+            Dialogos.Responder("DialogForm", f => f.Close());
+            Clic(g, "button_proForma");
+
+            DataRow factura = Factura();
+            Assert.Equal(new object[] { 33, DBNull.Value, DBNull.Value, 3570L }, new[] { Convert.ToInt32(factura["Tipo Documento"]),
+                factura["Número Factura"], factura["Fecha Impresión"], factura["Total"] });
+            Assert.Contains("Información: Factura ProForma " + factura["Código Factura"] + " guardada, haga click en Aceptar para comenzar la impresión", Dialogos.Mensajes);
+            // Sin imprimir, aparece en Modificar Factura, que la abre con su línea.
+            using (G_FacturaManual e = new G_FacturaManual(Listados.Opciones.Actualizar, principal, factura["Código Factura"].ToString()))
+            {
+                e.Show();
+                DataGridView detalle = Dialogos.Control<DataGridView>(e, "dataGridView_detalleFactura");
+                Assert.Equal("Venta según guía de despacho número: 400", detalle.Rows[0].Cells["DGVDescripcion"].Value);
+                Assert.Equal("Factura electrónica", Dialogos.Control<ComboBox>(e, "comboBox_tipoDocumento").Text);
+            }
+        }
+
+        [Fact]
+        public void Factura_sin_lineas_es_rechazada_con_su_mensaje()
+        {
+            G_FacturaManual g = NuevaFactura("Factura");
+            Clic(g, "button_proForma");
+            Assert.Contains("Error: Debe agregar al menos 1 ítem.", Dialogos.Mensajes);
+            Assert.Null(Factura());
+        }
+
+        [Fact]
+        public void Cierre_de_mes_factura_las_guias_del_periodo_y_se_imprimen_como_pendientes()
+        {
+            string g1 = Guia(500, 8000, 1, "2026-10-03"), g2 = Guia(501, 2000, 1, "2026-10-28"), dev = Guia(502, 1000, 7, "2026-10-29");
+            string otroMes = Guia(503, 9999, 1, "2026-11-02");
+            Devolucion(dev, g2);
+            using (G_GenerarFactura g = new G_GenerarFactura(principal))
+            {
+                g.Show();
+                Dialogos.Control<ComboBox>(g, "comboBox_empresa").Text = empresa;
+                Dialogos.Control<DateTimePicker>(g, "dateTimePicker_periodo").Value = new DateTime(2026, 10, 1);
+                Clic(g, "button_generar");
+                Assert.Single(Dialogos.Control<DataGridView>(g, "dataGridView_facturas").Rows);
+            }
+            DataRow factura = Factura();
+            Assert.Equal(new object[] { 30, 9000L, 1710L, 10710L, DBNull.Value }, new[] { Convert.ToInt32(factura["Tipo Documento"]),
+                factura["Neto"], factura["Iva"], factura["Total"], factura["Fecha Impresión"] });
+            Assert.Equal(3, Lineas(factura).Length);
+            Assert.Equal("", BaseDatos.Ejecutar("SELECT IFNULL(cod_factura, '') FROM guia_despacho WHERE cod_guia=" + otroMes + ";"));
+
+            // Documentos > Imprimir Factura Pendiente de Impresión: impresa, deja la lista.
+            using (G_Actualizar a = new G_Actualizar(principal, Listados.TipoBusqueda.FacturaPendienteImpresion))
+            {
+                a.Show();
+                Dialogos.Control<TextBox>(a, "textBox_buscar").Text = factura["Razón Social Cliente"].ToString();
+                Clic(a, "button_buscar");
+                DataGridView resultados = Dialogos.Control<DataGridView>(a, "dataGridView_resultados");
+                resultados.CurrentCell = resultados.Rows[0].Cells["Código Factura"];
+                Dialogos.Responder("DialogForm", f => f.Close());
+                Clic(a, "button_seleccionar");
+                Assert.Empty(resultados.Rows);
+            }
+            Assert.NotEqual(DBNull.Value, Factura()["Fecha Impresión"]);
+        }
+
+        [Fact]
+        public void Factura_anulada_libera_sus_guias_y_el_detalle_la_muestra_anulada()
+        {
+            string g1 = Guia(600, 4000, 1);
+            G_FacturaManual g = NuevaFactura("Factura");
+            AgregarGuia(g, 600);
+            Dialogos.Responder("DialogForm", f => f.Close());
+            Opcion(g, "Guardar, NO Enviar y NO Imprimir");
+            Obj_Factura f1 = Codigo(Factura());
+            f1.Electronica = false;
+
+            new BD_Factura().setFactura(f1, new Obj_Cliente(), new Obj_Sucursal(), new Obj_Empresa(), Listados.Opciones.Anular);
+
+            Assert.Equal(false, Factura()["Vigente"]);
+            Assert.Equal("", BaseDatos.Ejecutar("SELECT IFNULL(cod_factura, '') FROM guia_despacho WHERE cod_guia=" + g1 + ";"));
+            using (G_DetalleFactura d = new G_DetalleFactura(Codigo(Factura())))
+            {
+                d.Show();
+                Assert.True(Dialogos.Control<Label>(d, "label_anulada").Visible);
+                Assert.False(Dialogos.Control<Button>(d, "button_anular").Enabled);
+                Assert.Single(Dialogos.Control<DataGridView>(d, "dataGridView_detalle").Rows);
+            }
+        }
+    }
+}
