@@ -36,7 +36,7 @@ namespace Ventas
                 this.dataGridView_detalle.DataSource = new BD_Factura().getDetalleFactura(this.factura);
                 this.dataGridView_referencias.DataSource = new BD_Factura().getReferenciasFactura(this.factura);
                 Utilidades.FillAllCells(this.dataGridView_factura, true);
-                Utilidades.FillAllCells(this.dataGridView_detalle, true);
+                Utilidades.FillAllCells(this.dataGridView_detalle, false);
                 bool vigente = (bool)this.encabezado["Vigente"];
                 this.label_anulada.Visible = !vigente;
                 this.button_anular.Enabled = vigente;

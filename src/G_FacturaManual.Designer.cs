@@ -583,7 +583,7 @@ namespace Ventas
             this.button_imprimir.Location = new Point(640, 470);
             this.button_imprimir.Size = new Size(210, 30);
             this.button_imprimir.Name = "button_imprimir";
-            this.button_imprimir.Text = "Guardar e Imprimir (clic derecho: opciones)";
+            this.button_imprimir.Text = "Guardar e Imprimir";
             this.button_imprimir.MouseDown += new MouseEventHandler(this.button_imprimir_MouseDown);
             // contextMenuStrip1
             this.contextMenuStrip1.Items.AddRange(new ToolStripItem[] {

@@ -1085,7 +1085,7 @@ namespace Ventas
             {
                 Cursor = Cursors.WaitCursor;
                 this.dataGridView_clientes.DataSource = new BD_Cliente().getClientes(this.textBox_buscarCliente.Text.Trim(), "Cualquiera", true, "", "");
-                Utilidades.FillAllCells(this.dataGridView_clientes, true);
+                Utilidades.FillAllCells(this.dataGridView_clientes, false);
             }
             catch (Exception err) { new Mensaje(TipoMensaje.Error, err.Message, err, this); }
             finally { Cursor = Cursors.Default; }
@@ -1103,7 +1103,7 @@ namespace Ventas
             {
                 Cursor = Cursors.WaitCursor;
                 this.dataGridView_resultadoProductos.DataSource = new BD_Producto().getProductos(this.textBox_buscarProducto.Text.Trim(), "Cualquiera", true, "", true);
-                Utilidades.FillAllCells(this.dataGridView_resultadoProductos, true);
+                Utilidades.FillAllCells(this.dataGridView_resultadoProductos, false);
             }
             catch (Exception err) { new Mensaje(TipoMensaje.Error, err.Message, err, this); }
             finally { Cursor = Cursors.Default; }

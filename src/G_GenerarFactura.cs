@@ -31,7 +31,7 @@ namespace Ventas
                 DataTable pendientes = new BD_Factura().getFactura(this.comboBox_empresa.Text, "Nombre Empresa", true,
                     " and [Fecha Impresión] is null and [Tipo Documento]=30", false, " order by [Código Factura]");
                 this.dataGridView_facturas.DataSource = pendientes;
-                Utilidades.FillAllCells(this.dataGridView_facturas, true);
+                Utilidades.FillAllCells(this.dataGridView_facturas, false);
                 new Mensaje(TipoMensaje.Informacion, "Facturas del período " + periodo + " generadas. Imprímalas en Documentos > Imprimir Factura Pendiente de Impresión.", this);
             }
             catch (Exception ex) { new Mensaje(TipoMensaje.Error, ex.Source + ": " + ex.Message, ex, this); }

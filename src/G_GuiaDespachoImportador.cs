@@ -34,7 +34,7 @@ namespace Ventas
                 g.TipoDT = this.comboBox_tipoDocumento.Text;
                 DataTable productos = new BD_Producto().getDetalleCookChill(g);
                 this.dataGridView_productos.DataSource = productos;
-                Utilidades.FillAllCells(this.dataGridView_productos, true);
+                Utilidades.FillAllCells(this.dataGridView_productos, false);
                 if (productos.Rows.Count == 0)
                 {
                     new Mensaje(TipoMensaje.Advertencia, "No se encuentra la guía CookChill número " + g.NumeroGuia + ".", this);
