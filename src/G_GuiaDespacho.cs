@@ -285,6 +285,12 @@ namespace Ventas
         public G_GuiaDespacho(Listados.Opciones contexto, G_Principal principal, string codGuia)
             : this(contexto, principal)
         {
+            // Las grillas enlazadas eligen su primera fila al mostrarse: la guía se carga después.
+            this.Load += (s, e) => this.cargarGuia(codGuia);
+        }
+
+        private void cargarGuia(string codGuia)
+        {
             try
             {
                 this.guia_update = new BD_GuiaDespacho().getGuiaDespacho(codGuia, "Código Guía", false, null, false);

@@ -1,0 +1,299 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography.X509Certificates;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using Util;
+using Ventas;
+using Xunit;
+
+namespace Ventas.Tests
+{
+    /// <summary>
+    /// Guías de despacho (G_GuiaDespacho en papel y electrónica), anulación y devoluciones
+    /// (G_GuiaDespachoDevolucion), sobre los datos de partida de db/50_guias.sql (empresa 1, cliente 1,
+    /// productos 1001-1003). Corre con la cultura es-CL, como el programa.
+    /// </summary>
+    public class GuiaTests : IDisposable
+    {
+        private readonly CultureInfo cultura = Thread.CurrentThread.CurrentCulture;
+        private readonly int numero = 100000 + new Random().Next(800000);
+        private readonly G_Principal principal = new G_Principal();
+
+        public GuiaTests()
+        {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
+            Dialogos.Cerrar();
+            BaseDatos.CrearUsuario("prueba_guias", "Clave.123", 1, 2, 3);
+            BaseDatos.Conectar("prueba_guias", "Clave.123");
+        }
+
+        public void Dispose()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f is G_GuiaDespacho).ToList())
+                f.Dispose();
+            principal.Dispose();
+            new BD_Util().Desconectar();
+            Thread.CurrentThread.CurrentCulture = cultura;
+        }
+
+        private static void Invocar(Form f, string metodo, params object[] argumentos)
+        {
+            f.GetType().GetMethod(metodo, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, argumentos);
+        }
+
+        private static void Elegir(DataGridView grilla, Func<DataGridViewRow, bool> fila)
+        {
+            DataGridViewRow r = grilla.Rows.Cast<DataGridViewRow>().First(fila);
+            grilla.CurrentCell = r.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            r.Selected = true;
+        }
+
+        /// <summary>Llena G_GuiaDespacho como un usuario: empresa, tipo, cliente y punto de consumo, y productos con cantidad y precio.</summary>
+        private G_GuiaDespacho Llenar(string codEmpresa, string tipoDocumento, params object[] productos)
+        {
+            G_GuiaDespacho g = new G_GuiaDespacho(Listados.Opciones.Insertar, principal);
+            g.Show();
+            Elegir(Dialogos.Control<DataGridView>(g, "dataGridView_empresa"), r => r.Cells["Código Empresa"].Value.ToString() == codEmpresa);
+            Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento").Text = tipoDocumento;
+            Dialogos.Control<TextBox>(g, "textBox_numeroGuia").Text = numero.ToString();
+            Dialogos.Control<TextBox>(g, "textBox_buscarCliente").Text = "77777777";
+            Invocar(g, "textBox_buscarCliente_KeyDown", null, new KeyEventArgs(Keys.Enter));
+            Elegir(Dialogos.Control<DataGridView>(g, "dataGridView_cliente"), r => true);
+            Dialogos.Control<ComboBox>(g, "comboBox_puntoConsumo").SelectedIndex = 0;
+            Dialogos.Control<ComboBox>(g, "comboBox_chofer").Text = "Juan Pérez";
+            Dialogos.Control<TextBox>(g, "textBox_rutChofer").Text = "11111111-1";
+            Dialogos.Control<ComboBox>(g, "comboBox_patenteVehiculo").Text = "ABCD12";
+            Dialogos.Control<TextBox>(g, "textBox_rutTransportista").Text = "76123456-" + BaseDatos.Dv(76123456);
+            DataGridView detalle = Dialogos.Control<DataGridView>(g, "dataGridView_detalleGuia");
+            for (int i = 0; i < productos.Length; i += 3)
+            {
+                DataGridView lista = Dialogos.Control<DataGridView>(g, "dataGridView_productos");
+                int fila = lista.Rows.Cast<DataGridViewRow>().First(r => r.Cells["Código Producto"].Value.ToString() == productos[i].ToString()).Index;
+                Invocar(g, "dataGridView_productos_CellDoubleClick", null, new DataGridViewCellEventArgs(0, fila));
+                detalle.Rows[detalle.Rows.Count - 1].Cells["DGVCantidad"].Value = productos[i + 1];
+                detalle.Rows[detalle.Rows.Count - 1].Cells["DGVPrecioUnitario"].Value = productos[i + 2];
+            }
+            return g;
+        }
+
+        private static ToolStripItem Opcion(G_GuiaDespacho g, string texto)
+        {
+            return ((ContextMenuStrip)g.GetType().GetField("contextMenuStrip1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(g))
+                .Items.Cast<ToolStripItem>().Single(i => i.Text == texto);
+        }
+
+        private static DataRow Guia(string codGuia)
+        {
+            return new BD_GuiaDespacho().getGuiaDespacho(codGuia, "Código Guía", false, null, false).Rows[0];
+        }
+
+        private string CodGuia(string codEmpresa, string tipo)
+        {
+            return BaseDatos.Ejecutar("SELECT cod_guia FROM guia_despacho WHERE cod_empresa=" + codEmpresa + " AND tipo_dt=" + tipo +
+                " ORDER BY cod_guia DESC LIMIT 1;");
+        }
+
+        [Fact]
+        public void Guia_en_papel_guardada_en_G_GuiaDespacho_se_lee_con_sus_lineas_y_se_modifica()
+        {
+            G_GuiaDespacho g = Llenar("1", "Guía de Despacho", 1001, 2m, 5990m, 1002, 3m, 4250m);
+            Dialogos.Responder("P_PrintHelper", f => f.Close());
+            Opcion(g, "Guardar, NO Enviar y NO Imprimir").PerformClick();
+
+            string cod = BaseDatos.Ejecutar("SELECT cod_guia FROM guia_despacho WHERE cod_empresa=1 AND tipo_dt=50 AND numero_guia=" + numero + ";");
+            Assert.Contains("Información: Guía de despacho código " + cod + " guardada con éxito.\nHaga click en aceptar para comenzar la impresión.", Dialogos.Mensajes);
+            DataRow guia = Guia(cod);
+            Assert.Equal(new object[] { 24730L, 4699L, 29429L, "Camino a Melipilla 9000", "Maipú", "Comercial Los Andes SpA", true },
+                new[] { guia["Neto"], guia["Iva"], guia["Total"], guia["Dirección Despacho"], guia["Comuna Despacho"], guia["Razón Social Cliente"], guia["Vigente"] });
+            Assert.Equal("1", guia["Código Punto Consumo"].ToString());
+            DataTable lineas = new BD_GuiaDespacho().getDetalleGuia(cod, "Código Guía", "");
+            Assert.Equal(new[] { "1001 2,00 5990,00 11980", "1002 3,00 4250,00 12750" },
+                lineas.Rows.Cast<DataRow>().Select(r => r["Código Producto"] + " " + r["Cantidad"] + " " + r["Precio Unitario"] + " " + r["Precio Total"]));
+
+            // Recién impresa se puede modificar (G_Actualizar la abre así): las líneas se reemplazan.
+            using (G_GuiaDespacho e = new G_GuiaDespacho(Listados.Opciones.Actualizar, principal, cod))
+            {
+                e.Show();
+                DataGridView detalle = Dialogos.Control<DataGridView>(e, "dataGridView_detalleGuia");
+                Assert.Equal(2, detalle.Rows.Count);
+                detalle.Rows.RemoveAt(1);
+                detalle.Rows[0].Cells["DGVCantidad"].Value = 1m;
+                Dialogos.Responder("P_PrintHelper", f => f.Close());
+                Opcion(e, "Guardar, NO Enviar y NO Imprimir").PerformClick();
+            }
+            Assert.Equal(new object[] { 5990L, 7128L }, new[] { Guia(cod)["Neto"], Guia(cod)["Total"] });
+            Assert.Single(new BD_GuiaDespacho().getDetalleGuia(cod, "Código Guía", "").Rows);
+        }
+
+        [Fact]
+        public void Guia_sin_productos_es_rechazada_con_su_mensaje()
+        {
+            G_GuiaDespacho g = Llenar("1", "Guía de Despacho");
+            Opcion(g, "Guardar, NO Enviar y NO Imprimir").PerformClick();
+
+            Assert.Equal(new[] { "Peligro: La guía de despacho debe tener al menos un producto." }, Dialogos.Mensajes);
+            Assert.Equal("", BaseDatos.Ejecutar("SELECT cod_guia FROM guia_despacho WHERE cod_empresa=1 AND tipo_dt=50 AND numero_guia=" + numero + ";"));
+            g.Dispose();
+        }
+
+        /// <summary>Guía en papel guardada por BD_GuiaDespacho, como lo hace G_GuiaDespacho.</summary>
+        private string GuardarGuia(int numeroGuia)
+        {
+            Obj_GuiaDespacho g = new Obj_GuiaDespacho();
+            g.TipoDT = 50;
+            g.TipoDespacho = 2;
+            g.TipoGuia = 1;
+            g.NumeroGuia = numeroGuia;
+            g.Fecha = DateTime.Today;
+            g.DireccionDespacho = "Calle Los Aromos 456";
+            g.ComunaDespacho = "Providencia";
+            g.Neto = 1000;
+            g.Iva = 190;
+            g.OtrosImpuestos = 0;
+            g.Total = 1190;
+            g.Vigente = true;
+            Obj_GuiaDespacho d = new Obj_GuiaDespacho();
+            d.CodProducto = 1002;
+            d.Producto = "Arroz grado 1";
+            d.Tamano = 5;
+            d.UnidadMedida = "KG";
+            d.Cantidad = "1";
+            d.PrecioUnitarioNeto = "1000";
+            g.Detalle = new System.Collections.Generic.List<Obj_GuiaDespacho> { d };
+            Obj_Empresa em = new Obj_Empresa();
+            em.CodEmpresa = 1;
+            Obj_Cliente cl = new Obj_Cliente();
+            cl.CodCliente = 1;
+            cl.Rut = 77777777;
+            cl.Dv = "7";
+            cl.RazonSocial = "Comercial Los Andes SpA";
+            Obj_Sucursal su = new Obj_Sucursal();
+            su.CodSucursal = "null";
+            return new BD_GuiaDespacho().setGuiaDespacho(g, em, cl, su, Listados.Opciones.Insertar);
+        }
+
+        private static void Anular(string codGuia)
+        {
+            Obj_Empresa em = new Obj_Empresa();
+            em.CodEmpresa = 1;
+            Obj_Sucursal su = new Obj_Sucursal();
+            su.CodSucursal = "null";
+            new BD_GuiaDespacho().setGuiaDespacho(new Obj_GuiaDespacho() { CodGuia = codGuia }, em, new Obj_Cliente(), su, Listados.Opciones.Anular);
+        }
+
+        [Fact]
+        public void Guia_anulada_deja_de_estar_vigente_y_una_facturada_no_se_anula()
+        {
+            string cod = GuardarGuia(numero);
+            Anular(cod);
+            Assert.Equal(false, Guia(cod)["Vigente"]);
+            Assert.Equal("1", new BD_GuiaDespacho().getDetalleGuia(cod, "Código Guía", "").Rows[0]["Cantidad"].ToString().Substring(0, 1));
+            Assert.Equal("Anular", BaseDatos.Ejecutar("SELECT accion FROM registro WHERE documento='Guía de despacho " + cod + "' ORDER BY cod_registro DESC LIMIT 1;"));
+
+            string facturada = GuardarGuia(numero + 1);
+            BaseDatos.Ejecutar("UPDATE guia_despacho SET cod_factura=999999 WHERE cod_guia=" + facturada + ";");
+            Exception ex = Assert.ThrowsAny<Exception>(() => Anular(facturada));
+            Assert.Contains("asociada a una factura", ex.Message);
+            Assert.Equal(true, Guia(facturada)["Vigente"]);
+        }
+
+        [Fact]
+        public void Devolucion_guardada_en_G_GuiaDespachoDevolucion_se_encuentra_con_getDevoluciones()
+        {
+            string devuelta = GuardarGuia(numero), devolucion = GuardarGuia(numero + 1);
+            using (G_GuiaDespachoDevolucion f = new G_GuiaDespachoDevolucion(Listados.Opciones.Insertar))
+            {
+                f.Show();
+                DataGridView guias = Dialogos.Control<DataGridView>(f, "dataGridView_guias");
+                Elegir(guias, r => r.Cells["Código Guía"].Value.ToString() == devolucion);
+                Dialogos.Control<Button>(f, "button_guiaDevolucion").PerformClick();
+                Elegir(guias, r => r.Cells["Código Guía"].Value.ToString() == devuelta);
+                Dialogos.Control<Button>(f, "button_agregar").PerformClick();
+                Dialogos.Control<DataGridView>(f, "dataGridView_devolucion").Rows[0].Cells["DGVMotivo"].Value = "Cliente cerrado";
+                Dialogos.Control<Button>(f, "button_guardar").PerformClick();
+            }
+            Assert.Equal(new[] { "Información: Devolución de la guía código " + devolucion + " guardada con éxito." }, Dialogos.Mensajes);
+            DataRow r0 = new BD_GuiaDespacho().getDevoluciones(devolucion, "Código Guía", "").Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { devuelta, numero.ToString(), DateTime.Today, "Cliente cerrado" },
+                new object[] { r0["Código Guía Devuelta"].ToString(), r0["Número Guía Devuelta"].ToString(), r0["Fecha Devolución"], r0["Motivo"] });
+
+            // Modificar Devolución... la abre con sus guías devueltas.
+            using (G_GuiaDespachoDevolucion f = new G_GuiaDespachoDevolucion(Listados.Opciones.Actualizar, devolucion))
+                Assert.Equal(devuelta, Dialogos.Control<DataGridView>(f, "dataGridView_devolucion").Rows[0].Cells["DGVCodGuia"].Value);
+        }
+
+        /// <summary>Empresa propia con certificado y CAF de guías electrónicas (52, folios 1 a 10), como en DteTests.</summary>
+        private string EmisorElectronico([CallerFilePath] string fuente = "")
+        {
+            int rut = 50000000 + numero;
+            string carpeta = Path.Combine(Path.GetTempPath(), "guia_" + numero);
+            Directory.CreateDirectory(carpeta);
+            string pfx = Path.Combine(carpeta, "firma.pfx");
+            string script = Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh");
+            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\" \"" + pfx + "\" Clave123") { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+            }
+            byte[] datos = File.ReadAllBytes(pfx);
+            X509Certificate2 x509 = new X509Certificate2(datos, "Clave123");
+            Obj_Certificado ce = new Obj_Certificado();
+            ce.CodCertificado = null;
+            ce.NombreDescriptivo = "Guías " + numero;
+            ce.NumeroSerie = x509.SerialNumber;
+            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
+            ce.RutPara = "11111111-1";
+            ce.ValidoDesde = x509.NotBefore;
+            ce.ValidoHasta = x509.NotAfter;
+            ce.CertificadoByte = datos;
+            ce.Contrasena = new S_Cifrado().Encriptar("Clave123");
+            ce.Vigente = true;
+            new BD_Certificado().setCertificado(ce);
+            string cod = BaseDatos.Ejecutar("INSERT INTO empresa (cod_certificado, rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
+                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
+                "codigo_actividad_economica, sitio_web) VALUES ((SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber + "'), " +
+                rut + ", '" + BaseDatos.Dv(rut) + "', 'Distribuidora " + numero + " Ltda.', 'Distribuidora " + numero + "', 'Distribución de alimentos', " +
+                "'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', '463020', 'www.empresa.example');" +
+                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
+                "INSERT INTO documento_autorizado (cod_empresa, cod_tipo) SELECT cod_empresa, 52 FROM empresa WHERE rut=" + rut + ";" +
+                "SELECT cod_empresa FROM empresa WHERE rut=" + rut + ";");
+            XmlDocument caf = new XmlDocument();
+            caf.LoadXml(new WebClient().DownloadString("http://127.0.0.1:8088/caf?rut=" + rut + "-" + BaseDatos.Dv(rut) + "&tipo=52&desde=1&hasta=10"));
+            Obj_Empresa em = new Obj_Empresa();
+            em.CodEmpresa = cod;
+            new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = 52, FolioDesde = 1, FolioHasta = 10,
+                Fecha = DateTime.Today, XML = caf.DocumentElement.OuterXml, Vigente = true }, em);
+            Directory.Delete(carpeta, true);
+            return cod;
+        }
+
+        [Fact]
+        public void Guia_electronica_llega_al_SII_con_su_folio_y_sus_totales()
+        {
+            string codEmpresa = EmisorElectronico();
+            G_GuiaDespacho g = Llenar(codEmpresa, "Guía de Despacho Electrónica", 1001, 10m, 390m);
+            Opcion(g, "Guardar, Enviar y NO Imprimir").PerformClick();
+
+            DataRow guia = Guia(CodGuia(codEmpresa, "52"));
+            Assert.Equal(new object[] { 1L, 3900L, 741L, 4641L, true }, new[] { Convert.ToInt64(guia["Número Guía"]), guia["Neto"], guia["Iva"], guia["Total"], guia["Eléctronica"] });
+            DataRow envio = new BD_EnvioDTE().getEnvioDTE(guia["Código EnvioDTE"].ToString(), "Código EnvioDTE", true, "", "", true, null).Rows[0];
+            Assert.Equal("0", envio["Status"].ToString());
+            Assert.Matches("^[0-9]+$", envio["Track ID"].ToString());
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(envio["EnvioDTE"].ToString());
+            XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
+            ns.AddNamespace("s", "http://www.sii.cl/SiiDte");
+            Assert.Equal(new[] { "52", "1", "3900", "741", "4641" }, new[] { "TipoDTE", "Folio", "MntNeto", "IVA", "MntTotal" }
+                .Select(n => doc.SelectSingleNode("//s:Documento//s:" + n, ns).InnerText));
+        }
+    }
+}
