@@ -76,6 +76,8 @@ namespace Ventas.Tests
             DataGridView detalle = Dialogos.Control<DataGridView>(g, "dataGridView_detalleGuia");
             for (int i = 0; i < productos.Length; i += 3)
             {
+                Dialogos.Control<TextBox>(g, "textBox_buscarProducto").Text = productos[i].ToString();
+                Invocar(g, "textBox_buscarProducto_KeyDown", null, new KeyEventArgs(Keys.Enter));
                 DataGridView lista = Dialogos.Control<DataGridView>(g, "dataGridView_productos");
                 int fila = lista.Rows.Cast<DataGridViewRow>().First(r => r.Cells["Código Producto"].Value.ToString() == productos[i].ToString()).Index;
                 Invocar(g, "dataGridView_productos_CellDoubleClick", null, new DataGridViewCellEventArgs(0, fila));
