@@ -78,11 +78,12 @@ JOIN formato f ON f.cod_formato = d.cod_formato
 JOIN producto p ON p.cod_producto = f.cod_producto;
 
 -- Una guía CookChill de ejemplo, para el punto de consumo 1 (Casino central del cliente 1).
+-- Los formatos son los de produccion_guias.sql (el que se cargue primero los crea).
 INSERT IGNORE INTO producto (cod_producto, nombre, marca, tipo_producto, merma, impuesto) VALUES
-  (1, 'Aceite de oliva', 'Demo', 'Abarrote', 0, 0), (2, 'Arroz grado 1', 'Demo', 'Abarrote', 0, 0);
+  (1001, 'Aceite de oliva', 'Demo', 'Abarrote', 0, 0), (1002, 'Arroz grado 1', 'Demo', 'Abarrote', 0, 0);
 INSERT IGNORE INTO formato (cod_formato, cod_producto, descripcion, tamano, unidad_medida, medida_popular, peso_bruto,
   embalaje, unidades_embalaje) VALUES
-  (1001, 1, 'Botella vidrio', 1.00, 'LT', '1 L', 1.20, 'Caja', 12), (1002, 2, 'Bolsa', 5.00, 'KG', '5 Kg', 5.05, 'Saco', 6);
+  (1001, 1001, 'Botella vidrio', 1.00, 'LT', '1 L', 1.20, 'Caja', 12), (1002, 1002, 'Bolsa', 5.00, 'KG', '5 Kg', 5.05, 'Saco', 6);
 INSERT IGNORE INTO guia_cookchill (numero_guia, tipo_dt, fecha, cod_punto) VALUES (5001, 52, '2026-12-01', 1);
 INSERT IGNORE INTO detalle_guia_cookchill (numero_guia, tipo_dt, linea, cod_formato, cantidad, precio_unitario) VALUES
   (5001, 52, 1, 1001, 12, 5990), (5001, 52, 2, 1002, 6, 4250);
