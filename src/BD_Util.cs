@@ -38,9 +38,12 @@ namespace Ventas
             return System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "Ayuda.html");
         }
 
+        /// <summary>
+        /// Nombre impreso de un tipo de documento del SII (p. ej. 61: "Nota de Crédito electrónica").
+        /// </summary>
         public string getNombreDocumentoImpresoSII(int tipoDocumento)
         {
-            throw new NotImplementedException();
+            return dte.Tipos.GetDescription((dte.Tipos.TipoDT)tipoDocumento);
         }
 
         public void desbloquearDocumento(Obj_GuiaDespacho guia)

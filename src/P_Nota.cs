@@ -21,7 +21,7 @@ namespace Ventas
         private int cantidad_registros;
         private int nro_hoja;
         private int i;
-        private string formatoImpresion;
+        private string formatoImpresion = String.Empty;
         /// <summary>
         /// When true, each value is printed with its own label ("Rut: ", "Giro: " and so on). When
         /// false, only the value is printed, shifted to sit after the label already on the form.
@@ -56,7 +56,7 @@ namespace Ventas
 
         /// <summary>
         /// formatoImpresion and ajusteVertical are not set here, so they keep the values from the
-        /// last Imprimir call.
+        /// last Imprimir call (the compact layout and no vertical adjustment when there was none).
         /// </summary>
         public void Preliminar(DataTable datos, DataTable referencias, bool conLeyenda, IWin32Window win)
         {
