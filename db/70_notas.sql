@@ -109,14 +109,12 @@ LEFT JOIN tipo_documento t ON t.cod_tipo = r.tipo_documento;
 CREATE OR REPLACE VIEW getNotasFacturas AS
 SELECT f.cod_factura AS [Código Documento], f.cod_empresa AS [Código Empresa], e.nombre_fantasia AS [Nombre Empresa],
        f.tipo_dt AS [Tipo Documento], t.descripcion AS [Desc. Tipo Documento], f.numero_factura AS [Número Documento],
-       f.fecha AS [Fecha Documento], c.cod_cliente AS [Código Cliente], CONCAT(f.rut_cliente, '-', f.dv_cliente) AS [Rut Cliente],
-       f.razon_social_cliente AS [Razón Social Cliente], c.giro AS [Giro Cliente], c.telefono AS [Teléfono Cliente],
-       c.direccion_facturacion AS [Dirección], c.comuna_facturacion AS [Comuna], CAST(NULL AS SIGNED) AS [Neto],
-       CAST(NULL AS SIGNED) AS [Iva], f.total AS [Total], f.vigente AS [Vigente]
+       f.fecha AS [Fecha Documento], f.cod_cliente AS [Código Cliente], CONCAT(f.rut_cliente, '-', f.dv_cliente) AS [Rut Cliente],
+       f.razon_social_cliente AS [Razón Social Cliente], f.giro_cliente AS [Giro Cliente], f.telefono_cliente AS [Teléfono Cliente],
+       f.direccion AS [Dirección], f.comuna AS [Comuna], f.neto AS [Neto], f.iva AS [Iva], f.total AS [Total], f.vigente AS [Vigente]
 FROM factura f
 JOIN empresa e ON e.cod_empresa = f.cod_empresa
 JOIN tipo_documento t ON t.cod_tipo = f.tipo_dt
-LEFT JOIN cliente c ON c.rut = f.rut_cliente
 WHERE f.numero_factura IS NOT NULL
 UNION ALL
 SELECT n.cod_nota, n.cod_empresa, e.nombre_fantasia, n.tipo_documento, t.descripcion, n.numero_nota, n.fecha_nota,
