@@ -10,7 +10,7 @@ namespace Ventas.Tests
     /// <summary>
     /// Hace de usuario frente a las ventanas modales que el programa abre durante una prueba: cierra
     /// los cuadros de mensaje (y guarda su título y su texto, que Mono tiene en el campo msgbox_text) y responde
-    /// los formularios que la prueba indica.
+    /// los formularios que la prueba indica (también un cuadro de mensaje, por "MessageBoxForm").
     /// </summary>
     public static class Dialogos
     {
@@ -57,7 +57,10 @@ namespace Ventas.Tests
                         {
                             Titulos.Add(f.Text);
                             Mensajes.Add(f.Text + ": " + f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-                            respuesta = m => m.Close();
+                            if (respuestas.TryGetValue(f.GetType().Name, out respuesta))
+                                respuestas.Remove(f.GetType().Name);
+                            else
+                                respuesta = m => m.Close();
                         }
                         else if (respuestas.TryGetValue(f.GetType().Name, out respuesta))
                             respuestas.Remove(f.GetType().Name);

@@ -1,0 +1,228 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography.X509Certificates;
+using System.Windows.Forms;
+using System.Xml;
+using Util;
+using Ventas;
+using Xunit;
+
+namespace Ventas.Tests
+{
+    /// <summary>
+    /// Notas de crédito y débito hechas en G_Nota sobre una factura de la empresa de cada prueba; detalle y anulación
+    /// en G_DetalleNota.
+    /// </summary>
+    public class NotaTests : IDisposable
+    {
+        private readonly string carpeta = Path.Combine(Path.GetTempPath(), "nota_" + Guid.NewGuid().ToString("N"));
+        private readonly string rut, nombre, codEmpresa, cliente;
+        private readonly int numero;
+
+        public NotaTests()
+        {
+            Directory.CreateDirectory(carpeta);
+            Dialogos.Cerrar();
+            BaseDatos.CrearUsuario("prueba_notas", "Clave.123", 1);
+            BaseDatos.Conectar("prueba_notas", "Clave.123");
+            numero = 50000000 + new Random().Next(40000000);
+            rut = numero + "-" + BaseDatos.Dv(numero);
+            nombre = "Notas " + numero;
+            cliente = "Cliente Ñuñoa " + numero;
+            codEmpresa = BaseDatos.Ejecutar("INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
+                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
+                "nombre_sucursal_sii, codigo_actividad_economica, sitio_web) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) + "', 'Comercial " + nombre +
+                " Ltda.', '" + nombre + "', 'Venta de alimentos', 'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', 'Casa Matriz', '463020', 'www.empresa.example');" +
+                "SET @e = LAST_INSERT_ID();" +
+                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (@e, 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
+                "INSERT INTO documento_autorizado (cod_empresa, cod_tipo) VALUES (@e, 33), (@e, 55), (@e, 61);" +
+                "SELECT @e;");
+        }
+
+        public void Dispose()
+        {
+            new BD_Util().Desconectar();
+            Directory.Delete(carpeta, true);
+        }
+
+        /// <summary>Factura 33 de la empresa al cliente de la prueba: neto 10.000, IVA 1.900.</summary>
+        private void Factura(int folio)
+        {
+            BaseDatos.Ejecutar("INSERT INTO factura (cod_empresa, tipo_dt, numero_factura, electronica, fecha, rut_cliente, dv_cliente, " +
+                "razon_social_cliente, giro_cliente, direccion, comuna, neto, iva, total, total_exento) VALUES (" + codEmpresa + ", 33, " + folio +
+                ", 1, '2026-11-30', 12345678, '5', '" + cliente + "', 'Comercio', 'Calle 1', 'Santiago', 10000, 1900, 11900, 0);");
+        }
+
+        /// <summary>Certificado de la empresa y CAF de notas de crédito electrónicas (folios 1 a 20).</summary>
+        private void PrepararEmisor([CallerFilePath] string fuente = "")
+        {
+            string pfx = Path.Combine(carpeta, "firma.pfx");
+            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh") +
+                "\" \"" + pfx + "\" Clave123") { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+            }
+            byte[] datos = File.ReadAllBytes(pfx);
+            X509Certificate2 x509 = new X509Certificate2(datos, "Clave123");
+            Obj_Certificado ce = new Obj_Certificado();
+            ce.CodCertificado = null;
+            ce.NombreDescriptivo = nombre;
+            ce.NumeroSerie = x509.SerialNumber;
+            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
+            ce.RutPara = "11111111-1";
+            ce.ValidoDesde = x509.NotBefore;
+            ce.ValidoHasta = x509.NotAfter;
+            ce.CertificadoByte = datos;
+            ce.Contrasena = new S_Cifrado().Encriptar("Clave123");
+            ce.Vigente = true;
+            new BD_Certificado().setCertificado(ce);
+            BaseDatos.Ejecutar("UPDATE empresa SET cod_certificado=(SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber +
+                "') WHERE cod_empresa=" + codEmpresa + ";");
+            XmlDocument caf = new XmlDocument();
+            caf.LoadXml(new WebClient().DownloadString("http://127.0.0.1:8088/caf?rut=" + rut + "&tipo=61&desde=1&hasta=20"));
+            Obj_Empresa em = new Obj_Empresa();
+            em.CodEmpresa = codEmpresa;
+            new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = 61, FolioDesde = 1, FolioHasta = 20,
+                Fecha = DateTime.Today, XML = caf.DocumentElement.OuterXml, Vigente = true }, em);
+        }
+
+        private static void Elegir(ListControl lista, string columna, string valor)
+        {
+            int i = 0;
+            foreach (DataRowView r in (lista is ListBox ? (System.Collections.IList)((ListBox)lista).Items : ((ComboBox)lista).Items))
+            {
+                if (r[columna].ToString() == valor)
+                    lista.SelectedIndex = i;
+                i++;
+            }
+        }
+
+        /// <summary>G_Nota nueva de la empresa de la prueba, del tipo dado, con las líneas dadas (cantidad, descripción, precio)
+        /// y, si se pide, la factura del cliente como referencia.</summary>
+        private G_Nota Nota(string tipo, bool conReferencia, params object[][] lineas)
+        {
+            return Nota(null, tipo, conReferencia, lineas);
+        }
+
+        private G_Nota Nota(G_Principal principal, string tipo, bool conReferencia, params object[][] lineas)
+        {
+            G_Nota g = new G_Nota(Listados.Opciones.Insertar, principal);
+            g.Show();
+            Elegir(Dialogos.Control<ListBox>(g, "listBox_emisores"), "Código Empresa", codEmpresa);
+            Elegir(Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento"), "Tipo Documento", tipo);
+            if (conReferencia)
+            {
+                Dialogos.Control<TextBox>(g, "textBox_buscar").Text = cliente;
+                Dialogos.Control<Button>(g, "button_buscar").PerformClick();
+                DataGridView documentos = Dialogos.Control<DataGridView>(g, "dataGridView_documentos");
+                documentos.CurrentCell = documentos.Rows[0].Cells["Número Documento"];
+                Dialogos.Control<Button>(g, "button_agregarReferencia").PerformClick();
+            }
+            DataGridView detalle = Dialogos.Control<DataGridView>(g, "dataGridView_detalleNota");
+            foreach (object[] l in lineas)
+                detalle.Rows.Add(l[0], l[1], l[2], null, false);
+            return g;
+        }
+
+        private static void Imprimir(G_Nota g, string opcion)
+        {
+            typeof(G_Nota).GetMethod("Imprimir", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(g, new object[] { opcion });
+        }
+
+        private DataRow NotaGuardada()
+        {
+            DataTable t = new BD_Nota().getNota(nombre, "Nombre Empresa", false, " order by [Código Nota] desc");
+            return t.Rows.Count == 0 ? null : t.Rows[0];
+        }
+
+        [Fact]
+        public void Nota_de_credito_electronica_llega_al_SII_con_la_referencia_a_la_factura()
+        {
+            PrepararEmisor();
+            Factura(4321);
+            using (G_Principal principal = new G_Principal())
+            {
+                Imprimir(Nota(principal, "61", true, new object[] { 1, "Descuento por diferencia de precio", 2000 }), "Guardar, Enviar y NO Imprimir");
+            }
+            DataRow nota = NotaGuardada();
+            Assert.Equal("1", nota["Número Nota"].ToString());
+            Assert.Equal(2380L, Convert.ToInt64(nota["Total"]));
+            DataRow envio = new BD_EnvioDTE().getEnvioDTE(nota["Código EnvioDTE"].ToString(), "Código EnvioDTE", true, "", "", true, null).Rows[0];
+            Assert.Equal("0", envio["Status"].ToString());
+            string run = Environment.GetEnvironmentVariable("VENTAS_RUN") ?? "/tmp/ventas-run";
+            XmlDocument recibido = new XmlDocument();
+            recibido.Load(Path.Combine(run, "sii", "recibidos", envio["Track ID"] + "_envio.xml"));
+            XmlNamespaceManager ns = new XmlNamespaceManager(recibido.NameTable);
+            ns.AddNamespace("s", "http://www.sii.cl/SiiDte");
+            XmlNode referencia = recibido.SelectSingleNode("//s:DTE/s:Documento/s:Referencia", ns);
+            Assert.Equal("61", recibido.SelectSingleNode("//s:IdDoc/s:TipoDTE", ns).InnerText);
+            Assert.Equal("33", referencia["TpoDocRef", "http://www.sii.cl/SiiDte"].InnerText);
+            Assert.Equal("4321", referencia["FolioRef", "http://www.sii.cl/SiiDte"].InnerText);
+            Assert.Equal("3", referencia["CodRef", "http://www.sii.cl/SiiDte"].InnerText);
+        }
+
+        [Fact]
+        public void Nota_de_debito_en_papel_se_imprime_y_se_abre_con_sus_lineas()
+        {
+            Factura(77);
+            G_Nota g = Nota("55", true, new object[] { 2, "Flete adicional", 1500 }, new object[] { 1, "Intereses", 1000 });
+            Dialogos.Control<TextBox>(g, "textBox_numeroNota").Text = "901";
+            Dialogos.Responder("DialogForm", f => f.DialogResult = DialogResult.OK);
+            Imprimir(g, "Guardar, Enviar e Imprimir");
+            Assert.Contains(Dialogos.Mensajes, m => m.Contains("guardada con éxito"));
+
+            DataRow nota = NotaGuardada();
+            Assert.Equal("901", nota["Número Nota"].ToString());
+            Assert.Equal("Débito", nota["Tipo Nota"]);
+            Assert.Equal(4760L, Convert.ToInt64(nota["Total"]));
+            Assert.NotEqual(DBNull.Value, nota["Fecha Impresión"]);
+            using (G_Nota abierta = new G_Nota(Listados.Opciones.Actualizar, null, nota["Código Nota"].ToString()))
+            {
+                DataGridView detalle = Dialogos.Control<DataGridView>(abierta, "dataGridView_detalleNota");
+                Assert.Equal(new[] { "Flete adicional 3000", "Intereses 1000" }, detalle.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)
+                    .Select(r => r.Cells["DGVDetalle"].Value + " " + r.Cells["DGVTotalUnitario"].Value));
+                Assert.Equal(4760.ToString("N0"), Dialogos.Control<TextBox>(abierta, "textBox_total").Text);
+                Assert.Equal("77", Dialogos.Control<DataGridView>(abierta, "dataGridView_referencias").Rows[0].Cells["DGVNumeroDocumento"].Value.ToString());
+            }
+        }
+
+        [Fact]
+        public void Nota_sin_documento_de_referencia_no_se_guarda()
+        {
+            G_Nota g = Nota("55", false, new object[] { 1, "Flete", 1000 });
+            Dialogos.Control<TextBox>(g, "textBox_numeroNota").Text = "902";
+            Imprimir(g, "Guardar, Enviar e Imprimir");
+            Assert.Contains("Error: Debe agregar al menos un documento de referencia.", Dialogos.Mensajes);
+            Assert.Null(NotaGuardada());
+            g.Dispose();
+        }
+
+        [Fact]
+        public void Nota_anulada_en_G_DetalleNota_deja_de_estar_vigente()
+        {
+            Factura(78);
+            G_Nota g = Nota("55", true, new object[] { 1, "Flete", 1000 });
+            Dialogos.Control<TextBox>(g, "textBox_numeroNota").Text = "903";
+            Dialogos.Responder("DialogForm", f => f.DialogResult = DialogResult.OK);
+            Imprimir(g, "Guardar, Enviar e Imprimir");
+            Obj_Nota n = new Obj_Nota();
+            n.CodNota = NotaGuardada()["Código Nota"].ToString();
+            using (G_DetalleNota d = new G_DetalleNota(n))
+            {
+                d.Show();
+                Dialogos.Responder("MessageBoxForm", m => m.DialogResult = DialogResult.Yes);
+                Dialogos.Control<Button>(d, "button_anular").PerformClick();
+                Assert.False(Dialogos.Control<Button>(d, "button_anular").Enabled);
+            }
+            Assert.False(Convert.ToBoolean(NotaGuardada()["Vigente"]));
+            Assert.Equal("Anular", BaseDatos.Ejecutar("SELECT accion FROM registro WHERE documento='Nota " + n.CodNota + "' ORDER BY cod_registro DESC LIMIT 1;"));
+        }
+    }
+}
