@@ -59,6 +59,8 @@ namespace Ventas
                 r["Giro Cliente"].ToString(), r["Teléfono Cliente"].ToString(), r["Dirección"].ToString(), r["Comuna"].ToString());
             ghn.setDetalleNota(new BD_Nota().getDetalleNota(n), dataGridView_detalleNota);
             calcularTotales();
+            // Al mostrarse la ventana la grilla rehace sus filas (RowsRemoved); los totales se calculan de nuevo.
+            this.Shown += (s, e) => calcularTotales();
         }
 
         private void ponerCliente(string cod, string rut, string razonSocial, string giro, string telefono, string direccion, string comuna)
@@ -96,7 +98,8 @@ namespace Ventas
         }
 
         /// <summary>
-        /// Total de cada línea (cantidad por precio, redondeado) y de la nota: neto afecto, exento, IVA y total.
+        /// Total de cada línea (cantidad por precio, redondeado) y de la nota: neto afecto, exento, IVA y total. Una línea
+        /// sin marcar es afecta.
         /// </summary>
         private void calcularTotales()
         {
@@ -106,7 +109,9 @@ namespace Ventas
                 if (r.IsNewRow) continue;
                 long linea = (long)Math.Round(numero(r.Cells[DGVCantidad.Name].Value) * numero(r.Cells[DGVPrecioUnitario.Name].Value), 0, MidpointRounding.AwayFromZero);
                 r.Cells[DGVTotalUnitario.Name].Value = linea;
-                if (Convert.ToBoolean(r.Cells[DGVExento.Name].Value ?? false)) exento += linea; else neto += linea;
+                if (r.Cells[DGVExento.Name].Value == null)
+                    r.Cells[DGVExento.Name].Value = false;
+                if ((bool)r.Cells[DGVExento.Name].Value) exento += linea; else neto += linea;
             }
             iva = (long)Math.Round(neto * Obj_Parametros.Iva, 0, MidpointRounding.AwayFromZero);
             total = neto + iva + exento;
@@ -151,7 +156,8 @@ namespace Ventas
             n.TipoDT = tipoDT();
             n.Electronica = checkElectronica();
             n.DebitoCredito = tipoDT() == "55" || tipoDT() == "56" ? "D" : "C";
-            if (!checkElectronica())
+            // Una proforma de papel puede guardarse aún sin el número del formulario.
+            if (!checkElectronica() && (imprimir || textBox_numeroNota.Text.Trim() != String.Empty))
                 n.NumeroNota = textBox_numeroNota.Text.Trim();
             n.Fecha = dateTimePicker_fecha.Value.Date;
             n.Direccion = textBox_direccion.Text;
@@ -282,6 +288,8 @@ namespace Ventas
                 Cursor = Cursors.WaitCursor;
                 dataGridView_documentos.DataSource = new BD_Nota().getNotasFacturas(textBox_buscar.Text.Trim(), "Cualquiera", true, true,
                     " and [Código Empresa]=" + Convert.ToInt32(listBox_emisores.SelectedValue), " order by [Fecha Documento] desc");
+                foreach (string c in new[] { "Código Documento", "Código Empresa", "Nombre Empresa", "Código Cliente", "Vigente" })
+                    dataGridView_documentos.Columns[c].Visible = false;
                 Utilidades.FillAllCells(dataGridView_documentos, true);
             }
             catch (Exception ex)

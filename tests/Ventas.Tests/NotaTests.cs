@@ -185,6 +185,7 @@ namespace Ventas.Tests
             Assert.NotEqual(DBNull.Value, nota["Fecha Impresión"]);
             using (G_Nota abierta = new G_Nota(Listados.Opciones.Actualizar, null, nota["Código Nota"].ToString()))
             {
+                abierta.Show();
                 DataGridView detalle = Dialogos.Control<DataGridView>(abierta, "dataGridView_detalleNota");
                 Assert.Equal(new[] { "Flete adicional 3000", "Intereses 1000" }, detalle.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)
                     .Select(r => r.Cells["DGVDetalle"].Value + " " + r.Cells["DGVTotalUnitario"].Value));
