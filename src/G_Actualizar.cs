@@ -43,9 +43,9 @@ namespace Ventas
                 case Listados.TipoBusqueda.FacturaPendienteImpresion:
                     return new BD_Factura().getFactura(filtro, "Cualquiera", true, " and [Fecha Impresión] is null and [Tipo Documento] in (30,32)", true, " order by [Código Factura] desc");
                 case Listados.TipoBusqueda.Nota:
-                    return new BD_Nota().getNota(filtro, "Cualquiera", true, " and [Fecha Impresión] is null");
+                    return new BD_Nota().getNota(filtro, "Cualquiera", true, " and [Fecha Impresión] is null order by [Código Nota] desc");
                 case Listados.TipoBusqueda.DetalleNota:
-                    return new BD_Nota().getNota(filtro, "Cualquiera", false, "");
+                    return new BD_Nota().getNota(filtro, "Cualquiera", false, " order by [Código Nota] desc");
                 case Listados.TipoBusqueda.BoletaResumen:
                     return new BD_Boleta().getBoletasResumen(filtro, "Cualquiera", "", "", true);
                 case Listados.TipoBusqueda.Cesiones:

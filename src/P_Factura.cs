@@ -15,7 +15,7 @@ namespace Ventas
         float PosicionY;
 		float altoLetra,
 		ajusteVertical;
-		private System.Drawing.Printing.PrintDocument printDoc = new System.Drawing.Printing.PrintDocument(); //Documento de Impresión
+		private System.Drawing.Printing.PrintDocument printDoc = new Util.S_DocumentoImpreso(); //Documento de Impresión
         private System.Drawing.Printing.PaperSize papel = new System.Drawing.Printing.PaperSize("Carta",850,1100); //Papel de impresión (Carta)
         private System.Drawing.Printing.PageSettings pgSettings = new System.Drawing.Printing.PageSettings(); //Configuración de Página
         private System.Drawing.Font fuenteMuyGrande = new System.Drawing.Font("Microsoft Sans Serif", 14, System.Drawing.FontStyle.Bold), //Declaración de estilos de texto

@@ -22,7 +22,7 @@ namespace Ventas
         private int cantidad_registros;
 
         private int nro_hoja;
-        PrintDocument printDoc = new PrintDocument();
+        PrintDocument printDoc = new Util.S_DocumentoImpreso();
         /// <summary>
         /// PaperSize units are hundredths of an inch: 850 × 1100 is 8.5 × 11 inches.
         /// </summary>

@@ -8,7 +8,7 @@ namespace Ventas
 {
     public class P_Fifo
     {
-        PrintDocument printDoc = new PrintDocument();
+        PrintDocument printDoc = new Util.S_DocumentoImpreso();
         PaperSize papel = new PaperSize("Carta", 850, 1100);
         PageSettings pgSettings = new PageSettings();
 

@@ -22,7 +22,7 @@ namespace Ventas
         private int cantidad_registros;
         private int nro_hoja;
         private int i;
-        private PrintDocument printDoc = new PrintDocument();
+        private PrintDocument printDoc = new Util.S_DocumentoImpreso();
         /// <summary>
         /// PaperSize is in hundredths of an inch, so 850 x 1100 is 8.5 x 11 in (letter).
         /// </summary>

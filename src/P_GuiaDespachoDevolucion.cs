@@ -19,7 +19,7 @@ namespace Ventas
         private int cantidad_registros;
         private int nro_hoja;
         private int i;
-        private PrintDocument printDoc = new PrintDocument();
+        private PrintDocument printDoc = new Util.S_DocumentoImpreso();
         private PaperSize papel = new PaperSize("Carta", 850, 1100);
         private PageSettings pgSettings = new PageSettings();
         private Font fuenteGrande = new Font("Microsoft Sans Serif", 14, FontStyle.Bold);

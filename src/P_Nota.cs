@@ -27,7 +27,7 @@ namespace Ventas
         /// false, only the value is printed, shifted to sit after the label already on the form.
         /// </summary>
         private bool conLeyenda;
-        private PrintDocument printDoc = new PrintDocument();
+        private PrintDocument printDoc = new Util.S_DocumentoImpreso();
         private PaperSize papel = new PaperSize("Carta", 850, 1100);        
         private PageSettings pgSettings = new PageSettings();
         private Font fuenteGrande = new Font("Microsoft Sans Serif", 14, FontStyle.Bold);

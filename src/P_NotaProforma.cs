@@ -23,7 +23,7 @@ namespace Ventas
         /// 17.33 units.
         /// </summary>
         private readonly float altoArial = 1.533203f;
-        private System.Drawing.Printing.PrintDocument printDoc = new System.Drawing.Printing.PrintDocument();
+        private System.Drawing.Printing.PrintDocument printDoc = new Util.S_DocumentoImpreso();
         /// <summary>
         /// The sizes are in hundredths of an inch, so 850 x 1100 is 8.5 x 11 inches.
         /// </summary>
