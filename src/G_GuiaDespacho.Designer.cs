@@ -111,6 +111,7 @@ namespace Ventas
             this.dataGridView_empresa.TabIndex = 0;
             this.dataGridView_empresa.Name = "dataGridView_empresa";
             this.dataGridView_empresa.SelectionChanged += new EventHandler(this.dataGridView_empresa_SelectionChanged);
+            this.dataGridView_empresa.DataBindingComplete += new DataGridViewBindingCompleteEventHandler(this.dataGridView_DataBindingComplete);
             // cliente
             this.label_cliente.AutoSize = true;
             this.label_cliente.Location = new Point(355, 12);
@@ -133,6 +134,7 @@ namespace Ventas
             this.dataGridView_cliente.TabIndex = 2;
             this.dataGridView_cliente.Name = "dataGridView_cliente";
             this.dataGridView_cliente.SelectionChanged += new EventHandler(this.dataGridView_cliente_SelectionChanged);
+            this.dataGridView_cliente.DataBindingComplete += new DataGridViewBindingCompleteEventHandler(this.dataGridView_DataBindingComplete);
             // documento
             this.label_tipoDocumento.AutoSize = true;
             this.label_tipoDocumento.Location = new Point(12, 147);

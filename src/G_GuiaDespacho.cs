@@ -269,8 +269,6 @@ namespace Ventas
                         this.comboBox_patenteVehiculo.Items.Add(r["Patente"].ToString());
                 }
                 this.dataGridView_empresa.DataSource = new BD_Empresa().getEmpresas("", "Cualquiera", true, "");
-                foreach (DataGridViewColumn c in this.dataGridView_empresa.Columns)
-                    c.Visible = c.Name == "Nombre Fantasía" || c.Name == "Rut Empresa";
                 this.buscarProductos();
             }
             catch (Exception ex)
@@ -354,6 +352,17 @@ namespace Ventas
             }
         }
 
+        /// <summary>
+        /// Las grillas se enlazan al mostrarse la ventana: las columnas visibles se eligen entonces.
+        /// </summary>
+        private void dataGridView_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
+            string[] visibles = sender == this.dataGridView_empresa ? new[] { "Nombre Fantasía", "Rut Empresa" }
+                : new[] { "Razón Social", "Rut", "Dv", "Nombre Sucursal", "Dirección Sucursal", "Comuna Sucursal" };
+            foreach (DataGridViewColumn c in ((DataGridView)sender).Columns)
+                c.Visible = visibles.Contains(c.Name);
+        }
+
         private void comboBox_tipoDocumento_SelectedIndexChanged(object sender, EventArgs e)
         {
             this.checkElectronica(this.comboBox_tipoDocumento.Text);
@@ -365,8 +374,6 @@ namespace Ventas
             try
             {
                 this.dataGridView_cliente.DataSource = new BD_Cliente().getClienteSucursal(this.textBox_buscarCliente.Text, "Cualquiera", true, "");
-                foreach (DataGridViewColumn c in this.dataGridView_cliente.Columns)
-                    c.Visible = new[] { "Razón Social", "Rut", "Dv", "Nombre Sucursal", "Dirección Sucursal", "Comuna Sucursal" }.Contains(c.Name);
             }
             catch (Exception ex)
             {

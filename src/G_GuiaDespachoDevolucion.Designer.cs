@@ -64,6 +64,7 @@ namespace Ventas
             this.dataGridView_guias.Size = new Size(676, 200);
             this.dataGridView_guias.TabIndex = 2;
             this.dataGridView_guias.Name = "dataGridView_guias";
+            this.dataGridView_guias.DataBindingComplete += new DataGridViewBindingCompleteEventHandler(this.dataGridView_guias_DataBindingComplete);
             this.button_guiaDevolucion.Location = new Point(12, 246);
             this.button_guiaDevolucion.Size = new Size(200, 25);
             this.button_guiaDevolucion.TabIndex = 3;

@@ -44,8 +44,6 @@ namespace Ventas
             try
             {
                 this.dataGridView_guias.DataSource = new BD_GuiaDespacho().getGuiaDespacho(this.textBox_buscar.Text, "Cualquiera", true, " order by [Código Guía] desc", true);
-                foreach (DataGridViewColumn c in this.dataGridView_guias.Columns)
-                    c.Visible = Array.IndexOf(new[] { "Código Guía", "Número Guía", "Fecha Guía", "Nombre Empresa", "Razón Social Cliente", "Tipo Guía", "Total" }, c.Name) >= 0;
             }
             catch (Exception ex)
             {
@@ -57,6 +55,15 @@ namespace Ventas
         {
             this.codGuia = codGuia;
             this.label_guiaDevolucion.Text = "Guía de devolución N° " + numero + " (código " + codGuia + "), " + cliente;
+        }
+
+        /// <summary>
+        /// La grilla se enlaza al mostrarse la ventana: las columnas visibles se eligen entonces.
+        /// </summary>
+        private void dataGridView_guias_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
+            foreach (DataGridViewColumn c in this.dataGridView_guias.Columns)
+                c.Visible = Array.IndexOf(new[] { "Código Guía", "Número Guía", "Fecha Guía", "Nombre Empresa", "Razón Social Cliente", "Tipo Guía", "Total" }, c.Name) >= 0;
         }
 
         private void textBox_buscar_KeyDown(object sender, KeyEventArgs e)

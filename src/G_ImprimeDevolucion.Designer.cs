@@ -58,6 +58,7 @@ namespace Ventas
             this.dataGridView_guias.Size = new Size(676, 300);
             this.dataGridView_guias.TabIndex = 2;
             this.dataGridView_guias.Name = "dataGridView_guias";
+            this.dataGridView_guias.DataBindingComplete += new DataGridViewBindingCompleteEventHandler(this.dataGridView_guias_DataBindingComplete);
             this.label2.AutoSize = true;
             this.label2.Location = new Point(12, 356);
             this.label2.Text = "Ajuste vertical:";

@@ -22,8 +22,6 @@ namespace Ventas
             try
             {
                 this.dataGridView_guias.DataSource = new BD_GuiaDespacho().getGuiaDespacho(this.textBox_buscar.Text, "Cualquiera", true, " order by [Código Guía] desc", true);
-                foreach (DataGridViewColumn c in this.dataGridView_guias.Columns)
-                    c.Visible = Array.IndexOf(new[] { "Número Guía", "Fecha Guía", "Nombre Empresa", "Razón Social Cliente", "Dirección Despacho", "Comuna Despacho" }, c.Name) >= 0;
             }
             catch (Exception ex)
             {
@@ -39,6 +37,15 @@ namespace Ventas
             if (this.dataGridView_guias.CurrentRow == null)
                 throw new Exception("Elija la guía de despacho.");
             return new BD_GuiaDespacho().getGuiaDespacho(this.dataGridView_guias.CurrentRow.Cells["Código Guía"].Value.ToString(), "Código Guía", false, null, false);
+        }
+
+        /// <summary>
+        /// La grilla se enlaza al mostrarse la ventana: las columnas visibles se eligen entonces.
+        /// </summary>
+        private void dataGridView_guias_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
+            foreach (DataGridViewColumn c in this.dataGridView_guias.Columns)
+                c.Visible = Array.IndexOf(new[] { "Número Guía", "Fecha Guía", "Nombre Empresa", "Razón Social Cliente", "Dirección Despacho", "Comuna Despacho" }, c.Name) >= 0;
         }
 
         private void textBox_buscar_KeyDown(object sender, KeyEventArgs e)
