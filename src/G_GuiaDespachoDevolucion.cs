@@ -12,13 +12,11 @@ namespace Ventas
     /// </summary>
     public partial class G_GuiaDespachoDevolucion : Form
     {
-        private Listados.Opciones contexto;
         private string codGuia = "";
 
         public G_GuiaDespachoDevolucion(Listados.Opciones contexto)
         {
             InitializeComponent();
-            this.contexto = contexto;
             this.buscar();
         }
 
@@ -115,7 +113,6 @@ namespace Ventas
                     dt.Rows.Add(r.Cells["DGVCodGuia"].Value, r.Cells["DGVNumeroGuia"].Value, r.Cells["DGVFechaDevolucion"].Value, r.Cells["DGVMotivo"].Value);
                 new BD_GuiaDespacho().setDevolucion(this.codGuia, dt);
                 new S_Excepcion("I", "Devolución de la guía código " + this.codGuia + " guardada con éxito.");
-                this.contexto = Listados.Opciones.Actualizar;
             }
             catch (Exception ex)
             {

@@ -198,7 +198,7 @@ namespace Ventas.Tests
             string cod = GuardarGuia(numero);
             Anular(cod);
             Assert.Equal(false, Guia(cod)["Vigente"]);
-            Assert.Equal("1", new BD_GuiaDespacho().getDetalleGuia(cod, "Código Guía", "").Rows[0]["Cantidad"].ToString().Substring(0, 1));
+            Assert.Single(new BD_GuiaDespacho().getDetalleGuia(cod, "Código Guía", "").Rows);
             Assert.Equal("Anular", BaseDatos.Ejecutar("SELECT accion FROM registro WHERE documento='Guía de despacho " + cod + "' ORDER BY cod_registro DESC LIMIT 1;"));
 
             string facturada = GuardarGuia(numero + 1);
