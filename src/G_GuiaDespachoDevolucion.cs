@@ -12,13 +12,11 @@ namespace Ventas
     /// </summary>
     public partial class G_GuiaDespachoDevolucion : Form
     {
-        private Listados.Opciones contexto;
         private string codGuia = "";
 
         public G_GuiaDespachoDevolucion(Listados.Opciones contexto)
         {
             InitializeComponent();
-            this.contexto = contexto;
             this.buscar();
         }
 
@@ -44,8 +42,6 @@ namespace Ventas
             try
             {
                 this.dataGridView_guias.DataSource = new BD_GuiaDespacho().getGuiaDespacho(this.textBox_buscar.Text, "Cualquiera", true, " order by [Código Guía] desc", true);
-                foreach (DataGridViewColumn c in this.dataGridView_guias.Columns)
-                    c.Visible = Array.IndexOf(new[] { "Código Guía", "Número Guía", "Fecha Guía", "Nombre Empresa", "Razón Social Cliente", "Tipo Guía", "Total" }, c.Name) >= 0;
             }
             catch (Exception ex)
             {
@@ -57,6 +53,15 @@ namespace Ventas
         {
             this.codGuia = codGuia;
             this.label_guiaDevolucion.Text = "Guía de devolución N° " + numero + " (código " + codGuia + "), " + cliente;
+        }
+
+        /// <summary>
+        /// La grilla se enlaza al mostrarse la ventana: las columnas visibles se eligen entonces.
+        /// </summary>
+        private void dataGridView_guias_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
+            foreach (DataGridViewColumn c in this.dataGridView_guias.Columns)
+                c.Visible = Array.IndexOf(new[] { "Código Guía", "Número Guía", "Fecha Guía", "Nombre Empresa", "Razón Social Cliente", "Tipo Guía", "Total" }, c.Name) >= 0;
         }
 
         private void textBox_buscar_KeyDown(object sender, KeyEventArgs e)
@@ -108,7 +113,6 @@ namespace Ventas
                     dt.Rows.Add(r.Cells["DGVCodGuia"].Value, r.Cells["DGVNumeroGuia"].Value, r.Cells["DGVFechaDevolucion"].Value, r.Cells["DGVMotivo"].Value);
                 new BD_GuiaDespacho().setDevolucion(this.codGuia, dt);
                 new S_Excepcion("I", "Devolución de la guía código " + this.codGuia + " guardada con éxito.");
-                this.contexto = Listados.Opciones.Actualizar;
             }
             catch (Exception ex)
             {
