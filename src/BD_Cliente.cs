@@ -174,6 +174,20 @@ namespace Ventas
                 throw e;
             }
         }
+
+        /// <summary>Registro de contribuyentes electrónicos del SII (200 primeros, por razón social); "Cualquiera" busca en RUT, nombre y email.</summary>
+        internal DataTable getContribuyentesElectronicos(string filtroValor, string columna)
+        {
+            try
+            {
+                return ConsultaBD.BuscarCualquierColumna(columna, filtroValor, "", "", "[Razón Social]", "DatosComunes.dbo.getContribuyentesElectronicos", "Rut", true, "execute as user = 'usuario_app'", S_ConexionBD.getConexion());
+            }
+            catch (Exception e)
+            {
+                e.Source = "Obtención de contribuyentes electrónicos.";
+                throw e;
+            }
+        }
         
         public DataTable getPuntosConsumo(string filtroValor, string columna, Boolean vigentes, string filtroAdicional, string orderBy)
         {

@@ -1,0 +1,162 @@
+using System;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Util;
+using Ventas;
+using Xunit;
+
+namespace Ventas.Tests
+{
+    /// <summary>
+    /// Empresas (G_Empresa y su sincronización desde DatosComunes), contribuyentes electrónicos, autorizaciones de
+    /// usuario, cambio de emisor y desbloqueo / numeración de documentos (G_DesbloqueoDocumentos).
+    /// </summary>
+    public class EmpresaTests : IDisposable
+    {
+        private readonly CultureInfo cultura = Thread.CurrentThread.CurrentCulture;
+        private readonly int numero = 50000000 + new Random().Next(40000000);
+
+        public EmpresaTests()
+        {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
+            Dialogos.Cerrar();
+            BaseDatos.CrearUsuario("prueba_empresas", "Clave.123", 3, 4, 12, 13);
+            BaseDatos.Ejecutar("INSERT INTO usuario_autorizado VALUES ('prueba_empresas', 1), ('prueba_empresas', 2);");
+            BaseDatos.Conectar("prueba_empresas", "Clave.123");
+        }
+
+        public void Dispose()
+        {
+            StaticHelper.permisosUsuario = null;
+            StaticHelper.DatosConexion = null;
+            new BD_Util().Desconectar();
+            Thread.CurrentThread.CurrentCulture = cultura;
+        }
+
+        private static void Clic(Form f, string boton)
+        {
+            Dialogos.Control<Button>(f, boton).PerformClick();
+        }
+
+        /// <summary>Hace clic en la fila de la grilla cuya columna tiene el valor dado.</summary>
+        private static void ClicFila(Form f, string grilla, string columna, string valor)
+        {
+            DataGridView g = Dialogos.Control<DataGridView>(f, grilla);
+            int fila = g.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[columna].Value.ToString() == valor).Index;
+            typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(g, new object[] { new DataGridViewCellEventArgs(0, fila) });
+        }
+
+        /// <summary>Empresa nueva en Ventas, con una dirección; devuelve su código.</summary>
+        private string Empresa()
+        {
+            return BaseDatos.Ejecutar("INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) +
+                "', 'Empresa " + numero + " SpA', 'Empresa " + numero + "');" +
+                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa');" +
+                "SELECT cod_empresa FROM empresa WHERE rut=" + numero + ";");
+        }
+
+        [Fact]
+        public void Datos_SII_guardados_en_G_Empresa_se_leen_de_vuelta()
+        {
+            string cod = Empresa();
+            using (G_Empresa g = new G_Empresa())
+            {
+                g.Show();
+                ClicFila(g, "dataGridView_empresas", "Código Empresa", cod);
+                Assert.Equal("Los Aromos 123", Dialogos.Control<DataGridView>(g, "dataGridView_direcciones").Rows[0].Cells["Dirección Sucursal"].Value);
+                Dialogos.Control<CheckBox>(g, "checkBox_facturacionElectronica").Checked = true;
+                Dialogos.Control<TextBox>(g, "textBox_numeroResolucion").Text = "80";
+                Dialogos.Control<DateTimePicker>(g, "dateTimePicker_fechaResolucion").Value = new DateTime(2020, 1, 15);
+                Dialogos.Control<TextBox>(g, "textBox_codigoSucursal").Text = "81234";
+                Dialogos.Control<TextBox>(g, "textBox_nombreSucursal").Text = "Ñuñoa";
+                Dialogos.Control<TextBox>(g, "textBox_codigoActividad").Text = "472101";
+                Dialogos.Control<TextBox>(g, "textBox_sitioWeb").Text = "www.prueba.example";
+                Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento").SelectedItem = "34";
+                Clic(g, "button_guardar");
+
+                Assert.Equal(new[] { "Información" }, Dialogos.Titulos);
+                Assert.Equal(new[] { "34" }, Dialogos.Control<DataGridView>(g, "dataGridView_documentos").Rows.Cast<DataGridViewRow>()
+                    .Select(r => r.Cells["Tipo Documento"].Value.ToString()));
+            }
+            DataRow e = new BD_Empresa().getEmpresas(cod, "Código Empresa", false, "").Rows[0];
+            Assert.Equal(new object[] { true, "80", new DateTime(2020, 1, 15), "81234", "Ñuñoa", "472101", "www.prueba.example" },
+                new[] { "Facturación Electrónica", "Número Resolución SII", "Fecha Resolución SII", "Código Sucursal SII", "Nombre Sucursal SII",
+                    "Código Actividad Económica", "Sitio Web" }.Select(c => e[c]));
+        }
+
+        [Fact]
+        public void Sincronizar_en_G_Empresa_trae_la_empresa_nueva_de_la_base_maestra()
+        {
+            int cod = 20000 + numero % 10000;
+            BaseDatos.Ejecutar("INSERT INTO DatosComunes.empresa (cod_empresa, rut, dv, razon_social, nombre_fantasia, giro) VALUES (" + cod + ", " + numero +
+                ", '" + BaseDatos.Dv(numero) + "', 'Maestra " + numero + " Ltda.', 'Maestra " + numero + "', 'Comercio');" +
+                "INSERT INTO DatosComunes.direccion (cod_direccion, cod_empresa, direccion, comuna, casa_matriz) VALUES (" + numero + ", " + cod + ", 'Av. Matta 45', 'Santiago', 1);");
+            using (G_Empresa g = new G_Empresa())
+            {
+                g.Show();
+                Clic(g, "button_sincronizar");
+                Assert.Equal(new[] { "Información: Empresas sincronizadas con éxito." }, Dialogos.Mensajes);
+                ClicFila(g, "dataGridView_empresas", "Código Empresa", cod.ToString());
+                Assert.Equal("Maestra " + numero + " Ltda.", Dialogos.Control<TextBox>(g, "textBox_razonSocial").Text);
+                DataGridViewRow d = Dialogos.Control<DataGridView>(g, "dataGridView_direcciones").Rows.Cast<DataGridViewRow>().Single();
+                Assert.Equal(new[] { "Av. Matta 45", "Santiago", "True" }, new[] { "Dirección Sucursal", "Comuna Sucursal", "Casa Matriz" }.Select(c => d.Cells[c].Value.ToString()));
+            }
+            Assert.Equal(numero + "-" + BaseDatos.Dv(numero), new BD_Empresa().getEmpresas(cod.ToString(), "Código Empresa", true, "").Rows[0]["Rut Empresa"]);
+        }
+
+        [Fact]
+        public void G_ContribuyentesElectronicos_busca_por_nombre_y_muestra_el_email_de_intercambio()
+        {
+            using (G_ContribuyentesElectronicos g = new G_ContribuyentesElectronicos())
+            {
+                g.Show();
+                Dialogos.Control<TextBox>(g, "textBox_filtroValor").Text = "segunda";
+                Clic(g, "button_buscar");
+                DataGridViewRow r = Dialogos.Control<DataGridView>(g, "dataGridView_contribuyentes").Rows.Cast<DataGridViewRow>().Single();
+                Assert.Equal(new[] { "77654321-7", "dte@segunda.example" }, new[] { "Rut", "Email Intercambio" }.Select(c => r.Cells[c].Value.ToString()));
+            }
+        }
+
+        [Fact]
+        public void Usuario_autorizado_en_G_AutorizarUsuario_ve_sus_menus_y_su_empresa_al_conectarse()
+        {
+            BaseDatos.CrearUsuario("prueba_autorizado", "Clave.123", 5);
+            using (G_AutorizarUsuario g = new G_AutorizarUsuario())
+            {
+                g.Show();
+                ClicFila(g, "dataGridView_usuarios", "Nombre Usuario", "prueba_autorizado");
+                Assert.Equal(new[] { "5" }, Dialogos.Control<DataGridView>(g, "dataGridView_permisos").Rows.Cast<DataGridViewRow>()
+                    .Where(r => true.Equals(r.Cells["DGVPermitido"].Value)).Select(r => r.Cells["DGVCodPermiso"].Value.ToString()));
+                foreach (DataGridViewRow r in Dialogos.Control<DataGridView>(g, "dataGridView_empresas").Rows)
+                    r.Cells["DGVAutorizado"].Value = r.Cells["DGVCodEmpresa"].Value.ToString() == "2";
+                foreach (DataGridViewRow r in Dialogos.Control<DataGridView>(g, "dataGridView_permisos").Rows)
+                    r.Cells["DGVPermitido"].Value = new[] { "1", "3" }.Contains(r.Cells["DGVCodPermiso"].Value.ToString());
+                Clic(g, "button_guardar");
+                Assert.Equal(new[] { "Información: Autorizaciones del usuario prueba_autorizado guardadas." }, Dialogos.Mensajes);
+            }
+            Dispose();
+
+            using (G_Principal principal = new G_Principal())
+            using (G_Conectar c = new G_Conectar(principal))
+            {
+                c.Show();
+                Dialogos.Control<TextBox>(c, "textBox_servidor").Text = "localhost";
+                Dialogos.Control<TextBox>(c, "textBox_baseDatos").Text = "Ventas";
+                Dialogos.Control<TextBox>(c, "textBox_usuario").Text = "prueba_autorizado";
+                Dialogos.Control<TextBox>(c, "textBox_contrasena").Text = "Clave.123";
+                Clic(c, "button_conectar");
+                ToolStripItemCollection menu = Dialogos.Control<MenuStrip>(principal, "menuStrip1").Items;
+                Assert.Equal(new[] { "búsquedasEInformaciónToolStripMenuItem", "documentosToolStripMenuItem" },
+                    new[] { "búsquedasEInformaciónToolStripMenuItem", "ventasToolStripMenuItem",
+                        "documentosToolStripMenuItem", "configuraciónToolStripMenuItem" }.Where(m => menu[m].Available));
+            }
+            using (G_CambiarEmisor g = new G_CambiarEmisor())
+                Assert.Equal(new[] { "Comercial Segunda" }, Dialogos.Control<ComboBox>(g, "comboBox_empresa").Items.Cast<DataRowView>().Select(r => r["Empresa"]));
+        }
+    }
+}
