@@ -158,5 +158,87 @@ namespace Ventas.Tests
             using (G_CambiarEmisor g = new G_CambiarEmisor())
                 Assert.Equal(new[] { "Comercial Segunda" }, Dialogos.Control<ComboBox>(g, "comboBox_empresa").Items.Cast<DataRowView>().Select(r => r["Empresa"]));
         }
+        /// <summary>Inserta un documento (guía, factura o nota) y devuelve su código.</summary>
+        private static string Documento(string insert)
+        {
+            return BaseDatos.Ejecutar(insert + " SELECT LAST_INSERT_ID();");
+        }
+
+        private static string Guia(string empresa, string numeroGuia, string impresion, string factura)
+        {
+            return Documento("INSERT INTO guia_despacho (cod_empresa, tipo_dt, numero_guia, fecha, fecha_impresion, cod_factura) VALUES (" +
+                empresa + ", 50, " + numeroGuia + ", NOW(), " + impresion + ", " + factura + ");");
+        }
+
+        private static void Desbloquear(G_DesbloqueoDocumentos g, string tipo, string codigo)
+        {
+            Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento").SelectedItem = tipo;
+            Dialogos.Control<TextBox>(g, "textBox_codigo").Text = codigo;
+            Dialogos.Responder("MessageBoxForm", m => m.DialogResult = DialogResult.Yes);
+            Clic(g, "button_desbloquear");
+        }
+
+        [Fact]
+        public void Guia_impresa_se_desbloquea_con_su_numero_blanqueado_y_la_facturada_se_rechaza()
+        {
+            string guia = Guia("2", numero.ToString(), "NOW() - INTERVAL 2 HOUR", "NULL");
+            string facturada = Guia("2", "NULL", "NOW() - INTERVAL 2 HOUR", numero.ToString());
+            using (G_DesbloqueoDocumentos g = new G_DesbloqueoDocumentos())
+            {
+                g.Show();
+                Dialogos.Control<CheckBox>(g, "checkBox_blanquearNumero").Checked = true;
+                Desbloquear(g, "Guias de despacho", guia);
+                Assert.Contains("Información: Guía de despacho código " + guia + " esta desbloqueada.\nHaga click en aceptar para ver el detalle de la guía", Dialogos.Mensajes);
+                Assert.Equal("NULL 1", BaseDatos.Ejecutar("SELECT CONCAT_WS(' ', COALESCE(numero_guia, 'NULL'), fecha_impresion > NOW() - INTERVAL 1 MINUTE) FROM guia_despacho WHERE cod_guia=" + guia + ";"));
+
+                Desbloquear(g, "Guias de despacho", facturada);
+                Assert.Contains("Error: La guía de despacho esta facturada, no se puede desbloquear", Dialogos.Mensajes);
+                Assert.Equal("0", BaseDatos.Ejecutar("SELECT fecha_impresion > NOW() - INTERVAL 1 HOUR FROM guia_despacho WHERE cod_guia=" + facturada + ";"));
+            }
+        }
+
+        [Fact]
+        public void Numero_asignado_a_factura_electronica_de_su_empresa_y_rechazado_en_otra()
+        {
+            string factura = Documento("INSERT INTO factura (cod_empresa, tipo_dt, electronica, fecha) VALUES (2, 33, 1, NOW());");
+            using (G_DesbloqueoDocumentos g = new G_DesbloqueoDocumentos())
+            {
+                g.Show();
+                Dialogos.Control<TabControl>(g, "tabControl1").SelectedIndex = 1;
+                Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumentoAN").SelectedItem = "Factura electrónica";
+                Dialogos.Control<TextBox>(g, "textBox_codDocumento").Text = factura;
+                Dialogos.Control<TextBox>(g, "textBox_numeroAsignado").Text = numero.ToString();
+                foreach (string empresa in new[] { "Empresa Demo", "Comercial Segunda" })
+                {
+                    Dialogos.Control<ComboBox>(g, "comboBox_empresa").SelectedItem = empresa;
+                    Clic(g, "button_guardarAN");
+                }
+            }
+            Assert.Equal(new[] { "Error: Error al asignar el numero de documento\n\nLa empresa elegida no tiene una factura electrónica tipo 33 con código " + factura,
+                "Información: Número asignado correctamente" }, Dialogos.Mensajes);
+            Assert.Equal(numero.ToString(), BaseDatos.Ejecutar("SELECT numero_factura FROM factura WHERE cod_factura=" + factura + ";"));
+        }
+
+        [Fact]
+        public void G_CambiarEmisor_cambia_la_guia_sin_imprimir_y_rechaza_la_impresa()
+        {
+            string guia = Guia("1", "NULL", "NULL", "NULL");
+            string impresa = Guia("1", "NULL", "NOW()", "NULL");
+            using (G_CambiarEmisor g = new G_CambiarEmisor())
+            {
+                g.Show();
+                Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento").SelectedItem = "Guias de despacho";
+                Dialogos.Control<ComboBox>(g, "comboBox_empresa").SelectedIndex = Dialogos.Control<ComboBox>(g, "comboBox_empresa").FindStringExact("Comercial Segunda");
+                foreach (string codigo in new[] { guia, impresa })
+                {
+                    Dialogos.Control<TextBox>(g, "textBox_codigo").Text = codigo;
+                    Clic(g, "button_cambiar");
+                }
+            }
+            Assert.Equal(new[] { "Información: El documento código " + guia + " tiene ahora como emisor a Comercial Segunda.",
+                "Error: No se puede cambiar el emisor del documento.\n\nEl documento código " + impresa + " no existe, está impreso o fue enviado al SII" }, Dialogos.Mensajes);
+            Assert.Equal("2 1", BaseDatos.Ejecutar("SELECT GROUP_CONCAT(cod_empresa ORDER BY cod_guia SEPARATOR ' ') FROM guia_despacho WHERE cod_guia IN (" + guia + ", " + impresa + ");"));
+        }
     }
 }
+
