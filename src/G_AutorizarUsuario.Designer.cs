@@ -41,7 +41,7 @@ namespace Ventas
             this.dataGridView_usuarios.AllowUserToAddRows = false;
             this.dataGridView_usuarios.AllowUserToDeleteRows = false;
             this.dataGridView_usuarios.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left));
-            this.dataGridView_usuarios.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
+            this.dataGridView_usuarios.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
             this.dataGridView_usuarios.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dataGridView_usuarios.Location = new Point(12, 30);
             this.dataGridView_usuarios.MultiSelect = false;

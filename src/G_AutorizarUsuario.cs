@@ -17,10 +17,7 @@ namespace Ventas
         public G_AutorizarUsuario()
         {
             InitializeComponent();
-            DataTable usuarios = new BD_Usuario().getUsuarios("", "Cualquiera", false, "");
-            dataGridView_usuarios.DataSource = usuarios;
-            foreach (DataGridViewColumn c in dataGridView_usuarios.Columns)
-                c.Visible = c.Name == "Nombre Usuario" || c.Name == "Nombre Completo";
+            dataGridView_usuarios.DataSource = new BD_Usuario().getUsuarios("", "Cualquiera", false, "").DefaultView.ToTable(false, "Nombre Usuario", "Nombre Completo");
             foreach (DataRow r in new BD_Empresa().getEmpresas("", "Cualquiera", true, " order by [Nombre Fantasía]").Rows)
                 dataGridView_empresas.Rows.Add(false, r["Código Empresa"], r["Nombre Fantasía"]);
             foreach (DataRow r in new BD_Usuario().getPermisos("", "Cualquiera", "", "[Código Permiso]", true, false).Rows)

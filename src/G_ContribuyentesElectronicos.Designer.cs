@@ -44,7 +44,6 @@ namespace Ventas
             this.dataGridView_contribuyentes.AllowUserToAddRows = false;
             this.dataGridView_contribuyentes.AllowUserToDeleteRows = false;
             this.dataGridView_contribuyentes.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
-            this.dataGridView_contribuyentes.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
             this.dataGridView_contribuyentes.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dataGridView_contribuyentes.Location = new Point(12, 42);
             this.dataGridView_contribuyentes.ReadOnly = true;

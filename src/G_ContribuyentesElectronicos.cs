@@ -22,6 +22,7 @@ namespace Ventas
             {
                 Cursor = Cursors.WaitCursor;
                 dataGridView_contribuyentes.DataSource = new BD_Cliente().getContribuyentesElectronicos(textBox_filtroValor.Text, "Cualquiera");
+                Utilidades.FillAllCells(dataGridView_contribuyentes, true);
             }
             catch (Exception ex)
             {

@@ -177,6 +177,7 @@ namespace Ventas
             this.dataGridView_documentos.AllowUserToAddRows = false;
             this.dataGridView_documentos.AllowUserToDeleteRows = false;
             this.dataGridView_documentos.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left));
+            this.dataGridView_documentos.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
             this.dataGridView_documentos.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dataGridView_documentos.Location = new Point(440, 424);
             this.dataGridView_documentos.ReadOnly = true;

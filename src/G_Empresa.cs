@@ -58,7 +58,7 @@ namespace Ventas
                 // De cada dirección se muestran sus columnas; las de la empresa ya están arriba.
                 foreach (DataGridViewColumn c in dataGridView_direcciones.Columns)
                     c.Visible = c.Index >= direcciones.Columns["Código Dirección"].Ordinal;
-                dataGridView_documentos.DataSource = new BD_Empresa().getDocumentosAutorizados(codigo, "Código Empresa", "");
+                dataGridView_documentos.DataSource = new BD_Empresa().getDocumentosAutorizados(codigo, "Código Empresa", "").DefaultView.ToTable(false, "Tipo Documento", "Descripción");
                 button_guardar.Enabled = true;
             }
             catch (Exception ex)
@@ -91,7 +91,7 @@ namespace Ventas
                 }
                 new BD_Empresa().setEmpresa(em, Listados.Opciones.Actualizar.ToString());
                 cargarEmpresas();
-                dataGridView_documentos.DataSource = new BD_Empresa().getDocumentosAutorizados(textBox_codigo.Text, "Código Empresa", "");
+                dataGridView_documentos.DataSource = new BD_Empresa().getDocumentosAutorizados(textBox_codigo.Text, "Código Empresa", "").DefaultView.ToTable(false, "Tipo Documento", "Descripción");
                 comboBox_tipoDocumento.SelectedIndex = 0;
                 new Mensaje("Empresa guardada.", this);
             }
