@@ -37,13 +37,13 @@ namespace Ventas
                 case Listados.TipoBusqueda.Devolucion:
                     return new BD_GuiaDespacho().getDevoluciones(filtro, "Cualquiera", "");
                 case Listados.TipoBusqueda.Factura:
-                    return new BD_Factura().getFactura(filtro, "Cualquiera", true, " and [Fecha Impresión] is null", true, " order by [Código Factura] desc");
+                    return new BD_Factura().getFactura(filtro, "Cualquiera", true, " and ([Fecha Impresión] is null or [Fecha Impresión] > dateadd(hour, -1, getdate()))", true, " order by [Código Factura] desc");
                 case Listados.TipoBusqueda.DetalleFactura:
                     return new BD_Factura().getFactura(filtro, "Cualquiera", false, "", true, " order by [Código Factura] desc");
                 case Listados.TipoBusqueda.FacturaPendienteImpresion:
                     return new BD_Factura().getFactura(filtro, "Cualquiera", true, " and [Fecha Impresión] is null and [Tipo Documento] in (30,32)", true, " order by [Código Factura] desc");
                 case Listados.TipoBusqueda.Nota:
-                    return new BD_Nota().getNota(filtro, "Cualquiera", true, " and [Fecha Impresión] is null order by [Código Nota] desc");
+                    return new BD_Nota().getNota(filtro, "Cualquiera", true, " and ([Fecha Impresión] is null or [Fecha Impresión] > dateadd(hour, -1, getdate())) order by [Código Nota] desc");
                 case Listados.TipoBusqueda.DetalleNota:
                     return new BD_Nota().getNota(filtro, "Cualquiera", false, " order by [Código Nota] desc");
                 case Listados.TipoBusqueda.BoletaResumen:

@@ -30,7 +30,8 @@ namespace Ventas
                 this.cabecera = new BD_GuiaDespacho().getGuiaDespacho(this.guia.CodGuia.ToString(), "Código Guía", false, null, false);
                 this.detalle = new BD_GuiaDespacho().getDetalleGuia(this.guia);
                 DataRow g = this.cabecera.Rows[0];
-                this.guia.NumeroGuia = g["Número Guía"];
+                if (g["Número Guía"] != DBNull.Value)
+                    this.guia.NumeroGuia = g["Número Guía"];
                 this.Text = "Guía de Despacho N° " + g["Número Guía"] + " (código " + g["Código Guía"] + ")";
                 this.label_estado.Text = ((bool)g["Vigente"] ? "Vigente" : "ANULADA")
                     + (g["Código Factura"].ToString() == "" ? ", sin factura" : ", asociada a la factura código " + g["Código Factura"]);
@@ -76,7 +77,7 @@ namespace Ventas
 
         private void button_fifo_Click(object sender, EventArgs e)
         {
-            new P_Fifo().Preliminar(this.detalle, this.guia.NumeroGuia.ToString(), this);
+            new P_Fifo().Preliminar(this.detalle, Convert.ToString(this.guia.NumeroGuia), this);
         }
 
         private void button_desasociar_Click(object sender, EventArgs e)
