@@ -57,11 +57,14 @@ namespace Ventas.Tests
                     {
                         if (f.GetType().Name == "MessageBoxForm")
                         {
-                            if (!vistos.Add(f))
-                                continue;
-                            Titulos.Add(f.Text);
-                            Mensajes.Add(f.Text + ": " + f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-                            if (respuestas.TryGetValue(f.GetType().Name, out respuesta))
+                            bool nuevo = vistos.Add(f);
+                            if (nuevo)
+                            {
+                                Titulos.Add(f.Text);
+                                Mensajes.Add(f.Text + ": " + f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+                            }
+                            // Uno que aún no se cierra se vuelve a cerrar.
+                            if (nuevo && respuestas.TryGetValue(f.GetType().Name, out respuesta))
                                 respuestas.Remove(f.GetType().Name);
                             else
                                 respuesta = m => m.Close();
