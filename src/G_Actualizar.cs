@@ -138,7 +138,7 @@ namespace Ventas
             {
                 this.Cursor = Cursors.WaitCursor;
                 dataGridView_resultados.DataSource = leer(textBox_buscar.Text.Trim());
-                Utilidades.FillAllCells(dataGridView_resultados, true);
+                Utilidades.FillAllCells(dataGridView_resultados, false);
             }
             catch (Exception ex)
             {
@@ -148,6 +148,15 @@ namespace Ventas
             {
                 this.Cursor = Cursors.Default;
             }
+        }
+
+        /// <summary>
+        /// Los documentos firmados (XML) no caben en la grilla.
+        /// </summary>
+        private void dataGridView_resultados_ColumnAdded(object sender, DataGridViewColumnEventArgs e)
+        {
+            if (e.Column.Name == "DTE" || e.Column.Name == "TED" || e.Column.Name == "XML Cesion")
+                e.Column.Visible = false;
         }
 
         private void button_buscar_Click(object sender, EventArgs e)
