@@ -1,7 +1,18 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography.X509Certificates;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml;
+using dte;
+using Util;
 using Ventas;
+using Xunit;
 
 namespace Ventas.Tests
 {
@@ -60,6 +71,79 @@ namespace Ventas.Tests
             con.Nombre_Usuario = usuario;
             con.Contrasena = clave;
             new BD_Conectar().Conectar(con);
+        }
+
+        /// <summary>Clave de los certificados de prueba.</summary>
+        public const string Clave = "Clave123";
+
+        /// <summary>Empresa con facturación electrónica (RUT numero-Dv, "Comercial nombre Ltda.", casa matriz y contacto),
+        /// autorizada para los tipos dados; devuelve su código.</summary>
+        public static string Empresa(int numero, string nombre, params int[] tipos)
+        {
+            string sql = "INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
+                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
+                "nombre_sucursal_sii, codigo_actividad_economica, sitio_web, contacto, telefono) VALUES (" + numero + ", '" + Dv(numero) + "', 'Comercial " + nombre +
+                " Ltda.', '" + nombre + "', 'Venta de alimentos', 'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', 'Casa Matriz', '463020', 'www.empresa.example', " +
+                "'Ana Pérez', '+56 2 2222 3333');" +
+                "SET @e = LAST_INSERT_ID();" +
+                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (@e, 'Los Aromos 123', 'Ñuñoa', 1, 1);";
+            foreach (int t in tipos)
+                sql += "INSERT INTO documento_autorizado (cod_empresa, cod_tipo) VALUES (@e, " + t + ");";
+            return Ejecutar(sql + "SELECT @e;");
+        }
+
+        /// <summary>Archivo firma.pfx de prueba en la carpeta, hecho por stubs/Sii/certificado.sh con la Clave.</summary>
+        public static string CrearPfx(string carpeta, [CallerFilePath] string fuente = "")
+        {
+            string pfx = Path.Combine(carpeta, "firma.pfx");
+            string script = Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh");
+            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\" \"" + pfx + "\" " + Clave) { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                Assert.Equal(0, p.ExitCode);
+            }
+            return pfx;
+        }
+
+        /// <summary>Certificado de prueba guardado como lo hace Configuración > Certificados digitales, asignado a la empresa;
+        /// y un CAF (folios 1 a 50) por cada tipo dado.</summary>
+        public static X509Certificate2 PrepararEmisor(string nombre, string codEmpresa, params int[] tipos)
+        {
+            string carpeta = Path.Combine(Path.GetTempPath(), "emisor_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(carpeta);
+            byte[] datos = File.ReadAllBytes(CrearPfx(carpeta));
+            Directory.Delete(carpeta, true);
+            X509Certificate2 x509 = new X509Certificate2(datos, Clave);
+            Obj_Certificado ce = new Obj_Certificado();
+            ce.CodCertificado = null;
+            ce.NombreDescriptivo = nombre;
+            ce.NumeroSerie = x509.SerialNumber;
+            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
+            ce.RutPara = "11111111-1";
+            ce.ValidoDesde = x509.NotBefore;
+            ce.ValidoHasta = x509.NotAfter;
+            ce.CertificadoByte = datos;
+            ce.Contrasena = new S_Cifrado().Encriptar(Clave);
+            ce.Vigente = true;
+            new BD_Certificado().setCertificado(ce);
+            Ejecutar("UPDATE empresa SET cod_certificado=(SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber +
+                "') WHERE cod_empresa=" + codEmpresa + ";");
+            foreach (int tipo in tipos)
+                Autorizar(codEmpresa, tipo);
+            return x509;
+        }
+
+        /// <summary>CAF de la empresa para el tipo dado (folios 1 a 50), pedido al SII de reemplazo y guardado como lo hace G_Autorizacion.</summary>
+        public static void Autorizar(string codEmpresa, int tipo)
+        {
+            string rut = Ejecutar("SELECT CONCAT(rut, '-', dv) FROM empresa WHERE cod_empresa=" + codEmpresa + ";");
+            XmlDocument caf = new XmlDocument();
+            caf.LoadXml(new WebClient().DownloadString("http://127.0.0.1:8088/caf?rut=" + rut + "&tipo=" + tipo + "&desde=1&hasta=50"));
+            Obj_Empresa em = new Obj_Empresa();
+            em.CodEmpresa = codEmpresa;
+            new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = tipo, FolioDesde = 1, FolioHasta = 50,
+                Fecha = DateTime.Today, XML = caf.DocumentElement.OuterXml, Vigente = true }, em);
         }
     }
 }

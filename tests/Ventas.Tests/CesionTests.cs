@@ -1,17 +1,11 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using dte;
-using Util;
 using Ventas;
 using Xunit;
 
@@ -23,34 +17,24 @@ namespace Ventas.Tests
     /// </summary>
     public class CesionTests : IDisposable
     {
-        private const string Clave = "Clave123";
         private readonly CultureInfo cultura = Thread.CurrentThread.CurrentCulture;
-        private readonly string carpeta = Path.Combine(Path.GetTempPath(), "cesion_" + Guid.NewGuid().ToString("N"));
         private readonly string rut, nombre, codEmpresa;
 
         public CesionTests()
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
-            Directory.CreateDirectory(carpeta);
             Dialogos.Cerrar();
             BaseDatos.CrearUsuario("prueba_cesiones", "Clave.123", 1);
             BaseDatos.Conectar("prueba_cesiones", "Clave.123");
             int numero = 50000000 + new Random().Next(40000000);
             rut = numero + "-" + BaseDatos.Dv(numero);
             nombre = "Cedente " + numero;
-            codEmpresa = BaseDatos.Ejecutar("INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
-                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
-                "codigo_actividad_economica, sitio_web, contacto, telefono) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) + "', 'Comercial " + nombre +
-                " Ltda.', '" + nombre + "', 'Venta de alimentos', 'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', '463020', 'www.empresa.example', " +
-                "'Ana Pérez', '+56 2 2222 3333');" +
-                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
-                "SELECT cod_empresa FROM empresa WHERE rut=" + numero + ";");
+            codEmpresa = BaseDatos.Empresa(numero, nombre);
         }
 
         public void Dispose()
         {
             new BD_Util().Desconectar();
-            Directory.Delete(carpeta, true);
             Thread.CurrentThread.CurrentCulture = cultura;
         }
 
@@ -122,41 +106,6 @@ namespace Ventas.Tests
             Assert.Equal(codigo + " 30 13000", string.Join(" ", r["Código Boleta Resumen"], r["Cantidad Boletas"], r["Total"]));
         }
 
-        /// <summary>Certificado y CAF de la empresa, como los guardan las ventanas de configuración.</summary>
-        private X509Certificate2 PrepararEmisor([CallerFilePath] string fuente = "")
-        {
-            string pfx = Path.Combine(carpeta, "firma.pfx");
-            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh") +
-                "\" \"" + pfx + "\" " + Clave) { UseShellExecute = false, RedirectStandardOutput = true }))
-            {
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-            }
-            byte[] datos = File.ReadAllBytes(pfx);
-            X509Certificate2 x509 = new X509Certificate2(datos, Clave);
-            Obj_Certificado ce = new Obj_Certificado();
-            ce.CodCertificado = null;
-            ce.NombreDescriptivo = nombre;
-            ce.NumeroSerie = x509.SerialNumber;
-            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
-            ce.RutPara = "11111111-1";
-            ce.ValidoDesde = x509.NotBefore;
-            ce.ValidoHasta = x509.NotAfter;
-            ce.CertificadoByte = datos;
-            ce.Contrasena = new S_Cifrado().Encriptar(Clave);
-            ce.Vigente = true;
-            new BD_Certificado().setCertificado(ce);
-            BaseDatos.Ejecutar("UPDATE empresa SET cod_certificado=(SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber +
-                "') WHERE cod_empresa=" + codEmpresa + ";");
-            XmlDocument caf = new XmlDocument();
-            caf.LoadXml(new WebClient().DownloadString("http://127.0.0.1:8088/caf?rut=" + rut + "&tipo=33&desde=1&hasta=50"));
-            Obj_Empresa em = new Obj_Empresa();
-            em.CodEmpresa = codEmpresa;
-            new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = 33, FolioDesde = 1, FolioHasta = 50,
-                Fecha = DateTime.Today, XML = caf.DocumentElement.OuterXml, Vigente = true }, em);
-            return x509;
-        }
-
         /// <summary>Factura electrónica folio 3 por 11.900, timbrada y firmada por GH_Factura, guardada con su DTE.</summary>
         private string FacturaElectronica()
         {
@@ -193,7 +142,7 @@ namespace Ventas.Tests
         [Fact]
         public void Cesion_de_factura_electronica_firma_el_AEC_lo_sube_al_SII_y_se_encuentra()
         {
-            PrepararEmisor();
+            BaseDatos.PrepararEmisor(nombre, codEmpresa, 33);
             string codFactura = FacturaElectronica();
             using (G_Cesiones g = new G_Cesiones())
             {

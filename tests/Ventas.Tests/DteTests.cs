@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Runtime.CompilerServices;
 using System.Security;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -25,7 +23,6 @@ namespace Ventas.Tests
     /// </summary>
     public class DteTests : IDisposable
     {
-        private const string Clave = "Clave123";
         private readonly string carpeta = Path.Combine(Path.GetTempPath(), "dte_" + Guid.NewGuid().ToString("N"));
         private string rut, nombre, codEmpresa;
 
@@ -38,12 +35,7 @@ namespace Ventas.Tests
             int numero = 50000000 + new Random().Next(40000000);
             rut = numero + "-" + BaseDatos.Dv(numero);
             nombre = "Ñandú " + numero;
-            codEmpresa = BaseDatos.Ejecutar("INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
-                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
-                "codigo_actividad_economica, sitio_web) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) + "', 'Comercial " + nombre + " Ltda.', '" + nombre +
-                "', 'Venta de alimentos', 'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', '463020', 'www.empresa.example');" +
-                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
-                "SELECT cod_empresa FROM empresa WHERE rut=" + numero + ";");
+            codEmpresa = BaseDatos.Empresa(numero, nombre);
         }
 
         public void Dispose()
@@ -52,52 +44,11 @@ namespace Ventas.Tests
             Directory.Delete(carpeta, true);
         }
 
-        private string CrearPfx([CallerFilePath] string fuente = "")
-        {
-            string pfx = Path.Combine(carpeta, "firma.pfx");
-            string script = Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh");
-            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\" \"" + pfx + "\" " + Clave) { UseShellExecute = false, RedirectStandardOutput = true }))
-            {
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                Assert.Equal(0, p.ExitCode);
-            }
-            return pfx;
-        }
-
         private string CrearCaf(int desde, int hasta)
         {
             string caf = Path.Combine(carpeta, "caf.xml");
             new WebClient().DownloadFile("http://127.0.0.1:8088/caf?rut=" + rut + "&tipo=33&desde=" + desde + "&hasta=" + hasta, caf);
             return caf;
-        }
-
-        /// <summary>Certificado y CAF de la empresa, guardados como lo hacen las ventanas de configuración.</summary>
-        private X509Certificate2 PrepararEmisor()
-        {
-            byte[] datos = File.ReadAllBytes(CrearPfx());
-            X509Certificate2 x509 = new X509Certificate2(datos, Clave);
-            Obj_Certificado ce = new Obj_Certificado();
-            ce.CodCertificado = null;
-            ce.NombreDescriptivo = nombre;
-            ce.NumeroSerie = x509.SerialNumber;
-            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
-            ce.RutPara = "11111111-1";
-            ce.ValidoDesde = x509.NotBefore;
-            ce.ValidoHasta = x509.NotAfter;
-            ce.CertificadoByte = datos;
-            ce.Contrasena = new S_Cifrado().Encriptar(Clave);
-            ce.Vigente = true;
-            new BD_Certificado().setCertificado(ce);
-            BaseDatos.Ejecutar("UPDATE empresa SET cod_certificado=(SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber + "') WHERE cod_empresa=" + codEmpresa + ";");
-
-            XmlDocument caf = new XmlDocument();
-            caf.Load(CrearCaf(1, 50));
-            Obj_Empresa em = new Obj_Empresa();
-            em.CodEmpresa = codEmpresa;
-            new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = 33, FolioDesde = 1, FolioHasta = 50,
-                Fecha = DateTime.Today, XML = caf.DocumentElement.OuterXml, Vigente = true }, em);
-            return x509;
         }
 
         /// <summary>Factura electrónica con una línea afecta (2 x 5.000) y una exenta (3.000).</summary>
@@ -146,13 +97,13 @@ namespace Ventas.Tests
         [Fact]
         public void Certificado_guardado_en_G_Certificado_se_lee_de_la_base_y_firma()
         {
-            string pfx = CrearPfx();
+            string pfx = BaseDatos.CrearPfx(carpeta);
             using (G_Certificado g = new G_Certificado())
             {
                 g.Show();
                 Dialogos.Control<TextBox>(g, "textBox_archivo").Text = pfx;
-                Dialogos.Control<TextBox>(g, "textBox_contrasena").Text = Clave;
-                Dialogos.Control<TextBox>(g, "textBox_confirmacion").Text = Clave;
+                Dialogos.Control<TextBox>(g, "textBox_contrasena").Text = BaseDatos.Clave;
+                Dialogos.Control<TextBox>(g, "textBox_confirmacion").Text = BaseDatos.Clave;
                 Dialogos.Control<TextBox>(g, "textBox_nombreDescriptivo").Text = nombre;
                 Dialogos.Control<Button>(g, "button_leer").PerformClick();
                 Assert.Equal("11111111-1", Dialogos.Control<TextBox>(g, "textBox_rut").Text);
@@ -161,7 +112,7 @@ namespace Ventas.Tests
                     r => r.Cells["Nombre Descriptivo"].Value.ToString() == nombre);
             }
             DataTable dt = new BD_Certificado().getCertificados(nombre, "Nombre Descriptivo", true, "");
-            Assert.NotEqual(Clave, dt.Rows[0]["Contraseña Certificado"].ToString());
+            Assert.NotEqual(BaseDatos.Clave, dt.Rows[0]["Contraseña Certificado"].ToString());
             Obj_Certificado ce = new Obj_Certificado();
             ce.CodCertificado = dt.Rows[0]["Código Certificado"].ToString();
             X509Certificate2 x509 = new BD_Certificado().getCertificado(ce);
@@ -176,9 +127,9 @@ namespace Ventas.Tests
             using (G_Certificado g = new G_Certificado())
             {
                 g.Show();
-                Dialogos.Control<TextBox>(g, "textBox_archivo").Text = CrearPfx();
-                Dialogos.Control<TextBox>(g, "textBox_contrasena").Text = Clave;
-                Dialogos.Control<TextBox>(g, "textBox_confirmacion").Text = Clave + "x";
+                Dialogos.Control<TextBox>(g, "textBox_archivo").Text = BaseDatos.CrearPfx(carpeta);
+                Dialogos.Control<TextBox>(g, "textBox_contrasena").Text = BaseDatos.Clave;
+                Dialogos.Control<TextBox>(g, "textBox_confirmacion").Text = BaseDatos.Clave + "x";
                 Dialogos.Control<Button>(g, "button_leer").PerformClick();
                 Assert.False(Dialogos.Control<Button>(g, "button_guardar").Enabled);
                 Assert.Equal(new[] { "Error" }, Dialogos.Titulos);
@@ -206,7 +157,7 @@ namespace Ventas.Tests
         [Fact]
         public void Sobre_de_factura_con_linea_exenta_esta_firmado_y_timbrado_con_sus_totales()
         {
-            PrepararEmisor();
+            BaseDatos.PrepararEmisor(nombre, codEmpresa, 33);
             EnvioDTE envio = Factura(7);
 
             EnvioDTE leido = new EnvioDTE().leerEnvioDTEXML(envio.EnvioDTEFirmado.OuterXml, true);
@@ -230,7 +181,7 @@ namespace Ventas.Tests
         [Fact]
         public void Folio_fuera_del_rango_del_CAF_es_rechazado()
         {
-            PrepararEmisor();
+            BaseDatos.PrepararEmisor(nombre, codEmpresa, 33);
             Exception ex = Assert.Throws<Exception>(() => Factura(51));
             Assert.StartsWith("No se encuentra la autorización del SII", ex.Message);
         }
@@ -261,7 +212,7 @@ namespace Ventas.Tests
         [Fact]
         public void Sobre_guardado_se_sube_al_SII_y_uno_alterado_es_rechazado()
         {
-            string token = new BD_EnvioDTE().getToken(PrepararEmisor());
+            string token = new BD_EnvioDTE().getToken(BaseDatos.PrepararEmisor(nombre, codEmpresa, 33));
             XmlDocument doc = new XmlDocument();
             Obj_EnvioDTE edte = Subir(Factura(8), token, doc);
             DataRow guardado = Guardado(edte);
@@ -303,7 +254,7 @@ namespace Ventas.Tests
         [Fact]
         public void Resultado_aceptado_del_SII_se_lee_del_correo_y_se_guarda()
         {
-            string token = new BD_EnvioDTE().getToken(PrepararEmisor());
+            string token = new BD_EnvioDTE().getToken(BaseDatos.PrepararEmisor(nombre, codEmpresa, 33));
             DataRow guardado = Resultado(Subir(Factura(10), token, new XmlDocument()));
             Assert.Equal(1m, guardado["Factor Aceptación"]);
             Assert.NotEqual(DBNull.Value, guardado["Fecha Resultado"]);
@@ -314,7 +265,7 @@ namespace Ventas.Tests
         public void Resultado_con_reparo_del_SII_avisa_al_jefe_de_ventas()
         {
             // El total no cuadra con neto + exento + IVA: el SII lo acepta con reparos.
-            string token = new BD_EnvioDTE().getToken(PrepararEmisor());
+            string token = new BD_EnvioDTE().getToken(BaseDatos.PrepararEmisor(nombre, codEmpresa, 33));
             Obj_EnvioDTE edte = Subir(Factura(9, 14901), token, new XmlDocument());
             DataRow guardado = Resultado(edte);
             Assert.Equal(0m, guardado["Factor Aceptación"]);
@@ -326,7 +277,7 @@ namespace Ventas.Tests
         [Fact]
         public void Cliente_recibe_el_sobre_y_los_PDF_del_envio()
         {
-            PrepararEmisor();
+            BaseDatos.PrepararEmisor(nombre, codEmpresa, 33);
             EnvioDTE envio = Factura(11);
             Obj_EnvioDTE edte = new Obj_EnvioDTE();
             edte.EnvioDTEXML = envio.EnvioDTEFirmado.OuterXml;

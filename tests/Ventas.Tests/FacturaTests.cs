@@ -1,17 +1,12 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Reflection;
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
-using Util;
 using Ventas;
 using Xunit;
 
@@ -24,29 +19,20 @@ namespace Ventas.Tests
     /// </summary>
     public class FacturaTests : IDisposable
     {
-        private const string Clave = "Clave123";
         private readonly CultureInfo cultura = Thread.CurrentThread.CurrentCulture;
         private readonly int numero = 50000000 + new Random().Next(40000000);
-        private readonly string carpeta = Path.Combine(Path.GetTempPath(), "facturas_" + Guid.NewGuid().ToString("N"));
         private readonly G_Principal principal;
         private readonly string empresa, codEmpresa, codCliente;
 
         public FacturaTests()
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
-            Directory.CreateDirectory(carpeta);
             Dialogos.Cerrar();
             BaseDatos.CrearUsuario("prueba_facturas", "Clave.123", 1, 2, 3);
             BaseDatos.Conectar("prueba_facturas", "Clave.123");
             principal = new G_Principal();
             empresa = "Emisor " + numero;
-            codEmpresa = BaseDatos.Ejecutar("INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
-                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
-                "nombre_sucursal_sii, codigo_actividad_economica, sitio_web) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) + "', 'Comercial " +
-                empresa + " Ltda.', '" + empresa + "', 'Venta de alimentos', 'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', 'Casa Matriz', " +
-                "'463020', 'www.empresa.example');" +
-                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
-                "SELECT cod_empresa FROM empresa WHERE rut=" + numero + ";");
+            codEmpresa = BaseDatos.Empresa(numero, empresa);
             int rut = numero + 1;
             codCliente = BaseDatos.Ejecutar("INSERT INTO cliente (rut, dv, razon_social, giro, nombre_fantasia, direccion_facturacion, " +
                 "comuna_facturacion, ciudad_facturacion, telefono, email) VALUES (" + rut + ", '" + BaseDatos.Dv(rut) + "', 'Cliente " + rut +
@@ -58,7 +44,6 @@ namespace Ventas.Tests
         {
             principal.Dispose();
             new BD_Util().Desconectar();
-            Directory.Delete(carpeta, true);
             Thread.CurrentThread.CurrentCulture = cultura;
         }
 
@@ -138,43 +123,6 @@ namespace Ventas.Tests
                 .Select(r => r["Descripción"] + " | " + r["Cantidad"] + " | " + r["Precio Neto"] + " | " + r["SubTotal"]).ToArray();
         }
 
-        /// <summary>Certificado de la empresa y un CAF (folios 1 a 50) por cada tipo, como los guardan las ventanas de configuración.</summary>
-        private void PrepararEmisor(int[] tipos, [CallerFilePath] string fuente = "")
-        {
-            string pfx = Path.Combine(carpeta, "firma.pfx");
-            string script = Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh");
-            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\" \"" + pfx + "\" " + Clave) { UseShellExecute = false, RedirectStandardOutput = true }))
-            {
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-            }
-            byte[] datos = File.ReadAllBytes(pfx);
-            X509Certificate2 x509 = new X509Certificate2(datos, Clave);
-            Obj_Certificado ce = new Obj_Certificado();
-            ce.CodCertificado = null;
-            ce.NombreDescriptivo = empresa;
-            ce.NumeroSerie = x509.SerialNumber;
-            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
-            ce.RutPara = "11111111-1";
-            ce.ValidoDesde = x509.NotBefore;
-            ce.ValidoHasta = x509.NotAfter;
-            ce.CertificadoByte = datos;
-            ce.Contrasena = new S_Cifrado().Encriptar(Clave);
-            ce.Vigente = true;
-            new BD_Certificado().setCertificado(ce);
-            BaseDatos.Ejecutar("UPDATE empresa SET cod_certificado=(SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber +
-                "') WHERE cod_empresa=" + codEmpresa + ";");
-            Obj_Empresa em = new Obj_Empresa();
-            em.CodEmpresa = codEmpresa;
-            foreach (int tipo in tipos)
-            {
-                XmlDocument caf = new XmlDocument();
-                caf.LoadXml(new WebClient().DownloadString("http://127.0.0.1:8088/caf?rut=" + numero + "-" + BaseDatos.Dv(numero) + "&tipo=" + tipo + "&desde=1&hasta=50"));
-                new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = tipo, FolioDesde = 1, FolioHasta = 50,
-                    Fecha = DateTime.Today, XML = caf.DocumentElement.OuterXml, Vigente = true }, em);
-            }
-        }
-
         [Fact]
         public void Factura_de_dos_guias_descuenta_la_devolucion_y_deja_las_guias_facturadas()
         {
@@ -205,7 +153,7 @@ namespace Ventas.Tests
         [Fact]
         public void Factura_electronica_33_sube_al_SII_con_su_folio_y_totales()
         {
-            PrepararEmisor(new[] { 33 });
+            BaseDatos.PrepararEmisor(empresa, codEmpresa, 33);
             Guia(200, 20000, 1);
             G_FacturaManual g = NuevaFactura("Factura electrónica");
             AgregarGuia(g, 200);
@@ -231,7 +179,7 @@ namespace Ventas.Tests
         [Fact]
         public void Factura_exenta_34_marca_sus_lineas_exentas_y_no_lleva_IVA()
         {
-            PrepararEmisor(new[] { 34 });
+            BaseDatos.PrepararEmisor(empresa, codEmpresa, 34);
             Guia(300, 7000, 1);
             G_FacturaManual g = NuevaFactura("Factura");
             AgregarGuia(g, 300);

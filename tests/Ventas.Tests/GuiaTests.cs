@@ -1,17 +1,11 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Net;
 using System.Reflection;
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
-using Util;
 using Ventas;
 using Xunit;
 
@@ -233,48 +227,11 @@ namespace Ventas.Tests
                 Assert.Equal(devuelta, Dialogos.Control<DataGridView>(f, "dataGridView_devolucion").Rows[0].Cells["DGVCodGuia"].Value);
         }
 
-        /// <summary>Empresa propia con certificado y CAF de guías electrónicas (52, folios 1 a 10), como en DteTests.</summary>
-        private string EmisorElectronico([CallerFilePath] string fuente = "")
+        /// <summary>Empresa propia con certificado y CAF de guías electrónicas (52, folios 1 a 50).</summary>
+        private string EmisorElectronico()
         {
-            int rut = 50000000 + numero;
-            string carpeta = Path.Combine(Path.GetTempPath(), "guia_" + numero);
-            Directory.CreateDirectory(carpeta);
-            string pfx = Path.Combine(carpeta, "firma.pfx");
-            string script = Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh");
-            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\" \"" + pfx + "\" Clave123") { UseShellExecute = false, RedirectStandardOutput = true }))
-            {
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-            }
-            byte[] datos = File.ReadAllBytes(pfx);
-            X509Certificate2 x509 = new X509Certificate2(datos, "Clave123");
-            Obj_Certificado ce = new Obj_Certificado();
-            ce.CodCertificado = null;
-            ce.NombreDescriptivo = "Guías " + numero;
-            ce.NumeroSerie = x509.SerialNumber;
-            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
-            ce.RutPara = "11111111-1";
-            ce.ValidoDesde = x509.NotBefore;
-            ce.ValidoHasta = x509.NotAfter;
-            ce.CertificadoByte = datos;
-            ce.Contrasena = new S_Cifrado().Encriptar("Clave123");
-            ce.Vigente = true;
-            new BD_Certificado().setCertificado(ce);
-            string cod = BaseDatos.Ejecutar("INSERT INTO empresa (cod_certificado, rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
-                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
-                "codigo_actividad_economica, sitio_web) VALUES ((SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber + "'), " +
-                rut + ", '" + BaseDatos.Dv(rut) + "', 'Distribuidora " + numero + " Ltda.', 'Distribuidora " + numero + "', 'Distribución de alimentos', " +
-                "'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', '463020', 'www.empresa.example');" +
-                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
-                "INSERT INTO documento_autorizado (cod_empresa, cod_tipo) SELECT cod_empresa, 52 FROM empresa WHERE rut=" + rut + ";" +
-                "SELECT cod_empresa FROM empresa WHERE rut=" + rut + ";");
-            XmlDocument caf = new XmlDocument();
-            caf.LoadXml(new WebClient().DownloadString("http://127.0.0.1:8088/caf?rut=" + rut + "-" + BaseDatos.Dv(rut) + "&tipo=52&desde=1&hasta=10"));
-            Obj_Empresa em = new Obj_Empresa();
-            em.CodEmpresa = cod;
-            new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = 52, FolioDesde = 1, FolioHasta = 10,
-                Fecha = DateTime.Today, XML = caf.DocumentElement.OuterXml, Vigente = true }, em);
-            Directory.Delete(carpeta, true);
+            string cod = BaseDatos.Empresa(50000000 + numero, "Distribuidora " + numero, 52);
+            BaseDatos.PrepararEmisor("Guías " + numero, cod, 52);
             return cod;
         }
 

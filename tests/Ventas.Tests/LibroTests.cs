@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -24,61 +19,24 @@ namespace Ventas.Tests
     /// </summary>
     public class LibroTests : IDisposable
     {
-        private const string Clave = "Clave123";
         private static readonly DateTime Periodo = new DateTime(2026, 11, 1);
-        private readonly string carpeta = Path.Combine(Path.GetTempPath(), "libro_" + Guid.NewGuid().ToString("N"));
         private readonly int numero;
-        private readonly string rut, nombre, codEmpresa;
+        private readonly string nombre, codEmpresa;
 
         public LibroTests()
         {
-            Directory.CreateDirectory(carpeta);
             Dialogos.Cerrar();
             BaseDatos.CrearUsuario("prueba_libro", "Clave.123", 1);
             BaseDatos.Conectar("prueba_libro", "Clave.123");
             numero = 50000000 + new Random().Next(40000000);
-            rut = numero + "-" + BaseDatos.Dv(numero);
             nombre = "Libros " + numero;
-            codEmpresa = BaseDatos.Ejecutar("INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
-                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
-                "codigo_actividad_economica, sitio_web) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) + "', 'Comercial " + nombre + " Ltda.', '" + nombre +
-                "', 'Venta de alimentos', 'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', '463020', 'www.empresa.example');" +
-                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
-                "SELECT cod_empresa FROM empresa WHERE rut=" + numero + ";");
-            Certificado();
+            codEmpresa = BaseDatos.Empresa(numero, nombre);
+            BaseDatos.PrepararEmisor(nombre, codEmpresa);
         }
 
         public void Dispose()
         {
             new BD_Util().Desconectar();
-            Directory.Delete(carpeta, true);
-        }
-
-        /// <summary>Certificado de prueba guardado como lo hace Configuración > Certificados digitales, asignado a la empresa.</summary>
-        private void Certificado([CallerFilePath] string fuente = "")
-        {
-            string pfx = Path.Combine(carpeta, "firma.pfx");
-            string script = Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh");
-            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\" \"" + pfx + "\" " + Clave) { UseShellExecute = false, RedirectStandardOutput = true }))
-            {
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-            }
-            byte[] datos = File.ReadAllBytes(pfx);
-            X509Certificate2 x509 = new X509Certificate2(datos, Clave);
-            Obj_Certificado ce = new Obj_Certificado();
-            ce.CodCertificado = null;
-            ce.NombreDescriptivo = nombre;
-            ce.NumeroSerie = x509.SerialNumber;
-            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
-            ce.RutPara = "11111111-1";
-            ce.ValidoDesde = x509.NotBefore;
-            ce.ValidoHasta = x509.NotAfter;
-            ce.CertificadoByte = datos;
-            ce.Contrasena = new S_Cifrado().Encriptar(Clave);
-            ce.Vigente = true;
-            new BD_Certificado().setCertificado(ce);
-            BaseDatos.Ejecutar("UPDATE empresa SET cod_certificado=(SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber + "') WHERE cod_empresa=" + codEmpresa + ";");
         }
 
         private void Elegir(Form g)
@@ -226,14 +184,7 @@ namespace Ventas.Tests
         /// <summary>Sobre de una factura electrónica (folio del CAF del SII de reemplazo), guardado sin subir, como el de GH_Factura.</summary>
         private Obj_EnvioDTE SobreFactura(string emailCliente)
         {
-            string caf = Path.Combine(carpeta, "caf.xml");
-            new WebClient().DownloadFile("http://127.0.0.1:8088/caf?rut=" + rut + "&tipo=33&desde=1&hasta=10", caf);
-            XmlDocument xcaf = new XmlDocument();
-            xcaf.Load(caf);
-            Obj_Empresa em = new Obj_Empresa();
-            em.CodEmpresa = codEmpresa;
-            new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = 33, FolioDesde = 1, FolioHasta = 10,
-                Fecha = DateTime.Today, XML = xcaf.DocumentElement.OuterXml, Vigente = true }, em);
+            BaseDatos.Autorizar(codEmpresa, 33);
             Obj_Factura f = new Obj_Factura();
             f.TipoDT = 33;
             f.NumeroFactura = 1;

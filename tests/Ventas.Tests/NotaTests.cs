@@ -1,15 +1,10 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Reflection;
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using System.Xml;
-using Util;
 using Ventas;
 using Xunit;
 
@@ -21,34 +16,23 @@ namespace Ventas.Tests
     /// </summary>
     public class NotaTests : IDisposable
     {
-        private readonly string carpeta = Path.Combine(Path.GetTempPath(), "nota_" + Guid.NewGuid().ToString("N"));
-        private readonly string rut, nombre, codEmpresa, cliente;
+        private readonly string nombre, codEmpresa, cliente;
         private readonly int numero;
 
         public NotaTests()
         {
-            Directory.CreateDirectory(carpeta);
             Dialogos.Cerrar();
             BaseDatos.CrearUsuario("prueba_notas", "Clave.123", 1);
             BaseDatos.Conectar("prueba_notas", "Clave.123");
             numero = 50000000 + new Random().Next(40000000);
-            rut = numero + "-" + BaseDatos.Dv(numero);
             nombre = "Notas " + numero;
             cliente = "Cliente Ñuñoa " + numero;
-            codEmpresa = BaseDatos.Ejecutar("INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
-                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
-                "nombre_sucursal_sii, codigo_actividad_economica, sitio_web) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) + "', 'Comercial " + nombre +
-                " Ltda.', '" + nombre + "', 'Venta de alimentos', 'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', 'Casa Matriz', '463020', 'www.empresa.example');" +
-                "SET @e = LAST_INSERT_ID();" +
-                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (@e, 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
-                "INSERT INTO documento_autorizado (cod_empresa, cod_tipo) VALUES (@e, 33), (@e, 55), (@e, 61);" +
-                "SELECT @e;");
+            codEmpresa = BaseDatos.Empresa(numero, nombre, 33, 55, 61);
         }
 
         public void Dispose()
         {
             new BD_Util().Desconectar();
-            Directory.Delete(carpeta, true);
         }
 
         /// <summary>Factura 33 de la empresa al cliente de la prueba: neto 10.000, IVA 1.900.</summary>
@@ -57,40 +41,6 @@ namespace Ventas.Tests
             BaseDatos.Ejecutar("INSERT INTO factura (cod_empresa, tipo_dt, numero_factura, electronica, fecha, rut_cliente, dv_cliente, " +
                 "razon_social_cliente, giro_cliente, direccion, comuna, neto, iva, total, total_exento) VALUES (" + codEmpresa + ", 33, " + folio +
                 ", 1, '2026-11-30', 12345678, '5', '" + cliente + "', 'Comercio', 'Calle 1', 'Santiago', 10000, 1900, 11900, 0);");
-        }
-
-        /// <summary>Certificado de la empresa y CAF de notas de crédito electrónicas (folios 1 a 20).</summary>
-        private void PrepararEmisor([CallerFilePath] string fuente = "")
-        {
-            string pfx = Path.Combine(carpeta, "firma.pfx");
-            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh") +
-                "\" \"" + pfx + "\" Clave123") { UseShellExecute = false, RedirectStandardOutput = true }))
-            {
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-            }
-            byte[] datos = File.ReadAllBytes(pfx);
-            X509Certificate2 x509 = new X509Certificate2(datos, "Clave123");
-            Obj_Certificado ce = new Obj_Certificado();
-            ce.CodCertificado = null;
-            ce.NombreDescriptivo = nombre;
-            ce.NumeroSerie = x509.SerialNumber;
-            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
-            ce.RutPara = "11111111-1";
-            ce.ValidoDesde = x509.NotBefore;
-            ce.ValidoHasta = x509.NotAfter;
-            ce.CertificadoByte = datos;
-            ce.Contrasena = new S_Cifrado().Encriptar("Clave123");
-            ce.Vigente = true;
-            new BD_Certificado().setCertificado(ce);
-            BaseDatos.Ejecutar("UPDATE empresa SET cod_certificado=(SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber +
-                "') WHERE cod_empresa=" + codEmpresa + ";");
-            XmlDocument caf = new XmlDocument();
-            caf.LoadXml(new WebClient().DownloadString("http://127.0.0.1:8088/caf?rut=" + rut + "&tipo=61&desde=1&hasta=20"));
-            Obj_Empresa em = new Obj_Empresa();
-            em.CodEmpresa = codEmpresa;
-            new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = 61, FolioDesde = 1, FolioHasta = 20,
-                Fecha = DateTime.Today, XML = caf.DocumentElement.OuterXml, Vigente = true }, em);
         }
 
         private static void Elegir(ListControl lista, string columna, string valor)
@@ -145,7 +95,7 @@ namespace Ventas.Tests
         [Fact]
         public void Nota_de_credito_electronica_llega_al_SII_con_la_referencia_a_la_factura()
         {
-            PrepararEmisor();
+            BaseDatos.PrepararEmisor(nombre, codEmpresa, 61);
             Factura(4321);
             using (G_Principal principal = new G_Principal())
             {
