@@ -145,5 +145,83 @@ namespace Ventas.Tests
             new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = tipo, FolioDesde = 1, FolioHasta = 50,
                 Fecha = DateTime.Today, XML = caf.DocumentElement.OuterXml, Vigente = true }, em);
         }
+
+        /// <summary>Sobre de una factura electrónica 33 de la empresa, timbrado y firmado por GH_Factura: una línea afecta
+        /// (2 x 5.000) y, si hay total exento, una exenta por ese monto.</summary>
+        public static EnvioDTE SobreFactura(string codEmpresa, int folio, long totalExento = 0, long total = 11900, string cliente = "Cliente de Prueba",
+            Tipos.FormaPago formaPago = Tipos.FormaPago.Contado)
+        {
+            Obj_Factura f = new Obj_Factura();
+            f.TipoDT = 33;
+            f.NumeroFactura = folio;
+            f.Fecha = DateTime.Today;
+            f.FechaImpresion = DateTime.Now;
+            f.FormaPago = formaPago;
+            f.Neto = 10000;
+            f.Iva = 1900;
+            f.TotalExento = totalExento;
+            f.Total = total;
+            DataTable detalle = new DataTable();
+            foreach (string c in new[] { "Descripción", "Cantidad", "Precio Neto", "Exento", "Unidad Referencia", "Cantidad Referencia", "Precio Referencia" })
+                detalle.Columns.Add(c);
+            detalle.Rows.Add("Harina", "2", "5000", "False", "", "", "");
+            if (totalExento > 0)
+                detalle.Rows.Add("Libro", "1", totalExento.ToString(), "True", "", "", "");
+            f.DetalleFactura = detalle;
+            Obj_Cliente cl = new Obj_Cliente();
+            cl.Rut = "12345678";
+            cl.Dv = "5";
+            cl.RazonSocial = cliente;
+            cl.Giro = "Comercio";
+            cl.DireccionFacturacion = "Calle 1";
+            cl.ComunaFacturacion = "Santiago";
+            cl.CiudadFacturacion = "Santiago";
+            return new GH_Factura().getEnvioDTE(f, cl, new BD_Empresa().getDirecciones(codEmpresa, "Código Empresa", true, ""), null);
+        }
+
+        /// <summary>Envío del sobre guardado sin subir, como lo guarda GH_Factura.</summary>
+        public static Obj_EnvioDTE GuardarEnvio(EnvioDTE envio, string razonSocialEmisor, string emailCliente)
+        {
+            Obj_EnvioDTE edte = new Obj_EnvioDTE();
+            edte.EnvioDTEXML = envio.EnvioDTEFirmado.OuterXml;
+            edte.RutEmisor = envio.Caratula.RutEmisor;
+            edte.RazonSocialEmisor = razonSocialEmisor;
+            edte.RutEnvia = envio.Caratula.RutEnvia;
+            edte.RutReceptor = envio.Caratula.RutReceptor;
+            edte.RutCliente = "12345678-5";
+            edte.RazonSocialCliente = "Cliente de Prueba";
+            edte.EmailCliente = emailCliente;
+            edte.Vigente = true;
+            edte.CodEnvioDTE = new BD_EnvioDTE().setEnvioDTE(edte, "Guardar");
+            return edte;
+        }
+
+        public static DataRow Envio(object codEnvio)
+        {
+            return new BD_EnvioDTE().getEnvioDTE(codEnvio.ToString(), "Código EnvioDTE", true, "", "", true, null).Rows[0];
+        }
+
+        /// <summary>Como lo hace el programa: revisa el correo del sistema hasta encontrar el resultado del SII del envío.</summary>
+        public static DataRow Resultado(object codEnvio)
+        {
+            DataRow guardado = null;
+            for (int i = 0; i < 30 && (guardado == null || guardado["Factor Aceptación"] == DBNull.Value); i++)
+            {
+                Thread.Sleep(500);
+                Task.Run(() => new BD_EnvioDTE().ComprobarResultadosEnvioDTE()).Wait();
+                guardado = Envio(codEnvio);
+            }
+            return guardado;
+        }
+
+        /// <summary>Correos recibidos hoy en el buzón de una cuenta, leídos con el cliente de correo del programa.</summary>
+        public static List<EmailMensaje> Correos(string cuenta)
+        {
+            EmailConfig cfg = new EmailConfig { UsuarioMail = cuenta, ServidorSaliente = "smtp.gmail.com", PuertoSaliente = 587,
+                ServidorEntrante = "imap.gmail.com", PuertoEntrante = 993, SSLentrante = true, ClientID = "pruebas", ClientSecret = "pruebas" };
+            Email email = new Email(cfg, S_ConexionBD.getConexion2());
+            email.ValidarConexionOAuth().Wait();
+            return email.GetEmails("Inbox", null, null, null, false, DateTime.Today).Result;
+        }
     }
 }

@@ -109,30 +109,7 @@ namespace Ventas.Tests
         /// <summary>Factura electrónica folio 3 por 11.900, timbrada y firmada por GH_Factura, guardada con su DTE.</summary>
         private string FacturaElectronica()
         {
-            Obj_Factura f = new Obj_Factura();
-            f.TipoDT = 33;
-            f.NumeroFactura = 3;
-            f.Fecha = DateTime.Today;
-            f.FechaImpresion = DateTime.Now;
-            f.FormaPago = Tipos.FormaPago.Credito;
-            f.Neto = 10000;
-            f.Iva = 1900;
-            f.TotalExento = 0;
-            f.Total = 11900;
-            DataTable detalle = new DataTable();
-            foreach (string c in new[] { "Descripción", "Cantidad", "Precio Neto", "Exento", "Unidad Referencia", "Cantidad Referencia", "Precio Referencia" })
-                detalle.Columns.Add(c);
-            detalle.Rows.Add("Harina", "2", "5000", "False", "", "", "");
-            f.DetalleFactura = detalle;
-            Obj_Cliente cl = new Obj_Cliente();
-            cl.Rut = "12345678";
-            cl.Dv = "5";
-            cl.RazonSocial = "Deudor de Prueba";
-            cl.Giro = "Comercio";
-            cl.DireccionFacturacion = "Calle 1";
-            cl.ComunaFacturacion = "Santiago";
-            cl.CiudadFacturacion = "Santiago";
-            EnvioDTE envio = new GH_Factura().getEnvioDTE(f, cl, new BD_Empresa().getDirecciones(codEmpresa, "Código Empresa", true, ""), null);
+            EnvioDTE envio = BaseDatos.SobreFactura(codEmpresa, 3, 0, 11900, "Deudor de Prueba", Tipos.FormaPago.Credito);
             return BaseDatos.Ejecutar("INSERT INTO factura (cod_empresa, tipo_dt, numero_factura, electronica, fecha, rut_cliente, dv_cliente, " +
                 "razon_social_cliente, neto, iva, total, fecha_vencimiento, dte) VALUES (" + codEmpresa + ", 33, 3, 1, CURDATE(), 12345678, '5', " +
                 "'Deudor de Prueba', 10000, 1900, 11900, CURDATE() + INTERVAL 30 DAY, '" + envio.DTEincluidos[0].DTETimbradoFirmado.Replace("'", "''") + "');" +

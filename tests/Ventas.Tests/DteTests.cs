@@ -51,37 +51,6 @@ namespace Ventas.Tests
             return caf;
         }
 
-        /// <summary>Factura electrónica con una línea afecta (2 x 5.000) y una exenta (3.000).</summary>
-        private EnvioDTE Factura(int folio, int total = 14900)
-        {
-            Obj_Factura f = new Obj_Factura();
-            f.TipoDT = 33;
-            f.NumeroFactura = folio;
-            f.Fecha = DateTime.Today;
-            f.FechaImpresion = DateTime.Now;
-            f.FormaPago = Tipos.FormaPago.Contado;
-            f.Neto = 10000;
-            f.Iva = 1900;
-            f.TotalExento = 3000;
-            f.Total = total;
-            DataTable detalle = new DataTable();
-            foreach (string c in new[] { "Descripción", "Cantidad", "Precio Neto", "Exento", "Unidad Referencia", "Cantidad Referencia", "Precio Referencia" })
-                detalle.Columns.Add(c);
-            detalle.Rows.Add("Harina", "2", "5000", "False", "", "", "");
-            detalle.Rows.Add("Libro", "1", "3000", "True", "", "", "");
-            f.DetalleFactura = detalle;
-            Obj_Cliente cl = new Obj_Cliente();
-            cl.Rut = "12345678";
-            cl.Dv = "5";
-            cl.RazonSocial = "Cliente de Prueba";
-            cl.Giro = "Comercio";
-            cl.DireccionFacturacion = "Calle 1";
-            cl.ComunaFacturacion = "Santiago";
-            cl.CiudadFacturacion = "Santiago";
-            DataTable empresa = new BD_Empresa().getDirecciones(codEmpresa, "Código Empresa", true, "");
-            return new GH_Factura().getEnvioDTE(f, cl, empresa, null);
-        }
-
         private static string Aplanar(XmlElement e)
         {
             StringBuilder sb = new StringBuilder("<" + e.LocalName);
@@ -158,7 +127,7 @@ namespace Ventas.Tests
         public void Sobre_de_factura_con_linea_exenta_esta_firmado_y_timbrado_con_sus_totales()
         {
             BaseDatos.PrepararEmisor(nombre, codEmpresa, 33);
-            EnvioDTE envio = Factura(7);
+            EnvioDTE envio = BaseDatos.SobreFactura(codEmpresa, 7, 3000, 14900);
 
             EnvioDTE leido = new EnvioDTE().leerEnvioDTEXML(envio.EnvioDTEFirmado.OuterXml, true);
             XmlDocument doc = new XmlDocument();
@@ -182,31 +151,19 @@ namespace Ventas.Tests
         public void Folio_fuera_del_rango_del_CAF_es_rechazado()
         {
             BaseDatos.PrepararEmisor(nombre, codEmpresa, 33);
-            Exception ex = Assert.Throws<Exception>(() => Factura(51));
+            Exception ex = Assert.Throws<Exception>(() => BaseDatos.SobreFactura(codEmpresa, 51, 3000, 14900));
             Assert.StartsWith("No se encuentra la autorización del SII", ex.Message);
         }
 
         /// <summary>Como GH_Factura.ImprimiryEnviarFacturaElectronica: guarda el envío y sube el sobre tal como quedó en la base.</summary>
         private Obj_EnvioDTE Subir(EnvioDTE envio, string token, XmlDocument doc)
         {
-            Obj_EnvioDTE edte = new Obj_EnvioDTE();
-            edte.EnvioDTEXML = envio.EnvioDTEFirmado.OuterXml;
-            edte.RutEmisor = envio.Caratula.RutEmisor;
-            edte.RazonSocialEmisor = "Comercial " + nombre + " Ltda.";
-            edte.RutEnvia = envio.Caratula.RutEnvia;
-            edte.RutReceptor = envio.Caratula.RutReceptor;
-            edte.Vigente = true;
-            edte.CodEnvioDTE = new BD_EnvioDTE().setEnvioDTE(edte, "Guardar");
+            Obj_EnvioDTE edte = BaseDatos.GuardarEnvio(envio, "Comercial " + nombre + " Ltda.", null);
             doc.PreserveWhitespace = true;
-            doc.LoadXml(Guardado(edte)["EnvioDTE"].ToString());
+            doc.LoadXml(BaseDatos.Envio(edte.CodEnvioDTE)["EnvioDTE"].ToString());
             edte.RespuestaXML = Helper.EnviarDocumento(doc, token, "www.empresa.example", Tipos.TipoDocumentoEnvioSII.EnvioDTE)[0];
             new BD_EnvioDTE().setEnvioDTE(edte, "Recepcion");
             return edte;
-        }
-
-        private static DataRow Guardado(Obj_EnvioDTE edte)
-        {
-            return new BD_EnvioDTE().getEnvioDTE(edte.CodEnvioDTE.ToString(), "Código EnvioDTE", true, "", "", true, null).Rows[0];
         }
 
         [Fact]
@@ -214,8 +171,8 @@ namespace Ventas.Tests
         {
             string token = new BD_EnvioDTE().getToken(BaseDatos.PrepararEmisor(nombre, codEmpresa, 33));
             XmlDocument doc = new XmlDocument();
-            Obj_EnvioDTE edte = Subir(Factura(8), token, doc);
-            DataRow guardado = Guardado(edte);
+            Obj_EnvioDTE edte = Subir(BaseDatos.SobreFactura(codEmpresa, 8, 3000, 14900), token, doc);
+            DataRow guardado = BaseDatos.Envio(edte.CodEnvioDTE);
             Assert.Equal("0", guardado["Status"].ToString());
             Assert.Matches("^[0-9]+$", guardado["Track ID"].ToString());
             Assert.Equal(edte.TrackID, guardado["Track ID"]);
@@ -228,34 +185,11 @@ namespace Ventas.Tests
             Assert.NotEmpty(alterado.Errores);
         }
 
-        /// <summary>Como lo hace el programa tras cada ingreso: revisa el correo del sistema hasta encontrar el resultado del SII.</summary>
-        private static DataRow Resultado(Obj_EnvioDTE edte)
-        {
-            DataRow guardado = null;
-            for (int i = 0; i < 30 && (guardado == null || guardado["Factor Aceptación"] == DBNull.Value); i++)
-            {
-                System.Threading.Thread.Sleep(500);
-                new BD_EnvioDTE().ComprobarResultadosEnvioDTE().Wait();
-                guardado = Guardado(edte);
-            }
-            return guardado;
-        }
-
-        /// <summary>Correos recibidos hoy en el buzón de una cuenta, leídos con el cliente de correo del programa.</summary>
-        private static List<EmailMensaje> Correos(string cuenta)
-        {
-            EmailConfig cfg = new EmailConfig { UsuarioMail = cuenta, ServidorSaliente = "smtp.gmail.com", PuertoSaliente = 587,
-                ServidorEntrante = "imap.gmail.com", PuertoEntrante = 993, SSLentrante = true, ClientID = "pruebas", ClientSecret = "pruebas" };
-            Email email = new Email(cfg, S_ConexionBD.getConexion2());
-            email.ValidarConexionOAuth().Wait();
-            return email.GetEmails("Inbox", null, null, null, false, DateTime.Today).Result;
-        }
-
         [Fact]
         public void Resultado_aceptado_del_SII_se_lee_del_correo_y_se_guarda()
         {
             string token = new BD_EnvioDTE().getToken(BaseDatos.PrepararEmisor(nombre, codEmpresa, 33));
-            DataRow guardado = Resultado(Subir(Factura(10), token, new XmlDocument()));
+            DataRow guardado = BaseDatos.Resultado(Subir(BaseDatos.SobreFactura(codEmpresa, 10, 3000, 14900), token, new XmlDocument()).CodEnvioDTE);
             Assert.Equal(1m, guardado["Factor Aceptación"]);
             Assert.NotEqual(DBNull.Value, guardado["Fecha Resultado"]);
             Assert.Contains("<ACEPTA>1</ACEPTA>", guardado["Resultado XML"].ToString());
@@ -266,34 +200,27 @@ namespace Ventas.Tests
         {
             // El total no cuadra con neto + exento + IVA: el SII lo acepta con reparos.
             string token = new BD_EnvioDTE().getToken(BaseDatos.PrepararEmisor(nombre, codEmpresa, 33));
-            Obj_EnvioDTE edte = Subir(Factura(9, 14901), token, new XmlDocument());
-            DataRow guardado = Resultado(edte);
+            Obj_EnvioDTE edte = Subir(BaseDatos.SobreFactura(codEmpresa, 9, 3000, 14901), token, new XmlDocument());
+            DataRow guardado = BaseDatos.Resultado(edte.CodEnvioDTE);
             Assert.Equal(0m, guardado["Factor Aceptación"]);
             Assert.Contains("Reparo", guardado["Resultado"].ToString());
             Assert.Contains("<REPARO>1</REPARO>", guardado["Resultado XML"].ToString());
-            Assert.Contains(Correos(Obj_Parametros.CorreoJefeVentas), m => m.Asunto.Contains("Envio DTE " + edte.CodEnvioDTE + " tiene rechazo o reparo"));
+            Assert.Contains(BaseDatos.Correos(Obj_Parametros.CorreoJefeVentas), m => m.Asunto.Contains("Envio DTE " + edte.CodEnvioDTE + " tiene rechazo o reparo"));
         }
 
         [Fact]
         public void Cliente_recibe_el_sobre_y_los_PDF_del_envio()
         {
             BaseDatos.PrepararEmisor(nombre, codEmpresa, 33);
-            EnvioDTE envio = Factura(11);
-            Obj_EnvioDTE edte = new Obj_EnvioDTE();
-            edte.EnvioDTEXML = envio.EnvioDTEFirmado.OuterXml;
-            edte.RutEmisor = envio.Caratula.RutEmisor;
-            edte.RutEnvia = envio.Caratula.RutEnvia;
-            edte.RutReceptor = envio.Caratula.RutReceptor;
-            edte.Vigente = true;
-            edte.CodEnvioDTE = new BD_EnvioDTE().setEnvioDTE(edte, "Guardar");
-            edte.EmailCliente = "intercambio." + codEmpresa + "@cliente.example";
+            Obj_EnvioDTE edte = BaseDatos.GuardarEnvio(BaseDatos.SobreFactura(codEmpresa, 11, 3000, 14900), "Comercial " + nombre + " Ltda.",
+                "intercambio." + codEmpresa + "@cliente.example");
             Obj_Archivo pdf = new Obj_Archivo(carpeta, "DTE_F11T33", "pdf");
             pdf.DatosArchivo = new byte[] { 37, 80, 68, 70, 1, 2, 3 };
             edte.ArchivosPDF = new List<Obj_Archivo> { pdf };
 
             new BD_EnvioDTE().notificarCliente(edte, false).Wait();
 
-            EmailMensaje m = Correos(edte.EmailCliente.ToString()).Single(c => c.Asunto.Contains("(Cod " + edte.CodEnvioDTE + ")"));
+            EmailMensaje m = BaseDatos.Correos(edte.EmailCliente.ToString()).Single(c => c.Asunto.Contains("(Cod " + edte.CodEnvioDTE + ")"));
             Assert.Equal(new[] { "Envio_DTE_" + edte.CodEnvioDTE + ".xml", "DTE_F11T33.pdf" }, m.Adjuntos.Select(a => a.NombreArchivo));
             Assert.Contains("<Folio>11</Folio>", Encoding.GetEncoding(28591).GetString(m.Adjuntos[0].Adjunto));
             Assert.Equal(pdf.DatosArchivo, m.Adjuntos[1].Adjunto);

@@ -163,7 +163,7 @@ namespace Ventas.Tests
             Assert.Equal(new object[] { 33, "1", 20000L, 3800L, 23800L, true }, new[] { Convert.ToInt32(factura["Tipo Documento"]),
                 factura["Número Factura"].ToString(), factura["Neto"], factura["Iva"], factura["Total"], factura["Electrónica"] });
             Assert.NotEqual(DBNull.Value, factura["Fecha Impresión"]);
-            DataRow envio = new BD_EnvioDTE().getEnvioDTE(factura["Código EnvioDTE"].ToString(), "Código EnvioDTE", true, "", "", true, null).Rows[0];
+            DataRow envio = BaseDatos.Envio(factura["Código EnvioDTE"]);
             Assert.Equal("0", envio["Status"].ToString());
             // El sobre que recibió el SII (stand-in) lleva el folio, los totales y la guía como referencia.
             string run = Environment.GetEnvironmentVariable("VENTAS_RUN") ?? "/tmp/ventas-run";

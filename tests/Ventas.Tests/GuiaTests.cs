@@ -244,7 +244,7 @@ namespace Ventas.Tests
 
             DataRow guia = Guia(CodGuia(codEmpresa, "52"));
             Assert.Equal(new object[] { 1L, 3900L, 741L, 4641L, true }, new[] { Convert.ToInt64(guia["Número Guía"]), guia["Neto"], guia["Iva"], guia["Total"], guia["Eléctronica"] });
-            DataRow envio = new BD_EnvioDTE().getEnvioDTE(guia["Código EnvioDTE"].ToString(), "Código EnvioDTE", true, "", "", true, null).Rows[0];
+            DataRow envio = BaseDatos.Envio(guia["Código EnvioDTE"]);
             Assert.Equal("0", envio["Status"].ToString());
             Assert.Matches("^[0-9]+$", envio["Track ID"].ToString());
             XmlDocument doc = new XmlDocument();

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
-using dte;
 using Util;
 using Ventas;
 using Xunit;
@@ -56,24 +55,6 @@ namespace Ventas.Tests
             return new DataView(dt, "[Código Empresa] = " + codEmpresa, "", DataViewRowState.CurrentRows).ToTable();
         }
 
-        private static DataRow Envio(object codEnvio)
-        {
-            return new BD_EnvioDTE().getEnvioDTE(codEnvio.ToString(), "Código EnvioDTE", true, "", "", true, null).Rows[0];
-        }
-
-        /// <summary>Como lo hace el programa: revisa el correo del sistema hasta encontrar el resultado del SII del envío.</summary>
-        private static DataRow Resultado(object codEnvio)
-        {
-            DataRow guardado = null;
-            for (int i = 0; i < 30 && (guardado == null || guardado["Factor Aceptación"] == DBNull.Value); i++)
-            {
-                Thread.Sleep(500);
-                Task.Run(() => new BD_EnvioDTE().ComprobarResultadosEnvioDTE()).Wait();
-                guardado = Envio(codEnvio);
-            }
-            return guardado;
-        }
-
         [Fact]
         public void Libro_de_ventas_del_periodo_totaliza_por_tipo_de_documento_y_el_SII_lo_acepta()
         {
@@ -99,7 +80,7 @@ namespace Ventas.Tests
                 r["Tipo Documento"], r["Total Documentos"], r["Monto Exento"], r["Monto Neto"], r["Monto IVA"], r["Monto Total"])));
 
             // El libro firmado trae los mismos totales, el SII (stand-in) lo recibe y lo da por cuadrado.
-            DataRow envio = Envio(resumen.Rows[0]["Código EnvioDTE"]);
+            DataRow envio = BaseDatos.Envio(resumen.Rows[0]["Código EnvioDTE"]);
             Assert.Equal("0", envio["Status"].ToString());
             XmlDocument libro = new XmlDocument();
             libro.LoadXml(envio["EnvioDTE"].ToString());
@@ -107,7 +88,7 @@ namespace Ventas.Tests
             ns.AddNamespace("s", "http://www.sii.cl/SiiDte");
             Assert.Equal("VENTA", libro.SelectSingleNode("//s:Caratula/s:TipoOperacion", ns).InnerText);
             Assert.Equal("36700", libro.SelectSingleNode("//s:TotalesPeriodo[s:TpoDoc='33']/s:TotMntTotal", ns).InnerText);
-            Assert.Equal(1m, Resultado(envio["Código EnvioDTE"])["Factor Aceptación"]);
+            Assert.Equal(1m, BaseDatos.Resultado(envio["Código EnvioDTE"])["Factor Aceptación"]);
         }
 
         [Fact]
@@ -134,7 +115,7 @@ namespace Ventas.Tests
             DataTable detalle = new BD_Estadistica().getLibroComprasDetalleDocumento("Código Libro", resumen["Código Libro"].ToString(), "", "order by [Número Documento]");
             Assert.Equal(new[] { "77 Ferretería Ñuble Ltda.", "501 Proveedor Harinas S.A." },
                 detalle.Rows.Cast<DataRow>().Select(r => r["Número Documento"] + " " + r["Razón Social Emisor"]));
-            DataRow envio = Envio(resumen["Código EnvioDTE"]);
+            DataRow envio = BaseDatos.Envio(resumen["Código EnvioDTE"]);
             Assert.Equal("0", envio["Status"].ToString());
             Assert.Contains("<CodIVANoRec>1</CodIVANoRec>", envio["EnvioDTE"].ToString());
         }
@@ -161,7 +142,7 @@ namespace Ventas.Tests
                 g.GetType().GetMethod("dataGridView_libros_CellClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                     .Invoke(g, new object[] { libros, new DataGridViewCellEventArgs(0, 0) });
                 Assert.Equal(3, Dialogos.Control<DataGridView>(g, "dataGridView_detalle").Rows.Count);
-                DataRow envio = Envio(libros.Rows[0].Cells["Código EnvioDTE"].Value);
+                DataRow envio = BaseDatos.Envio(libros.Rows[0].Cells["Código EnvioDTE"].Value);
                 Assert.Equal("0", envio["Status"].ToString());
                 Assert.Contains("<TotGuiaVenta>1</TotGuiaVenta>", envio["EnvioDTE"].ToString());
             }
@@ -185,42 +166,7 @@ namespace Ventas.Tests
         private Obj_EnvioDTE SobreFactura(string emailCliente)
         {
             BaseDatos.Autorizar(codEmpresa, 33);
-            Obj_Factura f = new Obj_Factura();
-            f.TipoDT = 33;
-            f.NumeroFactura = 1;
-            f.Fecha = DateTime.Today;
-            f.FechaImpresion = DateTime.Now;
-            f.FormaPago = Tipos.FormaPago.Contado;
-            f.Neto = 10000;
-            f.Iva = 1900;
-            f.TotalExento = 0;
-            f.Total = 11900;
-            DataTable detalle = new DataTable();
-            foreach (string c in new[] { "Descripción", "Cantidad", "Precio Neto", "Exento", "Unidad Referencia", "Cantidad Referencia", "Precio Referencia" })
-                detalle.Columns.Add(c);
-            detalle.Rows.Add("Harina", "2", "5000", "False", "", "", "");
-            f.DetalleFactura = detalle;
-            Obj_Cliente cl = new Obj_Cliente();
-            cl.Rut = "12345678";
-            cl.Dv = "5";
-            cl.RazonSocial = "Cliente de Prueba";
-            cl.Giro = "Comercio";
-            cl.DireccionFacturacion = "Calle 1";
-            cl.ComunaFacturacion = "Santiago";
-            cl.CiudadFacturacion = "Santiago";
-            EnvioDTE envio = new GH_Factura().getEnvioDTE(f, cl, new BD_Empresa().getDirecciones(codEmpresa, "Código Empresa", true, ""), null);
-            Obj_EnvioDTE edte = new Obj_EnvioDTE();
-            edte.EnvioDTEXML = envio.EnvioDTEFirmado.OuterXml;
-            edte.RutEmisor = envio.Caratula.RutEmisor;
-            edte.RazonSocialEmisor = "Comercial " + nombre + " Ltda.";
-            edte.RutEnvia = envio.Caratula.RutEnvia;
-            edte.RutReceptor = envio.Caratula.RutReceptor;
-            edte.RutCliente = "12345678-5";
-            edte.RazonSocialCliente = "Cliente de Prueba";
-            edte.EmailCliente = emailCliente;
-            edte.Vigente = true;
-            edte.CodEnvioDTE = new BD_EnvioDTE().setEnvioDTE(edte, "Guardar");
-            return edte;
+            return BaseDatos.GuardarEnvio(BaseDatos.SobreFactura(codEmpresa, 1), "Comercial " + nombre + " Ltda.", emailCliente);
         }
 
         private static G_EnvioDTE AbrirEnvio(Obj_EnvioDTE edte)
@@ -236,17 +182,17 @@ namespace Ventas.Tests
         public void Envio_DTE_guardado_se_reenvia_al_SII_desde_G_EnvioDTE()
         {
             Obj_EnvioDTE edte = SobreFactura(null);
-            Assert.Equal(DBNull.Value, Envio(edte.CodEnvioDTE)["Track ID"]);
+            Assert.Equal(DBNull.Value, BaseDatos.Envio(edte.CodEnvioDTE)["Track ID"]);
             using (G_EnvioDTE g = AbrirEnvio(edte))
             {
                 Assert.Contains("<Folio>1</Folio>", Dialogos.Control<TextBox>(g, "textBox_xml").Text);
                 Dialogos.Control<Button>(g, "button_reenviar").PerformClick();
                 SinErrores();
             }
-            DataRow guardado = Envio(edte.CodEnvioDTE);
+            DataRow guardado = BaseDatos.Envio(edte.CodEnvioDTE);
             Assert.Equal("0", guardado["Status"].ToString());
             Assert.Matches("^[0-9]+$", guardado["Track ID"].ToString());
-            Assert.Equal(1m, Resultado(edte.CodEnvioDTE)["Factor Aceptación"]);
+            Assert.Equal(1m, BaseDatos.Resultado(edte.CodEnvioDTE)["Factor Aceptación"]);
         }
 
         [Fact]
@@ -266,23 +212,13 @@ namespace Ventas.Tests
                 {
                     Application.DoEvents();
                     Thread.Sleep(200);
-                    correos = Task.Run(() => Correos(nuevo)).Result.Where(c => c.Asunto.Contains("(Cod " + edte.CodEnvioDTE + ")")).ToList();
+                    correos = Task.Run(() => BaseDatos.Correos(nuevo)).Result.Where(c => c.Asunto.Contains("(Cod " + edte.CodEnvioDTE + ")")).ToList();
                 }
                 SinErrores();
                 Assert.Equal("Envio_DTE_" + edte.CodEnvioDTE + ".xml", correos.Single().Adjuntos.Single().NombreArchivo);
             }
-            Assert.Equal(nuevo, Envio(edte.CodEnvioDTE)["Email Cliente"]);
+            Assert.Equal(nuevo, BaseDatos.Envio(edte.CodEnvioDTE)["Email Cliente"]);
             Assert.Equal(nuevo, BaseDatos.Ejecutar("SELECT email_intercambio FROM DatosComunes.contribuyente_electronico WHERE rut=12345678;"));
-        }
-
-        /// <summary>Correos recibidos hoy en el buzón de una cuenta, leídos con el cliente de correo del programa.</summary>
-        private static List<EmailMensaje> Correos(string cuenta)
-        {
-            EmailConfig cfg = new EmailConfig { UsuarioMail = cuenta, ServidorSaliente = "smtp.gmail.com", PuertoSaliente = 587,
-                ServidorEntrante = "imap.gmail.com", PuertoEntrante = 993, SSLentrante = true, ClientID = "pruebas", ClientSecret = "pruebas" };
-            Email email = new Email(cfg, S_ConexionBD.getConexion2());
-            email.ValidarConexionOAuth().Wait();
-            return email.GetEmails("Inbox", null, null, null, false, DateTime.Today).Result;
         }
     }
 }

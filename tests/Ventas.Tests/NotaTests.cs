@@ -104,7 +104,7 @@ namespace Ventas.Tests
             DataRow nota = NotaGuardada();
             Assert.Equal("1", nota["Número Nota"].ToString());
             Assert.Equal(2380L, Convert.ToInt64(nota["Total"]));
-            DataRow envio = new BD_EnvioDTE().getEnvioDTE(nota["Código EnvioDTE"].ToString(), "Código EnvioDTE", true, "", "", true, null).Rows[0];
+            DataRow envio = BaseDatos.Envio(nota["Código EnvioDTE"]);
             Assert.Equal("0", envio["Status"].ToString());
             string run = Environment.GetEnvironmentVariable("VENTAS_RUN") ?? "/tmp/ventas-run";
             XmlDocument recibido = new XmlDocument();
