@@ -93,7 +93,7 @@ namespace Ventas.Tests
             {
                 g.Show();
                 Dialogos.Control<TextBox>(g, "textBox_descripcion").Text = nombre;
-                Dialogos.Control<Button>(g, "button_guardar").PerformClick();
+                Ventanas.Clic(g, "button_guardar");
 
                 string m = Assert.Single(Dialogos.Mensajes);
                 Assert.StartsWith("Error: No se puede guardar la lista de precios.\n\nEsa lista de precio ya existe!\n\n", m);

@@ -38,7 +38,7 @@ namespace Ventas.Tests
             Dialogos.Control<ComboBox>(g, "comboBox_columna").SelectedItem = columna;
             Dialogos.Control<ComboBox>(g, "comboBox_operador").SelectedItem = operador;
             Dialogos.Control<TextBox>(g, "textBox_valor").Text = valor;
-            Dialogos.Control<Button>(g, "button_buscar").PerformClick();
+            Ventanas.Clic(g, "button_buscar");
             return Dialogos.Control<DataGridView>(g, "dataGridView_resultados");
         }
 
@@ -116,12 +116,12 @@ namespace Ventas.Tests
             {
                 g.Show();
                 Dialogos.Control<ComboBox>(g, "comboBox_cliente").SelectedItem = "Fantasía " + numero;
-                Dialogos.Control<Button>(g, "button_graficar").PerformClick();
+                Ventanas.Clic(g, "button_graficar");
                 Assert.Equal(new[] { "2026-01 1500", "2026-03 2000" }, Ventas(g));
 
                 Dialogos.Control<MaskedTextBox>(g, "maskedTextBox_desde").Text = "01-02-2026";
                 Dialogos.Control<MaskedTextBox>(g, "maskedTextBox_hasta").Text = "31-12-2026";
-                Dialogos.Control<Button>(g, "button_graficar").PerformClick();
+                Ventanas.Clic(g, "button_graficar");
                 Assert.Equal(new[] { "2026-03 2000" }, Ventas(g));
                 Assert.Empty(Dialogos.Mensajes);
             }
@@ -142,7 +142,7 @@ namespace Ventas.Tests
             {
                 g.Show();
                 Dialogos.Control<ComboBox>(g, "comboBox_usuario").SelectedItem = "prueba_busquedas";
-                Dialogos.Control<Button>(g, "button_buscar").PerformClick();
+                Ventanas.Clic(g, "button_buscar");
                 DataGridViewRow fila = Dialogos.Control<DataGridView>(g, "dataGridView_registro").Rows[0];
                 Assert.Equal(new[] { "prueba_busquedas", "Insertar", "Guía de despacho " + codigo },
                     new[] { "Usuario", "Acción", "Documento" }.Select(c => fila.Cells[c].Value.ToString()));

@@ -38,17 +38,6 @@ namespace Ventas.Tests
             Thread.CurrentThread.CurrentCulture = cultura;
         }
 
-        private static void Escribir(Form f, params string[] controlTexto)
-        {
-            for (int i = 0; i < controlTexto.Length; i += 2)
-                Dialogos.Control<Control>(f, controlTexto[i]).Text = controlTexto[i + 1];
-        }
-
-        private static void Clic(Form f, string boton)
-        {
-            Dialogos.Control<Button>(f, boton).PerformClick();
-        }
-
         private DataTable Resumenes()
         {
             return new BD_Boleta().getBoletasResumen(codEmpresa, "Código Empresa", "", "", false);
@@ -59,7 +48,7 @@ namespace Ventas.Tests
             Dialogos.Control<ComboBox>(g, "comboBox_empresa").SelectedValue = short.Parse(codEmpresa);
             Dialogos.Control<DateTimePicker>(g, "dateTimePicker_periodo").Value = new DateTime(2026, 11, 17);
             Dialogos.Control<ComboBox>(g, "comboBox_tipoDT").SelectedItem = "Boleta electrónica";
-            Escribir(g, "textBox_cantidadBoletas", "25", "textBox_cantidadAnuladas", "2", "textBox_tasaIVA", "19", "textBox_totalExento", "500",
+            Ventanas.Escribir(g, "textBox_cantidadBoletas", "25", "textBox_cantidadAnuladas", "2", "textBox_tasaIVA", "19", "textBox_totalExento", "500",
                 "textBox_totalNeto", "10000", "textBox_totalIVA", "1900", "textBox_total", "12400", "textBox_ajusteIVA", "-1", "textBox_observacion", "Noviembre");
         }
 
@@ -70,7 +59,7 @@ namespace Ventas.Tests
             {
                 g.Show();
                 LlenarResumen(g);
-                Clic(g, "button_guardar");
+                Ventanas.Clic(g, "button_guardar");
             }
             Assert.Equal(new[] { "Información" }, Dialogos.Titulos.Distinct());
             DataRow r = Assert.Single(Resumenes().Rows.Cast<DataRow>());
@@ -84,7 +73,7 @@ namespace Ventas.Tests
             {
                 g.Show();
                 LlenarResumen(g);
-                Clic(g, "button_guardar");
+                Ventanas.Clic(g, "button_guardar");
             }
             Assert.Equal(new[] { "Error" }, Dialogos.Titulos.Distinct());
             Assert.Contains("La boleta ya existe!", Dialogos.Mensajes[0]);
@@ -98,8 +87,8 @@ namespace Ventas.Tests
                 g.Show();
                 Assert.Equal(new[] { "Boleta electrónica", "12400", "Noviembre" },
                     new[] { "comboBox_tipoDT", "textBox_total", "textBox_observacion" }.Select(c => Dialogos.Control<Control>(g, c).Text));
-                Escribir(g, "textBox_cantidadBoletas", "30", "textBox_total", "13000");
-                Clic(g, "button_guardar");
+                Ventanas.Escribir(g, "textBox_cantidadBoletas", "30", "textBox_total", "13000");
+                Ventanas.Clic(g, "button_guardar");
             }
             Assert.Equal(new[] { "Información" }, Dialogos.Titulos.Distinct());
             r = Assert.Single(Resumenes().Rows.Cast<DataRow>());
@@ -124,25 +113,25 @@ namespace Ventas.Tests
             using (G_Cesiones g = new G_Cesiones())
             {
                 g.Show();
-                Escribir(g, "textBox_buscar", nombre);
-                Clic(g, "button_buscar");
+                Ventanas.Escribir(g, "textBox_buscar", nombre);
+                Ventanas.Clic(g, "button_buscar");
                 DataGridView grilla = Dialogos.Control<DataGridView>(g, "dataGridView_facturas");
                 DataGridViewRow fila = Assert.Single(grilla.Rows.Cast<DataGridViewRow>());
                 grilla.CurrentCell = fila.Cells["Código Factura"];
                 Assert.Equal(new[] { "11900", "1" }, new[] { "textBox_montoCesion", "textBox_secuencia" }.Select(c => Dialogos.Control<Control>(g, c).Text));
-                Escribir(g, "textBox_nombreContacto", "Ana Pérez", "textBox_telefonoContacto", "+56 2 2222 3333", "textBox_emailContacto", "ana@cedente.example",
+                Ventanas.Escribir(g, "textBox_nombreContacto", "Ana Pérez", "textBox_telefonoContacto", "+56 2 2222 3333", "textBox_emailContacto", "ana@cedente.example",
                     "textBox_emailCedente", "cobranza@cedente.example", "textBox_rutAutorizado", "11111111-1", "textBox_nombreAutorizado", "Ana Pérez",
                     "textBox_rutCesionario", "96666666-7", "textBox_nombreCesionario", "Factoring Ñuble S.A.", "textBox_direccionCesionario", "Huérfanos 100",
                     "textBox_emailCesionario", "cesiones@factoring.example", "textBox_emailDeudor", "pagos@deudor.example");
-                Clic(g, "button_ceder");
+                Ventanas.Clic(g, "button_ceder");
                 Assert.Equal(new[] { "Información" }, Dialogos.Titulos.Distinct());
                 Assert.Contains("Track ID", Dialogos.Mensajes[0]);
 
                 // Ceder más que el total de la factura se rechaza y no se guarda.
                 Dialogos.Cerrar();
                 Assert.Equal("2", Dialogos.Control<TextBox>(g, "textBox_secuencia").Text);
-                Escribir(g, "textBox_montoCesion", "11901");
-                Clic(g, "button_ceder");
+                Ventanas.Escribir(g, "textBox_montoCesion", "11901");
+                Ventanas.Clic(g, "button_ceder");
                 Assert.Equal(new[] { "Error" }, Dialogos.Titulos.Distinct());
                 Assert.Contains("no puede ser mayor que el monto del documento", Dialogos.Mensajes[0]);
             }

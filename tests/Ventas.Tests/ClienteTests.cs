@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Ventas;
@@ -55,20 +54,9 @@ namespace Ventas.Tests
             return cod;
         }
 
-        private static void Clic(Form f, string boton)
-        {
-            Dialogos.Control<Button>(f, boton).PerformClick();
-        }
-
-        private static void Escribir(Form f, params string[] controlTexto)
-        {
-            for (int i = 0; i < controlTexto.Length; i += 2)
-                Dialogos.Control<Control>(f, controlTexto[i]).Text = controlTexto[i + 1];
-        }
-
         private static void LlenarCliente(G_Cliente g, string rut)
         {
-            Escribir(g, "textBox_rut", rut, "textBox_razonSocial", "Cliente " + rut, "textBox_giro", "Comercio",
+            Ventanas.Escribir(g, "textBox_rut", rut, "textBox_razonSocial", "Cliente " + rut, "textBox_giro", "Comercio",
                 "textBox_nombreFantasia", "Ñandú", "textBox_direccion", "Los Aromos 123", "textBox_comuna", "Ñuñoa");
         }
 
@@ -91,15 +79,15 @@ namespace Ventas.Tests
             {
                 g.Show();
                 LlenarCliente(g, numero + "-" + BaseDatos.Dv(numero));
-                Clic(g, "button_guardar");
+                Ventanas.Clic(g, "button_guardar");
                 string codigo = Dialogos.Control<TextBox>(g, "textBox_codigo").Text;
                 Assert.NotEqual("", codigo);
 
                 DataGridView grilla = Dialogos.Control<DataGridView>(g, "dataGridView_clientes");
                 foreach (string[] busqueda in new[] { new[] { "Razón Social", "Cliente " + numero }, new[] { "Cualquiera", numero.ToString() } })
                 {
-                    Escribir(g, "comboBox_columna", busqueda[0], "textBox_filtroValor", busqueda[1]);
-                    Clic(g, "button_buscar");
+                    Ventanas.Escribir(g, "comboBox_columna", busqueda[0], "textBox_filtroValor", busqueda[1]);
+                    Ventanas.Clic(g, "button_buscar");
                     DataGridViewRow fila = Assert.Single(grilla.Rows.Cast<DataGridViewRow>());
                     Assert.Equal(new object[] { codigo, numero.ToString(), BaseDatos.Dv(numero).ToString(), "", "Ñuñoa" },
                         new[] { "Código Cliente", "Rut", "Dv", "Lista Precios", "Comuna Facturación" }.Select(c => fila.Cells[c].Value.ToString()));
@@ -107,8 +95,8 @@ namespace Ventas.Tests
 
                 // Con código, guardar modifica el mismo cliente; aquí le asigna una lista de precios.
                 Dialogos.Control<ComboBox>(g, "comboBox_listaPrecio").SelectedItem = lista;
-                Escribir(g, "textBox_comuna", "Providencia");
-                Clic(g, "button_guardar");
+                Ventanas.Escribir(g, "textBox_comuna", "Providencia");
+                Ventanas.Clic(g, "button_guardar");
                 Assert.Equal(new[] { "Información", "Información" }, Dialogos.Titulos);
                 Assert.Equal(codigo + " " + CodLista(lista) + " Providencia",
                     BaseDatos.Ejecutar("SELECT CONCAT_WS(' ', cod_cliente, cod_lista, comuna_facturacion) FROM cliente WHERE rut=" + numero + ";"));
@@ -122,7 +110,7 @@ namespace Ventas.Tests
             {
                 g.Show();
                 LlenarCliente(g, numero + "-" + (BaseDatos.Dv(numero) == '1' ? '2' : '1'));
-                Clic(g, "button_guardar");
+                Ventanas.Clic(g, "button_guardar");
 
                 Assert.Equal(new[] { "Error: No se puede guardar el cliente.\n\nEl Rut del cliente es incorrecto" }, Dialogos.Mensajes);
                 Assert.Equal("", Dialogos.Control<TextBox>(g, "textBox_codigo").Text);
@@ -137,20 +125,18 @@ namespace Ventas.Tests
             using (G_Cliente g = new G_Cliente())
             {
                 g.Show();
-                Escribir(g, "comboBox_columna", "Rut", "textBox_filtroValor", numero.ToString());
-                Clic(g, "button_buscar");
-                DataGridView clientes = Dialogos.Control<DataGridView>(g, "dataGridView_clientes");
-                typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(clientes, new object[] { new DataGridViewCellEventArgs(0, 0) });
+                Ventanas.Escribir(g, "comboBox_columna", "Rut", "textBox_filtroValor", numero.ToString());
+                Ventanas.Clic(g, "button_buscar");
+                Ventanas.ClicFila(g, "dataGridView_clientes", "Rut", numero.ToString());
                 TabControl pestanas = Dialogos.Control<TabControl>(g, "tabControl1");
 
                 pestanas.SelectedTab = Dialogos.Control<TabPage>(g, "tabPage_sucursales");
-                Escribir(g, "textBox_nombreSucursal", "Casa Matriz", "textBox_direccionSucursal", "Av. Matta 45", "textBox_comunaSucursal", "Santiago",
+                Ventanas.Escribir(g, "textBox_nombreSucursal", "Casa Matriz", "textBox_direccionSucursal", "Av. Matta 45", "textBox_comunaSucursal", "Santiago",
                     "textBox_emailSucursal", "matriz@cliente.example");
-                Clic(g, "button_guardarSucursal");
+                Ventanas.Clic(g, "button_guardarSucursal");
                 pestanas.SelectedTab = Dialogos.Control<TabPage>(g, "tabPage_puntosConsumo");
-                Escribir(g, "textBox_nombrePunto", "Casino", "textBox_direccionPunto", "Av. Matta 45", "textBox_observacion", "Entrada por calle lateral");
-                Clic(g, "button_guardarPunto");
+                Ventanas.Escribir(g, "textBox_nombrePunto", "Casino", "textBox_direccionPunto", "Av. Matta 45", "textBox_observacion", "Entrada por calle lateral");
+                Ventanas.Clic(g, "button_guardarPunto");
 
                 Assert.Equal(new[] { "Información", "Información" }, Dialogos.Titulos);
                 DataGridViewRow sucursal = Assert.Single(Dialogos.Control<DataGridView>(g, "dataGridView_sucursales").Rows.Cast<DataGridViewRow>());
@@ -175,16 +161,16 @@ namespace Ventas.Tests
                 DataGridView encontrados = Dialogos.Control<DataGridView>(g, "dataGridView_productos");
                 for (int i = 1; i <= 2; i++)
                 {
-                    Escribir(g, "textBox_filtroValor", "Producto " + numero + "-" + i);
-                    Clic(g, "button_filtrar");
+                    Ventanas.Escribir(g, "textBox_filtroValor", "Producto " + numero + "-" + i);
+                    Ventanas.Clic(g, "button_filtrar");
                     encontrados.Rows[0].Cells[0].Selected = true;
-                    Clic(g, "button_agregar");
+                    Ventanas.Clic(g, "button_agregar");
                 }
                 DataGridView precios = Dialogos.Control<DataGridView>(g, "dataGridView_precios");
                 foreach (DataGridViewRow fila in precios.Rows)
                     if (fila.Cells["DGVCodProducto"].Value.Equals(productos[0]) || fila.Cells["DGVCodProducto"].Value.Equals(productos[1]))
                         fila.Cells["DGVPrecioNuevo"].Value = fila.Cells["DGVCodProducto"].Value.Equals(productos[0]) ? 1500m : 2990.5m;
-                Clic(g, "button_guardar");
+                Ventanas.Clic(g, "button_guardar");
                 Assert.Equal(new[] { "Información" }, Dialogos.Titulos);
             }
 
@@ -207,8 +193,8 @@ namespace Ventas.Tests
             using (G_PrecioClonar g = new G_PrecioClonar(l))
             {
                 g.Show();
-                Escribir(g, "textBox_nuevaLista", "Clon " + numero);
-                Clic(g, "button_clonar");
+                Ventanas.Escribir(g, "textBox_nuevaLista", "Clon " + numero);
+                Ventanas.Clic(g, "button_clonar");
             }
             Assert.Equal(new[] { "Información" }, Dialogos.Titulos);
 

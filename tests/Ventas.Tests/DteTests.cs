@@ -74,9 +74,9 @@ namespace Ventas.Tests
                 Dialogos.Control<TextBox>(g, "textBox_contrasena").Text = BaseDatos.Clave;
                 Dialogos.Control<TextBox>(g, "textBox_confirmacion").Text = BaseDatos.Clave;
                 Dialogos.Control<TextBox>(g, "textBox_nombreDescriptivo").Text = nombre;
-                Dialogos.Control<Button>(g, "button_leer").PerformClick();
+                Ventanas.Clic(g, "button_leer");
                 Assert.Equal("11111111-1", Dialogos.Control<TextBox>(g, "textBox_rut").Text);
-                Dialogos.Control<Button>(g, "button_guardar").PerformClick();
+                Ventanas.Clic(g, "button_guardar");
                 Assert.Contains(Dialogos.Control<DataGridView>(g, "dataGridView_certificados").Rows.Cast<DataGridViewRow>(),
                     r => r.Cells["Nombre Descriptivo"].Value.ToString() == nombre);
             }
@@ -99,7 +99,7 @@ namespace Ventas.Tests
                 Dialogos.Control<TextBox>(g, "textBox_archivo").Text = BaseDatos.CrearPfx(carpeta);
                 Dialogos.Control<TextBox>(g, "textBox_contrasena").Text = BaseDatos.Clave;
                 Dialogos.Control<TextBox>(g, "textBox_confirmacion").Text = BaseDatos.Clave + "x";
-                Dialogos.Control<Button>(g, "button_leer").PerformClick();
+                Ventanas.Clic(g, "button_leer");
                 Assert.False(Dialogos.Control<Button>(g, "button_guardar").Enabled);
                 Assert.Equal(new[] { "Error" }, Dialogos.Titulos);
             }
@@ -112,9 +112,9 @@ namespace Ventas.Tests
             {
                 g.Show();
                 Dialogos.Control<TextBox>(g, "textBox_archivo").Text = CrearCaf(101, 200);
-                Dialogos.Control<Button>(g, "button_leer").PerformClick();
+                Ventanas.Clic(g, "button_leer");
                 Assert.Equal(nombre, Dialogos.Control<ComboBox>(g, "comboBox_empresa").Text);
-                Dialogos.Control<Button>(g, "button_guardar").PerformClick();
+                Ventanas.Clic(g, "button_guardar");
                 Assert.Contains(Dialogos.Control<DataGridView>(g, "dataGridView_autorizaciones").Rows.Cast<DataGridViewRow>(),
                     r => r.Cells["Empresa"].Value.ToString() == nombre);
             }

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Util;
@@ -37,20 +36,6 @@ namespace Ventas.Tests
             Thread.CurrentThread.CurrentCulture = cultura;
         }
 
-        private static void Clic(Form f, string boton)
-        {
-            Dialogos.Control<Button>(f, boton).PerformClick();
-        }
-
-        /// <summary>Hace clic en la fila de la grilla cuya columna tiene el valor dado.</summary>
-        private static void ClicFila(Form f, string grilla, string columna, string valor)
-        {
-            DataGridView g = Dialogos.Control<DataGridView>(f, grilla);
-            int fila = g.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[columna].Value.ToString() == valor).Index;
-            typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(g, new object[] { new DataGridViewCellEventArgs(0, fila) });
-        }
-
         /// <summary>Empresa nueva en Ventas, con una dirección; devuelve su código.</summary>
         private string Empresa()
         {
@@ -67,7 +52,7 @@ namespace Ventas.Tests
             using (G_Empresa g = new G_Empresa())
             {
                 g.Show();
-                ClicFila(g, "dataGridView_empresas", "Código Empresa", cod);
+                Ventanas.ClicFila(g, "dataGridView_empresas", "Código Empresa", cod);
                 Assert.Equal("Los Aromos 123", Dialogos.Control<DataGridView>(g, "dataGridView_direcciones").Rows[0].Cells["Dirección Sucursal"].Value);
                 Dialogos.Control<CheckBox>(g, "checkBox_facturacionElectronica").Checked = true;
                 Dialogos.Control<TextBox>(g, "textBox_numeroResolucion").Text = "80";
@@ -77,7 +62,7 @@ namespace Ventas.Tests
                 Dialogos.Control<TextBox>(g, "textBox_codigoActividad").Text = "472101";
                 Dialogos.Control<TextBox>(g, "textBox_sitioWeb").Text = "www.prueba.example";
                 Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento").SelectedItem = "34";
-                Clic(g, "button_guardar");
+                Ventanas.Clic(g, "button_guardar");
 
                 Assert.Equal(new[] { "Información" }, Dialogos.Titulos);
                 Assert.Equal(new[] { "34" }, Dialogos.Control<DataGridView>(g, "dataGridView_documentos").Rows.Cast<DataGridViewRow>()
@@ -99,9 +84,9 @@ namespace Ventas.Tests
             using (G_Empresa g = new G_Empresa())
             {
                 g.Show();
-                Clic(g, "button_sincronizar");
+                Ventanas.Clic(g, "button_sincronizar");
                 Assert.Equal(new[] { "Información: Empresas sincronizadas con éxito." }, Dialogos.Mensajes);
-                ClicFila(g, "dataGridView_empresas", "Código Empresa", cod.ToString());
+                Ventanas.ClicFila(g, "dataGridView_empresas", "Código Empresa", cod.ToString());
                 Assert.Equal("Maestra " + numero + " Ltda.", Dialogos.Control<TextBox>(g, "textBox_razonSocial").Text);
                 DataGridViewRow d = Dialogos.Control<DataGridView>(g, "dataGridView_direcciones").Rows.Cast<DataGridViewRow>().Single();
                 Assert.Equal(new[] { "Av. Matta 45", "Santiago", "True" }, new[] { "Dirección Sucursal", "Comuna Sucursal", "Casa Matriz" }.Select(c => d.Cells[c].Value.ToString()));
@@ -116,7 +101,7 @@ namespace Ventas.Tests
             {
                 g.Show();
                 Dialogos.Control<TextBox>(g, "textBox_filtroValor").Text = "segunda";
-                Clic(g, "button_buscar");
+                Ventanas.Clic(g, "button_buscar");
                 DataGridViewRow r = Dialogos.Control<DataGridView>(g, "dataGridView_contribuyentes").Rows.Cast<DataGridViewRow>().Single();
                 Assert.Equal(new[] { "77654321-7", "dte@segunda.example" }, new[] { "Rut", "Email Intercambio" }.Select(c => r.Cells[c].Value.ToString()));
             }
@@ -129,14 +114,14 @@ namespace Ventas.Tests
             using (G_AutorizarUsuario g = new G_AutorizarUsuario())
             {
                 g.Show();
-                ClicFila(g, "dataGridView_usuarios", "Nombre Usuario", "prueba_autorizado");
+                Ventanas.ClicFila(g, "dataGridView_usuarios", "Nombre Usuario", "prueba_autorizado");
                 Assert.Equal(new[] { "5" }, Dialogos.Control<DataGridView>(g, "dataGridView_permisos").Rows.Cast<DataGridViewRow>()
                     .Where(r => true.Equals(r.Cells["DGVPermitido"].Value)).Select(r => r.Cells["DGVCodPermiso"].Value.ToString()));
                 foreach (DataGridViewRow r in Dialogos.Control<DataGridView>(g, "dataGridView_empresas").Rows)
                     r.Cells["DGVAutorizado"].Value = r.Cells["DGVCodEmpresa"].Value.ToString() == "2";
                 foreach (DataGridViewRow r in Dialogos.Control<DataGridView>(g, "dataGridView_permisos").Rows)
                     r.Cells["DGVPermitido"].Value = new[] { "1", "3" }.Contains(r.Cells["DGVCodPermiso"].Value.ToString());
-                Clic(g, "button_guardar");
+                Ventanas.Clic(g, "button_guardar");
                 Assert.Equal(new[] { "Información: Autorizaciones del usuario prueba_autorizado guardadas." }, Dialogos.Mensajes);
             }
             Dispose();
@@ -149,7 +134,7 @@ namespace Ventas.Tests
                 Dialogos.Control<TextBox>(c, "textBox_baseDatos").Text = "Ventas";
                 Dialogos.Control<TextBox>(c, "textBox_usuario").Text = "prueba_autorizado";
                 Dialogos.Control<TextBox>(c, "textBox_contrasena").Text = "Clave.123";
-                Clic(c, "button_conectar");
+                Ventanas.Clic(c, "button_conectar");
                 ToolStripItemCollection menu = Dialogos.Control<MenuStrip>(principal, "menuStrip1").Items;
                 Assert.Equal(new[] { "búsquedasEInformaciónToolStripMenuItem", "documentosToolStripMenuItem" },
                     new[] { "búsquedasEInformaciónToolStripMenuItem", "ventasToolStripMenuItem",
@@ -175,7 +160,7 @@ namespace Ventas.Tests
             Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento").SelectedItem = tipo;
             Dialogos.Control<TextBox>(g, "textBox_codigo").Text = codigo;
             Dialogos.Responder("MessageBoxForm", m => m.DialogResult = DialogResult.Yes);
-            Clic(g, "button_desbloquear");
+            Ventanas.Clic(g, "button_desbloquear");
         }
 
         [Fact]
@@ -211,7 +196,7 @@ namespace Ventas.Tests
                 foreach (string empresa in new[] { "Empresa Demo", "Comercial Segunda" })
                 {
                     Dialogos.Control<ComboBox>(g, "comboBox_empresa").SelectedItem = empresa;
-                    Clic(g, "button_guardarAN");
+                    Ventanas.Clic(g, "button_guardarAN");
                 }
             }
             Assert.Equal(new[] { "Error: Error al asignar el numero de documento\n\nLa empresa elegida no tiene una factura electrónica tipo 33 con código " + factura,
@@ -232,7 +217,7 @@ namespace Ventas.Tests
                 foreach (string codigo in new[] { guia, impresa })
                 {
                     Dialogos.Control<TextBox>(g, "textBox_codigo").Text = codigo;
-                    Clic(g, "button_cambiar");
+                    Ventanas.Clic(g, "button_cambiar");
                 }
             }
             Assert.Equal(new[] { "Información: El documento código " + guia + " tiene ahora como emisor a Comercial Segunda.",

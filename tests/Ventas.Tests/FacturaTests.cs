@@ -3,7 +3,6 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -62,20 +61,6 @@ namespace Ventas.Tests
             BaseDatos.Ejecutar("INSERT INTO devolucion (cod_guia, cod_guia_devuelta) VALUES (" + codGuia + ", " + codGuiaDevuelta + ");");
         }
 
-        private static T Campo<T>(Form f, string nombre)
-        {
-            return (T)f.GetType().GetField(nombre, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-        }
-
-        /// <summary>Clic en un botón, mostrando antes la pestaña que lo tiene.</summary>
-        private static void Clic(Form f, string boton)
-        {
-            Button b = Dialogos.Control<Button>(f, boton);
-            if (b.Parent is TabPage)
-                ((TabControl)b.Parent.Parent).SelectedTab = (TabPage)b.Parent;
-            b.PerformClick();
-        }
-
         /// <summary>Nueva factura del tipo dado para el cliente de la prueba, como la llena el usuario.</summary>
         private G_FacturaManual NuevaFactura(string tipoDocumento)
         {
@@ -83,25 +68,19 @@ namespace Ventas.Tests
             g.Show();
             Dialogos.Control<ListBox>(g, "listBox_emisores").SelectedItem = empresa;
             Dialogos.Control<TextBox>(g, "textBox_buscarCliente").Text = "Cliente " + (numero + 1);
-            Clic(g, "button_buscarCliente");
+            Ventanas.Clic(g, "button_buscarCliente");
             Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento").SelectedItem = tipoDocumento;
-            g.GetType().GetMethod("comboBox_tipoDocumento_SelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(g, new object[] { g, EventArgs.Empty });
+            Ventanas.Invocar(g, "comboBox_tipoDocumento_SelectionChangeCommitted", g, EventArgs.Empty);
             return g;
         }
 
         /// <summary>Busca las guías sin facturar del cliente y agrega la del número dado.</summary>
         private static void AgregarGuia(G_FacturaManual g, int numeroGuia)
         {
-            Clic(g, "button_buscarGuias");
+            Ventanas.Clic(g, "button_buscarGuias");
             DataGridView guias = Dialogos.Control<DataGridView>(g, "dataGridView_guiasDespacho");
             guias.CurrentCell = guias.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["Número Guía"].Value.ToString() == numeroGuia.ToString()).Cells["Número Guía"];
-            Clic(g, "button_agregaGuia");
-        }
-
-        private static void Opcion(G_FacturaManual g, string texto)
-        {
-            Campo<ContextMenuStrip>(g, "contextMenuStrip1").Items.Cast<ToolStripItem>().Single(i => i.Text == texto).PerformClick();
+            Ventanas.Clic(g, "button_agregaGuia");
         }
 
         private DataRow Factura(string filtroAdicional = "")
@@ -133,7 +112,7 @@ namespace Ventas.Tests
             AgregarGuia(g, 101);
             Assert.Equal(3, Dialogos.Control<DataGridView>(g, "dataGridView_docRef").Rows.Count);
             Dialogos.Responder("DialogForm", f => f.Close());
-            Opcion(g, "Guardar, NO Enviar y NO Imprimir");
+            Ventanas.Opcion(g, "Guardar, NO Enviar y NO Imprimir");
 
             DataRow factura = Factura();
             Assert.Equal(new object[] { 30, 13000L, 2470L, 15470L, false, "Av. Grecia 100" },
@@ -157,7 +136,7 @@ namespace Ventas.Tests
             Guia(200, 20000, 1);
             G_FacturaManual g = NuevaFactura("Factura electrónica");
             AgregarGuia(g, 200);
-            Opcion(g, "Guardar, Enviar y NO Imprimir");
+            Ventanas.Opcion(g, "Guardar, Enviar y NO Imprimir");
 
             DataRow factura = Factura();
             Assert.Equal(new object[] { 33, "1", 20000L, 3800L, 23800L, true }, new[] { Convert.ToInt32(factura["Tipo Documento"]),
@@ -185,9 +164,8 @@ namespace Ventas.Tests
             AgregarGuia(g, 300);
             // Al elegir el tipo exento, las líneas quedan exentas.
             Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento").SelectedItem = "Factura exenta electrónica";
-            g.GetType().GetMethod("comboBox_tipoDocumento_SelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(g, new object[] { g, EventArgs.Empty });
-            Opcion(g, "Guardar, NO Enviar y NO Imprimir");
+            Ventanas.Invocar(g, "comboBox_tipoDocumento_SelectionChangeCommitted", g, EventArgs.Empty);
+            Ventanas.Opcion(g, "Guardar, NO Enviar y NO Imprimir");
 
             DataRow factura = Factura();
             Assert.Equal(new object[] { 34, true, 0L, 0L, 7000L, 7000L }, new[] { Convert.ToInt32(factura["Tipo Documento"]), factura["Exenta"],
@@ -206,7 +184,7 @@ namespace Ventas.Tests
             G_FacturaManual g = NuevaFactura("Factura exenta");
             AgregarGuia(g, 310);
             Assert.Contains("Error: Una factura exenta no puede tener líneas afectas, márquelas como exentas.", Dialogos.Mensajes);
-            Opcion(g, "Guardar, NO Enviar y NO Imprimir");
+            Ventanas.Opcion(g, "Guardar, NO Enviar y NO Imprimir");
             Assert.Null(Factura());
         }
 
@@ -217,7 +195,7 @@ namespace Ventas.Tests
             G_FacturaManual g = NuevaFactura("Factura electrónica");
             AgregarGuia(g, 400);
             Dialogos.Responder("DialogForm", f => f.Close());
-            Clic(g, "button_proForma");
+            Ventanas.Clic(g, "button_proForma");
 
             DataRow factura = Factura();
             Assert.Equal(new object[] { 33, DBNull.Value, DBNull.Value, 3570L }, new[] { Convert.ToInt32(factura["Tipo Documento"]),
@@ -237,7 +215,7 @@ namespace Ventas.Tests
         public void Factura_sin_lineas_es_rechazada_con_su_mensaje()
         {
             G_FacturaManual g = NuevaFactura("Factura");
-            Clic(g, "button_proForma");
+            Ventanas.Clic(g, "button_proForma");
             Assert.Contains("Error: Debe agregar al menos 1 ítem.", Dialogos.Mensajes);
             Assert.Null(Factura());
         }
@@ -253,7 +231,7 @@ namespace Ventas.Tests
                 g.Show();
                 Dialogos.Control<ComboBox>(g, "comboBox_empresa").Text = empresa;
                 Dialogos.Control<DateTimePicker>(g, "dateTimePicker_periodo").Value = new DateTime(2026, 10, 1);
-                Clic(g, "button_generar");
+                Ventanas.Clic(g, "button_generar");
                 Assert.Single(Dialogos.Control<DataGridView>(g, "dataGridView_facturas").Rows);
             }
             DataRow factura = Factura();
@@ -267,11 +245,11 @@ namespace Ventas.Tests
             {
                 a.Show();
                 Dialogos.Control<TextBox>(a, "textBox_buscar").Text = factura["Razón Social Cliente"].ToString();
-                Clic(a, "button_buscar");
+                Ventanas.Clic(a, "button_buscar");
                 DataGridView resultados = Dialogos.Control<DataGridView>(a, "dataGridView_resultados");
                 resultados.CurrentCell = resultados.Rows[0].Cells["Código Factura"];
                 Dialogos.Responder("DialogForm", f => f.Close());
-                Clic(a, "button_seleccionar");
+                Ventanas.Clic(a, "button_seleccionar");
                 Assert.Empty(resultados.Rows);
             }
             Assert.NotEqual(DBNull.Value, Factura()["Fecha Impresión"]);
@@ -284,7 +262,7 @@ namespace Ventas.Tests
             G_FacturaManual g = NuevaFactura("Factura");
             AgregarGuia(g, 600);
             Dialogos.Responder("DialogForm", f => f.Close());
-            Opcion(g, "Guardar, NO Enviar y NO Imprimir");
+            Ventanas.Opcion(g, "Guardar, NO Enviar y NO Imprimir");
             Obj_Factura f1 = Codigo(Factura());
             f1.Electronica = false;
 

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -39,11 +38,6 @@ namespace Ventas.Tests
             Thread.CurrentThread.CurrentCulture = cultura;
         }
 
-        private static void Invocar(Form f, string metodo, params object[] argumentos)
-        {
-            f.GetType().GetMethod(metodo, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, argumentos);
-        }
-
         private static void Elegir(DataGridView grilla, Func<DataGridViewRow, bool> fila)
         {
             DataGridViewRow r = grilla.Rows.Cast<DataGridViewRow>().First(fila);
@@ -60,7 +54,7 @@ namespace Ventas.Tests
             Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento").Text = tipoDocumento;
             Dialogos.Control<TextBox>(g, "textBox_numeroGuia").Text = numero.ToString();
             Dialogos.Control<TextBox>(g, "textBox_buscarCliente").Text = "77777777";
-            Invocar(g, "textBox_buscarCliente_KeyDown", null, new KeyEventArgs(Keys.Enter));
+            Ventanas.Invocar(g, "textBox_buscarCliente_KeyDown", null, new KeyEventArgs(Keys.Enter));
             Elegir(Dialogos.Control<DataGridView>(g, "dataGridView_cliente"), r => true);
             Dialogos.Control<ComboBox>(g, "comboBox_puntoConsumo").SelectedIndex = 0;
             Dialogos.Control<ComboBox>(g, "comboBox_chofer").Text = "Juan Pérez";
@@ -71,20 +65,14 @@ namespace Ventas.Tests
             for (int i = 0; i < productos.Length; i += 3)
             {
                 Dialogos.Control<TextBox>(g, "textBox_buscarProducto").Text = productos[i].ToString();
-                Invocar(g, "textBox_buscarProducto_KeyDown", null, new KeyEventArgs(Keys.Enter));
+                Ventanas.Invocar(g, "textBox_buscarProducto_KeyDown", null, new KeyEventArgs(Keys.Enter));
                 DataGridView lista = Dialogos.Control<DataGridView>(g, "dataGridView_productos");
                 int fila = lista.Rows.Cast<DataGridViewRow>().First(r => r.Cells["Código Producto"].Value.ToString() == productos[i].ToString()).Index;
-                Invocar(g, "dataGridView_productos_CellDoubleClick", null, new DataGridViewCellEventArgs(0, fila));
+                Ventanas.Invocar(g, "dataGridView_productos_CellDoubleClick", null, new DataGridViewCellEventArgs(0, fila));
                 detalle.Rows[detalle.Rows.Count - 1].Cells["DGVCantidad"].Value = productos[i + 1];
                 detalle.Rows[detalle.Rows.Count - 1].Cells["DGVPrecioUnitario"].Value = productos[i + 2];
             }
             return g;
-        }
-
-        private static ToolStripItem Opcion(G_GuiaDespacho g, string texto)
-        {
-            return ((ContextMenuStrip)g.GetType().GetField("contextMenuStrip1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(g))
-                .Items.Cast<ToolStripItem>().Single(i => i.Text == texto);
         }
 
         private static DataRow Guia(string codGuia)
@@ -103,7 +91,7 @@ namespace Ventas.Tests
         {
             G_GuiaDespacho g = Llenar("1", "Guía de Despacho", 1001, 2m, 5990m, 1002, 3m, 4250m);
             Dialogos.Responder("P_PrintHelper", f => f.Close());
-            Opcion(g, "Guardar, NO Enviar y NO Imprimir").PerformClick();
+            Ventanas.Opcion(g, "Guardar, NO Enviar y NO Imprimir");
 
             string cod = BaseDatos.Ejecutar("SELECT cod_guia FROM guia_despacho WHERE cod_empresa=1 AND tipo_dt=50 AND numero_guia=" + numero + ";");
             Assert.Contains("Información: Guía de despacho código " + cod + " guardada con éxito.\nHaga click en aceptar para comenzar la impresión.", Dialogos.Mensajes);
@@ -124,7 +112,7 @@ namespace Ventas.Tests
                 detalle.Rows.RemoveAt(1);
                 detalle.Rows[0].Cells["DGVCantidad"].Value = 1m;
                 Dialogos.Responder("P_PrintHelper", f => f.Close());
-                Opcion(e, "Guardar, NO Enviar y NO Imprimir").PerformClick();
+                Ventanas.Opcion(e, "Guardar, NO Enviar y NO Imprimir");
             }
             Assert.Equal(new object[] { 5990L, 7128L }, new[] { Guia(cod)["Neto"], Guia(cod)["Total"] });
             Assert.Single(new BD_GuiaDespacho().getDetalleGuia(cod, "Código Guía", "").Rows);
@@ -134,7 +122,7 @@ namespace Ventas.Tests
         public void Guia_sin_productos_es_rechazada_con_su_mensaje()
         {
             G_GuiaDespacho g = Llenar("1", "Guía de Despacho");
-            Opcion(g, "Guardar, NO Enviar y NO Imprimir").PerformClick();
+            Ventanas.Opcion(g, "Guardar, NO Enviar y NO Imprimir");
 
             Assert.Equal(new[] { "Peligro: La guía de despacho debe tener al menos un producto." }, Dialogos.Mensajes);
             Assert.Equal("", BaseDatos.Ejecutar("SELECT cod_guia FROM guia_despacho WHERE cod_empresa=1 AND tipo_dt=50 AND numero_guia=" + numero + ";"));
@@ -211,11 +199,11 @@ namespace Ventas.Tests
                 f.Show();
                 DataGridView guias = Dialogos.Control<DataGridView>(f, "dataGridView_guias");
                 Elegir(guias, r => r.Cells["Código Guía"].Value.ToString() == devolucion);
-                Dialogos.Control<Button>(f, "button_guiaDevolucion").PerformClick();
+                Ventanas.Clic(f, "button_guiaDevolucion");
                 Elegir(guias, r => r.Cells["Código Guía"].Value.ToString() == devuelta);
-                Dialogos.Control<Button>(f, "button_agregar").PerformClick();
+                Ventanas.Clic(f, "button_agregar");
                 Dialogos.Control<DataGridView>(f, "dataGridView_devolucion").Rows[0].Cells["DGVMotivo"].Value = "Cliente cerrado";
-                Dialogos.Control<Button>(f, "button_guardar").PerformClick();
+                Ventanas.Clic(f, "button_guardar");
             }
             Assert.Equal(new[] { "Información: Devolución de la guía código " + devolucion + " guardada con éxito." }, Dialogos.Mensajes);
             DataRow r0 = new BD_GuiaDespacho().getDevoluciones(devolucion, "Código Guía", "").Rows.Cast<DataRow>().Single();
@@ -240,7 +228,7 @@ namespace Ventas.Tests
         {
             string codEmpresa = EmisorElectronico();
             G_GuiaDespacho g = Llenar(codEmpresa, "Guía de Despacho Electrónica", 1001, 10m, 390m);
-            Opcion(g, "Guardar, Enviar y NO Imprimir").PerformClick();
+            Ventanas.Opcion(g, "Guardar, Enviar y NO Imprimir");
 
             DataRow guia = Guia(CodGuia(codEmpresa, "52"));
             Assert.Equal(new object[] { 1L, 3900L, 741L, 4641L, true }, new[] { Convert.ToInt64(guia["Número Guía"]), guia["Neto"], guia["Iva"], guia["Total"], guia["Eléctronica"] });

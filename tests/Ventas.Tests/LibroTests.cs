@@ -68,9 +68,9 @@ namespace Ventas.Tests
             {
                 g.Show();
                 Elegir(g);
-                Dialogos.Control<Button>(g, "button_buscar").PerformClick();
+                Ventanas.Clic(g, "button_buscar");
                 Assert.Equal(3, Dialogos.Control<DataGridView>(g, "dataGridView_documentos").Rows.Count);
-                Dialogos.Control<Button>(g, "button_enviar").PerformClick();
+                Ventanas.Clic(g, "button_enviar");
                 SinErrores();
                 Assert.Equal(2, Dialogos.Control<DataGridView>(g, "dataGridView_libros").Rows.Count);
             }
@@ -103,9 +103,9 @@ namespace Ventas.Tests
                 g.Show();
                 Elegir(g);
                 Dialogos.Control<ComboBox>(g, "comboBox_libro").SelectedItem = "Compras";
-                Dialogos.Control<Button>(g, "button_buscar").PerformClick();
+                Ventanas.Clic(g, "button_buscar");
                 Assert.Equal(2, Dialogos.Control<DataGridView>(g, "dataGridView_documentos").Rows.Count);
-                Dialogos.Control<Button>(g, "button_enviar").PerformClick();
+                Ventanas.Clic(g, "button_enviar");
                 SinErrores();
             }
 
@@ -131,16 +131,15 @@ namespace Ventas.Tests
             {
                 g.Show();
                 Elegir(g);
-                Dialogos.Control<Button>(g, "button_buscar").PerformClick();
+                Ventanas.Clic(g, "button_buscar");
                 Assert.Equal(3, Dialogos.Control<DataGridView>(g, "dataGridView_guias").Rows.Count);
-                Dialogos.Control<Button>(g, "button_enviar").PerformClick();
+                Ventanas.Clic(g, "button_enviar");
                 SinErrores();
                 DataGridView libros = Dialogos.Control<DataGridView>(g, "dataGridView_libros");
                 Assert.Equal(1, libros.Rows.Count);
                 Assert.Equal("3 1 1 11900", string.Join(" ", new[] { "Total Guías", "Guías Anuladas", "Guías Venta", "Monto Guías Venta" }.Select(c => libros.Rows[0].Cells[c].Value)));
                 libros.Rows[0].Cells[0].Selected = true;
-                g.GetType().GetMethod("dataGridView_libros_CellClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(g, new object[] { libros, new DataGridViewCellEventArgs(0, 0) });
+                Ventanas.Invocar(g, "dataGridView_libros_CellClick", libros, new DataGridViewCellEventArgs(0, 0));
                 Assert.Equal(3, Dialogos.Control<DataGridView>(g, "dataGridView_detalle").Rows.Count);
                 DataRow envio = BaseDatos.Envio(libros.Rows[0].Cells["Código EnvioDTE"].Value);
                 Assert.Equal("0", envio["Status"].ToString());
@@ -155,8 +154,8 @@ namespace Ventas.Tests
             {
                 g.Show();
                 Elegir(g);
-                Dialogos.Control<Button>(g, "button_buscar").PerformClick();
-                Dialogos.Control<Button>(g, "button_enviar").PerformClick();
+                Ventanas.Clic(g, "button_buscar");
+                Ventanas.Clic(g, "button_enviar");
                 Assert.Contains(Dialogos.Mensajes, m => m.Contains("No hay guías del periodo"));
             }
             Assert.Equal("0", BaseDatos.Ejecutar("SELECT COUNT(*) FROM libro_guias WHERE cod_empresa=" + codEmpresa + ";"));
@@ -186,7 +185,7 @@ namespace Ventas.Tests
             using (G_EnvioDTE g = AbrirEnvio(edte))
             {
                 Assert.Contains("<Folio>1</Folio>", Dialogos.Control<TextBox>(g, "textBox_xml").Text);
-                Dialogos.Control<Button>(g, "button_reenviar").PerformClick();
+                Ventanas.Clic(g, "button_reenviar");
                 SinErrores();
             }
             DataRow guardado = BaseDatos.Envio(edte.CodEnvioDTE);
@@ -205,8 +204,8 @@ namespace Ventas.Tests
             {
                 Assert.Equal("viejo@cliente.example", Dialogos.Control<TextBox>(g, "textBox_email").Text);
                 Dialogos.Control<TextBox>(g, "textBox_email").Text = nuevo;
-                Dialogos.Control<Button>(g, "button_cambiarEmail").PerformClick();
-                Dialogos.Control<Button>(g, "button_notificar").PerformClick();
+                Ventanas.Clic(g, "button_cambiarEmail");
+                Ventanas.Clic(g, "button_notificar");
                 List<EmailMensaje> correos = new List<EmailMensaje>();
                 for (int i = 0; i < 50 && correos.Count == 0; i++)
                 {

@@ -29,7 +29,7 @@ namespace Ventas.Tests
                 Dialogos.Control<TextBox>(g, "textBox_baseDatos").Text = "Ventas";
                 Dialogos.Control<TextBox>(g, "textBox_usuario").Text = "prueba_vendedor";
                 Dialogos.Control<TextBox>(g, "textBox_contrasena").Text = "Clave.123";
-                Dialogos.Control<Button>(g, "button_conectar").PerformClick();
+                Ventanas.Clic(g, "button_conectar");
 
                 Assert.Equal(new[] { "2", "4" }, StaticHelper.permisosUsuario.Rows.Cast<System.Data.DataRow>().Select(r => r["Código Permiso"].ToString()));
                 Assert.Equal(0.19m, Obj_Parametros.Iva);
@@ -68,7 +68,7 @@ namespace Ventas.Tests
             {
                 Dialogos.Control<TextBox>(f, "textBox_contrasena").Text = "Nueva.456";
                 Dialogos.Control<TextBox>(f, "textBox_confirmacion").Text = "Nueva.456";
-                Dialogos.Control<Button>(f, "button_aceptar").PerformClick();
+                Ventanas.Clic(f, "button_aceptar");
             });
             BaseDatos.Conectar("prueba_expira", "Clave.123");
             Assert.Equal("3", StaticHelper.permisosUsuario.Rows[0]["Código Permiso"].ToString());

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Ventas;
@@ -70,20 +69,15 @@ namespace Ventas.Tests
             if (conReferencia)
             {
                 Dialogos.Control<TextBox>(g, "textBox_buscar").Text = cliente;
-                Dialogos.Control<Button>(g, "button_buscar").PerformClick();
+                Ventanas.Clic(g, "button_buscar");
                 DataGridView documentos = Dialogos.Control<DataGridView>(g, "dataGridView_documentos");
                 documentos.CurrentCell = documentos.Rows[0].Cells["Número Documento"];
-                Dialogos.Control<Button>(g, "button_agregarReferencia").PerformClick();
+                Ventanas.Clic(g, "button_agregarReferencia");
             }
             DataGridView detalle = Dialogos.Control<DataGridView>(g, "dataGridView_detalleNota");
             foreach (object[] l in lineas)
                 detalle.Rows.Add(l[0], l[1], l[2], null, false);
             return g;
-        }
-
-        private static void Imprimir(G_Nota g, string opcion)
-        {
-            typeof(G_Nota).GetMethod("Imprimir", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(g, new object[] { opcion });
         }
 
         private DataRow NotaGuardada()
@@ -99,7 +93,7 @@ namespace Ventas.Tests
             Factura(4321);
             using (G_Principal principal = new G_Principal())
             {
-                Imprimir(Nota(principal, "61", true, new object[] { 1, "Descuento por diferencia de precio", 2000 }), "Guardar, Enviar y NO Imprimir");
+                Ventanas.Invocar(Nota(principal, "61", true, new object[] { 1, "Descuento por diferencia de precio", 2000 }), "Imprimir", "Guardar, Enviar y NO Imprimir");
             }
             DataRow nota = NotaGuardada();
             Assert.Equal("1", nota["Número Nota"].ToString());
@@ -125,7 +119,7 @@ namespace Ventas.Tests
             G_Nota g = Nota("55", true, new object[] { 2, "Flete adicional", 1500 }, new object[] { 1, "Intereses", 1000 });
             Dialogos.Control<TextBox>(g, "textBox_numeroNota").Text = "901";
             Dialogos.Responder("DialogForm", f => f.DialogResult = DialogResult.OK);
-            Imprimir(g, "Guardar, Enviar e Imprimir");
+            Ventanas.Invocar(g, "Imprimir", "Guardar, Enviar e Imprimir");
             Assert.Contains(Dialogos.Mensajes, m => m.Contains("guardada con éxito"));
 
             DataRow nota = NotaGuardada();
@@ -149,7 +143,7 @@ namespace Ventas.Tests
         {
             G_Nota g = Nota("55", false, new object[] { 1, "Flete", 1000 });
             Dialogos.Control<TextBox>(g, "textBox_numeroNota").Text = "902";
-            Imprimir(g, "Guardar, Enviar e Imprimir");
+            Ventanas.Invocar(g, "Imprimir", "Guardar, Enviar e Imprimir");
             Assert.Contains("Error: Debe agregar al menos un documento de referencia.", Dialogos.Mensajes);
             Assert.Null(NotaGuardada());
             g.Dispose();
@@ -162,14 +156,14 @@ namespace Ventas.Tests
             G_Nota g = Nota("55", true, new object[] { 1, "Flete", 1000 });
             Dialogos.Control<TextBox>(g, "textBox_numeroNota").Text = "903";
             Dialogos.Responder("DialogForm", f => f.DialogResult = DialogResult.OK);
-            Imprimir(g, "Guardar, Enviar e Imprimir");
+            Ventanas.Invocar(g, "Imprimir", "Guardar, Enviar e Imprimir");
             Obj_Nota n = new Obj_Nota();
             n.CodNota = NotaGuardada()["Código Nota"].ToString();
             using (G_DetalleNota d = new G_DetalleNota(n))
             {
                 d.Show();
                 Dialogos.Responder("MessageBoxForm", m => m.DialogResult = DialogResult.Yes);
-                Dialogos.Control<Button>(d, "button_anular").PerformClick();
+                Ventanas.Clic(d, "button_anular");
                 Assert.False(Dialogos.Control<Button>(d, "button_anular").Enabled);
             }
             Assert.False(Convert.ToBoolean(NotaGuardada()["Vigente"]));

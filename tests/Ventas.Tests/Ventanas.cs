@@ -1,0 +1,53 @@
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace Ventas.Tests
+{
+    /// <summary>Lo que hace el usuario en una ventana de una prueba: escribe, hace clic, elige una opción del menú de guardar.</summary>
+    public static class Ventanas
+    {
+        /// <summary>Clic en un botón, mostrando antes la pestaña que lo tiene.</summary>
+        public static void Clic(Form f, string boton)
+        {
+            Button b = Dialogos.Control<Button>(f, boton);
+            if (b.Parent is TabPage)
+                ((TabControl)b.Parent.Parent).SelectedTab = (TabPage)b.Parent;
+            b.PerformClick();
+        }
+
+        /// <summary>Hace clic en la fila de la grilla cuya columna tiene el valor dado.</summary>
+        public static void ClicFila(Form f, string grilla, string columna, string valor)
+        {
+            DataGridView g = Dialogos.Control<DataGridView>(f, grilla);
+            int fila = g.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[columna].Value.ToString() == valor).Index;
+            typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(g, new object[] { new DataGridViewCellEventArgs(0, fila) });
+        }
+
+        /// <summary>Escribe en cada control el texto que le sigue (control, texto, control, texto...).</summary>
+        public static void Escribir(Form f, params string[] controlTexto)
+        {
+            for (int i = 0; i < controlTexto.Length; i += 2)
+                Dialogos.Control<Control>(f, controlTexto[i]).Text = controlTexto[i + 1];
+        }
+
+        /// <summary>Campo privado de la ventana.</summary>
+        public static T Campo<T>(Form f, string nombre)
+        {
+            return (T)f.GetType().GetField(nombre, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+        }
+
+        /// <summary>Llama a un método privado de la ventana (un manejador de evento, por ejemplo).</summary>
+        public static void Invocar(Form f, string metodo, params object[] argumentos)
+        {
+            f.GetType().GetMethod(metodo, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, argumentos);
+        }
+
+        /// <summary>Elige la opción del menú de guardar (contextMenuStrip1) con el texto dado.</summary>
+        public static void Opcion(Form f, string texto)
+        {
+            Campo<ContextMenuStrip>(f, "contextMenuStrip1").Items.Cast<ToolStripItem>().Single(i => i.Text == texto).PerformClick();
+        }
+    }
+}
