@@ -87,8 +87,7 @@ namespace Ventas.Tests
         {
             string nombre = "Lista repetida " + new Random().Next(1000000);
             BaseDatos.Ejecutar("INSERT INTO lista_precio (descripcion) VALUES ('" + nombre + "');");
-            BaseDatos.CrearUsuario("prueba_listas", "Clave.123", 4);
-            BaseDatos.Conectar("prueba_listas", "Clave.123");
+            BaseDatos.Entrar("prueba_listas", 4);
             using (G_ListaPrecio g = new G_ListaPrecio())
             {
                 g.Show();
@@ -108,8 +107,7 @@ namespace Ventas.Tests
         {
             string[] produccion = BaseDatos.Ejecutar("SELECT f.cod_formato FROM Produccion.formato f JOIN Produccion.producto p " +
                 "ON p.cod_producto = f.cod_producto WHERE p.vigente AND f.vigente ORDER BY 1;").Split('\n');
-            BaseDatos.CrearUsuario("prueba_sincro", "Clave.123", 4);
-            BaseDatos.Conectar("prueba_sincro", "Clave.123");
+            BaseDatos.Entrar("prueba_sincro", 4);
             using (G_Principal p = new G_Principal())
             {
                 Menu(p, "productosYFormatosToolStripMenuItem");

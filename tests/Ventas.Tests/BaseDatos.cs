@@ -22,10 +22,12 @@ namespace Ventas.Tests
     /// </summary>
     public static class BaseDatos
     {
+        /// <summary>Carpeta de los servicios de la prueba (VENTAS_RUN).</summary>
+        public static readonly string Run = Environment.GetEnvironmentVariable("VENTAS_RUN") ?? "/tmp/ventas-run";
+
         public static string Ejecutar(string sql)
         {
-            string run = Environment.GetEnvironmentVariable("VENTAS_RUN") ?? "/tmp/ventas-run";
-            ProcessStartInfo psi = new ProcessStartInfo("mariadb", "--socket=" + Path.Combine(run, "mariadb.sock") + " -N -B Ventas")
+            ProcessStartInfo psi = new ProcessStartInfo("mariadb", "--socket=" + Path.Combine(Run, "mariadb.sock") + " -N -B Ventas")
             {
                 RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
             };
@@ -61,6 +63,14 @@ namespace Ventas.Tests
             foreach (int p in permisos)
                 sql += "INSERT INTO acceso (NOMBRE_USUARIO, COD_PERMISO) VALUES ('" + nombre + "', " + p + ");";
             Ejecutar(sql);
+        }
+
+        /// <summary>Cierra los cuadros que queden y entra al programa con un login nuevo (clave Clave.123) con los permisos dados.</summary>
+        public static void Entrar(string usuario, params int[] permisos)
+        {
+            Dialogos.Cerrar();
+            CrearUsuario(usuario, "Clave.123", permisos);
+            Conectar(usuario, "Clave.123");
         }
 
         public static void Conectar(string usuario, string clave)
@@ -194,6 +204,22 @@ namespace Ventas.Tests
             edte.Vigente = true;
             edte.CodEnvioDTE = new BD_EnvioDTE().setEnvioDTE(edte, "Guardar");
             return edte;
+        }
+
+        /// <summary>Sobre del envío tal como lo recibió el SII de reemplazo.</summary>
+        public static XmlDocument Recibido(DataRow envio)
+        {
+            XmlDocument recibido = new XmlDocument();
+            recibido.Load(Path.Combine(Run, "sii", "recibidos", envio["Track ID"] + "_envio.xml"));
+            return recibido;
+        }
+
+        /// <summary>Espacio de nombres del SII con el prefijo "s", para buscar en un sobre.</summary>
+        public static XmlNamespaceManager EspacioSii(XmlDocument doc)
+        {
+            XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
+            ns.AddNamespace("s", "http://www.sii.cl/SiiDte");
+            return ns;
         }
 
         public static DataRow Envio(object codEnvio)

@@ -20,9 +20,7 @@ namespace Ventas.Tests
         public BusquedaTests()
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
-            Dialogos.Cerrar();
-            BaseDatos.CrearUsuario("prueba_busquedas", "Clave.123", 1);
-            BaseDatos.Conectar("prueba_busquedas", "Clave.123");
+            BaseDatos.Entrar("prueba_busquedas", 1);
         }
 
         public void Dispose()

@@ -23,9 +23,7 @@ namespace Ventas.Tests
         public CesionTests()
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
-            Dialogos.Cerrar();
-            BaseDatos.CrearUsuario("prueba_cesiones", "Clave.123", 1);
-            BaseDatos.Conectar("prueba_cesiones", "Clave.123");
+            BaseDatos.Entrar("prueba_cesiones", 1);
             int numero = 50000000 + new Random().Next(40000000);
             rut = numero + "-" + BaseDatos.Dv(numero);
             nombre = "Cedente " + numero;

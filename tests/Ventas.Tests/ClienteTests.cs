@@ -22,9 +22,7 @@ namespace Ventas.Tests
         public ClienteTests()
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
-            Dialogos.Cerrar();
-            BaseDatos.CrearUsuario("prueba_clientes", "Clave.123", 1);
-            BaseDatos.Conectar("prueba_clientes", "Clave.123");
+            BaseDatos.Entrar("prueba_clientes", 1);
         }
 
         public void Dispose()

@@ -29,9 +29,7 @@ namespace Ventas.Tests
         public DteTests()
         {
             Directory.CreateDirectory(carpeta);
-            Dialogos.Cerrar();
-            BaseDatos.CrearUsuario("prueba_dte", "Clave.123", 1);
-            BaseDatos.Conectar("prueba_dte", "Clave.123");
+            BaseDatos.Entrar("prueba_dte", 1);
             int numero = 50000000 + new Random().Next(40000000);
             rut = numero + "-" + BaseDatos.Dv(numero);
             nombre = "Ñandú " + numero;
@@ -132,8 +130,7 @@ namespace Ventas.Tests
             EnvioDTE leido = new EnvioDTE().leerEnvioDTEXML(envio.EnvioDTEFirmado.OuterXml, true);
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(leido.DTEincluidos.Single().DTETimbradoFirmado);
-            XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
-            ns.AddNamespace("s", "http://www.sii.cl/SiiDte");
+            XmlNamespaceManager ns = BaseDatos.EspacioSii(doc);
             Func<string, string> v = ruta => doc.SelectSingleNode("//s:" + ruta, ns).InnerText;
             Assert.Equal(new[] { "7", "10000", "3000", "1900", "14900", "19" },
                 new[] { v("IdDoc/s:Folio"), v("Totales/s:MntNeto"), v("Totales/s:MntExe"), v("Totales/s:IVA"), v("Totales/s:MntTotal"), v("Totales/s:TasaIVA") });

@@ -129,12 +129,7 @@ namespace Ventas.Tests
             using (G_Principal principal = new G_Principal())
             using (G_Conectar c = new G_Conectar(principal))
             {
-                c.Show();
-                Dialogos.Control<TextBox>(c, "textBox_servidor").Text = "localhost";
-                Dialogos.Control<TextBox>(c, "textBox_baseDatos").Text = "Ventas";
-                Dialogos.Control<TextBox>(c, "textBox_usuario").Text = "prueba_autorizado";
-                Dialogos.Control<TextBox>(c, "textBox_contrasena").Text = "Clave.123";
-                Ventanas.Clic(c, "button_conectar");
+                Ventanas.Conectar(c, "prueba_autorizado", "Clave.123");
                 ToolStripItemCollection menu = Dialogos.Control<MenuStrip>(principal, "menuStrip1").Items;
                 Assert.Equal(new[] { "búsquedasEInformaciónToolStripMenuItem", "documentosToolStripMenuItem" },
                     new[] { "búsquedasEInformaciónToolStripMenuItem", "ventasToolStripMenuItem",

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -26,9 +25,7 @@ namespace Ventas.Tests
         public FacturaTests()
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
-            Dialogos.Cerrar();
-            BaseDatos.CrearUsuario("prueba_facturas", "Clave.123", 1, 2, 3);
-            BaseDatos.Conectar("prueba_facturas", "Clave.123");
+            BaseDatos.Entrar("prueba_facturas", 1, 2, 3);
             principal = new G_Principal();
             empresa = "Emisor " + numero;
             codEmpresa = BaseDatos.Empresa(numero, empresa);
@@ -145,11 +142,8 @@ namespace Ventas.Tests
             DataRow envio = BaseDatos.Envio(factura["Código EnvioDTE"]);
             Assert.Equal("0", envio["Status"].ToString());
             // El sobre que recibió el SII (stand-in) lleva el folio, los totales y la guía como referencia.
-            string run = Environment.GetEnvironmentVariable("VENTAS_RUN") ?? "/tmp/ventas-run";
-            XmlDocument recibido = new XmlDocument();
-            recibido.Load(Path.Combine(run, "sii", "recibidos", envio["Track ID"] + "_envio.xml"));
-            XmlNamespaceManager ns = new XmlNamespaceManager(recibido.NameTable);
-            ns.AddNamespace("s", "http://www.sii.cl/SiiDte");
+            XmlDocument recibido = BaseDatos.Recibido(envio);
+            XmlNamespaceManager ns = BaseDatos.EspacioSii(recibido);
             Func<string, string> v = ruta => recibido.SelectSingleNode("//s:" + ruta, ns).InnerText;
             Assert.Equal(new[] { "33", "1", "20000", "3800", "23800", "52", "200" }, new[] { v("IdDoc/s:TipoDTE"), v("IdDoc/s:Folio"),
                 v("Totales/s:MntNeto"), v("Totales/s:IVA"), v("Totales/s:MntTotal"), v("Referencia/s:TpoDocRef"), v("Referencia/s:FolioRef") });

@@ -24,9 +24,7 @@ namespace Ventas.Tests
         public GuiaTests()
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
-            Dialogos.Cerrar();
-            BaseDatos.CrearUsuario("prueba_guias", "Clave.123", 1, 2, 3);
-            BaseDatos.Conectar("prueba_guias", "Clave.123");
+            BaseDatos.Entrar("prueba_guias", 1, 2, 3);
         }
 
         public void Dispose()
@@ -237,8 +235,7 @@ namespace Ventas.Tests
             Assert.Matches("^[0-9]+$", envio["Track ID"].ToString());
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(envio["EnvioDTE"].ToString());
-            XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
-            ns.AddNamespace("s", "http://www.sii.cl/SiiDte");
+            XmlNamespaceManager ns = BaseDatos.EspacioSii(doc);
             Assert.Equal(new[] { "52", "1", "3900", "741", "4641" }, new[] { "TipoDTE", "Folio", "MntNeto", "IVA", "MntTotal" }
                 .Select(n => doc.SelectSingleNode("//s:Documento//s:" + n, ns).InnerText));
         }

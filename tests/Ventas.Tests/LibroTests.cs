@@ -24,9 +24,7 @@ namespace Ventas.Tests
 
         public LibroTests()
         {
-            Dialogos.Cerrar();
-            BaseDatos.CrearUsuario("prueba_libro", "Clave.123", 1);
-            BaseDatos.Conectar("prueba_libro", "Clave.123");
+            BaseDatos.Entrar("prueba_libro", 1);
             numero = 50000000 + new Random().Next(40000000);
             nombre = "Libros " + numero;
             codEmpresa = BaseDatos.Empresa(numero, nombre);
@@ -84,8 +82,7 @@ namespace Ventas.Tests
             Assert.Equal("0", envio["Status"].ToString());
             XmlDocument libro = new XmlDocument();
             libro.LoadXml(envio["EnvioDTE"].ToString());
-            XmlNamespaceManager ns = new XmlNamespaceManager(libro.NameTable);
-            ns.AddNamespace("s", "http://www.sii.cl/SiiDte");
+            XmlNamespaceManager ns = BaseDatos.EspacioSii(libro);
             Assert.Equal("VENTA", libro.SelectSingleNode("//s:Caratula/s:TipoOperacion", ns).InnerText);
             Assert.Equal("36700", libro.SelectSingleNode("//s:TotalesPeriodo[s:TpoDoc='33']/s:TotMntTotal", ns).InnerText);
             Assert.Equal(1m, BaseDatos.Resultado(envio["Código EnvioDTE"])["Factor Aceptación"]);

@@ -24,12 +24,7 @@ namespace Ventas.Tests
             using (G_Principal principal = new G_Principal())
             using (G_Conectar g = new G_Conectar(principal))
             {
-                g.Show();
-                Dialogos.Control<TextBox>(g, "textBox_servidor").Text = "localhost";
-                Dialogos.Control<TextBox>(g, "textBox_baseDatos").Text = "Ventas";
-                Dialogos.Control<TextBox>(g, "textBox_usuario").Text = "prueba_vendedor";
-                Dialogos.Control<TextBox>(g, "textBox_contrasena").Text = "Clave.123";
-                Ventanas.Clic(g, "button_conectar");
+                Ventanas.Conectar(g, "prueba_vendedor", "Clave.123");
 
                 Assert.Equal(new[] { "2", "4" }, StaticHelper.permisosUsuario.Rows.Cast<System.Data.DataRow>().Select(r => r["Código Permiso"].ToString()));
                 Assert.Equal(0.19m, Obj_Parametros.Iva);

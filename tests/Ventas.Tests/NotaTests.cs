@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
@@ -20,9 +19,7 @@ namespace Ventas.Tests
 
         public NotaTests()
         {
-            Dialogos.Cerrar();
-            BaseDatos.CrearUsuario("prueba_notas", "Clave.123", 1);
-            BaseDatos.Conectar("prueba_notas", "Clave.123");
+            BaseDatos.Entrar("prueba_notas", 1);
             numero = 50000000 + new Random().Next(40000000);
             nombre = "Notas " + numero;
             cliente = "Cliente Ñuñoa " + numero;
@@ -100,11 +97,8 @@ namespace Ventas.Tests
             Assert.Equal(2380L, Convert.ToInt64(nota["Total"]));
             DataRow envio = BaseDatos.Envio(nota["Código EnvioDTE"]);
             Assert.Equal("0", envio["Status"].ToString());
-            string run = Environment.GetEnvironmentVariable("VENTAS_RUN") ?? "/tmp/ventas-run";
-            XmlDocument recibido = new XmlDocument();
-            recibido.Load(Path.Combine(run, "sii", "recibidos", envio["Track ID"] + "_envio.xml"));
-            XmlNamespaceManager ns = new XmlNamespaceManager(recibido.NameTable);
-            ns.AddNamespace("s", "http://www.sii.cl/SiiDte");
+            XmlDocument recibido = BaseDatos.Recibido(envio);
+            XmlNamespaceManager ns = BaseDatos.EspacioSii(recibido);
             XmlNode referencia = recibido.SelectSingleNode("//s:DTE/s:Documento/s:Referencia", ns);
             Assert.Equal("61", recibido.SelectSingleNode("//s:IdDoc/s:TipoDTE", ns).InnerText);
             Assert.Equal("33", referencia["TpoDocRef", "http://www.sii.cl/SiiDte"].InnerText);

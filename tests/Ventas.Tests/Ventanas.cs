@@ -25,6 +25,14 @@ namespace Ventas.Tests
                 .Invoke(g, new object[] { new DataGridViewCellEventArgs(0, fila) });
         }
 
+        /// <summary>Llena Archivo > Conectar... con el servidor y la base de las pruebas y conecta.</summary>
+        public static void Conectar(Form g, string usuario, string clave)
+        {
+            g.Show();
+            Escribir(g, "textBox_servidor", "localhost", "textBox_baseDatos", "Ventas", "textBox_usuario", usuario, "textBox_contrasena", clave);
+            Clic(g, "button_conectar");
+        }
+
         /// <summary>Escribe en cada control el texto que le sigue (control, texto, control, texto...).</summary>
         public static void Escribir(Form f, params string[] controlTexto)
         {
