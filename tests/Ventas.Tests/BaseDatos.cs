@@ -102,6 +102,14 @@ namespace Ventas.Tests
             return Ejecutar(sql + "SELECT @e;");
         }
 
+        /// <summary>Cliente con RUT rut-Dv, giro, dirección de facturación en Macul, teléfono y correo; devuelve su código.</summary>
+        public static string Cliente(int rut, string razonSocial, string nombreFantasia)
+        {
+            return Ejecutar("INSERT INTO cliente (rut, dv, razon_social, giro, nombre_fantasia, direccion_facturacion, comuna_facturacion, ciudad_facturacion, " +
+                "telefono, email) VALUES (" + rut + ", '" + Dv(rut) + "', '" + razonSocial + "', 'Restaurante', '" + nombreFantasia + "', 'Av. Grecia 100', 'Macul', " +
+                "'Santiago', '22223333', 'compras@cliente.example'); SELECT LAST_INSERT_ID();");
+        }
+
         /// <summary>Archivo firma.pfx de prueba en la carpeta, hecho por stubs/Sii/certificado.sh con la Clave.</summary>
         public static string CrearPfx(string carpeta, [CallerFilePath] string fuente = "")
         {

@@ -62,8 +62,7 @@ namespace Ventas.Tests
         /// <summary>Cliente de la prueba, con nombre de fantasía propio; devuelve su código.</summary>
         private string Cliente()
         {
-            return BaseDatos.Ejecutar("INSERT INTO cliente (rut, dv, razon_social, nombre_fantasia) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) +
-                "', 'Cliente Búsqueda " + numero + "', 'Fantasía " + numero + "'); SELECT LAST_INSERT_ID();");
+            return BaseDatos.Cliente(numero, "Cliente Búsqueda " + numero, "Fantasía " + numero);
         }
 
         /// <summary>Factura del cliente de la prueba; devuelve su código.</summary>

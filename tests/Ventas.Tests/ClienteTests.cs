@@ -119,7 +119,7 @@ namespace Ventas.Tests
         [Fact]
         public void Sucursal_y_punto_de_consumo_guardados_en_G_Cliente_se_leen_del_cliente()
         {
-            BaseDatos.Ejecutar("INSERT INTO cliente (rut, dv, razon_social) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) + "', 'Cliente " + numero + "');");
+            BaseDatos.Cliente(numero, "Cliente " + numero, "Cliente " + numero);
             using (G_Cliente g = new G_Cliente())
             {
                 g.Show();

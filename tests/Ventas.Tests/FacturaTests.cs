@@ -29,11 +29,7 @@ namespace Ventas.Tests
             principal = new G_Principal();
             empresa = "Emisor " + numero;
             codEmpresa = BaseDatos.Empresa(numero, empresa);
-            int rut = numero + 1;
-            codCliente = BaseDatos.Ejecutar("INSERT INTO cliente (rut, dv, razon_social, giro, nombre_fantasia, direccion_facturacion, " +
-                "comuna_facturacion, ciudad_facturacion, telefono, email) VALUES (" + rut + ", '" + BaseDatos.Dv(rut) + "', 'Cliente " + rut +
-                " SpA', 'Restaurante', 'Cliente " + rut + "', 'Av. Grecia 100', 'Macul', 'Santiago', '22223333', 'compras@cliente.example');" +
-                "SELECT cod_cliente FROM cliente WHERE rut=" + rut + ";");
+            codCliente = BaseDatos.Cliente(numero + 1, "Cliente " + (numero + 1) + " SpA", "Cliente " + (numero + 1));
         }
 
         public void Dispose()
