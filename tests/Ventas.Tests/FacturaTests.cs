@@ -71,8 +71,7 @@ namespace Ventas.Tests
         private static void AgregarGuia(G_FacturaManual g, int numeroGuia)
         {
             Ventanas.Clic(g, "button_buscarGuias");
-            DataGridView guias = Dialogos.Control<DataGridView>(g, "dataGridView_guiasDespacho");
-            guias.CurrentCell = guias.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["Número Guía"].Value.ToString() == numeroGuia.ToString()).Cells["Número Guía"];
+            Ventanas.ElegirFila(Dialogos.Control<DataGridView>(g, "dataGridView_guiasDespacho"), r => r.Cells["Número Guía"].Value.ToString() == numeroGuia.ToString());
             Ventanas.Clic(g, "button_agregaGuia");
         }
 

@@ -36,24 +36,17 @@ namespace Ventas.Tests
             Thread.CurrentThread.CurrentCulture = cultura;
         }
 
-        private static void Elegir(DataGridView grilla, Func<DataGridViewRow, bool> fila)
-        {
-            DataGridViewRow r = grilla.Rows.Cast<DataGridViewRow>().First(fila);
-            grilla.CurrentCell = r.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
-            r.Selected = true;
-        }
-
         /// <summary>Llena G_GuiaDespacho como un usuario: empresa, tipo, cliente y punto de consumo, y productos con cantidad y precio.</summary>
         private G_GuiaDespacho Llenar(string codEmpresa, string tipoDocumento, params object[] productos)
         {
             G_GuiaDespacho g = new G_GuiaDespacho(Listados.Opciones.Insertar, principal);
             g.Show();
-            Elegir(Dialogos.Control<DataGridView>(g, "dataGridView_empresa"), r => r.Cells["Código Empresa"].Value.ToString() == codEmpresa);
+            Ventanas.ElegirFila(Dialogos.Control<DataGridView>(g, "dataGridView_empresa"), r => r.Cells["Código Empresa"].Value.ToString() == codEmpresa);
             Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento").Text = tipoDocumento;
             Dialogos.Control<TextBox>(g, "textBox_numeroGuia").Text = numero.ToString();
             Dialogos.Control<TextBox>(g, "textBox_buscarCliente").Text = "77777777";
             Ventanas.Invocar(g, "textBox_buscarCliente_KeyDown", null, new KeyEventArgs(Keys.Enter));
-            Elegir(Dialogos.Control<DataGridView>(g, "dataGridView_cliente"), r => true);
+            Ventanas.ElegirFila(Dialogos.Control<DataGridView>(g, "dataGridView_cliente"), r => true);
             Dialogos.Control<ComboBox>(g, "comboBox_puntoConsumo").SelectedIndex = 0;
             Dialogos.Control<ComboBox>(g, "comboBox_chofer").Text = "Juan Pérez";
             Dialogos.Control<TextBox>(g, "textBox_rutChofer").Text = "11111111-1";
@@ -196,9 +189,9 @@ namespace Ventas.Tests
             {
                 f.Show();
                 DataGridView guias = Dialogos.Control<DataGridView>(f, "dataGridView_guias");
-                Elegir(guias, r => r.Cells["Código Guía"].Value.ToString() == devolucion);
+                Ventanas.ElegirFila(guias, r => r.Cells["Código Guía"].Value.ToString() == devolucion);
                 Ventanas.Clic(f, "button_guiaDevolucion");
-                Elegir(guias, r => r.Cells["Código Guía"].Value.ToString() == devuelta);
+                Ventanas.ElegirFila(guias, r => r.Cells["Código Guía"].Value.ToString() == devuelta);
                 Ventanas.Clic(f, "button_agregar");
                 Dialogos.Control<DataGridView>(f, "dataGridView_devolucion").Rows[0].Cells["DGVMotivo"].Value = "Cliente cerrado";
                 Ventanas.Clic(f, "button_guardar");

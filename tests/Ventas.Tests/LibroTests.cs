@@ -38,8 +38,7 @@ namespace Ventas.Tests
 
         private void Elegir(Form g)
         {
-            ComboBox empresas = Dialogos.Control<ComboBox>(g, "comboBox_empresa");
-            empresas.SelectedIndex = empresas.Items.Cast<DataRowView>().ToList().FindIndex(r => r["Código Empresa"].ToString() == codEmpresa);
+            Ventanas.Elegir(Dialogos.Control<ComboBox>(g, "comboBox_empresa"), "Código Empresa", codEmpresa);
             Dialogos.Control<DateTimePicker>(g, "dateTimePicker_periodo").Value = Periodo.AddDays(9);
         }
 
@@ -169,8 +168,7 @@ namespace Ventas.Tests
         {
             G_EnvioDTE g = new G_EnvioDTE(null);
             g.Show();
-            DataGridView envios = Dialogos.Control<DataGridView>(g, "dataGridView_envios");
-            envios.CurrentCell = envios.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["Código EnvioDTE"].Value.ToString() == edte.CodEnvioDTE.ToString()).Cells["Código EnvioDTE"];
+            Ventanas.ElegirFila(Dialogos.Control<DataGridView>(g, "dataGridView_envios"), r => r.Cells["Código EnvioDTE"].Value.ToString() == edte.CodEnvioDTE.ToString());
             return g;
         }
 

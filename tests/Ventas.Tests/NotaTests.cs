@@ -39,17 +39,6 @@ namespace Ventas.Tests
                 ", 1, '2026-11-30', 12345678, '5', '" + cliente + "', 'Comercio', 'Calle 1', 'Santiago', 10000, 1900, 11900, 0);");
         }
 
-        private static void Elegir(ListControl lista, string columna, string valor)
-        {
-            int i = 0;
-            foreach (DataRowView r in (lista is ListBox ? (System.Collections.IList)((ListBox)lista).Items : ((ComboBox)lista).Items))
-            {
-                if (r[columna].ToString() == valor)
-                    lista.SelectedIndex = i;
-                i++;
-            }
-        }
-
         /// <summary>G_Nota nueva de la empresa de la prueba, del tipo dado, con las líneas dadas (cantidad, descripción, precio)
         /// y, si se pide, la factura del cliente como referencia.</summary>
         private G_Nota Nota(string tipo, bool conReferencia, params object[][] lineas)
@@ -61,8 +50,8 @@ namespace Ventas.Tests
         {
             G_Nota g = new G_Nota(Listados.Opciones.Insertar, principal);
             g.Show();
-            Elegir(Dialogos.Control<ListBox>(g, "listBox_emisores"), "Código Empresa", codEmpresa);
-            Elegir(Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento"), "Tipo Documento", tipo);
+            Ventanas.Elegir(Dialogos.Control<ListBox>(g, "listBox_emisores"), "Código Empresa", codEmpresa);
+            Ventanas.Elegir(Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento"), "Tipo Documento", tipo);
             if (conReferencia)
             {
                 Dialogos.Control<TextBox>(g, "textBox_buscar").Text = cliente;

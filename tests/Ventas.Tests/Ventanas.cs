@@ -1,3 +1,6 @@
+using System;
+using System.Collections;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -31,6 +34,26 @@ namespace Ventas.Tests
             g.Show();
             Escribir(g, "textBox_servidor", "localhost", "textBox_baseDatos", "Ventas", "textBox_usuario", usuario, "textBox_contrasena", clave);
             Clic(g, "button_conectar");
+        }
+
+        /// <summary>Elige en la lista (ListBox o ComboBox con filas) el elemento cuya columna tiene el valor dado.</summary>
+        public static void Elegir(ListControl lista, string columna, string valor)
+        {
+            int i = 0;
+            foreach (DataRowView r in (lista is ListBox ? (IList)((ListBox)lista).Items : ((ComboBox)lista).Items))
+            {
+                if (r[columna].ToString() == valor)
+                    lista.SelectedIndex = i;
+                i++;
+            }
+        }
+
+        /// <summary>Elige la primera fila de la grilla que cumple la condición, como un clic en ella.</summary>
+        public static void ElegirFila(DataGridView grilla, Func<DataGridViewRow, bool> fila)
+        {
+            DataGridViewRow r = grilla.Rows.Cast<DataGridViewRow>().First(fila);
+            grilla.CurrentCell = r.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            r.Selected = true;
         }
 
         /// <summary>Escribe en cada control el texto que le sigue (control, texto, control, texto...).</summary>
