@@ -18,7 +18,8 @@ namespace Ventas.Tests
 {
     /// <summary>
     /// Prepara los datos de una prueba como administrador de la base (MariaDB, por su socket) e inicia
-    /// sesión en el programa como lo hace Archivo > Conectar.
+    /// sesión en el programa como lo hace Archivo > Conectar. También hace el emisor electrónico de las pruebas
+    /// (certificado y CAF del SII de reemplazo), sus sobres, y lee lo que recibieron el SII y el correo.
     /// </summary>
     public static class BaseDatos
     {
