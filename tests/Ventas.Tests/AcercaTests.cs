@@ -87,13 +87,12 @@ namespace Ventas.Tests
         {
             string nombre = "Lista repetida " + new Random().Next(1000000);
             BaseDatos.Ejecutar("INSERT INTO lista_precio (descripcion) VALUES ('" + nombre + "');");
-            BaseDatos.CrearUsuario("prueba_listas", "Clave.123", 4);
-            BaseDatos.Conectar("prueba_listas", "Clave.123");
+            BaseDatos.Entrar("prueba_listas", 4);
             using (G_ListaPrecio g = new G_ListaPrecio())
             {
                 g.Show();
                 Dialogos.Control<TextBox>(g, "textBox_descripcion").Text = nombre;
-                Dialogos.Control<Button>(g, "button_guardar").PerformClick();
+                Ventanas.Clic(g, "button_guardar");
 
                 string m = Assert.Single(Dialogos.Mensajes);
                 Assert.StartsWith("Error: No se puede guardar la lista de precios.\n\nEsa lista de precio ya existe!\n\n", m);
@@ -108,8 +107,7 @@ namespace Ventas.Tests
         {
             string[] produccion = BaseDatos.Ejecutar("SELECT f.cod_formato FROM Produccion.formato f JOIN Produccion.producto p " +
                 "ON p.cod_producto = f.cod_producto WHERE p.vigente AND f.vigente ORDER BY 1;").Split('\n');
-            BaseDatos.CrearUsuario("prueba_sincro", "Clave.123", 4);
-            BaseDatos.Conectar("prueba_sincro", "Clave.123");
+            BaseDatos.Entrar("prueba_sincro", 4);
             using (G_Principal p = new G_Principal())
             {
                 Menu(p, "productosYFormatosToolStripMenuItem");

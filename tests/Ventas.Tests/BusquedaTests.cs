@@ -20,9 +20,7 @@ namespace Ventas.Tests
         public BusquedaTests()
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
-            Dialogos.Cerrar();
-            BaseDatos.CrearUsuario("prueba_busquedas", "Clave.123", 1);
-            BaseDatos.Conectar("prueba_busquedas", "Clave.123");
+            BaseDatos.Entrar("prueba_busquedas", 1);
         }
 
         public void Dispose()
@@ -38,7 +36,7 @@ namespace Ventas.Tests
             Dialogos.Control<ComboBox>(g, "comboBox_columna").SelectedItem = columna;
             Dialogos.Control<ComboBox>(g, "comboBox_operador").SelectedItem = operador;
             Dialogos.Control<TextBox>(g, "textBox_valor").Text = valor;
-            Dialogos.Control<Button>(g, "button_buscar").PerformClick();
+            Ventanas.Clic(g, "button_buscar");
             return Dialogos.Control<DataGridView>(g, "dataGridView_resultados");
         }
 
@@ -64,8 +62,7 @@ namespace Ventas.Tests
         /// <summary>Cliente de la prueba, con nombre de fantasía propio; devuelve su código.</summary>
         private string Cliente()
         {
-            return BaseDatos.Ejecutar("INSERT INTO cliente (rut, dv, razon_social, nombre_fantasia) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) +
-                "', 'Cliente Búsqueda " + numero + "', 'Fantasía " + numero + "'); SELECT LAST_INSERT_ID();");
+            return BaseDatos.Cliente(numero, "Cliente Búsqueda " + numero, "Fantasía " + numero);
         }
 
         /// <summary>Factura del cliente de la prueba; devuelve su código.</summary>
@@ -116,12 +113,12 @@ namespace Ventas.Tests
             {
                 g.Show();
                 Dialogos.Control<ComboBox>(g, "comboBox_cliente").SelectedItem = "Fantasía " + numero;
-                Dialogos.Control<Button>(g, "button_graficar").PerformClick();
+                Ventanas.Clic(g, "button_graficar");
                 Assert.Equal(new[] { "2026-01 1500", "2026-03 2000" }, Ventas(g));
 
                 Dialogos.Control<MaskedTextBox>(g, "maskedTextBox_desde").Text = "01-02-2026";
                 Dialogos.Control<MaskedTextBox>(g, "maskedTextBox_hasta").Text = "31-12-2026";
-                Dialogos.Control<Button>(g, "button_graficar").PerformClick();
+                Ventanas.Clic(g, "button_graficar");
                 Assert.Equal(new[] { "2026-03 2000" }, Ventas(g));
                 Assert.Empty(Dialogos.Mensajes);
             }
@@ -142,7 +139,7 @@ namespace Ventas.Tests
             {
                 g.Show();
                 Dialogos.Control<ComboBox>(g, "comboBox_usuario").SelectedItem = "prueba_busquedas";
-                Dialogos.Control<Button>(g, "button_buscar").PerformClick();
+                Ventanas.Clic(g, "button_buscar");
                 DataGridViewRow fila = Dialogos.Control<DataGridView>(g, "dataGridView_registro").Rows[0];
                 Assert.Equal(new[] { "prueba_busquedas", "Insertar", "Guía de despacho " + codigo },
                     new[] { "Usuario", "Acción", "Documento" }.Select(c => fila.Cells[c].Value.ToString()));

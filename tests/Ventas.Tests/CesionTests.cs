@@ -1,17 +1,11 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using dte;
-using Util;
 using Ventas;
 using Xunit;
 
@@ -23,46 +17,23 @@ namespace Ventas.Tests
     /// </summary>
     public class CesionTests : IDisposable
     {
-        private const string Clave = "Clave123";
         private readonly CultureInfo cultura = Thread.CurrentThread.CurrentCulture;
-        private readonly string carpeta = Path.Combine(Path.GetTempPath(), "cesion_" + Guid.NewGuid().ToString("N"));
         private readonly string rut, nombre, codEmpresa;
 
         public CesionTests()
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
-            Directory.CreateDirectory(carpeta);
-            Dialogos.Cerrar();
-            BaseDatos.CrearUsuario("prueba_cesiones", "Clave.123", 1);
-            BaseDatos.Conectar("prueba_cesiones", "Clave.123");
+            BaseDatos.Entrar("prueba_cesiones", 1);
             int numero = 50000000 + new Random().Next(40000000);
             rut = numero + "-" + BaseDatos.Dv(numero);
             nombre = "Cedente " + numero;
-            codEmpresa = BaseDatos.Ejecutar("INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
-                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
-                "codigo_actividad_economica, sitio_web, contacto, telefono) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) + "', 'Comercial " + nombre +
-                " Ltda.', '" + nombre + "', 'Venta de alimentos', 'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', '463020', 'www.empresa.example', " +
-                "'Ana Pérez', '+56 2 2222 3333');" +
-                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
-                "SELECT cod_empresa FROM empresa WHERE rut=" + numero + ";");
+            codEmpresa = BaseDatos.Empresa(numero, nombre);
         }
 
         public void Dispose()
         {
             new BD_Util().Desconectar();
-            Directory.Delete(carpeta, true);
             Thread.CurrentThread.CurrentCulture = cultura;
-        }
-
-        private static void Escribir(Form f, params string[] controlTexto)
-        {
-            for (int i = 0; i < controlTexto.Length; i += 2)
-                Dialogos.Control<Control>(f, controlTexto[i]).Text = controlTexto[i + 1];
-        }
-
-        private static void Clic(Form f, string boton)
-        {
-            Dialogos.Control<Button>(f, boton).PerformClick();
         }
 
         private DataTable Resumenes()
@@ -75,7 +46,7 @@ namespace Ventas.Tests
             Dialogos.Control<ComboBox>(g, "comboBox_empresa").SelectedValue = short.Parse(codEmpresa);
             Dialogos.Control<DateTimePicker>(g, "dateTimePicker_periodo").Value = new DateTime(2026, 11, 17);
             Dialogos.Control<ComboBox>(g, "comboBox_tipoDT").SelectedItem = "Boleta electrónica";
-            Escribir(g, "textBox_cantidadBoletas", "25", "textBox_cantidadAnuladas", "2", "textBox_tasaIVA", "19", "textBox_totalExento", "500",
+            Ventanas.Escribir(g, "textBox_cantidadBoletas", "25", "textBox_cantidadAnuladas", "2", "textBox_tasaIVA", "19", "textBox_totalExento", "500",
                 "textBox_totalNeto", "10000", "textBox_totalIVA", "1900", "textBox_total", "12400", "textBox_ajusteIVA", "-1", "textBox_observacion", "Noviembre");
         }
 
@@ -86,7 +57,7 @@ namespace Ventas.Tests
             {
                 g.Show();
                 LlenarResumen(g);
-                Clic(g, "button_guardar");
+                Ventanas.Clic(g, "button_guardar");
             }
             Assert.Equal(new[] { "Información" }, Dialogos.Titulos.Distinct());
             DataRow r = Assert.Single(Resumenes().Rows.Cast<DataRow>());
@@ -100,7 +71,7 @@ namespace Ventas.Tests
             {
                 g.Show();
                 LlenarResumen(g);
-                Clic(g, "button_guardar");
+                Ventanas.Clic(g, "button_guardar");
             }
             Assert.Equal(new[] { "Error" }, Dialogos.Titulos.Distinct());
             Assert.Contains("La boleta ya existe!", Dialogos.Mensajes[0]);
@@ -114,76 +85,18 @@ namespace Ventas.Tests
                 g.Show();
                 Assert.Equal(new[] { "Boleta electrónica", "12400", "Noviembre" },
                     new[] { "comboBox_tipoDT", "textBox_total", "textBox_observacion" }.Select(c => Dialogos.Control<Control>(g, c).Text));
-                Escribir(g, "textBox_cantidadBoletas", "30", "textBox_total", "13000");
-                Clic(g, "button_guardar");
+                Ventanas.Escribir(g, "textBox_cantidadBoletas", "30", "textBox_total", "13000");
+                Ventanas.Clic(g, "button_guardar");
             }
             Assert.Equal(new[] { "Información" }, Dialogos.Titulos.Distinct());
             r = Assert.Single(Resumenes().Rows.Cast<DataRow>());
             Assert.Equal(codigo + " 30 13000", string.Join(" ", r["Código Boleta Resumen"], r["Cantidad Boletas"], r["Total"]));
         }
 
-        /// <summary>Certificado y CAF de la empresa, como los guardan las ventanas de configuración.</summary>
-        private X509Certificate2 PrepararEmisor([CallerFilePath] string fuente = "")
-        {
-            string pfx = Path.Combine(carpeta, "firma.pfx");
-            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh") +
-                "\" \"" + pfx + "\" " + Clave) { UseShellExecute = false, RedirectStandardOutput = true }))
-            {
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-            }
-            byte[] datos = File.ReadAllBytes(pfx);
-            X509Certificate2 x509 = new X509Certificate2(datos, Clave);
-            Obj_Certificado ce = new Obj_Certificado();
-            ce.CodCertificado = null;
-            ce.NombreDescriptivo = nombre;
-            ce.NumeroSerie = x509.SerialNumber;
-            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
-            ce.RutPara = "11111111-1";
-            ce.ValidoDesde = x509.NotBefore;
-            ce.ValidoHasta = x509.NotAfter;
-            ce.CertificadoByte = datos;
-            ce.Contrasena = new S_Cifrado().Encriptar(Clave);
-            ce.Vigente = true;
-            new BD_Certificado().setCertificado(ce);
-            BaseDatos.Ejecutar("UPDATE empresa SET cod_certificado=(SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber +
-                "') WHERE cod_empresa=" + codEmpresa + ";");
-            XmlDocument caf = new XmlDocument();
-            caf.LoadXml(new WebClient().DownloadString("http://127.0.0.1:8088/caf?rut=" + rut + "&tipo=33&desde=1&hasta=50"));
-            Obj_Empresa em = new Obj_Empresa();
-            em.CodEmpresa = codEmpresa;
-            new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = 33, FolioDesde = 1, FolioHasta = 50,
-                Fecha = DateTime.Today, XML = caf.DocumentElement.OuterXml, Vigente = true }, em);
-            return x509;
-        }
-
         /// <summary>Factura electrónica folio 3 por 11.900, timbrada y firmada por GH_Factura, guardada con su DTE.</summary>
         private string FacturaElectronica()
         {
-            Obj_Factura f = new Obj_Factura();
-            f.TipoDT = 33;
-            f.NumeroFactura = 3;
-            f.Fecha = DateTime.Today;
-            f.FechaImpresion = DateTime.Now;
-            f.FormaPago = Tipos.FormaPago.Credito;
-            f.Neto = 10000;
-            f.Iva = 1900;
-            f.TotalExento = 0;
-            f.Total = 11900;
-            DataTable detalle = new DataTable();
-            foreach (string c in new[] { "Descripción", "Cantidad", "Precio Neto", "Exento", "Unidad Referencia", "Cantidad Referencia", "Precio Referencia" })
-                detalle.Columns.Add(c);
-            detalle.Rows.Add("Harina", "2", "5000", "False", "", "", "");
-            f.DetalleFactura = detalle;
-            Obj_Cliente cl = new Obj_Cliente();
-            cl.Rut = "12345678";
-            cl.Dv = "5";
-            cl.RazonSocial = "Deudor de Prueba";
-            cl.Giro = "Comercio";
-            cl.DireccionFacturacion = "Calle 1";
-            cl.ComunaFacturacion = "Santiago";
-            cl.CiudadFacturacion = "Santiago";
-            EnvioDTE envio = new GH_Factura().getEnvioDTE(f, cl, new BD_Empresa().getDirecciones(codEmpresa, "Código Empresa", true, ""), null);
+            EnvioDTE envio = BaseDatos.SobreFactura(codEmpresa, 3, 0, 11900, "Deudor de Prueba", Tipos.FormaPago.Credito);
             return BaseDatos.Ejecutar("INSERT INTO factura (cod_empresa, tipo_dt, numero_factura, electronica, fecha, rut_cliente, dv_cliente, " +
                 "razon_social_cliente, neto, iva, total, fecha_vencimiento, dte) VALUES (" + codEmpresa + ", 33, 3, 1, CURDATE(), 12345678, '5', " +
                 "'Deudor de Prueba', 10000, 1900, 11900, CURDATE() + INTERVAL 30 DAY, '" + envio.DTEincluidos[0].DTETimbradoFirmado.Replace("'", "''") + "');" +
@@ -193,30 +106,30 @@ namespace Ventas.Tests
         [Fact]
         public void Cesion_de_factura_electronica_firma_el_AEC_lo_sube_al_SII_y_se_encuentra()
         {
-            PrepararEmisor();
+            BaseDatos.PrepararEmisor(nombre, codEmpresa, 33);
             string codFactura = FacturaElectronica();
             using (G_Cesiones g = new G_Cesiones())
             {
                 g.Show();
-                Escribir(g, "textBox_buscar", nombre);
-                Clic(g, "button_buscar");
+                Ventanas.Escribir(g, "textBox_buscar", nombre);
+                Ventanas.Clic(g, "button_buscar");
                 DataGridView grilla = Dialogos.Control<DataGridView>(g, "dataGridView_facturas");
                 DataGridViewRow fila = Assert.Single(grilla.Rows.Cast<DataGridViewRow>());
                 grilla.CurrentCell = fila.Cells["Código Factura"];
                 Assert.Equal(new[] { "11900", "1" }, new[] { "textBox_montoCesion", "textBox_secuencia" }.Select(c => Dialogos.Control<Control>(g, c).Text));
-                Escribir(g, "textBox_nombreContacto", "Ana Pérez", "textBox_telefonoContacto", "+56 2 2222 3333", "textBox_emailContacto", "ana@cedente.example",
+                Ventanas.Escribir(g, "textBox_nombreContacto", "Ana Pérez", "textBox_telefonoContacto", "+56 2 2222 3333", "textBox_emailContacto", "ana@cedente.example",
                     "textBox_emailCedente", "cobranza@cedente.example", "textBox_rutAutorizado", "11111111-1", "textBox_nombreAutorizado", "Ana Pérez",
                     "textBox_rutCesionario", "96666666-7", "textBox_nombreCesionario", "Factoring Ñuble S.A.", "textBox_direccionCesionario", "Huérfanos 100",
                     "textBox_emailCesionario", "cesiones@factoring.example", "textBox_emailDeudor", "pagos@deudor.example");
-                Clic(g, "button_ceder");
+                Ventanas.Clic(g, "button_ceder");
                 Assert.Equal(new[] { "Información" }, Dialogos.Titulos.Distinct());
                 Assert.Contains("Track ID", Dialogos.Mensajes[0]);
 
                 // Ceder más que el total de la factura se rechaza y no se guarda.
                 Dialogos.Cerrar();
                 Assert.Equal("2", Dialogos.Control<TextBox>(g, "textBox_secuencia").Text);
-                Escribir(g, "textBox_montoCesion", "11901");
-                Clic(g, "button_ceder");
+                Ventanas.Escribir(g, "textBox_montoCesion", "11901");
+                Ventanas.Clic(g, "button_ceder");
                 Assert.Equal(new[] { "Error" }, Dialogos.Titulos.Distinct());
                 Assert.Contains("no puede ser mayor que el monto del documento", Dialogos.Mensajes[0]);
             }

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Runtime.CompilerServices;
 using System.Security;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -25,25 +23,17 @@ namespace Ventas.Tests
     /// </summary>
     public class DteTests : IDisposable
     {
-        private const string Clave = "Clave123";
         private readonly string carpeta = Path.Combine(Path.GetTempPath(), "dte_" + Guid.NewGuid().ToString("N"));
         private string rut, nombre, codEmpresa;
 
         public DteTests()
         {
             Directory.CreateDirectory(carpeta);
-            Dialogos.Cerrar();
-            BaseDatos.CrearUsuario("prueba_dte", "Clave.123", 1);
-            BaseDatos.Conectar("prueba_dte", "Clave.123");
+            BaseDatos.Entrar("prueba_dte", 1);
             int numero = 50000000 + new Random().Next(40000000);
             rut = numero + "-" + BaseDatos.Dv(numero);
             nombre = "Ñandú " + numero;
-            codEmpresa = BaseDatos.Ejecutar("INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
-                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
-                "codigo_actividad_economica, sitio_web) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) + "', 'Comercial " + nombre + " Ltda.', '" + nombre +
-                "', 'Venta de alimentos', 'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', '463020', 'www.empresa.example');" +
-                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
-                "SELECT cod_empresa FROM empresa WHERE rut=" + numero + ";");
+            codEmpresa = BaseDatos.Empresa(numero, nombre);
         }
 
         public void Dispose()
@@ -52,83 +42,11 @@ namespace Ventas.Tests
             Directory.Delete(carpeta, true);
         }
 
-        private string CrearPfx([CallerFilePath] string fuente = "")
-        {
-            string pfx = Path.Combine(carpeta, "firma.pfx");
-            string script = Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh");
-            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\" \"" + pfx + "\" " + Clave) { UseShellExecute = false, RedirectStandardOutput = true }))
-            {
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                Assert.Equal(0, p.ExitCode);
-            }
-            return pfx;
-        }
-
         private string CrearCaf(int desde, int hasta)
         {
             string caf = Path.Combine(carpeta, "caf.xml");
             new WebClient().DownloadFile("http://127.0.0.1:8088/caf?rut=" + rut + "&tipo=33&desde=" + desde + "&hasta=" + hasta, caf);
             return caf;
-        }
-
-        /// <summary>Certificado y CAF de la empresa, guardados como lo hacen las ventanas de configuración.</summary>
-        private X509Certificate2 PrepararEmisor()
-        {
-            byte[] datos = File.ReadAllBytes(CrearPfx());
-            X509Certificate2 x509 = new X509Certificate2(datos, Clave);
-            Obj_Certificado ce = new Obj_Certificado();
-            ce.CodCertificado = null;
-            ce.NombreDescriptivo = nombre;
-            ce.NumeroSerie = x509.SerialNumber;
-            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
-            ce.RutPara = "11111111-1";
-            ce.ValidoDesde = x509.NotBefore;
-            ce.ValidoHasta = x509.NotAfter;
-            ce.CertificadoByte = datos;
-            ce.Contrasena = new S_Cifrado().Encriptar(Clave);
-            ce.Vigente = true;
-            new BD_Certificado().setCertificado(ce);
-            BaseDatos.Ejecutar("UPDATE empresa SET cod_certificado=(SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber + "') WHERE cod_empresa=" + codEmpresa + ";");
-
-            XmlDocument caf = new XmlDocument();
-            caf.Load(CrearCaf(1, 50));
-            Obj_Empresa em = new Obj_Empresa();
-            em.CodEmpresa = codEmpresa;
-            new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = 33, FolioDesde = 1, FolioHasta = 50,
-                Fecha = DateTime.Today, XML = caf.DocumentElement.OuterXml, Vigente = true }, em);
-            return x509;
-        }
-
-        /// <summary>Factura electrónica con una línea afecta (2 x 5.000) y una exenta (3.000).</summary>
-        private EnvioDTE Factura(int folio, int total = 14900)
-        {
-            Obj_Factura f = new Obj_Factura();
-            f.TipoDT = 33;
-            f.NumeroFactura = folio;
-            f.Fecha = DateTime.Today;
-            f.FechaImpresion = DateTime.Now;
-            f.FormaPago = Tipos.FormaPago.Contado;
-            f.Neto = 10000;
-            f.Iva = 1900;
-            f.TotalExento = 3000;
-            f.Total = total;
-            DataTable detalle = new DataTable();
-            foreach (string c in new[] { "Descripción", "Cantidad", "Precio Neto", "Exento", "Unidad Referencia", "Cantidad Referencia", "Precio Referencia" })
-                detalle.Columns.Add(c);
-            detalle.Rows.Add("Harina", "2", "5000", "False", "", "", "");
-            detalle.Rows.Add("Libro", "1", "3000", "True", "", "", "");
-            f.DetalleFactura = detalle;
-            Obj_Cliente cl = new Obj_Cliente();
-            cl.Rut = "12345678";
-            cl.Dv = "5";
-            cl.RazonSocial = "Cliente de Prueba";
-            cl.Giro = "Comercio";
-            cl.DireccionFacturacion = "Calle 1";
-            cl.ComunaFacturacion = "Santiago";
-            cl.CiudadFacturacion = "Santiago";
-            DataTable empresa = new BD_Empresa().getDirecciones(codEmpresa, "Código Empresa", true, "");
-            return new GH_Factura().getEnvioDTE(f, cl, empresa, null);
         }
 
         private static string Aplanar(XmlElement e)
@@ -146,22 +64,22 @@ namespace Ventas.Tests
         [Fact]
         public void Certificado_guardado_en_G_Certificado_se_lee_de_la_base_y_firma()
         {
-            string pfx = CrearPfx();
+            string pfx = BaseDatos.CrearPfx(carpeta);
             using (G_Certificado g = new G_Certificado())
             {
                 g.Show();
                 Dialogos.Control<TextBox>(g, "textBox_archivo").Text = pfx;
-                Dialogos.Control<TextBox>(g, "textBox_contrasena").Text = Clave;
-                Dialogos.Control<TextBox>(g, "textBox_confirmacion").Text = Clave;
+                Dialogos.Control<TextBox>(g, "textBox_contrasena").Text = BaseDatos.Clave;
+                Dialogos.Control<TextBox>(g, "textBox_confirmacion").Text = BaseDatos.Clave;
                 Dialogos.Control<TextBox>(g, "textBox_nombreDescriptivo").Text = nombre;
-                Dialogos.Control<Button>(g, "button_leer").PerformClick();
+                Ventanas.Clic(g, "button_leer");
                 Assert.Equal("11111111-1", Dialogos.Control<TextBox>(g, "textBox_rut").Text);
-                Dialogos.Control<Button>(g, "button_guardar").PerformClick();
+                Ventanas.Clic(g, "button_guardar");
                 Assert.Contains(Dialogos.Control<DataGridView>(g, "dataGridView_certificados").Rows.Cast<DataGridViewRow>(),
                     r => r.Cells["Nombre Descriptivo"].Value.ToString() == nombre);
             }
             DataTable dt = new BD_Certificado().getCertificados(nombre, "Nombre Descriptivo", true, "");
-            Assert.NotEqual(Clave, dt.Rows[0]["Contraseña Certificado"].ToString());
+            Assert.NotEqual(BaseDatos.Clave, dt.Rows[0]["Contraseña Certificado"].ToString());
             Obj_Certificado ce = new Obj_Certificado();
             ce.CodCertificado = dt.Rows[0]["Código Certificado"].ToString();
             X509Certificate2 x509 = new BD_Certificado().getCertificado(ce);
@@ -176,10 +94,10 @@ namespace Ventas.Tests
             using (G_Certificado g = new G_Certificado())
             {
                 g.Show();
-                Dialogos.Control<TextBox>(g, "textBox_archivo").Text = CrearPfx();
-                Dialogos.Control<TextBox>(g, "textBox_contrasena").Text = Clave;
-                Dialogos.Control<TextBox>(g, "textBox_confirmacion").Text = Clave + "x";
-                Dialogos.Control<Button>(g, "button_leer").PerformClick();
+                Dialogos.Control<TextBox>(g, "textBox_archivo").Text = BaseDatos.CrearPfx(carpeta);
+                Dialogos.Control<TextBox>(g, "textBox_contrasena").Text = BaseDatos.Clave;
+                Dialogos.Control<TextBox>(g, "textBox_confirmacion").Text = BaseDatos.Clave + "x";
+                Ventanas.Clic(g, "button_leer");
                 Assert.False(Dialogos.Control<Button>(g, "button_guardar").Enabled);
                 Assert.Equal(new[] { "Error" }, Dialogos.Titulos);
             }
@@ -192,9 +110,9 @@ namespace Ventas.Tests
             {
                 g.Show();
                 Dialogos.Control<TextBox>(g, "textBox_archivo").Text = CrearCaf(101, 200);
-                Dialogos.Control<Button>(g, "button_leer").PerformClick();
+                Ventanas.Clic(g, "button_leer");
                 Assert.Equal(nombre, Dialogos.Control<ComboBox>(g, "comboBox_empresa").Text);
-                Dialogos.Control<Button>(g, "button_guardar").PerformClick();
+                Ventanas.Clic(g, "button_guardar");
                 Assert.Contains(Dialogos.Control<DataGridView>(g, "dataGridView_autorizaciones").Rows.Cast<DataGridViewRow>(),
                     r => r.Cells["Empresa"].Value.ToString() == nombre);
             }
@@ -206,14 +124,13 @@ namespace Ventas.Tests
         [Fact]
         public void Sobre_de_factura_con_linea_exenta_esta_firmado_y_timbrado_con_sus_totales()
         {
-            PrepararEmisor();
-            EnvioDTE envio = Factura(7);
+            BaseDatos.PrepararEmisor(nombre, codEmpresa, 33);
+            EnvioDTE envio = BaseDatos.SobreFactura(codEmpresa, 7, 3000, 14900);
 
             EnvioDTE leido = new EnvioDTE().leerEnvioDTEXML(envio.EnvioDTEFirmado.OuterXml, true);
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(leido.DTEincluidos.Single().DTETimbradoFirmado);
-            XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
-            ns.AddNamespace("s", "http://www.sii.cl/SiiDte");
+            XmlNamespaceManager ns = BaseDatos.EspacioSii(doc);
             Func<string, string> v = ruta => doc.SelectSingleNode("//s:" + ruta, ns).InnerText;
             Assert.Equal(new[] { "7", "10000", "3000", "1900", "14900", "19" },
                 new[] { v("IdDoc/s:Folio"), v("Totales/s:MntNeto"), v("Totales/s:MntExe"), v("Totales/s:IVA"), v("Totales/s:MntTotal"), v("Totales/s:TasaIVA") });
@@ -230,41 +147,29 @@ namespace Ventas.Tests
         [Fact]
         public void Folio_fuera_del_rango_del_CAF_es_rechazado()
         {
-            PrepararEmisor();
-            Exception ex = Assert.Throws<Exception>(() => Factura(51));
+            BaseDatos.PrepararEmisor(nombre, codEmpresa, 33);
+            Exception ex = Assert.Throws<Exception>(() => BaseDatos.SobreFactura(codEmpresa, 51, 3000, 14900));
             Assert.StartsWith("No se encuentra la autorización del SII", ex.Message);
         }
 
         /// <summary>Como GH_Factura.ImprimiryEnviarFacturaElectronica: guarda el envío y sube el sobre tal como quedó en la base.</summary>
         private Obj_EnvioDTE Subir(EnvioDTE envio, string token, XmlDocument doc)
         {
-            Obj_EnvioDTE edte = new Obj_EnvioDTE();
-            edte.EnvioDTEXML = envio.EnvioDTEFirmado.OuterXml;
-            edte.RutEmisor = envio.Caratula.RutEmisor;
-            edte.RazonSocialEmisor = "Comercial " + nombre + " Ltda.";
-            edte.RutEnvia = envio.Caratula.RutEnvia;
-            edte.RutReceptor = envio.Caratula.RutReceptor;
-            edte.Vigente = true;
-            edte.CodEnvioDTE = new BD_EnvioDTE().setEnvioDTE(edte, "Guardar");
+            Obj_EnvioDTE edte = BaseDatos.GuardarEnvio(envio, "Comercial " + nombre + " Ltda.", null);
             doc.PreserveWhitespace = true;
-            doc.LoadXml(Guardado(edte)["EnvioDTE"].ToString());
+            doc.LoadXml(BaseDatos.Envio(edte.CodEnvioDTE)["EnvioDTE"].ToString());
             edte.RespuestaXML = Helper.EnviarDocumento(doc, token, "www.empresa.example", Tipos.TipoDocumentoEnvioSII.EnvioDTE)[0];
             new BD_EnvioDTE().setEnvioDTE(edte, "Recepcion");
             return edte;
         }
 
-        private static DataRow Guardado(Obj_EnvioDTE edte)
-        {
-            return new BD_EnvioDTE().getEnvioDTE(edte.CodEnvioDTE.ToString(), "Código EnvioDTE", true, "", "", true, null).Rows[0];
-        }
-
         [Fact]
         public void Sobre_guardado_se_sube_al_SII_y_uno_alterado_es_rechazado()
         {
-            string token = new BD_EnvioDTE().getToken(PrepararEmisor());
+            string token = new BD_EnvioDTE().getToken(BaseDatos.PrepararEmisor(nombre, codEmpresa, 33));
             XmlDocument doc = new XmlDocument();
-            Obj_EnvioDTE edte = Subir(Factura(8), token, doc);
-            DataRow guardado = Guardado(edte);
+            Obj_EnvioDTE edte = Subir(BaseDatos.SobreFactura(codEmpresa, 8, 3000, 14900), token, doc);
+            DataRow guardado = BaseDatos.Envio(edte.CodEnvioDTE);
             Assert.Equal("0", guardado["Status"].ToString());
             Assert.Matches("^[0-9]+$", guardado["Track ID"].ToString());
             Assert.Equal(edte.TrackID, guardado["Track ID"]);
@@ -277,34 +182,11 @@ namespace Ventas.Tests
             Assert.NotEmpty(alterado.Errores);
         }
 
-        /// <summary>Como lo hace el programa tras cada ingreso: revisa el correo del sistema hasta encontrar el resultado del SII.</summary>
-        private static DataRow Resultado(Obj_EnvioDTE edte)
-        {
-            DataRow guardado = null;
-            for (int i = 0; i < 30 && (guardado == null || guardado["Factor Aceptación"] == DBNull.Value); i++)
-            {
-                System.Threading.Thread.Sleep(500);
-                new BD_EnvioDTE().ComprobarResultadosEnvioDTE().Wait();
-                guardado = Guardado(edte);
-            }
-            return guardado;
-        }
-
-        /// <summary>Correos recibidos hoy en el buzón de una cuenta, leídos con el cliente de correo del programa.</summary>
-        private static List<EmailMensaje> Correos(string cuenta)
-        {
-            EmailConfig cfg = new EmailConfig { UsuarioMail = cuenta, ServidorSaliente = "smtp.gmail.com", PuertoSaliente = 587,
-                ServidorEntrante = "imap.gmail.com", PuertoEntrante = 993, SSLentrante = true, ClientID = "pruebas", ClientSecret = "pruebas" };
-            Email email = new Email(cfg, S_ConexionBD.getConexion2());
-            email.ValidarConexionOAuth().Wait();
-            return email.GetEmails("Inbox", null, null, null, false, DateTime.Today).Result;
-        }
-
         [Fact]
         public void Resultado_aceptado_del_SII_se_lee_del_correo_y_se_guarda()
         {
-            string token = new BD_EnvioDTE().getToken(PrepararEmisor());
-            DataRow guardado = Resultado(Subir(Factura(10), token, new XmlDocument()));
+            string token = new BD_EnvioDTE().getToken(BaseDatos.PrepararEmisor(nombre, codEmpresa, 33));
+            DataRow guardado = BaseDatos.Resultado(Subir(BaseDatos.SobreFactura(codEmpresa, 10, 3000, 14900), token, new XmlDocument()).CodEnvioDTE);
             Assert.Equal(1m, guardado["Factor Aceptación"]);
             Assert.NotEqual(DBNull.Value, guardado["Fecha Resultado"]);
             Assert.Contains("<ACEPTA>1</ACEPTA>", guardado["Resultado XML"].ToString());
@@ -314,35 +196,28 @@ namespace Ventas.Tests
         public void Resultado_con_reparo_del_SII_avisa_al_jefe_de_ventas()
         {
             // El total no cuadra con neto + exento + IVA: el SII lo acepta con reparos.
-            string token = new BD_EnvioDTE().getToken(PrepararEmisor());
-            Obj_EnvioDTE edte = Subir(Factura(9, 14901), token, new XmlDocument());
-            DataRow guardado = Resultado(edte);
+            string token = new BD_EnvioDTE().getToken(BaseDatos.PrepararEmisor(nombre, codEmpresa, 33));
+            Obj_EnvioDTE edte = Subir(BaseDatos.SobreFactura(codEmpresa, 9, 3000, 14901), token, new XmlDocument());
+            DataRow guardado = BaseDatos.Resultado(edte.CodEnvioDTE);
             Assert.Equal(0m, guardado["Factor Aceptación"]);
             Assert.Contains("Reparo", guardado["Resultado"].ToString());
             Assert.Contains("<REPARO>1</REPARO>", guardado["Resultado XML"].ToString());
-            Assert.Contains(Correos(Obj_Parametros.CorreoJefeVentas), m => m.Asunto.Contains("Envio DTE " + edte.CodEnvioDTE + " tiene rechazo o reparo"));
+            Assert.Contains(BaseDatos.Correos(Obj_Parametros.CorreoJefeVentas), m => m.Asunto.Contains("Envio DTE " + edte.CodEnvioDTE + " tiene rechazo o reparo"));
         }
 
         [Fact]
         public void Cliente_recibe_el_sobre_y_los_PDF_del_envio()
         {
-            PrepararEmisor();
-            EnvioDTE envio = Factura(11);
-            Obj_EnvioDTE edte = new Obj_EnvioDTE();
-            edte.EnvioDTEXML = envio.EnvioDTEFirmado.OuterXml;
-            edte.RutEmisor = envio.Caratula.RutEmisor;
-            edte.RutEnvia = envio.Caratula.RutEnvia;
-            edte.RutReceptor = envio.Caratula.RutReceptor;
-            edte.Vigente = true;
-            edte.CodEnvioDTE = new BD_EnvioDTE().setEnvioDTE(edte, "Guardar");
-            edte.EmailCliente = "intercambio." + codEmpresa + "@cliente.example";
+            BaseDatos.PrepararEmisor(nombre, codEmpresa, 33);
+            Obj_EnvioDTE edte = BaseDatos.GuardarEnvio(BaseDatos.SobreFactura(codEmpresa, 11, 3000, 14900), "Comercial " + nombre + " Ltda.",
+                "intercambio." + codEmpresa + "@cliente.example");
             Obj_Archivo pdf = new Obj_Archivo(carpeta, "DTE_F11T33", "pdf");
             pdf.DatosArchivo = new byte[] { 37, 80, 68, 70, 1, 2, 3 };
             edte.ArchivosPDF = new List<Obj_Archivo> { pdf };
 
             new BD_EnvioDTE().notificarCliente(edte, false).Wait();
 
-            EmailMensaje m = Correos(edte.EmailCliente.ToString()).Single(c => c.Asunto.Contains("(Cod " + edte.CodEnvioDTE + ")"));
+            EmailMensaje m = BaseDatos.Correos(edte.EmailCliente.ToString()).Single(c => c.Asunto.Contains("(Cod " + edte.CodEnvioDTE + ")"));
             Assert.Equal(new[] { "Envio_DTE_" + edte.CodEnvioDTE + ".xml", "DTE_F11T33.pdf" }, m.Adjuntos.Select(a => a.NombreArchivo));
             Assert.Contains("<Folio>11</Folio>", Encoding.GetEncoding(28591).GetString(m.Adjuntos[0].Adjunto));
             Assert.Equal(pdf.DatosArchivo, m.Adjuntos[1].Adjunto);

@@ -1,17 +1,10 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Reflection;
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
-using Util;
 using Ventas;
 using Xunit;
 
@@ -24,41 +17,25 @@ namespace Ventas.Tests
     /// </summary>
     public class FacturaTests : IDisposable
     {
-        private const string Clave = "Clave123";
         private readonly CultureInfo cultura = Thread.CurrentThread.CurrentCulture;
         private readonly int numero = 50000000 + new Random().Next(40000000);
-        private readonly string carpeta = Path.Combine(Path.GetTempPath(), "facturas_" + Guid.NewGuid().ToString("N"));
         private readonly G_Principal principal;
         private readonly string empresa, codEmpresa, codCliente;
 
         public FacturaTests()
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
-            Directory.CreateDirectory(carpeta);
-            Dialogos.Cerrar();
-            BaseDatos.CrearUsuario("prueba_facturas", "Clave.123", 1, 2, 3);
-            BaseDatos.Conectar("prueba_facturas", "Clave.123");
+            BaseDatos.Entrar("prueba_facturas", 1, 2, 3);
             principal = new G_Principal();
             empresa = "Emisor " + numero;
-            codEmpresa = BaseDatos.Ejecutar("INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
-                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
-                "nombre_sucursal_sii, codigo_actividad_economica, sitio_web) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) + "', 'Comercial " +
-                empresa + " Ltda.', '" + empresa + "', 'Venta de alimentos', 'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', 'Casa Matriz', " +
-                "'463020', 'www.empresa.example');" +
-                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
-                "SELECT cod_empresa FROM empresa WHERE rut=" + numero + ";");
-            int rut = numero + 1;
-            codCliente = BaseDatos.Ejecutar("INSERT INTO cliente (rut, dv, razon_social, giro, nombre_fantasia, direccion_facturacion, " +
-                "comuna_facturacion, ciudad_facturacion, telefono, email) VALUES (" + rut + ", '" + BaseDatos.Dv(rut) + "', 'Cliente " + rut +
-                " SpA', 'Restaurante', 'Cliente " + rut + "', 'Av. Grecia 100', 'Macul', 'Santiago', '22223333', 'compras@cliente.example');" +
-                "SELECT cod_cliente FROM cliente WHERE rut=" + rut + ";");
+            codEmpresa = BaseDatos.Empresa(numero, empresa);
+            codCliente = BaseDatos.Cliente(numero + 1, "Cliente " + (numero + 1) + " SpA", "Cliente " + (numero + 1));
         }
 
         public void Dispose()
         {
             principal.Dispose();
             new BD_Util().Desconectar();
-            Directory.Delete(carpeta, true);
             Thread.CurrentThread.CurrentCulture = cultura;
         }
 
@@ -77,20 +54,6 @@ namespace Ventas.Tests
             BaseDatos.Ejecutar("INSERT INTO devolucion (cod_guia, cod_guia_devuelta) VALUES (" + codGuia + ", " + codGuiaDevuelta + ");");
         }
 
-        private static T Campo<T>(Form f, string nombre)
-        {
-            return (T)f.GetType().GetField(nombre, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-        }
-
-        /// <summary>Clic en un botón, mostrando antes la pestaña que lo tiene.</summary>
-        private static void Clic(Form f, string boton)
-        {
-            Button b = Dialogos.Control<Button>(f, boton);
-            if (b.Parent is TabPage)
-                ((TabControl)b.Parent.Parent).SelectedTab = (TabPage)b.Parent;
-            b.PerformClick();
-        }
-
         /// <summary>Nueva factura del tipo dado para el cliente de la prueba, como la llena el usuario.</summary>
         private G_FacturaManual NuevaFactura(string tipoDocumento)
         {
@@ -98,25 +61,18 @@ namespace Ventas.Tests
             g.Show();
             Dialogos.Control<ListBox>(g, "listBox_emisores").SelectedItem = empresa;
             Dialogos.Control<TextBox>(g, "textBox_buscarCliente").Text = "Cliente " + (numero + 1);
-            Clic(g, "button_buscarCliente");
+            Ventanas.Clic(g, "button_buscarCliente");
             Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento").SelectedItem = tipoDocumento;
-            g.GetType().GetMethod("comboBox_tipoDocumento_SelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(g, new object[] { g, EventArgs.Empty });
+            Ventanas.Invocar(g, "comboBox_tipoDocumento_SelectionChangeCommitted", g, EventArgs.Empty);
             return g;
         }
 
         /// <summary>Busca las guías sin facturar del cliente y agrega la del número dado.</summary>
         private static void AgregarGuia(G_FacturaManual g, int numeroGuia)
         {
-            Clic(g, "button_buscarGuias");
-            DataGridView guias = Dialogos.Control<DataGridView>(g, "dataGridView_guiasDespacho");
-            guias.CurrentCell = guias.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["Número Guía"].Value.ToString() == numeroGuia.ToString()).Cells["Número Guía"];
-            Clic(g, "button_agregaGuia");
-        }
-
-        private static void Opcion(G_FacturaManual g, string texto)
-        {
-            Campo<ContextMenuStrip>(g, "contextMenuStrip1").Items.Cast<ToolStripItem>().Single(i => i.Text == texto).PerformClick();
+            Ventanas.Clic(g, "button_buscarGuias");
+            Ventanas.ElegirFila(Dialogos.Control<DataGridView>(g, "dataGridView_guiasDespacho"), r => r.Cells["Número Guía"].Value.ToString() == numeroGuia.ToString());
+            Ventanas.Clic(g, "button_agregaGuia");
         }
 
         private DataRow Factura(string filtroAdicional = "")
@@ -138,43 +94,6 @@ namespace Ventas.Tests
                 .Select(r => r["Descripción"] + " | " + r["Cantidad"] + " | " + r["Precio Neto"] + " | " + r["SubTotal"]).ToArray();
         }
 
-        /// <summary>Certificado de la empresa y un CAF (folios 1 a 50) por cada tipo, como los guardan las ventanas de configuración.</summary>
-        private void PrepararEmisor(int[] tipos, [CallerFilePath] string fuente = "")
-        {
-            string pfx = Path.Combine(carpeta, "firma.pfx");
-            string script = Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh");
-            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\" \"" + pfx + "\" " + Clave) { UseShellExecute = false, RedirectStandardOutput = true }))
-            {
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-            }
-            byte[] datos = File.ReadAllBytes(pfx);
-            X509Certificate2 x509 = new X509Certificate2(datos, Clave);
-            Obj_Certificado ce = new Obj_Certificado();
-            ce.CodCertificado = null;
-            ce.NombreDescriptivo = empresa;
-            ce.NumeroSerie = x509.SerialNumber;
-            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
-            ce.RutPara = "11111111-1";
-            ce.ValidoDesde = x509.NotBefore;
-            ce.ValidoHasta = x509.NotAfter;
-            ce.CertificadoByte = datos;
-            ce.Contrasena = new S_Cifrado().Encriptar(Clave);
-            ce.Vigente = true;
-            new BD_Certificado().setCertificado(ce);
-            BaseDatos.Ejecutar("UPDATE empresa SET cod_certificado=(SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber +
-                "') WHERE cod_empresa=" + codEmpresa + ";");
-            Obj_Empresa em = new Obj_Empresa();
-            em.CodEmpresa = codEmpresa;
-            foreach (int tipo in tipos)
-            {
-                XmlDocument caf = new XmlDocument();
-                caf.LoadXml(new WebClient().DownloadString("http://127.0.0.1:8088/caf?rut=" + numero + "-" + BaseDatos.Dv(numero) + "&tipo=" + tipo + "&desde=1&hasta=50"));
-                new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = tipo, FolioDesde = 1, FolioHasta = 50,
-                    Fecha = DateTime.Today, XML = caf.DocumentElement.OuterXml, Vigente = true }, em);
-            }
-        }
-
         [Fact]
         public void Factura_de_dos_guias_descuenta_la_devolucion_y_deja_las_guias_facturadas()
         {
@@ -185,7 +104,7 @@ namespace Ventas.Tests
             AgregarGuia(g, 101);
             Assert.Equal(3, Dialogos.Control<DataGridView>(g, "dataGridView_docRef").Rows.Count);
             Dialogos.Responder("DialogForm", f => f.Close());
-            Opcion(g, "Guardar, NO Enviar y NO Imprimir");
+            Ventanas.Opcion(g, "Guardar, NO Enviar y NO Imprimir");
 
             DataRow factura = Factura();
             Assert.Equal(new object[] { 30, 13000L, 2470L, 15470L, false, "Av. Grecia 100" },
@@ -205,24 +124,21 @@ namespace Ventas.Tests
         [Fact]
         public void Factura_electronica_33_sube_al_SII_con_su_folio_y_totales()
         {
-            PrepararEmisor(new[] { 33 });
+            BaseDatos.PrepararEmisor(empresa, codEmpresa, 33);
             Guia(200, 20000, 1);
             G_FacturaManual g = NuevaFactura("Factura electrónica");
             AgregarGuia(g, 200);
-            Opcion(g, "Guardar, Enviar y NO Imprimir");
+            Ventanas.Opcion(g, "Guardar, Enviar y NO Imprimir");
 
             DataRow factura = Factura();
             Assert.Equal(new object[] { 33, "1", 20000L, 3800L, 23800L, true }, new[] { Convert.ToInt32(factura["Tipo Documento"]),
                 factura["Número Factura"].ToString(), factura["Neto"], factura["Iva"], factura["Total"], factura["Electrónica"] });
             Assert.NotEqual(DBNull.Value, factura["Fecha Impresión"]);
-            DataRow envio = new BD_EnvioDTE().getEnvioDTE(factura["Código EnvioDTE"].ToString(), "Código EnvioDTE", true, "", "", true, null).Rows[0];
+            DataRow envio = BaseDatos.Envio(factura["Código EnvioDTE"]);
             Assert.Equal("0", envio["Status"].ToString());
             // El sobre que recibió el SII (stand-in) lleva el folio, los totales y la guía como referencia.
-            string run = Environment.GetEnvironmentVariable("VENTAS_RUN") ?? "/tmp/ventas-run";
-            XmlDocument recibido = new XmlDocument();
-            recibido.Load(Path.Combine(run, "sii", "recibidos", envio["Track ID"] + "_envio.xml"));
-            XmlNamespaceManager ns = new XmlNamespaceManager(recibido.NameTable);
-            ns.AddNamespace("s", "http://www.sii.cl/SiiDte");
+            XmlDocument recibido = BaseDatos.Recibido(envio);
+            XmlNamespaceManager ns = BaseDatos.EspacioSii(recibido);
             Func<string, string> v = ruta => recibido.SelectSingleNode("//s:" + ruta, ns).InnerText;
             Assert.Equal(new[] { "33", "1", "20000", "3800", "23800", "52", "200" }, new[] { v("IdDoc/s:TipoDTE"), v("IdDoc/s:Folio"),
                 v("Totales/s:MntNeto"), v("Totales/s:IVA"), v("Totales/s:MntTotal"), v("Referencia/s:TpoDocRef"), v("Referencia/s:FolioRef") });
@@ -231,15 +147,14 @@ namespace Ventas.Tests
         [Fact]
         public void Factura_exenta_34_marca_sus_lineas_exentas_y_no_lleva_IVA()
         {
-            PrepararEmisor(new[] { 34 });
+            BaseDatos.PrepararEmisor(empresa, codEmpresa, 34);
             Guia(300, 7000, 1);
             G_FacturaManual g = NuevaFactura("Factura");
             AgregarGuia(g, 300);
             // Al elegir el tipo exento, las líneas quedan exentas.
             Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento").SelectedItem = "Factura exenta electrónica";
-            g.GetType().GetMethod("comboBox_tipoDocumento_SelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(g, new object[] { g, EventArgs.Empty });
-            Opcion(g, "Guardar, NO Enviar y NO Imprimir");
+            Ventanas.Invocar(g, "comboBox_tipoDocumento_SelectionChangeCommitted", g, EventArgs.Empty);
+            Ventanas.Opcion(g, "Guardar, NO Enviar y NO Imprimir");
 
             DataRow factura = Factura();
             Assert.Equal(new object[] { 34, true, 0L, 0L, 7000L, 7000L }, new[] { Convert.ToInt32(factura["Tipo Documento"]), factura["Exenta"],
@@ -258,7 +173,7 @@ namespace Ventas.Tests
             G_FacturaManual g = NuevaFactura("Factura exenta");
             AgregarGuia(g, 310);
             Assert.Contains("Error: Una factura exenta no puede tener líneas afectas, márquelas como exentas.", Dialogos.Mensajes);
-            Opcion(g, "Guardar, NO Enviar y NO Imprimir");
+            Ventanas.Opcion(g, "Guardar, NO Enviar y NO Imprimir");
             Assert.Null(Factura());
         }
 
@@ -269,7 +184,7 @@ namespace Ventas.Tests
             G_FacturaManual g = NuevaFactura("Factura electrónica");
             AgregarGuia(g, 400);
             Dialogos.Responder("DialogForm", f => f.Close());
-            Clic(g, "button_proForma");
+            Ventanas.Clic(g, "button_proForma");
 
             DataRow factura = Factura();
             Assert.Equal(new object[] { 33, DBNull.Value, DBNull.Value, 3570L }, new[] { Convert.ToInt32(factura["Tipo Documento"]),
@@ -289,7 +204,7 @@ namespace Ventas.Tests
         public void Factura_sin_lineas_es_rechazada_con_su_mensaje()
         {
             G_FacturaManual g = NuevaFactura("Factura");
-            Clic(g, "button_proForma");
+            Ventanas.Clic(g, "button_proForma");
             Assert.Contains("Error: Debe agregar al menos 1 ítem.", Dialogos.Mensajes);
             Assert.Null(Factura());
         }
@@ -305,7 +220,7 @@ namespace Ventas.Tests
                 g.Show();
                 Dialogos.Control<ComboBox>(g, "comboBox_empresa").Text = empresa;
                 Dialogos.Control<DateTimePicker>(g, "dateTimePicker_periodo").Value = new DateTime(2026, 10, 1);
-                Clic(g, "button_generar");
+                Ventanas.Clic(g, "button_generar");
                 Assert.Single(Dialogos.Control<DataGridView>(g, "dataGridView_facturas").Rows);
             }
             DataRow factura = Factura();
@@ -319,11 +234,11 @@ namespace Ventas.Tests
             {
                 a.Show();
                 Dialogos.Control<TextBox>(a, "textBox_buscar").Text = factura["Razón Social Cliente"].ToString();
-                Clic(a, "button_buscar");
+                Ventanas.Clic(a, "button_buscar");
                 DataGridView resultados = Dialogos.Control<DataGridView>(a, "dataGridView_resultados");
                 resultados.CurrentCell = resultados.Rows[0].Cells["Código Factura"];
                 Dialogos.Responder("DialogForm", f => f.Close());
-                Clic(a, "button_seleccionar");
+                Ventanas.Clic(a, "button_seleccionar");
                 Assert.Empty(resultados.Rows);
             }
             Assert.NotEqual(DBNull.Value, Factura()["Fecha Impresión"]);
@@ -336,7 +251,7 @@ namespace Ventas.Tests
             G_FacturaManual g = NuevaFactura("Factura");
             AgregarGuia(g, 600);
             Dialogos.Responder("DialogForm", f => f.Close());
-            Opcion(g, "Guardar, NO Enviar y NO Imprimir");
+            Ventanas.Opcion(g, "Guardar, NO Enviar y NO Imprimir");
             Obj_Factura f1 = Codigo(Factura());
             f1.Electronica = false;
 

@@ -1,17 +1,10 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Reflection;
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
-using Util;
 using Ventas;
 using Xunit;
 
@@ -31,9 +24,7 @@ namespace Ventas.Tests
         public GuiaTests()
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
-            Dialogos.Cerrar();
-            BaseDatos.CrearUsuario("prueba_guias", "Clave.123", 1, 2, 3);
-            BaseDatos.Conectar("prueba_guias", "Clave.123");
+            BaseDatos.Entrar("prueba_guias", 1, 2, 3);
         }
 
         public void Dispose()
@@ -45,29 +36,17 @@ namespace Ventas.Tests
             Thread.CurrentThread.CurrentCulture = cultura;
         }
 
-        private static void Invocar(Form f, string metodo, params object[] argumentos)
-        {
-            f.GetType().GetMethod(metodo, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, argumentos);
-        }
-
-        private static void Elegir(DataGridView grilla, Func<DataGridViewRow, bool> fila)
-        {
-            DataGridViewRow r = grilla.Rows.Cast<DataGridViewRow>().First(fila);
-            grilla.CurrentCell = r.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
-            r.Selected = true;
-        }
-
         /// <summary>Llena G_GuiaDespacho como un usuario: empresa, tipo, cliente y punto de consumo, y productos con cantidad y precio.</summary>
         private G_GuiaDespacho Llenar(string codEmpresa, string tipoDocumento, params object[] productos)
         {
             G_GuiaDespacho g = new G_GuiaDespacho(Listados.Opciones.Insertar, principal);
             g.Show();
-            Elegir(Dialogos.Control<DataGridView>(g, "dataGridView_empresa"), r => r.Cells["Código Empresa"].Value.ToString() == codEmpresa);
+            Ventanas.ElegirFila(Dialogos.Control<DataGridView>(g, "dataGridView_empresa"), r => r.Cells["Código Empresa"].Value.ToString() == codEmpresa);
             Dialogos.Control<ComboBox>(g, "comboBox_tipoDocumento").Text = tipoDocumento;
             Dialogos.Control<TextBox>(g, "textBox_numeroGuia").Text = numero.ToString();
             Dialogos.Control<TextBox>(g, "textBox_buscarCliente").Text = "77777777";
-            Invocar(g, "textBox_buscarCliente_KeyDown", null, new KeyEventArgs(Keys.Enter));
-            Elegir(Dialogos.Control<DataGridView>(g, "dataGridView_cliente"), r => true);
+            Ventanas.Invocar(g, "textBox_buscarCliente_KeyDown", null, new KeyEventArgs(Keys.Enter));
+            Ventanas.ElegirFila(Dialogos.Control<DataGridView>(g, "dataGridView_cliente"), r => true);
             Dialogos.Control<ComboBox>(g, "comboBox_puntoConsumo").SelectedIndex = 0;
             Dialogos.Control<ComboBox>(g, "comboBox_chofer").Text = "Juan Pérez";
             Dialogos.Control<TextBox>(g, "textBox_rutChofer").Text = "11111111-1";
@@ -77,20 +56,14 @@ namespace Ventas.Tests
             for (int i = 0; i < productos.Length; i += 3)
             {
                 Dialogos.Control<TextBox>(g, "textBox_buscarProducto").Text = productos[i].ToString();
-                Invocar(g, "textBox_buscarProducto_KeyDown", null, new KeyEventArgs(Keys.Enter));
+                Ventanas.Invocar(g, "textBox_buscarProducto_KeyDown", null, new KeyEventArgs(Keys.Enter));
                 DataGridView lista = Dialogos.Control<DataGridView>(g, "dataGridView_productos");
                 int fila = lista.Rows.Cast<DataGridViewRow>().First(r => r.Cells["Código Producto"].Value.ToString() == productos[i].ToString()).Index;
-                Invocar(g, "dataGridView_productos_CellDoubleClick", null, new DataGridViewCellEventArgs(0, fila));
+                Ventanas.Invocar(g, "dataGridView_productos_CellDoubleClick", null, new DataGridViewCellEventArgs(0, fila));
                 detalle.Rows[detalle.Rows.Count - 1].Cells["DGVCantidad"].Value = productos[i + 1];
                 detalle.Rows[detalle.Rows.Count - 1].Cells["DGVPrecioUnitario"].Value = productos[i + 2];
             }
             return g;
-        }
-
-        private static ToolStripItem Opcion(G_GuiaDespacho g, string texto)
-        {
-            return ((ContextMenuStrip)g.GetType().GetField("contextMenuStrip1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(g))
-                .Items.Cast<ToolStripItem>().Single(i => i.Text == texto);
         }
 
         private static DataRow Guia(string codGuia)
@@ -109,7 +82,7 @@ namespace Ventas.Tests
         {
             G_GuiaDespacho g = Llenar("1", "Guía de Despacho", 1001, 2m, 5990m, 1002, 3m, 4250m);
             Dialogos.Responder("P_PrintHelper", f => f.Close());
-            Opcion(g, "Guardar, NO Enviar y NO Imprimir").PerformClick();
+            Ventanas.Opcion(g, "Guardar, NO Enviar y NO Imprimir");
 
             string cod = BaseDatos.Ejecutar("SELECT cod_guia FROM guia_despacho WHERE cod_empresa=1 AND tipo_dt=50 AND numero_guia=" + numero + ";");
             Assert.Contains("Información: Guía de despacho código " + cod + " guardada con éxito.\nHaga click en aceptar para comenzar la impresión.", Dialogos.Mensajes);
@@ -130,7 +103,7 @@ namespace Ventas.Tests
                 detalle.Rows.RemoveAt(1);
                 detalle.Rows[0].Cells["DGVCantidad"].Value = 1m;
                 Dialogos.Responder("P_PrintHelper", f => f.Close());
-                Opcion(e, "Guardar, NO Enviar y NO Imprimir").PerformClick();
+                Ventanas.Opcion(e, "Guardar, NO Enviar y NO Imprimir");
             }
             Assert.Equal(new object[] { 5990L, 7128L }, new[] { Guia(cod)["Neto"], Guia(cod)["Total"] });
             Assert.Single(new BD_GuiaDespacho().getDetalleGuia(cod, "Código Guía", "").Rows);
@@ -140,7 +113,7 @@ namespace Ventas.Tests
         public void Guia_sin_productos_es_rechazada_con_su_mensaje()
         {
             G_GuiaDespacho g = Llenar("1", "Guía de Despacho");
-            Opcion(g, "Guardar, NO Enviar y NO Imprimir").PerformClick();
+            Ventanas.Opcion(g, "Guardar, NO Enviar y NO Imprimir");
 
             Assert.Equal(new[] { "Peligro: La guía de despacho debe tener al menos un producto." }, Dialogos.Mensajes);
             Assert.Equal("", BaseDatos.Ejecutar("SELECT cod_guia FROM guia_despacho WHERE cod_empresa=1 AND tipo_dt=50 AND numero_guia=" + numero + ";"));
@@ -216,12 +189,12 @@ namespace Ventas.Tests
             {
                 f.Show();
                 DataGridView guias = Dialogos.Control<DataGridView>(f, "dataGridView_guias");
-                Elegir(guias, r => r.Cells["Código Guía"].Value.ToString() == devolucion);
-                Dialogos.Control<Button>(f, "button_guiaDevolucion").PerformClick();
-                Elegir(guias, r => r.Cells["Código Guía"].Value.ToString() == devuelta);
-                Dialogos.Control<Button>(f, "button_agregar").PerformClick();
+                Ventanas.ElegirFila(guias, r => r.Cells["Código Guía"].Value.ToString() == devolucion);
+                Ventanas.Clic(f, "button_guiaDevolucion");
+                Ventanas.ElegirFila(guias, r => r.Cells["Código Guía"].Value.ToString() == devuelta);
+                Ventanas.Clic(f, "button_agregar");
                 Dialogos.Control<DataGridView>(f, "dataGridView_devolucion").Rows[0].Cells["DGVMotivo"].Value = "Cliente cerrado";
-                Dialogos.Control<Button>(f, "button_guardar").PerformClick();
+                Ventanas.Clic(f, "button_guardar");
             }
             Assert.Equal(new[] { "Información: Devolución de la guía código " + devolucion + " guardada con éxito." }, Dialogos.Mensajes);
             DataRow r0 = new BD_GuiaDespacho().getDevoluciones(devolucion, "Código Guía", "").Rows.Cast<DataRow>().Single();
@@ -233,48 +206,11 @@ namespace Ventas.Tests
                 Assert.Equal(devuelta, Dialogos.Control<DataGridView>(f, "dataGridView_devolucion").Rows[0].Cells["DGVCodGuia"].Value);
         }
 
-        /// <summary>Empresa propia con certificado y CAF de guías electrónicas (52, folios 1 a 10), como en DteTests.</summary>
-        private string EmisorElectronico([CallerFilePath] string fuente = "")
+        /// <summary>Empresa propia con certificado y CAF de guías electrónicas (52, folios 1 a 50).</summary>
+        private string EmisorElectronico()
         {
-            int rut = 50000000 + numero;
-            string carpeta = Path.Combine(Path.GetTempPath(), "guia_" + numero);
-            Directory.CreateDirectory(carpeta);
-            string pfx = Path.Combine(carpeta, "firma.pfx");
-            string script = Path.Combine(Path.GetDirectoryName(fuente), "../../stubs/Sii/certificado.sh");
-            using (Process p = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\" \"" + pfx + "\" Clave123") { UseShellExecute = false, RedirectStandardOutput = true }))
-            {
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-            }
-            byte[] datos = File.ReadAllBytes(pfx);
-            X509Certificate2 x509 = new X509Certificate2(datos, "Clave123");
-            Obj_Certificado ce = new Obj_Certificado();
-            ce.CodCertificado = null;
-            ce.NombreDescriptivo = "Guías " + numero;
-            ce.NumeroSerie = x509.SerialNumber;
-            ce.EmitidoPara = ce.EmitidoPor = "USUARIO DE PRUEBA";
-            ce.RutPara = "11111111-1";
-            ce.ValidoDesde = x509.NotBefore;
-            ce.ValidoHasta = x509.NotAfter;
-            ce.CertificadoByte = datos;
-            ce.Contrasena = new S_Cifrado().Encriptar("Clave123");
-            ce.Vigente = true;
-            new BD_Certificado().setCertificado(ce);
-            string cod = BaseDatos.Ejecutar("INSERT INTO empresa (cod_certificado, rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
-                "comuna_facturacion, facturacion_electronica, fecha_resolucion_sii, numero_resolucion_sii, codigo_sucursal_sii, " +
-                "codigo_actividad_economica, sitio_web) VALUES ((SELECT cod_certificado FROM certificado WHERE numero_serie='" + x509.SerialNumber + "'), " +
-                rut + ", '" + BaseDatos.Dv(rut) + "', 'Distribuidora " + numero + " Ltda.', 'Distribuidora " + numero + "', 'Distribución de alimentos', " +
-                "'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', '463020', 'www.empresa.example');" +
-                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
-                "INSERT INTO documento_autorizado (cod_empresa, cod_tipo) SELECT cod_empresa, 52 FROM empresa WHERE rut=" + rut + ";" +
-                "SELECT cod_empresa FROM empresa WHERE rut=" + rut + ";");
-            XmlDocument caf = new XmlDocument();
-            caf.LoadXml(new WebClient().DownloadString("http://127.0.0.1:8088/caf?rut=" + rut + "-" + BaseDatos.Dv(rut) + "&tipo=52&desde=1&hasta=10"));
-            Obj_Empresa em = new Obj_Empresa();
-            em.CodEmpresa = cod;
-            new BD_Autorizacion().setAutorizacion(new Obj_Autorizacion { CodAutorizacion = DBNull.Value, TipoDT = 52, FolioDesde = 1, FolioHasta = 10,
-                Fecha = DateTime.Today, XML = caf.DocumentElement.OuterXml, Vigente = true }, em);
-            Directory.Delete(carpeta, true);
+            string cod = BaseDatos.Empresa(50000000 + numero, "Distribuidora " + numero, 52);
+            BaseDatos.PrepararEmisor("Guías " + numero, cod, 52);
             return cod;
         }
 
@@ -283,17 +219,16 @@ namespace Ventas.Tests
         {
             string codEmpresa = EmisorElectronico();
             G_GuiaDespacho g = Llenar(codEmpresa, "Guía de Despacho Electrónica", 1001, 10m, 390m);
-            Opcion(g, "Guardar, Enviar y NO Imprimir").PerformClick();
+            Ventanas.Opcion(g, "Guardar, Enviar y NO Imprimir");
 
             DataRow guia = Guia(CodGuia(codEmpresa, "52"));
             Assert.Equal(new object[] { 1L, 3900L, 741L, 4641L, true }, new[] { Convert.ToInt64(guia["Número Guía"]), guia["Neto"], guia["Iva"], guia["Total"], guia["Eléctronica"] });
-            DataRow envio = new BD_EnvioDTE().getEnvioDTE(guia["Código EnvioDTE"].ToString(), "Código EnvioDTE", true, "", "", true, null).Rows[0];
+            DataRow envio = BaseDatos.Envio(guia["Código EnvioDTE"]);
             Assert.Equal("0", envio["Status"].ToString());
             Assert.Matches("^[0-9]+$", envio["Track ID"].ToString());
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(envio["EnvioDTE"].ToString());
-            XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
-            ns.AddNamespace("s", "http://www.sii.cl/SiiDte");
+            XmlNamespaceManager ns = BaseDatos.EspacioSii(doc);
             Assert.Equal(new[] { "52", "1", "3900", "741", "4641" }, new[] { "TipoDTE", "Folio", "MntNeto", "IVA", "MntTotal" }
                 .Select(n => doc.SelectSingleNode("//s:Documento//s:" + n, ns).InnerText));
         }
