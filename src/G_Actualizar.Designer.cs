@@ -55,7 +55,7 @@ namespace Ventas
             this.dataGridView_resultados.TabIndex = 2;
             this.dataGridView_resultados.Name = "dataGridView_resultados";
             this.dataGridView_resultados.CellDoubleClick += new DataGridViewCellEventHandler(this.dataGridView_resultados_CellDoubleClick);
-            this.dataGridView_resultados.ColumnAdded += new DataGridViewColumnEventHandler(this.dataGridView_resultados_ColumnAdded);
+            this.dataGridView_resultados.ColumnAdded += new DataGridViewColumnEventHandler(Util.Utilidades.OcultarDocumentosFirmados);
             this.button_seleccionar.Location = new Point(602, 413);
             this.button_seleccionar.Size = new Size(90, 25);
             this.button_seleccionar.TabIndex = 3;

@@ -150,15 +150,6 @@ namespace Ventas
             }
         }
 
-        /// <summary>
-        /// Los documentos firmados (XML) no caben en la grilla.
-        /// </summary>
-        private void dataGridView_resultados_ColumnAdded(object sender, DataGridViewColumnEventArgs e)
-        {
-            if (e.Column.Name == "DTE" || e.Column.Name == "TED" || e.Column.Name == "XML Cesion")
-                e.Column.Visible = false;
-        }
-
         private void button_buscar_Click(object sender, EventArgs e)
         {
             buscar();

@@ -84,6 +84,7 @@ namespace Ventas
             this.dataGridView_resultados.Size = new Size(830, 400);
             this.dataGridView_resultados.TabIndex = 6;
             this.dataGridView_resultados.Name = "dataGridView_resultados";
+            this.dataGridView_resultados.ColumnAdded += new DataGridViewColumnEventHandler(Util.Utilidades.OcultarDocumentosFirmados);
             this.label_cantidad.AutoSize = true;
             this.label_cantidad.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left));
             this.label_cantidad.Location = new Point(12, 485);

@@ -18,6 +18,16 @@ namespace Util
         }
 
         /// <summary>
+        /// Para el evento ColumnAdded de una grilla de búsqueda: los documentos firmados (XML del DTE, su timbre y
+        /// el AEC) no caben en la grilla y se ocultan.
+        /// </summary>
+        public static void OcultarDocumentosFirmados(object sender, DataGridViewColumnEventArgs e)
+        {
+            if (e.Column.Name == "DTE" || e.Column.Name == "TED" || e.Column.Name == "XML Cesion")
+                e.Column.Visible = false;
+        }
+
+        /// <summary>
         /// RUT en la forma del SII, sin puntos y con guion: "12.345.678-k" → "12345678-K".
         /// </summary>
         public static string FormatearRut(string rut)
