@@ -125,6 +125,16 @@ VALUES (1, 1, 'Avenida Principal 1234', 'Santiago', 'Ventas', 'ventas@empresa.ex
 
 INSERT IGNORE INTO documento_autorizado (cod_empresa, cod_tipo) VALUES (1, 33), (1, 34), (1, 52), (1, 56), (1, 61);
 
+-- Empresas emisoras para las que cada usuario puede emitir documentos.
+CREATE TABLE IF NOT EXISTS usuario_autorizado (
+  nombre_usuario varchar(30) NOT NULL,
+  cod_empresa smallint NOT NULL,
+  PRIMARY KEY (nombre_usuario, cod_empresa),
+  CONSTRAINT fk_autorizado_usuario FOREIGN KEY (nombre_usuario) REFERENCES usuario (nombre_usuario) ON DELETE CASCADE,
+  CONSTRAINT fk_autorizado_empresa FOREIGN KEY (cod_empresa) REFERENCES empresa (cod_empresa)
+);
+
+-- Las empresas para las que el login que consulta puede emitir (como registrar, lee el login de USER()).
 CREATE OR REPLACE VIEW getEmpresas AS
 SELECT e.cod_empresa AS [Código Empresa], e.cod_certificado AS [Código Certificado], e.razon_social AS [Razón Social],
        CONCAT(e.rut, '-', e.dv) AS [Rut Empresa], e.nombre_fantasia AS [Nombre Fantasía], e.giro AS [Giro],
@@ -133,7 +143,8 @@ SELECT e.cod_empresa AS [Código Empresa], e.cod_certificado AS [Código Certifi
        e.numero_resolucion_sii AS [Número Resolución SII], e.codigo_sucursal_sii AS [Código Sucursal SII],
        e.nombre_sucursal_sii AS [Nombre Sucursal SII], e.codigo_actividad_economica AS [Código Actividad Económica],
        e.sitio_web AS [Sitio Web], e.contacto AS [Contacto], e.telefono AS [Teléfono], e.vigente AS [Vigente]
-FROM empresa e;
+FROM empresa e
+WHERE e.cod_empresa IN (SELECT a.cod_empresa FROM usuario_autorizado a WHERE a.nombre_usuario = SUBSTRING_INDEX(USER(), '@', 1));
 
 -- Una fila por dirección de cada empresa; es la tabla "empresa" que reciben GH_Factura, GH_Guia y GH_Nota.
 CREATE OR REPLACE VIEW getEmpresasDirecciones AS
@@ -367,8 +378,8 @@ SELECT e.cod_enviodte AS [Código EnvioDTE], e.rut_emisor AS [Rut Emisor], e.raz
 FROM envio_dte e;
 
 -- @opcion: Guardar (crea o reemplaza el envío), Recepcion/Respuesta (respuesta del SII a la subida: STATUS,
--- TRACKID y TIMESTAMP se toman del XML si no vienen), Resultado (resultado del SII recibido por correo).
--- Siempre devuelve el código del envío.
+-- TRACKID y TIMESTAMP se toman del XML si no vienen; el resultado de una subida anterior se borra), Resultado
+-- (resultado del SII recibido por correo). Siempre devuelve el código del envío.
 DROP PROCEDURE IF EXISTS setEnvioDTE;
 DELIMITER //
 CREATE PROCEDURE setEnvioDTE(COD_ENVIODTE decimal(18,0), RUT_EMISOR varchar(10), RAZON_SOCIAL_EMISOR varchar(100),
@@ -406,7 +417,8 @@ BEGIN
         e.status = COALESCE(STATUS, NULLIF(ExtractValue(RECEPCION, '//STATUS'), '')),
         e.track_id = COALESCE(TRACK_ID, NULLIF(ExtractValue(RECEPCION, '//TRACKID'), '')),
         e.fecha_envio = COALESCE(FECHA_ENVIO,
-          STR_TO_DATE(NULLIF(ExtractValue(RECEPCION, '//TIMESTAMP'), ''), '%Y-%m-%d %H:%i:%s'), NOW())
+          STR_TO_DATE(NULLIF(ExtractValue(RECEPCION, '//TIMESTAMP'), ''), '%Y-%m-%d %H:%i:%s'), NOW()),
+        e.resultado = NULL, e.resultado_xml = NULL, e.factor_aceptacion = NULL, e.fecha_resultado = NULL
       WHERE e.cod_enviodte = v_cod;
     ELSEIF opcion = 'Resultado' THEN
       UPDATE envio_dte e SET e.resultado = RESULTADO, e.resultado_xml = RESULTADO_XML,

@@ -188,7 +188,7 @@ BEGIN
       INSERT INTO factura (cod_empresa, tipo_dt, fecha) VALUES (v_emp, TIPO_DT, COALESCE(FECHA, NOW()));
       SET v_cod = LAST_INSERT_ID();
     ELSE
-      DELETE FROM detalle_factura WHERE cod_factura = v_cod;
+      DELETE FROM detalle_factura WHERE detalle_factura.cod_factura = v_cod;
     END IF;
     UPDATE factura f SET f.cod_empresa = v_emp, f.tipo_dt = TIPO_DT, f.numero_factura = v_num,
       f.electronica = COALESCE(ELECTRONICA, 0), f.fecha = COALESCE(FECHA, f.fecha), f.cod_cliente = COD_CLIENTE,

@@ -2,15 +2,6 @@
 -- empresas desde la base maestra (DatosComunes). Una segunda empresa y un segundo usuario para probarlas.
 SET sql_mode = 'MSSQL';
 
--- Empresas emisoras para las que cada usuario puede emitir documentos.
-CREATE TABLE IF NOT EXISTS usuario_autorizado (
-  nombre_usuario varchar(30) NOT NULL,
-  cod_empresa smallint NOT NULL,
-  PRIMARY KEY (nombre_usuario, cod_empresa),
-  CONSTRAINT fk_autorizado_usuario FOREIGN KEY (nombre_usuario) REFERENCES usuario (nombre_usuario) ON DELETE CASCADE,
-  CONSTRAINT fk_autorizado_empresa FOREIGN KEY (cod_empresa) REFERENCES empresa (cod_empresa)
-);
-
 CREATE OR REPLACE VIEW getUsuarios AS
 SELECT u.nombre_usuario AS [Nombre Usuario], u.nombre_completo AS [Nombre Completo], u.administrador AS [Administrador],
        u.jefe AS [Jefe], u.telefono AS [Telefono], u.ventas AS [Acceso Ventas], u.facturas AS [Acceso Facturas],
@@ -60,6 +51,10 @@ BEGIN
     fax = VALUES(fax), casilla = VALUES(casilla), coordenadas_gps = VALUES(coordenadas_gps), horario = VALUES(horario),
     referencia = VALUES(referencia), sucursal_sii = VALUES(sucursal_sii), casa_matriz = VALUES(casa_matriz),
     vigente = VALUES(vigente);
+  -- Una empresa que nadie puede usar aún (getEmpresas muestra sólo las autorizadas) queda para quien sincroniza.
+  INSERT INTO usuario_autorizado (nombre_usuario, cod_empresa)
+  SELECT SUBSTRING_INDEX(USER(), '@', 1), e.cod_empresa FROM empresa e
+  WHERE NOT EXISTS (SELECT 1 FROM usuario_autorizado a WHERE a.cod_empresa = e.cod_empresa);
 END //
 DELIMITER ;
 
@@ -85,4 +80,5 @@ SET DEFAULT ROLE rol_ventas FOR 'vendedor'@'%';
 INSERT IGNORE INTO usuario (nombre_usuario, nombre_completo, administrador, jefe, ventas, facturas)
 VALUES ('vendedor', 'Vendedor de prueba', 0, 0, 1, 1);
 INSERT IGNORE INTO acceso (NOMBRE_USUARIO, COD_PERMISO) VALUES ('vendedor', 1), ('vendedor', 2), ('vendedor', 3);
-INSERT IGNORE INTO usuario_autorizado (nombre_usuario, cod_empresa) VALUES ('ventas', 1), ('ventas', 2), ('vendedor', 2);
+INSERT IGNORE INTO usuario_autorizado (nombre_usuario, cod_empresa)
+VALUES ('admin', 1), ('admin', 2), ('ventas', 1), ('ventas', 2), ('vendedor', 2);

@@ -260,7 +260,8 @@ namespace Ventas
                         NumeroLineaDetalle = (nl++).ToString(),
                         PrecioUnitarioItem = precio,
                         MontoItem = Math.Round(decimal.Parse(dr["DGVCantidad"].ToString()) * precio, 0, MidpointRounding.AwayFromZero),
-                        CantidadItem = dr["DGVCantidad"].ToString()
+                        CantidadItem = dr["DGVCantidad"].ToString(),
+                        IndicadorExencion = true.Equals(dr["DGVExento"]) ? Tipos.IndicadorExencion.Exento : Tipos.IndicadorExencion.Afecto
                     });
                 }
                 else if (precio < 0)

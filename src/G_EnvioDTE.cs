@@ -2,6 +2,7 @@ using dte;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
 using Util;
@@ -153,7 +154,8 @@ namespace Ventas
         {
             try
             {
-                await new BD_EnvioDTE().notificarCliente(this.envioCliente(), true);
+                Obj_EnvioDTE edte = this.envioCliente();
+                await Task.Run(() => new BD_EnvioDTE().notificarCliente(edte, true));
             }
             catch (Exception ex)
             {

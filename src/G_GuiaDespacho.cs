@@ -511,6 +511,7 @@ namespace Ventas
             c.CodCliente = r.Cells["Código Cliente"].Value;
             c.Rut = r.Cells["Rut"].Value;
             c.Dv = r.Cells["Dv"].Value;
+            c.RutCompleto = c.Rut + "-" + c.Dv;
             c.RazonSocial = r.Cells["Razón Social"].Value;
             c.Giro = r.Cells["Giro"].Value;
             c.Telefono = r.Cells["Teléfono"].Value;

@@ -59,6 +59,7 @@ namespace Ventas
             documentosToolStripMenuItem.Visible = false;
             configuraciónToolStripMenuItem.Visible = false;
             cambiarEmisorToolStripMenuItem.Visible = false;
+            autorizacionesDeUsuarioToolStripMenuItem.Visible = false;
 
             if (StaticHelper.permisosUsuario != null)
             {

@@ -820,10 +820,6 @@ namespace Ventas
                 return _RutTransportista;
             }
 
-            // The dispatch-type check here is written to handle an unset or DBNull TipoDespacho
-            // without throwing. Either case means the RUT is required. The enum's ToString is its
-            // name, so int.TryParse matches 1 only if that member has no name, meaning the value
-            // is undefined.
             set
             {
                 int maximo = 15;
@@ -837,10 +833,8 @@ namespace Ventas
                     _RutTransportista = DBNull.Value;
                 else
                 {
-                    int intDespacho;
                     if (_TipoDespacho != null && _TipoDespacho != DBNull.Value &&
-                        int.TryParse(_TipoDespacho.ToString(), out intDespacho) &&
-                        intDespacho == 1) //Despacho a cliente domicilio
+                        Convert.ToInt32(_TipoDespacho) == 1) //Despacho a cliente domicilio
                         _RutTransportista = DBNull.Value;
                     else
                     {

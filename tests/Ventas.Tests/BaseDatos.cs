@@ -54,13 +54,14 @@ namespace Ventas.Tests
             return dv == 11 ? '0' : dv == 10 ? 'K' : (char)('0' + dv);
         }
 
-        /// <summary>Crea un login del programa con los permisos dados.</summary>
+        /// <summary>Crea un login del programa con los permisos dados, autorizado para todas las empresas.</summary>
         public static void CrearUsuario(string nombre, string clave, params int[] permisos)
         {
             string sql = "DROP USER IF EXISTS '" + nombre + "'@'%'; DELETE FROM usuario WHERE nombre_usuario='" + nombre + "';" +
                 "CREATE USER '" + nombre + "'@'%' IDENTIFIED BY '" + clave + "'; GRANT rol_ventas TO '" + nombre + "'@'%';" +
                 "SET DEFAULT ROLE rol_ventas FOR '" + nombre + "'@'%';" +
-                "INSERT INTO usuario (nombre_usuario, nombre_completo) VALUES ('" + nombre + "', 'Prueba');";
+                "INSERT INTO usuario (nombre_usuario, nombre_completo) VALUES ('" + nombre + "', 'Prueba');" +
+                "INSERT INTO usuario_autorizado SELECT '" + nombre + "', cod_empresa FROM empresa;";
             foreach (int p in permisos)
                 sql += "INSERT INTO acceso (NOMBRE_USUARIO, COD_PERMISO) VALUES ('" + nombre + "', " + p + ");";
             Ejecutar(sql);
@@ -88,7 +89,7 @@ namespace Ventas.Tests
         public const string Clave = "Clave123";
 
         /// <summary>Empresa con facturación electrónica (RUT numero-Dv, "Comercial nombre Ltda.", casa matriz y contacto),
-        /// autorizada para los tipos dados; devuelve su código.</summary>
+        /// autorizada para los tipos dados y para todos los usuarios; devuelve su código.</summary>
         public static string Empresa(int numero, string nombre, params int[] tipos)
         {
             string sql = "INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia, giro, direccion_facturacion, " +
@@ -97,7 +98,8 @@ namespace Ventas.Tests
                 " Ltda.', '" + nombre + "', 'Venta de alimentos', 'Los Aromos 123', 'Ñuñoa', 1, '2014-08-22', '0', '0', 'Casa Matriz', '463020', 'www.empresa.example', " +
                 "'Ana Pérez', '+56 2 2222 3333');" +
                 "SET @e = LAST_INSERT_ID();" +
-                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (@e, 'Los Aromos 123', 'Ñuñoa', 1, 1);";
+                "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna, sucursal_sii, casa_matriz) VALUES (@e, 'Los Aromos 123', 'Ñuñoa', 1, 1);" +
+                "INSERT INTO usuario_autorizado SELECT nombre_usuario, @e FROM usuario;";
             foreach (int t in tipos)
                 sql += "INSERT INTO documento_autorizado (cod_empresa, cod_tipo) VALUES (@e, " + t + ");";
             return Ejecutar(sql + "SELECT @e;");

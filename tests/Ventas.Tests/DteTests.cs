@@ -8,6 +8,8 @@ using System.Security;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
 using dte;
@@ -193,6 +195,24 @@ namespace Ventas.Tests
         }
 
         [Fact]
+        public void Sobre_reenviado_en_G_EnvioDTE_vuelve_a_leer_el_resultado_del_SII()
+        {
+            string token = new BD_EnvioDTE().getToken(BaseDatos.PrepararEmisor(nombre, codEmpresa, 33));
+            Obj_EnvioDTE edte = Subir(BaseDatos.SobreFactura(codEmpresa, 12, 3000, 14900), token, new XmlDocument());
+            string primero = BaseDatos.Resultado(edte.CodEnvioDTE)["Track ID"].ToString();
+            Dialogos.Cerrar();
+            using (G_EnvioDTE g = new G_EnvioDTE(null))
+            {
+                g.Show();
+                Ventanas.ElegirFila(Dialogos.Control<DataGridView>(g, "dataGridView_envios"), r => r.Cells["Código EnvioDTE"].Value.ToString() == edte.CodEnvioDTE.ToString());
+                Ventanas.Clic(g, "button_reenviar");
+            }
+            DataRow reenviado = BaseDatos.Resultado(edte.CodEnvioDTE);
+            Assert.NotEqual(primero, reenviado["Track ID"].ToString());
+            Assert.Contains("<TRACKID>" + reenviado["Track ID"] + "</TRACKID>", reenviado["Resultado XML"].ToString());
+        }
+
+        [Fact]
         public void Resultado_con_reparo_del_SII_avisa_al_jefe_de_ventas()
         {
             // El total no cuadra con neto + exento + IVA: el SII lo acepta con reparos.
@@ -221,6 +241,31 @@ namespace Ventas.Tests
             Assert.Equal(new[] { "Envio_DTE_" + edte.CodEnvioDTE + ".xml", "DTE_F11T33.pdf" }, m.Adjuntos.Select(a => a.NombreArchivo));
             Assert.Contains("<Folio>11</Folio>", Encoding.GetEncoding(28591).GetString(m.Adjuntos[0].Adjunto));
             Assert.Equal(pdf.DatosArchivo, m.Adjuntos[1].Adjunto);
+        }
+
+        [Fact]
+        public void Enviar_email_al_cliente_en_G_EnvioDTE_le_manda_el_sobre()
+        {
+            BaseDatos.PrepararEmisor(nombre, codEmpresa, 33);
+            Obj_EnvioDTE edte = BaseDatos.GuardarEnvio(BaseDatos.SobreFactura(codEmpresa, 13, 3000, 14900), "Comercial " + nombre + " Ltda.", null);
+            string cuenta = "cliente." + codEmpresa + "@cliente.example";
+            Dialogos.Cerrar();
+            using (G_EnvioDTE g = new G_EnvioDTE(null))
+            {
+                g.Show();
+                Ventanas.ElegirFila(Dialogos.Control<DataGridView>(g, "dataGridView_envios"), r => r.Cells["Código EnvioDTE"].Value.ToString() == edte.CodEnvioDTE.ToString());
+                Dialogos.Control<TextBox>(g, "textBox_email").Text = cuenta;
+                Ventanas.Clic(g, "button_notificar");
+                for (int i = 0; i < 50 && !Dialogos.Mensajes.Any(); i++)
+                {
+                    Thread.Sleep(100);
+                    Application.DoEvents();
+                }
+            }
+            Assert.Equal(new[] { "Información: Se ha enviado un email al cliente con el EnvioDTE" }, Dialogos.Mensajes);
+            // Fuera del hilo de la ventana, como lee el correo el programa.
+            EmailMensaje m = Task.Run(() => BaseDatos.Correos(cuenta)).Result.Single();
+            Assert.Equal("Envio_DTE_" + edte.CodEnvioDTE + ".xml", m.Adjuntos.Single().NombreArchivo);
         }
     }
 }

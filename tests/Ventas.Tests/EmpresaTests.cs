@@ -24,7 +24,6 @@ namespace Ventas.Tests
             Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false);
             Dialogos.Cerrar();
             BaseDatos.CrearUsuario("prueba_empresas", "Clave.123", 3, 4, 12, 13);
-            BaseDatos.Ejecutar("INSERT INTO usuario_autorizado VALUES ('prueba_empresas', 1), ('prueba_empresas', 2);");
             BaseDatos.Conectar("prueba_empresas", "Clave.123");
         }
 
@@ -41,6 +40,7 @@ namespace Ventas.Tests
         {
             return BaseDatos.Ejecutar("INSERT INTO empresa (rut, dv, razon_social, nombre_fantasia) VALUES (" + numero + ", '" + BaseDatos.Dv(numero) +
                 "', 'Empresa " + numero + " SpA', 'Empresa " + numero + "');" +
+                "INSERT INTO usuario_autorizado VALUES ('prueba_empresas', LAST_INSERT_ID());" +
                 "INSERT INTO direccion_empresa (cod_empresa, direccion, comuna) VALUES (LAST_INSERT_ID(), 'Los Aromos 123', 'Ñuñoa');" +
                 "SELECT cod_empresa FROM empresa WHERE rut=" + numero + ";");
         }
@@ -92,6 +92,22 @@ namespace Ventas.Tests
                 Assert.Equal(new[] { "Av. Matta 45", "Santiago", "True" }, new[] { "Dirección Sucursal", "Comuna Sucursal", "Casa Matriz" }.Select(c => d.Cells[c].Value.ToString()));
             }
             Assert.Equal(numero + "-" + BaseDatos.Dv(numero), new BD_Empresa().getEmpresas(cod.ToString(), "Código Empresa", true, "").Rows[0]["Rut Empresa"]);
+        }
+
+        [Fact]
+        public void Facturar_Cierre_de_Mes_ofrece_solo_las_empresas_autorizadas_del_login()
+        {
+            Dispose();
+            BaseDatos.Entrar("prueba_emisoras");
+            BaseDatos.Ejecutar("DELETE FROM usuario_autorizado WHERE nombre_usuario='prueba_emisoras' AND cod_empresa<>2;");
+            Func<string[]> empresas = () =>
+            {
+                using (G_GenerarFactura g = new G_GenerarFactura(null))
+                    return Dialogos.Control<ComboBox>(g, "comboBox_empresa").Items.Cast<DataRowView>().Select(r => r["Nombre Fantasía"].ToString()).ToArray();
+            };
+            Assert.Equal(new[] { "Comercial Segunda" }, empresas());
+            BaseDatos.Ejecutar("INSERT INTO usuario_autorizado VALUES ('prueba_emisoras', 1);");
+            Assert.Equal(new[] { "Comercial Segunda", "Empresa Demo" }, empresas());
         }
 
         [Fact]

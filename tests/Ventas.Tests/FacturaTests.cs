@@ -245,6 +245,30 @@ namespace Ventas.Tests
         }
 
         [Fact]
+        public void Modificar_una_factura_deja_las_lineas_de_las_otras()
+        {
+            Guia(700, 1000, 1);
+            Guia(701, 2000, 1);
+            foreach (int numeroGuia in new[] { 700, 701 })
+            {
+                G_FacturaManual g = NuevaFactura("Factura");
+                AgregarGuia(g, numeroGuia);
+                Dialogos.Responder("DialogForm", f => f.Close());
+                Ventanas.Opcion(g, "Guardar, NO Enviar y NO Imprimir");
+            }
+            DataRow otra = Factura(), modificada = Factura(" and [Código Factura] < " + otra["Código Factura"]);
+            using (G_FacturaManual e = new G_FacturaManual(Listados.Opciones.Actualizar, principal, modificada["Código Factura"].ToString()))
+            {
+                e.Show();
+                Dialogos.Control<DataGridView>(e, "dataGridView_detalleFactura").Rows[0].Cells["DGVCantidad"].Value = 2m;
+                Dialogos.Responder("DialogForm", f => f.Close());
+                Ventanas.Opcion(e, "Guardar, NO Enviar y NO Imprimir");
+            }
+            Assert.Equal(new[] { "Venta según guía de despacho número: 700 | 2,00 | 1000,00 | 2000" }, Lineas(modificada));
+            Assert.Equal(new[] { "Venta según guía de despacho número: 701 | 1,00 | 2000,00 | 2000" }, Lineas(otra));
+        }
+
+        [Fact]
         public void Factura_anulada_libera_sus_guias_y_el_detalle_la_muestra_anulada()
         {
             string g1 = Guia(600, 4000, 1);

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -107,6 +108,42 @@ namespace Ventas.Tests
             }
             Assert.Equal(new object[] { 5990L, 7128L }, new[] { Guia(cod)["Neto"], Guia(cod)["Total"] });
             Assert.Single(new BD_GuiaDespacho().getDetalleGuia(cod, "Código Guía", "").Rows);
+        }
+
+        [Fact]
+        public void Guia_despachada_por_el_receptor_se_guarda_sin_rut_de_transportista()
+        {
+            G_GuiaDespacho g = Llenar("1", "Guía de Despacho", 1001, 1m, 1000m);
+            Assert.Equal("Despacho por cuenta del receptor del documento", Dialogos.Control<ComboBox>(g, "comboBox_tipoDespacho").Text);
+            Dialogos.Control<TextBox>(g, "textBox_rutTransportista").Text = "";
+            Dialogos.Responder("P_PrintHelper", f => f.Close());
+            Ventanas.Opcion(g, "Guardar, NO Enviar y NO Imprimir");
+
+            string cod = BaseDatos.Ejecutar("SELECT cod_guia FROM guia_despacho WHERE cod_empresa=1 AND tipo_dt=50 AND numero_guia=" + numero + ";");
+            Assert.Contains("Información: Guía de despacho código " + cod + " guardada con éxito.\nHaga click en aceptar para comenzar la impresión.", Dialogos.Mensajes);
+            Assert.Equal("", BaseDatos.Ejecutar("SELECT IFNULL(rut_transportista, '') FROM guia_despacho WHERE cod_guia=" + cod + ";"));
+        }
+
+        [Fact]
+        public void Guia_impresa_despues_de_la_vista_previa_llega_a_la_impresora()
+        {
+            // La impresora por omisión es cups-pdf: cada trabajo queda como un PDF en ~/PDF.
+            string carpeta = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+            Func<int> pdfs = () => Directory.Exists(carpeta) ? Directory.GetFiles(carpeta).Length : 0;
+            int antes = pdfs();
+            G_GuiaDespacho g = Llenar("1", "Guía de Despacho", 1001, 1m, 1000m);
+            Dialogos.Responder("P_PrintHelper", f =>
+            {
+                Ventanas.Clic(f, "button_vistaPrevia");
+                using (PrintPreviewDialog vista = Application.OpenForms.OfType<PrintPreviewDialog>().Single())
+                    vista.PrintPreviewControl.Refresh();
+                Dialogos.Responder("DialogForm", d => d.DialogResult = DialogResult.OK);
+                Ventanas.Clic(f, "button_imprimir");
+            });
+            Ventanas.Opcion(g, "Guardar, NO Enviar e Imprimir");
+            for (int i = 0; i < 50 && pdfs() == antes; i++)
+                Thread.Sleep(200);
+            Assert.Equal(antes + 1, pdfs());
         }
 
         [Fact]
@@ -226,6 +263,7 @@ namespace Ventas.Tests
             DataRow envio = BaseDatos.Envio(guia["Código EnvioDTE"]);
             Assert.Equal("0", envio["Status"].ToString());
             Assert.Matches("^[0-9]+$", envio["Track ID"].ToString());
+            Assert.Equal(new[] { "77777777-7", "dte@losandes.example" }, new[] { envio["Rut Cliente"].ToString(), envio["Email Cliente"].ToString() });
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(envio["EnvioDTE"].ToString());
             XmlNamespaceManager ns = BaseDatos.EspacioSii(doc);

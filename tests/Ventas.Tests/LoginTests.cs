@@ -43,6 +43,24 @@ namespace Ventas.Tests
         }
 
         [Fact]
+        public void Autorizaciones_de_Usuario_se_muestra_solo_con_el_permiso_13()
+        {
+            foreach (int[] permisos in new[] { new[] { 4 }, new[] { 4, 13 } })
+            {
+                Dispose();
+                Dialogos.Cerrar();
+                BaseDatos.CrearUsuario("prueba_permiso13", "Clave.123", permisos);
+                using (G_Principal principal = new G_Principal())
+                using (G_Conectar g = new G_Conectar(principal))
+                {
+                    Ventanas.Conectar(g, "prueba_permiso13", "Clave.123");
+                    ToolStripMenuItem configuracion = (ToolStripMenuItem)Dialogos.Control<MenuStrip>(principal, "menuStrip1").Items["configuraciónToolStripMenuItem"];
+                    Assert.Equal(permisos.Contains(13), configuracion.DropDownItems["autorizacionesDeUsuarioToolStripMenuItem"].Available);
+                }
+            }
+        }
+
+        [Fact]
         public void Conectar_con_clave_incorrecta_es_rechazado()
         {
             Dialogos.Cerrar();

@@ -23,7 +23,7 @@ namespace Ventas.Tests
             numero = 50000000 + new Random().Next(40000000);
             nombre = "Notas " + numero;
             cliente = "Cliente Ñuñoa " + numero;
-            codEmpresa = BaseDatos.Empresa(numero, nombre, 33, 55, 61);
+            codEmpresa = BaseDatos.Empresa(numero, nombre, 33, 55, 56, 61);
         }
 
         public void Dispose()
@@ -39,7 +39,7 @@ namespace Ventas.Tests
                 ", 1, '2026-11-30', 12345678, '5', '" + cliente + "', 'Comercio', 'Calle 1', 'Santiago', 10000, 1900, 11900, 0);");
         }
 
-        /// <summary>G_Nota nueva de la empresa de la prueba, del tipo dado, con las líneas dadas (cantidad, descripción, precio)
+        /// <summary>G_Nota nueva de la empresa de la prueba, del tipo dado, con las líneas dadas (cantidad, descripción, precio y, si se da, exento)
         /// y, si se pide, la factura del cliente como referencia.</summary>
         private G_Nota Nota(string tipo, bool conReferencia, params object[][] lineas)
         {
@@ -62,7 +62,7 @@ namespace Ventas.Tests
             }
             DataGridView detalle = Dialogos.Control<DataGridView>(g, "dataGridView_detalleNota");
             foreach (object[] l in lineas)
-                detalle.Rows.Add(l[0], l[1], l[2], null, false);
+                detalle.Rows.Add(l[0], l[1], l[2], null, l.Length > 3);
             return g;
         }
 
@@ -93,6 +93,23 @@ namespace Ventas.Tests
             Assert.Equal("33", referencia["TpoDocRef", "http://www.sii.cl/SiiDte"].InnerText);
             Assert.Equal("4321", referencia["FolioRef", "http://www.sii.cl/SiiDte"].InnerText);
             Assert.Equal("3", referencia["CodRef", "http://www.sii.cl/SiiDte"].InnerText);
+        }
+
+        [Fact]
+        public void Linea_exenta_de_nota_de_debito_electronica_va_marcada_exenta_en_el_DTE()
+        {
+            BaseDatos.PrepararEmisor(nombre, codEmpresa, 56);
+            Factura(4322);
+            using (G_Principal principal = new G_Principal())
+            {
+                Ventanas.Invocar(Nota(principal, "56", true, new object[] { 1, "Flete", 4500 }, new object[] { 1, "Seguro", 3200, true }),
+                    "Imprimir", "Guardar, NO Enviar y NO Imprimir");
+            }
+            XmlDocument dte = new XmlDocument();
+            dte.LoadXml(BaseDatos.Ejecutar("SELECT dte FROM nota WHERE cod_nota=" + NotaGuardada()["Código Nota"] + ";"));
+            Assert.Equal(new[] { "4500", "3200" }, new[] { "MntNeto", "MntExe" }.Select(n => dte.SelectSingleNode("//*[local-name()='" + n + "']").InnerText));
+            Assert.Equal(new[] { "Flete ", "Seguro 1" }, dte.SelectNodes("//*[local-name()='Detalle']").Cast<XmlNode>()
+                .Select(d => d.SelectSingleNode("*[local-name()='NmbItem']").InnerText + " " + d.SelectSingleNode("*[local-name()='IndExe']")?.InnerText));
         }
 
         [Fact]

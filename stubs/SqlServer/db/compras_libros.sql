@@ -119,7 +119,7 @@ BEGIN
     UPDATE libro_compras l SET l.cod_empresa = COD_EMPRESA, l.cod_enviodte = COD_ENVIODTE,
       l.periodo = DATE_FORMAT(PERIODO, '%Y-%m-01'), l.tipo_libro = TIPO_LIBRO, l.tipo_envio = TIPO_ENVIO, l.fecha = NOW()
     WHERE l.cod_libro = v_cod;
-    DELETE FROM detalle_libro_compras WHERE cod_libro = v_cod;
+    DELETE FROM detalle_libro_compras WHERE detalle_libro_compras.cod_libro = v_cod;
   END IF;
   CALL Ventas.registrar('Guardar libro de compras', CONCAT('Libro de compras ', v_cod));
   SELECT v_cod AS [Código Libro];
