@@ -243,6 +243,14 @@ namespace Ventas.Tests
             Assert.Equal(pdf.DatosArchivo, m.Adjuntos[1].Adjunto);
         }
 
+        /// <summary>Contexto cuyo trabajo pendiente nunca corre.</summary>
+        private class ContextoDetenido : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state)
+            {
+            }
+        }
+
         [Fact]
         public void Enviar_email_al_cliente_en_G_EnvioDTE_le_manda_el_sobre()
         {
@@ -255,12 +263,14 @@ namespace Ventas.Tests
                 g.Show();
                 Ventanas.ElegirFila(Dialogos.Control<DataGridView>(g, "dataGridView_envios"), r => r.Cells["Código EnvioDTE"].Value.ToString() == edte.CodEnvioDTE.ToString());
                 Dialogos.Control<TextBox>(g, "textBox_email").Text = cuenta;
+                // Como en el programa bajo Mono: lo que el hilo de las ventanas deja pendiente tras un await no vuelve a
+                // correr, porque su contexto quedó en el hilo de la ventana de bienvenida, que ya terminó.
+                SynchronizationContext previo = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(new ContextoDetenido());
                 Ventanas.Clic(g, "button_notificar");
+                SynchronizationContext.SetSynchronizationContext(previo);
                 for (int i = 0; i < 50 && !Dialogos.Mensajes.Any(); i++)
-                {
                     Thread.Sleep(100);
-                    Application.DoEvents();
-                }
             }
             Assert.Equal(new[] { "Información: Se ha enviado un email al cliente con el EnvioDTE" }, Dialogos.Mensajes);
             // Fuera del hilo de la ventana, como lee el correo el programa.
