@@ -131,7 +131,7 @@ namespace Ventas
             edte.RazonSocialCliente = dr["Razón Social Cliente"];
             edte.RazonSocialReceptor = dr["Razón Social Receptor"];
             edte.EmailCliente = this.textBox_email.Text.Trim();
-            edte.EnvioDTEXML = dr["EnvioDTE"];
+            edte.EnvioDTEXML = Helper.ConvertirISO88591(dr["EnvioDTE"].ToString());
             edte.ArchivosPDF = new List<Obj_Archivo>();
             return edte;
         }

@@ -276,6 +276,10 @@ namespace Ventas.Tests
             // Fuera del hilo de la ventana, como lee el correo el programa.
             EmailMensaje m = Task.Run(() => BaseDatos.Correos(cuenta)).Result.Single();
             Assert.Equal("Envio_DTE_" + edte.CodEnvioDTE + ".xml", m.Adjuntos.Single().NombreArchivo);
+            // El adjunto se lee como XML por sí solo, con sus letras acentuadas (la comuna del emisor es Ñuñoa).
+            XmlDocument adjunto = new XmlDocument();
+            adjunto.Load(new MemoryStream(m.Adjuntos.Single().Adjunto));
+            Assert.Contains("Ñuñoa", adjunto.DocumentElement.InnerText);
         }
     }
 }
