@@ -218,18 +218,18 @@ BEGIN
 END //
 DELIMITER ;
 
--- exec dbo.setDevolucion @codGuia,@codGuiaDev,@numeroGuia,@fecha,@motivo (todo texto; fecha es-CL).
+-- exec dbo.setDevolucion @codGuia,@codGuiaDev,@numeroGuia,@fecha,@motivo (texto; fecha como fecha).
 DROP PROCEDURE IF EXISTS setDevolucion;
 DELIMITER //
 CREATE PROCEDURE setDevolucion(codGuia varchar(20), codGuiaDev varchar(20), numeroGuia varchar(20),
-  fecha varchar(40), motivo varchar(200))
+  fecha datetime, motivo varchar(200))
 BEGIN
   IF codGuia = codGuiaDev THEN
     SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'Una guía no puede devolverse a sí misma';
   END IF;
   INSERT INTO devolucion (cod_guia, cod_guia_devuelta, numero_guia_devuelta, fecha_devolucion, motivo)
   VALUES (CAST(codGuia AS decimal(18,0)), CAST(codGuiaDev AS decimal(18,0)), NULLIF(TRIM(numeroGuia), ''),
-    fechaTexto(fecha), NULLIF(motivo, ''));
+    fecha, NULLIF(motivo, ''));
   CALL registrar('Devolución', CONCAT('Guía de despacho ', codGuia, ' devuelve ', codGuiaDev));
 END //
 DELIMITER ;

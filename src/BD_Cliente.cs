@@ -146,7 +146,7 @@ namespace Ventas
         {
             try
             {
-                return ConsultaBD.BuscarCualquierColumna(columna, filtroValor, "Vigente", filtroAdicional, "", "getClienteSucursal", "Código Cliente", false, S_ConexionBD.getConexion());
+                return ConsultaBD.BuscarCualquierColumna(columna, filtroValor, vigentes ? "Vigente" : "", filtroAdicional, "", "getClienteSucursal", "Código Cliente", false, S_ConexionBD.getConexion());
             }
             catch (Exception e)
             {

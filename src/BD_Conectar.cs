@@ -31,6 +31,11 @@ namespace Ventas
                     G_CambiaPassword cambiaPassword = new G_CambiaPassword(connectionString);
                     cambiaPassword.ShowDialog();
                 }
+                else
+                {
+                    new BD_Util().Desconectar();
+                    throw eSql;
+                }
             }
             catch (Exception e)
             {

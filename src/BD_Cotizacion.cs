@@ -17,11 +17,13 @@ namespace Ventas
         internal string setCotizacion(Obj_Cotizacion cot, DataTable detalle,Ventas.Listados.Opciones contexto)
         {
             SqlConnection conexion = null;
+            SqlTransaction transaccion = null;
             string codCotizacion = "";
             try
             {
                 conexion = S_ConexionBD.getConexion();
                 conexion.Open();
+                transaccion = conexion.BeginTransaction();
                 string consulta = "";
                 if (contexto == Listados.Opciones.Insertar)
                     consulta = "exec dbo.setCotizacion null ";
@@ -34,13 +36,12 @@ namespace Ventas
             
                 if (contexto == Listados.Opciones.Insertar)
                 {
-                    SqlDataReader lector = new SqlCommand(consulta, conexion).ExecuteReader();
+                    SqlDataReader lector = new SqlCommand(consulta, conexion, transaccion).ExecuteReader();
                     while (lector.Read())
                         cot.CodCotizacion =  lector[0].ToString();
                     
                     consulta = "";
-                    conexion.Close();
-                    conexion.Open();
+                    lector.Close();
                 }
 
                 foreach (DataRow fila in detalle.Rows)
@@ -48,8 +49,10 @@ namespace Ventas
                     consulta += "exec dbo.setDetalleCotizacion " + cot.CodCotizacion + "," + fila["DGVCodProducto"].ToString() + "," + fila["DGVCantidad"].ToString().Replace(",", ".") + ",'" + sqlTexto(fila["DGVDescripcion"].ToString()) + "'," + fila["DGVPrecioUnitario"].ToString().Replace(",", ".") + ";";
 
                 }
-                SqlCommand inserta = new SqlCommand(consulta, conexion);
-                inserta.ExecuteNonQuery();
+                SqlCommand inserta = new SqlCommand(consulta, conexion, transaccion);
+                if (consulta != "")
+                    inserta.ExecuteNonQuery();
+                transaccion.Commit();
                 
                 codCotizacion = cot.CodCotizacion;
                 

@@ -226,8 +226,9 @@ namespace Ventas
                 }
                 // Any note whose invoice no longer lists it in DETALLE_FACTURA loses its link.
                 // This runs across the whole table, not only for this invoice, so notes dropped
-                // from the edited invoice are released.
-                cmdFactura.CommandText = "update GUIA_DESPACHO set COD_FACTURA=null where COD_FACTURA is not null and COD_GUIA not in (select d.COD_GUIA from DETALLE_FACTURA d where d.COD_FACTURA=GUIA_DESPACHO.COD_FACTURA)";
+                // from the edited invoice are released. Lines without a note (null COD_GUIA) are
+                // left out of the list, since a null in it would keep every note linked.
+                cmdFactura.CommandText = "update GUIA_DESPACHO set COD_FACTURA=null where COD_FACTURA is not null and COD_GUIA not in (select d.COD_GUIA from DETALLE_FACTURA d where d.COD_FACTURA=GUIA_DESPACHO.COD_FACTURA and d.COD_GUIA is not null)";
                 cmdFactura.CommandType = CommandType.Text;
                 cmdFactura.ExecuteNonQuery();
                 transaccion.Commit();

@@ -235,11 +235,12 @@ namespace Ventas
 
         /// <summary>
         /// Replaces every return of a note: it deletes the existing ones, then runs setDevolucion
-        /// once per row in the same batch. An empty table just clears the returns.
+        /// once per row in the same batch and transaction. An empty table just clears the returns.
         /// </summary>
         internal void setDevolucion(string codGuia, DataTable devolucion)
         {
             SqlConnection conexion = null;
+            SqlTransaction transaccion = null;
             try
             {
                // Deleting first makes the save idempotent, so rows removed in the grid disappear
@@ -248,9 +249,11 @@ namespace Ventas
 
                 conexion = S_ConexionBD.getConexion();
                 conexion.Open();
+                transaccion = conexion.BeginTransaction();
 
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = conexion;
+                cmd.Transaction = transaccion;
                 cmd.Parameters.AddWithValue("@codGuia", (object)codGuia ?? DBNull.Value);
                 int i = 0;
                 foreach (DataRow r in devolucion.Rows)
@@ -261,17 +264,17 @@ namespace Ventas
                     sql = sql + "exec dbo.setDevolucion @codGuia,@codGuiaDev" + i + ",@numeroGuia" + i + ",@fecha" + i + ",@motivo" + i + ";";
                     cmd.Parameters.AddWithValue("@codGuiaDev" + i, r["DGVCodGuia"].ToString());
                     cmd.Parameters.AddWithValue("@numeroGuia" + i, r["DGVNumeroGuia"].ToString());
-                    // The date is sent as text, so the server's conversion rules decide how it is
-                    // read.
-                    cmd.Parameters.AddWithValue("@fecha" + i, r["DGVFechaDevolucion"].ToString());
+                    // The date is read in the user's culture, as the grid shows it, and sent as a date.
+                    cmd.Parameters.AddWithValue("@fecha" + i, r["DGVFechaDevolucion"].ToString() == "" ? (object)DBNull.Value : Convert.ToDateTime(r["DGVFechaDevolucion"].ToString()));
                     cmd.Parameters.AddWithValue("@motivo" + i, r["DGVMotivo"].ToString());
                     i++;
                 }
 
-                // There is no transaction. If one setDevolucion fails, the earlier statements in
-                // the batch may already have been applied.
+                // If one setDevolucion fails, nothing is committed and closing the connection rolls
+                // the batch back.
                 cmd.CommandText = sql;
                 cmd.ExecuteNonQuery();
+                transaccion.Commit();
             }
             catch (Exception ex)
             {

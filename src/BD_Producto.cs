@@ -79,7 +79,7 @@ namespace Ventas
                         "Impuesto like '%' + @filtro + '%' or " +
                         "Vigente like '%' + @filtro + '%')";
                 else
-                    filtroValor = " and [" + (columna ?? "").Replace("]", "]]") + "] like @filtro";
+                    filtroValor = " and [" + (columna ?? "").Replace("]", "]]") + "] like '%' + @filtro + '%'";
 
                 String vigenteSql = "";
                 if (vigente)

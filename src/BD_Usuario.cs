@@ -142,23 +142,26 @@ namespace Ventas
         internal void setUsuarioAutorizado(Obj_Usuario u, DataTable usuario_autorizado)
         {
             SqlConnection conexion = null;
+            SqlTransaction transaccion = null;
 
             try
             {
                 conexion = S_ConexionBD.getConexion();
                 conexion.Open();
+                transaccion = conexion.BeginTransaction();
 
-                SqlCommand cmd = new SqlCommand(" delete from usuario_autorizado where nombre_usuario=@nombre", conexion);
+                SqlCommand cmd = new SqlCommand(" delete from usuario_autorizado where nombre_usuario=@nombre", conexion, transaccion);
                 cmd.Parameters.Add("@nombre", SqlDbType.VarChar).Value = (object)u.Nombre_usuario ?? string.Empty;
                 cmd.ExecuteNonQuery();
 
                 foreach (DataRow da_row in usuario_autorizado.Rows)
                 {
-                    SqlCommand cmdAutorizado = new SqlCommand(" exec dbo.setUsuarioAutorizado @nombre, @codEmpresa", conexion);
+                    SqlCommand cmdAutorizado = new SqlCommand(" exec dbo.setUsuarioAutorizado @nombre, @codEmpresa", conexion, transaccion);
                     cmdAutorizado.Parameters.Add("@nombre", SqlDbType.VarChar).Value = da_row["DGVNombreUsuario"].ToString();
                     cmdAutorizado.Parameters.AddWithValue("@codEmpresa", da_row["DGVCodEmpresa"]);
                     cmdAutorizado.ExecuteNonQuery();
                 }
+                transaccion.Commit();
             }
             catch (Exception ex)
             {

@@ -63,7 +63,7 @@ namespace Ventas
                 if (value == null || value.Equals(""))
                     throw new Util.S_Excepcion("E", "El nombre o dirección IP del servidor no debe estar vacío");
                 else if (global::Ventas.Properties.Settings.Default.Internet)
-                    server = value.Replace("'", "''") + ",1433\\SQLEXPRESS";
+                    server = value.Replace("'", "''") + "\\SQLEXPRESS,1433";
                 else
                     server = value.Replace("'", "''") + "\\SQLEXPRESS";
             }

@@ -22,17 +22,19 @@ namespace Ventas
             {
                 foreach (DataRow d in param.Rows)
                 {
-                    // Parameter names are compared upper-cased, so "iva" and "IVA" both match; any
-                    // exception, such as a non-decimal VALOR_NUMERICO, is swallowed and leaves the
-                    // remaining rows unread.
+                    // Parameter names are compared upper-cased, so "iva" and "IVA" both match; an
+                    // exception, such as a non-decimal VALOR_NUMERICO, reaches the caller.
                     if (d["PARAMETRO"].ToString().ToUpper() == "IVA")
                         _Iva = (decimal)d["VALOR_NUMERICO"];
                     if (d["PARAMETRO"].ToString().ToUpper() == "CORREO JEFE VENTAS")
                         _CorreoJefeVentas = d["VALOR_TEXTO"].ToString();
                 }
             }
-            catch
-            {}
+            catch (Exception e)
+            {
+                e.Source = "Lectura de los parámetros del sistema (parametros)";
+                throw e;
+            }
         }
     }
 }

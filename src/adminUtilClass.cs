@@ -20,7 +20,7 @@ namespace Ventas
             {
                 Obj_Conectar con = new Obj_Conectar();
                 con.Nombre_Usuario = "admin";
-                con.Contrasena = "<db-password>";
+                con.Contrasena = System.Configuration.ConfigurationManager.AppSettings["ContrasenaAdmin"];
                 con.Servidor = "localhost";
                 con.Base_Datos = "Ventas";
                 new BD_Conectar().Conectar(con);
@@ -132,13 +132,13 @@ namespace Ventas
             {
                 Obj_Conectar o = new Obj_Conectar();
                 o.Nombre_Usuario = "admin";
-                o.Contrasena = "<db-password>";
+                o.Contrasena = System.Configuration.ConfigurationManager.AppSettings["ContrasenaAdmin"];
                 o.Servidor = "localhost";
                 o.Base_Datos = "Ventas";
                 new BD_Conectar().Conectar(o);
 
                 var dt = new BD_Certificado().getCertificados("12", "Código Certificado", true, "");
-                System.Security.Cryptography.X509Certificates.X509Certificate2 cert = new System.Security.Cryptography.X509Certificates.X509Certificate2((byte[])dt.Rows[0]["Certificado"], "<certificate-password>");
+                System.Security.Cryptography.X509Certificates.X509Certificate2 cert = new System.Security.Cryptography.X509Certificates.X509Certificate2((byte[])dt.Rows[0]["Certificado"], new Util.S_Cifrado().Desencriptar(dt.Rows[0]["Contraseña Certificado"].ToString()));
 
                 XmlDocument xml = new XmlDocument();
                 xml.PreserveWhitespace = false;

@@ -144,6 +144,10 @@ namespace Ventas.Tests
                 Assert.Equal(new[] { "Casino", "Av. Matta 45", "Entrada por calle lateral", "True" },
                     new[] { "Nombre Punto", "Dirección", "Observación", "Vigente" }.Select(c => punto.Cells[c].Value.ToString()));
             }
+            // Sin vigentes, un cliente dado de baja también se lee con sus sucursales.
+            BaseDatos.Ejecutar("UPDATE cliente SET vigente=0 WHERE rut=" + numero + ";");
+            Assert.Equal(new[] { "Casa Matriz" }, new BD_Cliente().getClienteSucursal(numero.ToString(), "Rut", false, "").Rows.Cast<DataRow>()
+                .Select(r => r["Nombre Sucursal"].ToString()));
         }
 
         [Fact]
@@ -177,6 +181,8 @@ namespace Ventas.Tests
             Assert.Equal(new[] { productos[0] + " 1500,00 " + DateTime.Today.ToShortDateString(), productos[1] + " 2990,50 " + DateTime.Today.ToShortDateString() },
                 dt.Rows.Cast<DataRow>().Where(r => productos.Contains(Convert.ToInt32(r["Código Producto"])))
                     .Select(r => r["Código Producto"] + " " + r["Precio"] + " " + ((DateTime)r["Fecha Precio"]).ToShortDateString()).OrderBy(s => s));
+            // En una columna, el valor se busca como parte del texto, como en Cualquiera.
+            Assert.Equal(2, new BD_Producto().getPrecioProductos("Producto " + numero + "-", "Producto", true, "", cod, false).Rows.Count);
         }
 
         [Fact]

@@ -41,7 +41,7 @@ namespace Ventas.Tests
                 Assert.Equal("localhost\\SQLEXPRESS", c.Servidor);
                 Ventas.Properties.Settings.Default.Internet = true;
                 c.Servidor = "servidor.example";
-                Assert.Equal("servidor.example,1433\\SQLEXPRESS", c.Servidor);
+                Assert.Equal("servidor.example\\SQLEXPRESS,1433", c.Servidor);
             }
             finally { Ventas.Properties.Settings.Default.Internet = false; }
         }

@@ -153,6 +153,14 @@ namespace Ventas.Tests
             }
             using (G_CambiarEmisor g = new G_CambiarEmisor())
                 Assert.Equal(new[] { "Comercial Segunda" }, Dialogos.Control<ComboBox>(g, "comboBox_empresa").Items.Cast<DataRowView>().Select(r => r["Empresa"]));
+
+            // Si una empresa no se puede autorizar, el usuario conserva las autorizaciones que tenía.
+            DataTable autorizados = new DataTable();
+            autorizados.Columns.Add("DGVNombreUsuario");
+            autorizados.Columns.Add("DGVCodEmpresa");
+            autorizados.Rows.Add("prueba_autorizado", 32000);
+            Assert.ThrowsAny<Exception>(() => new BD_Usuario().setUsuarioAutorizado(new Obj_Usuario() { Nombre_usuario = "prueba_autorizado" }, autorizados));
+            Assert.Equal("2", new BD_Usuario().getUsuariosAutorizados("prueba_autorizado", "Nombre Usuario", "").Rows.Cast<DataRow>().Single()["Código Empresa"].ToString());
         }
         /// <summary>Inserta un documento (guía, factura o nota) y devuelve su código.</summary>
         private static string Documento(string insert)

@@ -269,6 +269,32 @@ namespace Ventas.Tests
         }
 
         [Fact]
+        public void Guia_quitada_de_una_factura_con_una_linea_sin_guia_queda_sin_facturar()
+        {
+            string g1 = Guia(710, 1000, 1);
+            G_FacturaManual g = NuevaFactura("Factura");
+            AgregarGuia(g, 710);
+            Ventanas.Escribir(g, "textBox_buscarProducto", "Aceite de oliva");
+            Ventanas.Clic(g, "button_buscarProducto");
+            Ventanas.Clic(g, "button_agregarProducto");
+            DataGridViewRow producto = Dialogos.Control<DataGridView>(g, "dataGridView_detalleFactura").Rows[1];
+            producto.Cells["DGVCantidad"].Value = 1m;
+            producto.Cells["DGVPrecioNeto"].Value = 500m;
+            Dialogos.Responder("DialogForm", f => f.Close());
+            Ventanas.Opcion(g, "Guardar, NO Enviar y NO Imprimir");
+            using (G_FacturaManual e = new G_FacturaManual(Listados.Opciones.Actualizar, principal, Factura()["Código Factura"].ToString()))
+            {
+                e.Show();
+                Dialogos.Control<DataGridView>(e, "dataGridView_detalleFactura").Rows[0].Cells["DGVDescripcion"].Selected = true;
+                Ventanas.Clic(e, "button_quitar");
+                Dialogos.Responder("DialogForm", f => f.Close());
+                Ventanas.Opcion(e, "Guardar, NO Enviar y NO Imprimir");
+            }
+            Assert.Equal(new[] { "Aceite de oliva 1,00LT | 1,00 | 500,00 | 500" }, Lineas(Factura()));
+            Assert.Equal("", BaseDatos.Ejecutar("SELECT IFNULL(cod_factura, '') FROM guia_despacho WHERE cod_guia=" + g1 + ";"));
+        }
+
+        [Fact]
         public void Factura_anulada_libera_sus_guias_y_el_detalle_la_muestra_anulada()
         {
             string g1 = Guia(600, 4000, 1);

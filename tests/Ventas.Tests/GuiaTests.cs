@@ -238,9 +238,28 @@ namespace Ventas.Tests
             Assert.Equal(new object[] { devuelta, numero.ToString(), DateTime.Today, "Cliente cerrado" },
                 new object[] { r0["Código Guía Devuelta"].ToString(), r0["Número Guía Devuelta"].ToString(), r0["Fecha Devolución"], r0["Motivo"] });
 
-            // Modificar Devolución... la abre con sus guías devueltas.
+            // Modificar Devolución... la abre con sus guías devueltas; si una fila falla, no se guarda ninguna.
             using (G_GuiaDespachoDevolucion f = new G_GuiaDespachoDevolucion(Listados.Opciones.Actualizar, devolucion))
-                Assert.Equal(devuelta, Dialogos.Control<DataGridView>(f, "dataGridView_devolucion").Rows[0].Cells["DGVCodGuia"].Value);
+            {
+                f.Show();
+                DataGridView filas = Dialogos.Control<DataGridView>(f, "dataGridView_devolucion");
+                Assert.Equal(devuelta, filas.Rows[0].Cells["DGVCodGuia"].Value);
+                filas.Rows[0].Cells["DGVMotivo"].Value = "Otro motivo";
+                Ventanas.ElegirFila(Dialogos.Control<DataGridView>(f, "dataGridView_guias"), r => r.Cells["Código Guía"].Value.ToString() == devolucion);
+                Ventanas.Clic(f, "button_agregar");
+                Ventanas.Clic(f, "button_guardar");
+            }
+            Assert.Equal("Cliente cerrado", new BD_GuiaDespacho().getDevoluciones(devolucion, "Código Guía", "").Rows[0]["Motivo"]);
+
+            // La fecha se lee en la cultura del usuario.
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US", false);
+            using (G_GuiaDespachoDevolucion f = new G_GuiaDespachoDevolucion(Listados.Opciones.Actualizar, devolucion))
+            {
+                f.Show();
+                Dialogos.Control<DataGridView>(f, "dataGridView_devolucion").Rows[0].Cells["DGVFechaDevolucion"].Value = "1/2/2026";
+                Ventanas.Clic(f, "button_guardar");
+            }
+            Assert.Equal(new DateTime(2026, 1, 2), new BD_GuiaDespacho().getDevoluciones(devolucion, "Código Guía", "").Rows[0]["Fecha Devolución"]);
         }
 
         /// <summary>Empresa propia con certificado y CAF de guías electrónicas (52, folios 1 a 50).</summary>

@@ -73,6 +73,24 @@ namespace Ventas.Tests
         }
 
         [Fact]
+        public void Conectar_sin_poder_leer_los_parametros_es_rechazado()
+        {
+            Dialogos.Cerrar();
+            // Un login que entra a la base, pero no puede leer la tabla parametros.
+            BaseDatos.Ejecutar("DROP USER IF EXISTS 'prueba_parametros'@'%'; CREATE USER 'prueba_parametros'@'%' IDENTIFIED BY 'Clave.123';" +
+                "GRANT SELECT ON Ventas.usuario TO 'prueba_parametros'@'%';");
+            Assert.ThrowsAny<Exception>(() => BaseDatos.Conectar("prueba_parametros", "Clave.123"));
+            Assert.Null(S_ConexionBD.getConexion());
+
+            // Un IVA sin valor numérico.
+            BaseDatos.CrearUsuario("prueba_iva", "Clave.123");
+            BaseDatos.Ejecutar("UPDATE parametros SET VALOR_NUMERICO=NULL WHERE PARAMETRO='IVA';");
+            try { Assert.ThrowsAny<Exception>(() => BaseDatos.Conectar("prueba_iva", "Clave.123")); }
+            finally { BaseDatos.Ejecutar("UPDATE parametros SET VALOR_NUMERICO=0.19 WHERE PARAMETRO='IVA';"); }
+            Assert.Null(S_ConexionBD.getConexion());
+        }
+
+        [Fact]
         public void Clave_expirada_se_cambia_y_la_nueva_conecta()
         {
             BaseDatos.CrearUsuario("prueba_expira", "Clave.123", 3);
