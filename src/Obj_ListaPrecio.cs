@@ -27,7 +27,7 @@ namespace Ventas
                 string Err5 = "El código de la lista de precios no puede ser menor que cero.";
 
                 string[] parts = new string[0];
-                if (value != null)
+                if (value != null && value != DBNull.Value)
                 {
                     // Both '.' and the culture separator must end up as one character before
                     // splitting, so "12.5" and "12,5" count digits the same way.
@@ -90,7 +90,7 @@ namespace Ventas
                 else return VIGENTE;
             }
             set {
-                if (value == null) VIGENTE = DBNull.Value;
+                if (value == null | value == DBNull.Value) VIGENTE = DBNull.Value;
                 else {
                     // bool.Parse accepts only "True" or "False" in any case, with no "1" or "0".
                     try { VIGENTE = bool.Parse(value.ToString()); }

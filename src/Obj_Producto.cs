@@ -239,11 +239,10 @@ namespace Ventas
 
                 #endregion
                 
-                // The dot is replaced before the null checks, so a null value throws here rather
-                // than reaching the DBNull branch.
-                value = value.ToString().Replace(".", this.separador);
+                // Null and DBNull are left as they are, so they reach the DBNull branch below.
+                if (value != null && value != DBNull.Value) value = value.ToString().Replace(".", this.separador);
 
-                String[] enteros = value.ToString().Split(this.separador.ToCharArray());
+                String[] enteros = Convert.ToString(value).Split(this.separador.ToCharArray());
                 if (enteros.GetLength(0) > 0) largo_entero = enteros[0].Length;
                 if (enteros.GetLength(0) > 1) largo_decimal = enteros[1].Length;
 
@@ -296,9 +295,9 @@ namespace Ventas
 
                 #endregion
 
-                value = value.ToString().Replace(".", this.separador);
+                if (value != null && value != DBNull.Value) value = value.ToString().Replace(".", this.separador);
 
-                String[] enteros = value.ToString().Split(this.separador.ToCharArray());
+                String[] enteros = Convert.ToString(value).Split(this.separador.ToCharArray());
                 if (enteros.GetLength(0) > 0) largo_entero = enteros[0].Length;
                 if (enteros.GetLength(0) > 1) largo_decimal = enteros[1].Length;
 
@@ -381,9 +380,9 @@ namespace Ventas
 
                 #endregion
 
-                value = value.ToString().Replace(".", this.separador);
+                if (value != null && value != DBNull.Value) value = value.ToString().Replace(".", this.separador);
 
-                String[] enteros = value.ToString().Split(this.separador.ToCharArray());
+                String[] enteros = Convert.ToString(value).Split(this.separador.ToCharArray());
                 if (enteros.GetLength(0) > 0) largo_entero = enteros[0].Length;
                 if (enteros.GetLength(0) > 1) largo_decimal = enteros[1].Length;
 
@@ -417,11 +416,10 @@ namespace Ventas
             get { if (VIGENTE == null) return DBNull.Value; else return VIGENTE; }
             set
             {
-                if (value == null) VIGENTE = DBNull.Value;
+                if (value == null | value == DBNull.Value) VIGENTE = DBNull.Value;
                 else
                 {
-                    // Accepts only text Boolean.Parse understands, such as "True" or "false";
-                    // DBNull is not special-cased and goes through parsing.
+                    // Accepts only text Boolean.Parse understands, such as "True" or "false".
                     try { VIGENTE = Boolean.Parse(value.ToString()); }
                     catch { throw new Exception("El formato de la vigencia es incorrecto."); }
                 }
@@ -448,9 +446,9 @@ namespace Ventas
 
                 #endregion
 
-                value = value.ToString().Replace(".", this.separador);
+                if (value != null && value != DBNull.Value) value = value.ToString().Replace(".", this.separador);
 
-                String[] enteros = value.ToString().Split(this.separador.ToCharArray());
+                String[] enteros = Convert.ToString(value).Split(this.separador.ToCharArray());
                 if (enteros.GetLength(0) > 0) largo_entero = enteros[0].Length;
                 if (enteros.GetLength(0) > 1) largo_decimal = enteros[1].Length;
 
@@ -499,9 +497,9 @@ namespace Ventas
 
                 #endregion
 
-                value = value.ToString().Replace(".", this.separador);
+                if (value != null && value != DBNull.Value) value = value.ToString().Replace(".", this.separador);
 
-                String[] enteros = value.ToString().Split(this.separador.ToCharArray());
+                String[] enteros = Convert.ToString(value).Split(this.separador.ToCharArray());
                 if (enteros.GetLength(0) > 0) largo_entero = enteros[0].Length;
                 if (enteros.GetLength(0) > 1) largo_decimal = enteros[1].Length;
 

@@ -39,11 +39,11 @@ namespace Ventas
 
                 #endregion
 
-                // As in Obj_Producto, null input throws here before the null branch below is
-                // reached.
-                value = value.ToString().Replace(".", separador);
+                // As in Obj_Producto, null and DBNull are left as they are for the DBNull branch
+                // below.
+                if (value != null && value != DBNull.Value) value = value.ToString().Replace(".", separador);
 
-                String[] enteros = value.ToString().Split(this.separador.ToCharArray());
+                String[] enteros = Convert.ToString(value).Split(this.separador.ToCharArray());
                 if (enteros.GetLength(0) > 0) largo_entero = enteros[0].Length;
                 if (enteros.GetLength(0) > 1) largo_decimal = enteros[1].Length;
 
@@ -190,7 +190,7 @@ namespace Ventas
             get { if (VIGENTE == null) return DBNull.Value; else return VIGENTE; }
             set
             {
-                if (value == null) VIGENTE = DBNull.Value;
+                if (value == null | value == DBNull.Value) VIGENTE = DBNull.Value;
                 else
                 {
                     try { VIGENTE = Boolean.Parse(value.ToString()); }

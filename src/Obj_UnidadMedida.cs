@@ -90,10 +90,10 @@ namespace Ventas
                 
                 try
                 {
-                    // Parsed with the current culture after converting to a comma, then written
-                    // back with a dot, e.g. "1.25" is stored as "1.25" under a comma-decimal
-                    // culture.
-                    FACTOR = decimal.Parse(value).ToString().Replace(",",".");
+                    // The comma becomes the culture's decimal separator for parsing, then the value
+                    // is written back with a dot, e.g. "1.25" and "1,25" are stored as "1.25" under
+                    // any culture.
+                    FACTOR = decimal.Parse(value.Replace(",", new BD_Util().getSeparadorDecimales())).ToString().Replace(",",".");
                 }
                 catch (FormatException)
                 {

@@ -209,6 +209,47 @@ namespace Ventas.Tests
         }
 
         [Fact]
+        public void Producto_guarda_DBNull_cuando_recibe_null_o_DBNull()
+        {
+            Obj_Producto p = new Obj_Producto();
+            p.Merma = null;
+            p.Tamano = null;
+            p.Impuesto = null;
+            p.PesoBruto = null;
+            p.Precio = null;
+            Assert.Equal(new object[] { DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value },
+                new[] { p.Merma, p.Tamano, p.Impuesto, p.PesoBruto, p.Precio });
+            p = new Obj_Producto();
+            p.Tamano = DBNull.Value;
+            p.Impuesto = DBNull.Value;
+            p.PesoBruto = DBNull.Value;
+            p.Vigente = DBNull.Value;
+            Assert.Equal(new object[] { DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value }, new[] { p.Tamano, p.Impuesto, p.PesoBruto, p.Vigente });
+        }
+
+        [Fact]
+        public void Lista_de_precios_y_sucursal_guardan_DBNull_de_una_fila_sin_valor()
+        {
+            Obj_ListaPrecio l = new Obj_ListaPrecio();
+            l.CodLista = DBNull.Value;
+            l.Vigente = DBNull.Value;
+            Obj_Sucursal su = new Obj_Sucursal();
+            su.CodSucursal = DBNull.Value;
+            su.Vigente = DBNull.Value;
+            Assert.Equal(new object[] { DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value }, new[] { l.CodLista, l.Vigente, su.CodSucursal, su.Vigente });
+        }
+
+        [Fact]
+        public void Factor_de_unidad_de_medida_con_punto_decimal_se_lee_igual_en_cultura_con_punto()
+        {
+            Obj_UnidadMedida u = new Obj_UnidadMedida();
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US", false);
+            try { u.Factor = "1.25"; }
+            finally { Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL", false); }
+            Assert.Equal("1.25", u.Factor);
+        }
+
+        [Fact]
         public void Sincronizar_trae_un_producto_nuevo_de_Produccion_y_retira_el_que_ya_no_esta()
         {
             BaseDatos.Ejecutar("INSERT INTO Produccion.producto (cod_producto, nombre, marca, tipo_producto, merma, impuesto) VALUES (" +
