@@ -263,17 +263,18 @@ namespace Ventas
                 {
                     if (value.Equals("")) throw new Exception("El rut completo del cliente no puede estar vacío.");
                     if (value.ToString().Length > maximoCaracteres) throw new Exception("El rut completo del cliente no puede tener más de " + maximoCaracteres.ToString() + " carácteres");
-                    // The raw trimmed text is kept as entered, while Rut and Dv receive the parts
-                    // with the punctuation removed.
-                    this._RutCompleto = value.ToString().Trim();
                     // Removes the separators ". , - / _" so that the last character is the check
                     // digit and everything before it is the body, e.g. "12345678-5" gives
                     // "12345678" and "5".
                     string rutCompleto = value.ToString().Trim().Replace(".", "").Replace(",", "").Replace("-", "").Replace("/", "").Replace("_", "");
+                    if (rutCompleto.Equals("")) throw new Exception("El rut completo del cliente no puede estar vacío.");
                     // Assigning through the properties runs their validation, so an over-long body
-                    // or a non-numeric body throws here after _RutCompleto has already been set.
+                    // or a non-numeric body throws here before _RutCompleto is set.
                     this.Rut = rutCompleto.Substring(0, rutCompleto.Length - 1);
                     this.Dv = rutCompleto.Substring(rutCompleto.Length - 1, 1);
+                    // The raw trimmed text is kept as entered, while Rut and Dv receive the parts
+                    // with the punctuation removed.
+                    this._RutCompleto = value.ToString().Trim();
                 }
             }
         }

@@ -67,9 +67,8 @@ namespace Ventas
             get { if (NOMBRE == null) return DBNull.Value; else return NOMBRE; }
             set
             {
-                // No null check comes first, so a null value throws NullReferenceException instead
-                // of the validation message.
-                if (value.Equals("")) throw new S_Excepcion("E", "El nombre del punto de consumo no debe estar vacío");
+                // Null and a name of only spaces get the same message as an empty name.
+                if (value == null || value.ToString().Trim().Equals("")) throw new S_Excepcion("E", "El nombre del punto de consumo no debe estar vacío");
                 if (value.Equals("null")) NOMBRE = DBNull.Value;
                 else
                 {
