@@ -67,11 +67,10 @@ namespace Ventas
                 Int32 max_entero = 12;
                 Int32 max_decimal = 5;
 
-                // A dot becomes a comma before the null check, so null input throws
-                // NullReferenceException rather than the empty message.
-                value = value.Replace(".", ",");
+                // A dot becomes a comma; null input is left for the empty message.
+                value = value?.Replace(".", ",");
 
-                if (value == null | value.Equals("")) throw new Exception("El factor no puede estar vacío");
+                if (value == null || value.Equals("")) throw new Exception("El factor no puede estar vacío");
                 if (value.Contains(",") &&
                     value.Substring(0, value.IndexOf(",")).Length > max_entero)
                 {
