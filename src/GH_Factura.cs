@@ -145,8 +145,8 @@ namespace Ventas
             catch (Exception ex)
             {
                 // Any parse or cast failure ends the loop, but rows already added stay in both
-                // grids.
-                Console.WriteLine(ex.Message);
+                // grids; the error is shown to the user.
+                new Mensaje(TipoMensaje.Error, "Error al cargar el detalle de la factura.", ex, detalleDestino.FindForm());
             }
         }
 

@@ -18,8 +18,8 @@ namespace Ventas
         /// <summary>
         /// Appends one grid row per product row and never clears rows already in the grid. Cells
         /// are added by position, so their order must match the column order of the grid. A parse
-        /// failure on any row stops the loop: rows added before it stay, and the error only goes to
-        /// the console.
+        /// failure on any row stops the loop: rows added before it stay, and the error is shown to
+        /// the user.
         /// </summary>
         internal void setDetalleGuia(DataTable productos, DataGridView dataGridView_detalleGuia)
         {
@@ -150,7 +150,7 @@ namespace Ventas
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message);
+                new Mensaje(TipoMensaje.Error, "Error al cargar el detalle de la guía de despacho.", ex, dataGridView_detalleGuia.FindForm());
             }
         }
 

@@ -243,6 +243,15 @@ namespace Ventas.Tests
                 Assert.Equal(devuelta, Dialogos.Control<DataGridView>(f, "dataGridView_devolucion").Rows[0].Cells["DGVCodGuia"].Value);
         }
 
+        [Fact]
+        public void Detalle_de_guia_con_un_producto_sin_tamano_muestra_el_error()
+        {
+            DataTable dt = new GH_Guia().getDTDetalleGuia();
+            dt.Rows.Add("1001", "Aceite de oliva", "", "", "LT", "Abarrote", "1", "5990", "5990", "19", "1138", "5990", "1,2");
+            new GH_Guia().setDetalleGuia(dt, new DataGridView());
+            Assert.Contains(Dialogos.Mensajes, m => m.StartsWith("Error: Error al cargar el detalle de la guía de despacho."));
+        }
+
         /// <summary>Empresa propia con certificado y CAF de guías electrónicas (52, folios 1 a 50).</summary>
         private string EmisorElectronico()
         {
