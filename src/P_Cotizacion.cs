@@ -60,12 +60,18 @@ namespace Ventas
         #region Eventos
         /// <summary>
         /// Both the preview and a real print job raise BeginPrint. Resetting here makes every
-        /// rendering start again at page one and row zero.
+        /// rendering start again at page one and row zero, or at the first page of the range
+        /// chosen in the print dialog.
         /// </summary>
         private void printDoc_BeginPrint(object sender, System.Drawing.Printing.PrintEventArgs e)
         {
             nro_hoja = 1; //Al comenzar a imprimir se establecen estos atributos a sus valores iniciales.
             i = 0;
+            if (printDoc.PrinterSettings.PrintRange == System.Drawing.Printing.PrintRange.SomePages)
+            {
+                nro_hoja = printDoc.PrinterSettings.FromPage;
+                i = (nro_hoja - 1) * 30;
+            }
         }
         #endregion
 
@@ -296,7 +302,7 @@ namespace Ventas
             #endregion
 
             #region Validaciones de Páginas
-            if (nro_hoja < (cantidad_registros / 30f))
+            if (nro_hoja < (cantidad_registros / 30f) && (printDoc.PrinterSettings.PrintRange != System.Drawing.Printing.PrintRange.SomePages || nro_hoja < printDoc.PrinterSettings.ToPage))
             {
                 e.HasMorePages = true;
                 nro_hoja++;

@@ -145,10 +145,14 @@ namespace Ventas
             // La hoja se dibuja en una imagen y la imagen va a la impresora: con libgdiplus (Mono)
             // el texto dibujado directo en la impresora queda desplazado y recortado.
             S_PrinterBounds bounds = new S_PrinterBounds(e);
-            bool masPaginas;
+            bool masPaginas = true;
+            // Con un rango de hojas elegido en el diálogo, las hojas anteriores se dibujan sin
+            // imprimirse (cuántas filas lleva cada hoja depende del dibujo) y se termina en la última.
+            while (masPaginas && printDoc.PrinterSettings.PrintRange == PrintRange.SomePages && nro_hoja < printDoc.PrinterSettings.FromPage)
+                DibujarHoja(out masPaginas).Dispose();
             using (Bitmap hoja = DibujarHoja(out masPaginas))
                 e.Graphics.DrawImage(hoja, new RectangleF(-bounds.HardMarginLeft, -bounds.HardMarginTop, 850, 1100));
-            e.HasMorePages = masPaginas;
+            e.HasMorePages = masPaginas && (printDoc.PrinterSettings.PrintRange != PrintRange.SomePages || nro_hoja <= printDoc.PrinterSettings.ToPage);
         }
         #endregion
 

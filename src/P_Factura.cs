@@ -56,12 +56,17 @@ namespace Ventas
         #region Eventos
         /// <summary>
         /// Both preview and printing raise BeginPrint, so every rendering restarts at page one and
-        /// row zero.
+        /// row zero, or at the first page of the range chosen in the print dialog.
         /// </summary>
         private void printDoc_BeginPrint(object sender, System.Drawing.Printing.PrintEventArgs e) 
 		{
 			nro_hoja = 1; //Al comenzar a imprimir se establecen estos atributos a sus valores iniciales.
 			i = 0;
+			if (printDoc.PrinterSettings.PrintRange == System.Drawing.Printing.PrintRange.SomePages)
+			{
+				nro_hoja = printDoc.PrinterSettings.FromPage;
+				i = (nro_hoja - 1) * 30;
+			}
         }
 		#endregion
 
@@ -291,7 +296,7 @@ namespace Ventas
             #endregion
 
             #region Validaciones de Páginas
-            if(nro_hoja < (cantidad_registros/30F)) 
+            if(nro_hoja < (cantidad_registros/30F) && (printDoc.PrinterSettings.PrintRange != System.Drawing.Printing.PrintRange.SomePages || nro_hoja < printDoc.PrinterSettings.ToPage)) 
                 {
                     e.HasMorePages = true;
                     nro_hoja++;

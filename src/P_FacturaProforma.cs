@@ -63,9 +63,15 @@ namespace Ventas
         {
             // Reset the page counter and the row cursor on every print run. The preview dialog
             // renders the document again when printed from there, and without this the second run
-            // would start past the last row.
+            // would start past the last row. A range chosen in the print dialog starts at its
+            // first page.
             nro_hoja = 1;
             i = 0;
+            if (printDoc.PrinterSettings.PrintRange == PrintRange.SomePages)
+            {
+                nro_hoja = printDoc.PrinterSettings.FromPage;
+                i = (nro_hoja - 1) * 35;
+            }
         }
 
         // Opción: Vista Preliminar
@@ -385,8 +391,8 @@ namespace Ventas
             // Continue while this page number is below rows/35, so each page after it takes up to
             // 35 more rows. With 70 rows, 70/35 = 2.0 and page 2 ends the job. With 71 rows, 2.03
             // asks for a third page that prints the last row. The float cast keeps the fraction
-            // that integer division would drop.
-            if (nro_hoja < (float)cantidad_registros / 35)
+            // that integer division would drop. A chosen range ends at its last page.
+            if (nro_hoja < (float)cantidad_registros / 35 && (printDoc.PrinterSettings.PrintRange != PrintRange.SomePages || nro_hoja < printDoc.PrinterSettings.ToPage))
             {
                 e.HasMorePages = true;
                 nro_hoja++;

@@ -51,12 +51,17 @@ namespace Ventas
         /// <summary>
         /// Runs at the start of every print or preview render. It resets the page number and the
         /// row cursor, so a preview that is rendered again, or a later Print, starts again from row
-        /// 0.
+        /// 0, or from the first page of the range chosen in the print dialog.
         /// </summary>
         private void printDoc_BeginPrint(object sender, PrintEventArgs e)
         {
             nro_hoja = 1;
             i = 0;
+            if (printDoc.PrinterSettings.PrintRange == PrintRange.SomePages)
+            {
+                nro_hoja = printDoc.PrinterSettings.FromPage;
+                i = (nro_hoja - 1) * 30;
+            }
         }
         /// <summary>
         /// Shows a modeless preview owned by win. The data and guide number are stored in fields
@@ -240,8 +245,8 @@ namespace Ventas
             // The page count is the row count divided by 30, rounded up, compared as a float.
             // Example: 75 rows give 2.5, so pages 1 and 2 set HasMorePages and page 3 stops. With
             // 60 rows, page 2 compares 2 < 2 and stops. With 0 rows one page still prints, holding
-            // only the headers.
-            if (nro_hoja < ((float)cantidad_registros / 30F))
+            // only the headers. A chosen range ends at its last page.
+            if (nro_hoja < ((float)cantidad_registros / 30F) && (printDoc.PrinterSettings.PrintRange != PrintRange.SomePages || nro_hoja < printDoc.PrinterSettings.ToPage))
             {
                 e.HasMorePages = true;
                 nro_hoja += 1;

@@ -52,6 +52,11 @@ namespace Ventas
         {
             nro_hoja = 1;
             i = 0;
+            if (printDoc.PrinterSettings.PrintRange == PrintRange.SomePages)
+            {
+                nro_hoja = printDoc.PrinterSettings.FromPage;
+                i = (nro_hoja - 1) * 30;
+            }
         }
 
         /// <summary>
@@ -326,8 +331,8 @@ namespace Ventas
                 e.Graphics.DrawString(new S_Convertir().ToMoneda(datos.Rows[0]["Total"].ToString()), fuente, brushBlack, PosicionTotalUnitario, PosicionY);
 
             // Another page is requested while pages printed are fewer than rows/30. For example,
-            // 65 rows gives 3 pages, 60 gives 2, and 0 gives 1.
-            if (nro_hoja < cantidad_registros / 30.0)
+            // 65 rows gives 3 pages, 60 gives 2, and 0 gives 1. A chosen range ends at its last page.
+            if (nro_hoja < cantidad_registros / 30.0 && (printDoc.PrinterSettings.PrintRange != PrintRange.SomePages || nro_hoja < printDoc.PrinterSettings.ToPage))
             {
                 e.HasMorePages = true;
                 nro_hoja++;

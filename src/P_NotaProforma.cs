@@ -57,9 +57,14 @@ namespace Ventas
         private void printDoc_BeginPrint(object sender, PrintEventArgs e)
         {
             // Without this reset, a second print or a preview refresh would continue after the
-            // last row already printed.
+            // last row already printed. A range chosen in the print dialog starts at its first page.
             nro_hoja = 1;
             i = 0;
+            if (printDoc.PrinterSettings.PrintRange == PrintRange.SomePages)
+            {
+                nro_hoja = printDoc.PrinterSettings.FromPage;
+                i = (nro_hoja - 1) * 30;
+            }
         }
 
         /// <summary>
@@ -308,8 +313,9 @@ namespace Ventas
 
              // Another page is requested while the pages printed are fewer than rows / 30. With 45
              // rows, page 1 gives 1 < 1.5, so there is another page, and page 2 gives 2 < 1.5, so
-             // it stops. With exactly 30 rows, 1 < 1 gives a single page.
-             if (nro_hoja < (float)(cantidad_registros / 30f))
+             // it stops. With exactly 30 rows, 1 < 1 gives a single page. A chosen range ends at
+             // its last page.
+             if (nro_hoja < (float)(cantidad_registros / 30f) && (printDoc.PrinterSettings.PrintRange != PrintRange.SomePages || nro_hoja < printDoc.PrinterSettings.ToPage))
              {
                  e.HasMorePages = true;
                  nro_hoja++;

@@ -54,9 +54,15 @@ namespace Ventas
         void printDoc_BeginPrint(object sender, PrintEventArgs e)
         {
             // The preview dialog can render the document more than once. Resetting the page number
-            // and row cursor here makes each run start again from row 0 on page 1.
+            // and row cursor here makes each run start again from row 0 on page 1, or from the
+            // first page of the range chosen in the print dialog (30 rows a page).
             nro_hoja = 1;
             i = 0;
+            if (printDoc.PrinterSettings.PrintRange == PrintRange.SomePages)
+            {
+                nro_hoja = printDoc.PrinterSettings.FromPage;
+                i = (nro_hoja - 1) * 30;
+            }
         }
         /// <summary>
         /// Muestra un INFORME de un DataTable en una vista preliminar
@@ -327,8 +333,9 @@ namespace Ventas
 
             // Pages continue while the page number is below rows/30. With 65 rows the limit is
             // 2.17, so pages 1 and 2 set HasMorePages and page 3 stops. With exactly 60 rows, page
-            // 2 compares 2 < 2.0 and ends. Fewer than 30 rows gives one page.
-            if (nro_hoja < ((float)cantidad_registros / maxLineasPorPagina))
+            // 2 compares 2 < 2.0 and ends. Fewer than 30 rows gives one page. A chosen range ends
+            // at its last page.
+            if (nro_hoja < ((float)cantidad_registros / maxLineasPorPagina) && (printDoc.PrinterSettings.PrintRange != PrintRange.SomePages || nro_hoja < printDoc.PrinterSettings.ToPage))
             {
                 e.HasMorePages = true;
                 nro_hoja++;

@@ -291,5 +291,17 @@ namespace Ventas.Tests
                 Assert.Single(Dialogos.Control<DataGridView>(d, "dataGridView_detalle").Rows);
             }
         }
+
+        [Fact]
+        public void Factura_de_tres_hojas_impresa_con_rango_2_a_2_imprime_solo_la_segunda()
+        {
+            P_Factura p = new P_Factura();
+            DataTable datos = Ventanas.Tabla(61, "Fecha Factura", "Rut Cliente", "Razón Social Cliente", "Comuna Facturación", "Dirección Facturación",
+                "Teléfono", "Giro Cliente", "Condiciones Venta", "Orden Compra", "Cantidad", "Descripción", "Precio Neto", "Total Unitario",
+                "Observación", "Exenta", "Neto", "Total Exento", "Iva", "Total");
+            Assert.Equal(1, Ventanas.Hojas(p, 2, 2, "datos", datos, "cantidad_registros", 61));
+            // La hoja impresa lleva las filas 31 a 60.
+            Assert.Equal(60, Ventanas.Campo<int>(p, "i"));
+        }
     }
 }

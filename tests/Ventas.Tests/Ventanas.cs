@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Drawing.Printing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -63,10 +64,42 @@ namespace Ventas.Tests
                 Dialogos.Control<Control>(f, controlTexto[i]).Text = controlTexto[i + 1];
         }
 
-        /// <summary>Campo privado de la ventana.</summary>
-        public static T Campo<T>(Form f, string nombre)
+        /// <summary>Campo privado de la ventana (o de otro objeto del programa).</summary>
+        public static T Campo<T>(object f, string nombre)
         {
             return (T)f.GetType().GetField(nombre, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+        }
+
+        /// <summary>Tabla de filas iguales con las columnas dadas: las "Fecha ..." con la fecha de hoy, las demás con 1.</summary>
+        public static DataTable Tabla(int filas, params string[] columnas)
+        {
+            DataTable t = new DataTable();
+            foreach (string c in columnas)
+                t.Columns.Add(c);
+            for (int i = 0; i < filas; i++)
+                t.Rows.Add(columnas.Select(c => c.StartsWith("Fecha") ? DateTime.Today.ToString() : "1").ToArray());
+            return t;
+        }
+
+        /// <summary>
+        /// Hojas que dibuja un P_* (su printDoc) sin impresora, con los campos que dan sus datos (campo, valor...) y,
+        /// si desde no es 0, con el rango de hojas desde-hasta elegido como en el diálogo de impresión.
+        /// </summary>
+        public static int Hojas(object impresor, int desde, int hasta, params object[] campoValor)
+        {
+            for (int i = 0; i < campoValor.Length; i += 2)
+                impresor.GetType().GetField((string)campoValor[i], BindingFlags.NonPublic | BindingFlags.Instance).SetValue(impresor, campoValor[i + 1]);
+            PrintDocument doc = Campo<PrintDocument>(impresor, "printDoc");
+            if (desde > 0)
+            {
+                doc.PrinterSettings.PrintRange = PrintRange.SomePages;
+                doc.PrinterSettings.FromPage = desde;
+                doc.PrinterSettings.ToPage = hasta;
+            }
+            PreviewPrintController hojas = new PreviewPrintController();
+            doc.PrintController = hojas;
+            doc.Print();
+            return hojas.GetPreviewPageInfo().Length;
         }
 
         /// <summary>Llama a un método privado de la ventana (un manejador de evento, por ejemplo).</summary>
