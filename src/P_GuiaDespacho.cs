@@ -10,7 +10,7 @@ namespace Ventas
 {
     /// <summary>
     /// Fills one pre-printed letter-size dispatch guide per page. It prints the customer header, up
-    /// to 50 item lines, and a footer with the page total, gross weight, driver and vehicles.
+    /// to 45 item lines, and a footer with the page total, gross weight, driver and vehicles.
     /// </summary>
     public class P_GuiaDespacho
     {
@@ -52,12 +52,18 @@ namespace Ventas
 
         /// <summary>
         /// Runs before every print or preview pass. Resetting the page counter and row cursor makes
-        /// each pass start again at the first detail row.
+        /// each pass start again at the first detail row, or at the first page of the range chosen
+        /// in the print dialog.
         /// </summary>
         void printDoc_BeginPrint(object sender, PrintEventArgs e)
         {
             nro_hoja = 1;
             i = 0;
+            if (printDoc.PrinterSettings.PrintRange == PrintRange.SomePages)
+            {
+                nro_hoja = printDoc.PrinterSettings.FromPage;
+                i = (nro_hoja - 1) * 45;
+            }
         }
 
         /// <summary>
@@ -107,8 +113,7 @@ namespace Ventas
                 pd.AllowPrintToFile = false;
                 pd.AllowCurrentPage = false;
                 pd.AllowSelection = false;
-                // Page ranges can be chosen in the dialog, but PrintPage draws pages in order from
-                // row 0 whatever range is picked.
+                // Page ranges can be chosen in the dialog; BeginPrint and PrintPage keep to them.
                 pd.AllowSomePages = true;
 
                 DialogResult r = pd.ShowDialog();
@@ -185,9 +190,9 @@ namespace Ventas
 
             decimal pesoBruto = 0;
 
-            // At most 50 items per page. i is a field, so the next page continues where this one
-            // stopped.
-            while (cont < 50 && i < cantidad_registros)
+            // At most 45 items per page, so the footer below still ends on the 1100-unit page. i
+            // is a field, so the next page continues where this one stopped.
+            while (cont < 45 && i < cantidad_registros)
             {
                 e.Graphics.DrawString(detalle.Rows[i]["Cantidad"].ToString(), fuenteMediana, brushBlack, PosicionTamano, PosicionY);
                 e.Graphics.DrawString(detalle.Rows[i]["Tamaño"]+" "+detalle.Rows[i]["Unidad Medida"], fuenteMediana, brushBlack, PosicionUnidadMedida, PosicionY);
@@ -195,14 +200,13 @@ namespace Ventas
                 // rather than pushed onto the next row.
                 e.Graphics.DrawString(detalle.Rows[i]["Producto"]+" "+detalle.Rows[i]["Descripción"], fuenteMediana, brushBlack, getRectangleF(PosicionDescripcion, PosicionY, 340, altoLetra));
                 e.Graphics.DrawString(new S_Convertir().ToMoneda(decimal.Round(decimal.Parse(detalle.Rows[i]["Precio Unitario"].ToString()),2).ToString()), fuenteMediana, brushBlack, PosicionPrecioUnitario, PosicionY);
-                e.Graphics.DrawString(new S_Convertir().ToMoneda(decimal.Round(decimal.Parse(detalle.Rows[i]["Precio Total"].ToString()), 0).ToString()), fuenteMediana, brushBlack, PosicionPrecioTotal, PosicionY);
+                e.Graphics.DrawString(new S_Convertir().ToMoneda(decimal.Round(decimal.Parse(detalle.Rows[i]["Precio Total"].ToString()), 0, MidpointRounding.AwayFromZero).ToString()), fuenteMediana, brushBlack, PosicionPrecioTotal, PosicionY);
                 
                 try
                 {
-                    // The page total adds each line rounded half away from zero, while the printed
-                    // line uses decimal.Round (half to even). For example, 2.5 prints as 2 but
-                    // adds 3. A row that does not parse is left out of the total without a
-                    // message.
+                    // The page total adds each line rounded half away from zero, as the printed
+                    // line is. For example, 2.5 prints as 3 and adds 3. A row that does not parse
+                    // is left out of the total without a message.
                     totalHoja = totalHoja + int.Parse(Math.Round(decimal.Parse(detalle.Rows[i]["Precio Total"].ToString()),0, MidpointRounding.AwayFromZero).ToString());
                 }
                 catch { }
@@ -244,10 +248,10 @@ namespace Ventas
             PosicionY += altoLetra ;
             e.Graphics.DrawString("Patente Carro: " + datosImpresion[3].ToString(), fuente, brushBlack, PosicionTamano, PosicionY);
             PosicionY += altoLetra ;
-            // Another page is requested while pages printed are fewer than rows/50. With 120 rows:
-            // 1 < 2.4 and 2 < 2.4, then 3 stops, giving 3 pages. With 100 rows it gives 2 pages.
-            // With 0 rows it gives 1 page.
-            if (nro_hoja < cantidad_registros / 50.0)
+            // Another page is requested while pages printed are fewer than rows/45. With 120 rows:
+            // 1 < 2.67 and 2 < 2.67, then 3 stops, giving 3 pages. With 90 rows it gives 2 pages.
+            // With 0 rows it gives 1 page. A chosen range ends at its last page.
+            if (nro_hoja < cantidad_registros / 45.0 && (printDoc.PrinterSettings.PrintRange != PrintRange.SomePages || nro_hoja < printDoc.PrinterSettings.ToPage))
             {
                 e.HasMorePages = true;
                 nro_hoja++;

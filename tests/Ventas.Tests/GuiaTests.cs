@@ -252,6 +252,16 @@ namespace Ventas.Tests
             Assert.Contains(Dialogos.Mensajes, m => m.StartsWith("Error: Error al cargar el detalle de la guía de despacho."));
         }
 
+        [Fact]
+        public void Guia_en_papel_de_50_lineas_se_imprime_en_dos_hojas_para_que_el_pie_quepa_en_la_hoja()
+        {
+            // Con 50 líneas en una hoja, el pie (chofer, patentes) termina bajo el borde de la hoja (1100).
+            Assert.Equal(2, Ventanas.Hojas(new P_GuiaDespacho(), 0, 0, "datosImpresion", Enumerable.Repeat("x", 6).ToList(),
+                "datos", Ventanas.Tabla(1, "Fecha Guía", "Razón Social Cliente", "Rut Cliente", "Dirección Despacho", "Comuna Despacho", "Observación"),
+                "detalle", Ventanas.Tabla(50, "Cantidad", "Tamaño", "Unidad Medida", "Producto", "Descripción", "Precio Unitario", "Precio Total", "Peso Bruto"),
+                "cantidad_registros", 50));
+        }
+
         /// <summary>Empresa propia con certificado y CAF de guías electrónicas (52, folios 1 a 50).</summary>
         private string EmisorElectronico()
         {
