@@ -15,10 +15,13 @@ namespace Ventas
     public partial class G_Precio : Form
     {
         /// <summary>
-        /// The list code on this object is shared by both tabs and changes with whichever combo set
-        /// it last.
+        /// The list chosen on the first tab; add, save and remove there use its code.
         /// </summary>
         private Obj_ListaPrecio l;
+        /// <summary>
+        /// Code of the destination list chosen on the copy tab.
+        /// </summary>
+        private string codListaCopia;
         DataTable conv = null;
         readonly string rutaAyuda = new BD_Util().getRutaAyuda();
         readonly string topico = @"Precios.htm";
@@ -63,10 +66,18 @@ namespace Ventas
             try
             {
                 // Process.Start runs on its own thread so opening the help page does not hold the
-                // UI. The surrounding catch only covers starting that thread.
+                // UI. The surrounding catch only covers starting that thread; a failure to open the
+                // page is reported from the thread itself.
                 System.Threading.Thread hilo = new Thread(() =>
                 {
-                    System.Diagnostics.Process.Start(Application.StartupPath +  "\\Ayuda.html");
+                    try
+                    {
+                        System.Diagnostics.Process.Start(Application.StartupPath +  "\\Ayuda.html");
+                    }
+                    catch (Exception ex)
+                    {
+                        new Mensaje(TipoMensaje.INTERNO, "Error al abrir la ayuda.", ex, this);
+                    }
                 });
                 hilo.Start();
             }
@@ -346,8 +357,9 @@ namespace Ventas
                     string operacion = "";
                     string factorConv = "";
 
-                    // A unit of exactly "Kg" skips the lookup and uses the size unconverted.
-                    if (!pt.UnidadMedida.Equals("Kg"))
+                    // A unit of exactly "KG" skips the lookup and uses the size unconverted, as in
+                    // getPrecioGranel.
+                    if (!pt.UnidadMedida.Equals("KG"))
                     {
                         if (conv == null)
                             conv = new BD_UnidadMedida().getConversiones();
@@ -690,10 +702,10 @@ namespace Ventas
         {
             try
             {
-                // This handler shares l.CodLista with the first tab. Leaving this combo points it
-                // at the destination list, and the copy writes that code into every row. If the
-                // lookup fails, the previous code stays.
-                l.CodLista = new BD_ListaPrecio().getListaPrecio(comboBox_listaPrecio2.Text, "Descripción Lista", false, null).Rows[0]["Código Lista"].ToString();
+                // Leaving this combo points the copy at the destination list, and the copy writes
+                // that code into every row. The first tab's list is not touched. If the lookup
+                // fails, the previous code stays.
+                codListaCopia = new BD_ListaPrecio().getListaPrecio(comboBox_listaPrecio2.Text, "Descripción Lista", false, null).Rows[0]["Código Lista"].ToString();
             }
             catch { }
         }
@@ -723,8 +735,8 @@ namespace Ventas
                 foreach (DataRow dr in dt.Rows)
                 {
                     // Rows are added with an empty list code, which is only filled in here from
-                    // l.CodLista.
-                    dr["DGVCodLista"] = l.CodLista;
+                    // the copy tab's destination list.
+                    dr["DGVCodLista"] = codListaCopia;
                     pt.Precio = dr["DGVPrecioNuevo"].ToString();                    
                 }
                 

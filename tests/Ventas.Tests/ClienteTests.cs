@@ -180,6 +180,51 @@ namespace Ventas.Tests
         }
 
         [Fact]
+        public void Precios_de_cada_pestana_de_G_Precio_van_a_la_lista_elegida_en_esa_pestana()
+        {
+            string primera = Lista("Prueba pestaña precios"), destino = Lista("Prueba pestaña copia");
+            int[] productos = { Producto(3), Producto(4) };
+            using (G_Precio g = new G_Precio())
+            {
+                g.Show();
+                Application.DoEvents();
+                TabControl pestanas = Dialogos.Control<TabControl>(g, "tabControl1");
+                ComboBox lista2 = Dialogos.Control<ComboBox>(g, "comboBox_listaPrecio2");
+                // Copia a la lista de destino, elegida antes que la lista de la primera pestaña.
+                pestanas.SelectedTab = Dialogos.Control<TabPage>(g, "tabPage2");
+                lista2.SelectedItem = destino;
+                Ventanas.Invocar(g, "comboBox_listaPrecio2_Leave", lista2, EventArgs.Empty);
+                Dialogos.Control<ComboBox>(g, "comboBox_listaPrecio").SelectedItem = primera;
+                Ventanas.Escribir(g, "textBox_filtroValor2", "Producto " + numero + "-3");
+                Ventanas.Clic(g, "button_filtrar2");
+                Dialogos.Control<DataGridView>(g, "dataGridView_productos2").Rows[0].Cells[0].Selected = true;
+                Ventanas.Clic(g, "button_agregar2");
+                Dialogos.Control<DataGridView>(g, "dataGridView_precios2").Rows[0].Cells["DGVPrecio2"].Value = "2000";
+                Ventanas.Clic(g, "button_copiarEnLista");
+                // Un producto agregado en la primera pestaña después de dejar otra vez la lista de copia.
+                Ventanas.Invocar(g, "comboBox_listaPrecio2_Leave", lista2, EventArgs.Empty);
+                pestanas.SelectedTab = Dialogos.Control<TabPage>(g, "tabPage1");
+                Ventanas.Escribir(g, "textBox_filtroValor", "Producto " + numero + "-4");
+                Ventanas.Clic(g, "button_filtrar");
+                Dialogos.Control<DataGridView>(g, "dataGridView_productos").Rows[0].Cells[0].Selected = true;
+                Ventanas.Clic(g, "button_agregar");
+                DataGridView precios = Dialogos.Control<DataGridView>(g, "dataGridView_precios");
+                precios.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["DGVCodProducto"].Value.Equals(productos[1])).Cells["DGVPrecioNuevo"].Value = 1000m;
+                Ventanas.Clic(g, "button_guardar");
+                Assert.Equal(new[] { "Información", "Información" }, Dialogos.Titulos);
+            }
+
+            Func<string, string[]> precios2 = nombre =>
+            {
+                string cod = CodLista(nombre);
+                return new BD_Producto().getPrecioProductos(cod, "Código Lista", true, "", cod, false).Rows.Cast<DataRow>()
+                    .Where(r => productos.Contains(Convert.ToInt32(r["Código Producto"]))).Select(r => r["Código Producto"] + " " + r["Precio"]).ToArray();
+            };
+            Assert.Equal(new[] { productos[1] + " 1000,00" }, precios2(primera));
+            Assert.Equal(new[] { productos[0] + " 2000,00" }, precios2(destino));
+        }
+
+        [Fact]
         public void Lista_clonada_en_G_PrecioClonar_tiene_los_mismos_precios()
         {
             string origen = Lista("Prueba clonar");
