@@ -66,7 +66,10 @@ namespace Ventas
                 foreach (DataRow d in StaticHelper.permisosUsuario.Rows)
                 {
                     if (d["Código Permiso"].ToString() == "1")
+                    {
                         búsquedasEInformaciónToolStripMenuItem.Visible = true;
+                        pictureBox1.Enabled = true;
+                    }
                     else if (d["Código Permiso"].ToString() == "5")
                         registroDeActividadesToolStripMenuItem.Visible = true;
                     else if (d["Código Permiso"].ToString() == "2")

@@ -63,6 +63,7 @@ namespace Ventas {
                 // The splash runs on a second thread so the main window can be built meanwhile.
                 // The splash then stays up for at least 2000 ms.
                 Thread oThread = new Thread(new ThreadStart(StartSplash));
+                oThread.IsBackground = true;
                 oThread.Start();
 
                 // Wait for the splash screen to load
@@ -70,12 +71,17 @@ namespace Ventas {
 
                 frm_padre = new G_Principal();
 
-                // Busy-wait, while the splash is still up
-                while (splash.GetUpMilliseconds() < kMinAmountOfSplashTime_ms)
+                // Busy-wait, while the splash is not yet created or still up
+                while (splash == null || splash.GetUpMilliseconds() < kMinAmountOfSplashTime_ms)
                     // Busy wait...
                     Thread.Sleep(50);
 
-            } catch { }
+            } catch (Exception ex) {
+                // Without a main window the program ends after the message; the splash thread,
+                // being a background thread, ends with it.
+                new Mensaje(TipoMensaje.INTERNO, "Error al iniciar el Sistema de Ventas", ex, null);
+                return;
+            }
             Application.Run(frm_padre);
         }
     }
