@@ -128,12 +128,10 @@ namespace Ventas
                     this._Periodo = DBNull.Value;
                 else
                 {
-                    if (!this.permiteValoresVacios && value.ToString() == string.Empty)
-                        throw new Exception("El periodo no puede estar vacío.");
                     // Unlike the other setters, the "null" and DBNull.Value checks come after the
-                    // empty check here. DBNull.Value.ToString() is empty, so with
-                    // permiteValoresVacios false a DBNull.Value input throws the empty message
-                    // instead of being stored as DBNull.Value.
+                    // empty check here, so DBNull.Value, whose text is empty, skips that check.
+                    if (!this.permiteValoresVacios && value != DBNull.Value && value.ToString() == string.Empty)
+                        throw new Exception("El periodo no puede estar vacío.");
                     if (value.ToString().Equals("null") || value == DBNull.Value)
                         this._Periodo = DBNull.Value;
                     else
@@ -278,6 +276,9 @@ namespace Ventas
                 {
                     if (!this.permiteValoresVacios && value.ToString() == string.Empty)
                         throw new Exception(str1);
+                    // Surrounding spaces are dropped first, as the whole-number setters trim, so a
+                    // leading space does not become the separator.
+                    value = (object)value.ToString().Trim();
                     string str6 = string.Empty;
                     if (value.ToString().StartsWith("-"))
                     {
@@ -465,8 +466,8 @@ namespace Ventas
             set
             {
                 // The short parse already bounds the value to -32768 to 32767, so the 5-digit
-                // check never rejects a value that parsed. The adjustment may be negative, unlike
-                // the other amounts.
+                // check, which leaves out the sign, never rejects a value that parsed. The
+                // adjustment may be negative, unlike the other amounts.
                 int num = 5;
                 if (value == null)
                     this._AjusteIVA = (object)DBNull.Value;
@@ -476,7 +477,7 @@ namespace Ventas
                     this._AjusteIVA = (object)DBNull.Value;
                 else if (!short.TryParse(value.ToString().Trim(), out short num1))
                     throw new Exception("El ajuste de IVA debe ser numérico, entero");
-                else if (num1.ToString().Length > num)
+                else if (num1.ToString().TrimStart('-').Length > num)
                 {
                     object[] objArray = (object[])new string[2]
                     {

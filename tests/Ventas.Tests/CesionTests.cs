@@ -147,5 +147,23 @@ namespace Ventas.Tests
             Assert.Equal("11900", aec.GetElementsByTagName("MontoCesion")[0].InnerText);
             Assert.StartsWith("Se declara bajo juramento que Comercial " + nombre, aec.GetElementsByTagName("DeclaracionJurada")[0].InnerText);
         }
+
+        [Fact]
+        public void Resumen_de_boletas_con_tasa_tecleada_tras_un_espacio_y_ajuste_negativo_de_cinco_cifras()
+        {
+            using (G_BoletaResumen g = new G_BoletaResumen())
+            {
+                g.Show();
+                LlenarResumen(g);
+                Ventanas.Escribir(g, "textBox_tasaIVA", " 19", "textBox_ajusteIVA", "-12000");
+                Ventanas.Clic(g, "button_guardar");
+            }
+            DataRow r = Assert.Single(Resumenes().Rows.Cast<DataRow>());
+            Assert.Equal("19,00 -12000", r["Tasa IVA"] + " " + r["Ajuste IVA"]);
+            // Un periodo nulo de la base de datos queda nulo.
+            Obj_Boleta b = new Obj_Boleta();
+            b.Periodo = DBNull.Value;
+            Assert.Equal(DBNull.Value, b.Periodo);
+        }
     }
 }
