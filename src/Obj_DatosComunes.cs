@@ -160,7 +160,7 @@ namespace Ventas
                 int maximoDigitos = 2;
                 if (value == null)
                     _Mes = System.DBNull.Value;
-                else if (value.ToString().Equals("null"))
+                else if (value.ToString().Equals("null") | (value == DBNull.Value))
                     _Mes = System.DBNull.Value;
                 else if (permiteValoresVacios && value.ToString() == string.Empty)
                     _Mes = System.DBNull.Value;
@@ -169,11 +169,10 @@ namespace Ventas
                     if (!permiteValoresVacios && value.ToString().Equals(""))
                         throw new Exception("El mes no puede estar vacío.");
                     short num = 0;
-                    // The month is only checked for being non-negative with at most 2 digits, so
-                    // values such as 13 or 0 are accepted.
                     if (!short.TryParse(value.ToString().Trim(), out num)) throw new Exception("El mes debe ser numérico, entero y menor a 32000");
                     if (num < 0) throw new Exception("El mes no debe ser menor que cero.");
                     if (num.ToString().Length > maximoDigitos) throw new Exception("El mes no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
+                    if (num < 1 || num > 12) throw new Exception("El mes debe estar entre 1 y 12.");
                     _Mes = (int)num;
                 }
             }

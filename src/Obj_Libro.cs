@@ -152,9 +152,8 @@ namespace Ventas
                     _Periodo = DBNull.Value;
                 return _Periodo;
             }
-            // The text "null" and DBNull are tested only after the empty-string check.
-            // DBNull.Value.ToString() is an empty string, so with the flag false a DBNull input
-            // reaches the empty-string throw first.
+            // The text "null" and DBNull are tested only after the empty-string check, which
+            // leaves DBNull out because its ToString is an empty string.
             set
             {
                 if (value == null)
@@ -163,7 +162,7 @@ namespace Ventas
                     _Periodo = DBNull.Value;
                 else
                 {
-                    if (!permiteValoresVacios && value.ToString() == string.Empty)
+                    if (!permiteValoresVacios && value != DBNull.Value && value.ToString() == string.Empty)
                         throw new Exception("El periodo no puede estar vacío.");
                     else if (value.ToString().Equals("null") || value == DBNull.Value)
                         _Periodo = DBNull.Value;
@@ -489,10 +488,17 @@ namespace Ventas
                     if (!permiteValoresVacios && value.ToString() == string.Empty)
                         throw new Exception(mensaje1);
                     
-                    // Every character that is not a digit, including a minus sign or a thousands
-                    // mark, becomes the separator. With separator "," the input "19.5" becomes
-                    // "19,5" and "-5" becomes ",5". A sign can therefore never reach decimal.Parse
-                    // here, and the check for values below zero cannot fire from text input.
+                    // As in TasaOtroImpuestoConCredito, a leading minus is removed and remembered
+                    // first, so "-5" is reported as below zero instead of turning into ",5".
+                    string signo = string.Empty;
+                    if (value.ToString().StartsWith("-"))
+                    {
+                        value = value.ToString().Replace("-", "");
+                        signo = "-";
+                    }
+
+                    // Every other character that is not a digit, such as a thousands mark,
+                    // becomes the separator. With separator "," the input "19.5" becomes "19,5".
                     value = System.Text.RegularExpressions.Regex.Replace(value.ToString(), "[^0-9]", separador);
                     // Only the first two pieces are measured. For "1.2.3" the pieces are "1", "2"
                     // and "3", so both counts pass and the rejection is left to decimal.Parse.
@@ -514,7 +520,7 @@ namespace Ventas
                     // this try passes straight through, and so would an OverflowException.
                     try
                     {
-                        decimal a = decimal.Parse(value.ToString());
+                        decimal a = decimal.Parse(signo + value.ToString());
                         if (a < 0)
                             throw new Exception(mensaje5);
                         else
@@ -538,15 +544,15 @@ namespace Ventas
             }
             set
             {
-                // The empty-string check comes before the test for "null" and DBNull, so with the
-                // flag false a DBNull value throws as empty. See the same order in Periodo.
+                // The empty-string check comes before the test for "null" and DBNull and leaves
+                // DBNull out. See the same order in Periodo.
                 if (value == null)
                     _FechaDocumento = DBNull.Value;
                 else if (permiteValoresVacios && value.ToString() == string.Empty)
                     _FechaDocumento = DBNull.Value;
                 else
                 {
-                    if (!permiteValoresVacios && value.ToString() == string.Empty)
+                    if (!permiteValoresVacios && value != DBNull.Value && value.ToString() == string.Empty)
                         throw new Exception("La fecha del documento no puede estar vacía.");
 
                     if (value.ToString().Equals("null") || value == DBNull.Value)
@@ -1047,7 +1053,7 @@ namespace Ventas
                     _TasaOtroImpuestoConCredito = DBNull.Value;
                 else
                 {
-                    // Unlike TasaImpuesto, a leading minus is removed and remembered before the
+                    // As in TasaImpuesto, a leading minus is removed and remembered before the
                     // non-digit rewrite. This lets a negative rate reach decimal.Parse and be
                     // reported as below zero instead of turning into a fraction.
                     string signo = string.Empty;
@@ -1284,15 +1290,15 @@ namespace Ventas
             }
             set
             {
-                // As in FechaDocumento, the empty-string check runs before the DBNull test, so
-                // with the flag false a DBNull input throws as empty.
+                // As in FechaDocumento, the empty-string check runs before the DBNull test and
+                // leaves DBNull out.
                 if (value == null)
                     _FechaDesde = DBNull.Value;
                 else if (permiteValoresVacios && value.ToString() == string.Empty)
                     _FechaDesde = DBNull.Value;
                 else
                 {
-                    if (!permiteValoresVacios && value.ToString() == string.Empty)
+                    if (!permiteValoresVacios && value != DBNull.Value && value.ToString() == string.Empty)
                         throw new Exception("la fecha desde no puede estar vacía.");
 
                     if (value.ToString().Equals("null") || value == DBNull.Value)
@@ -1331,7 +1337,7 @@ namespace Ventas
                     _FechaHasta = DBNull.Value;
                 else
                 {
-                    if (!permiteValoresVacios && value.ToString() == string.Empty)
+                    if (!permiteValoresVacios && value != DBNull.Value && value.ToString() == string.Empty)
                         throw new Exception("la fecha hasta no puede estar vacía.");
 
                     if (value.ToString().Equals("null") || value == DBNull.Value)

@@ -214,5 +214,16 @@ namespace Ventas.Tests
             Assert.Equal(nuevo, BaseDatos.Envio(edte.CodEnvioDTE)["Email Cliente"]);
             Assert.Equal(nuevo, BaseDatos.Ejecutar("SELECT email_intercambio FROM DatosComunes.contribuyente_electronico WHERE rut=12345678;"));
         }
+
+        [Fact]
+        public void Libro_rechaza_una_tasa_negativa_y_guarda_nulos_la_fecha_y_el_mes()
+        {
+            Obj_Libro l = new Obj_Libro(false);
+            Assert.Equal("La tasa del impuesto no puede ser menor que cero.", Assert.Throws<Exception>(() => l.TasaImpuesto = "-5").Message);
+            l.FechaDocumento = DBNull.Value;
+            Obj_DatosComunes dc = new Obj_DatosComunes(false);
+            dc.Mes = DBNull.Value;
+            Assert.Equal(new object[] { DBNull.Value, DBNull.Value }, new[] { l.FechaDocumento, dc.Mes });
+        }
     }
 }
