@@ -47,15 +47,15 @@ namespace Ventas
                 else
                 {
                     if (value.Length > 10) throw new Exception("El código de la cotización no puede tener más de 10 dígitos");
-                    // The bare catch also catches the negative-value exception thrown inside, so a
-                    // negative code is reported as "debe ser numérico".
+                    // Only parse failures become "debe ser numérico"; the negative-value exception
+                    // thrown inside passes through.
                     try
                     {
                         long cod = long.Parse(value);
                         if (cod < 0) throw new Exception("El código de la cotización no debe ser menor que cero");
                         COD_COTIZACION = cod.ToString();
                     }
-                    catch
+                    catch (SystemException)
                     {
                         throw new Exception("El código de la cotización debe ser numérico");
                     }
@@ -111,7 +111,7 @@ namespace Ventas
                         if (rut < 0) throw new Exception("El rut del cliente no puede ser menor que cero");
                         RUT = rut.ToString();
                     }
-                    catch
+                    catch (SystemException)
                     {
                         throw new Exception("El rut debe ser numérico");
                     }
@@ -250,7 +250,7 @@ namespace Ventas
                     if (neto < 0) throw new Exception("El neto no debe ser menor que cero");
                     NETO = neto.ToString();
                 }
-                catch
+                catch (SystemException)
                 {
                     throw new Exception("El neto debe ser numérico");
                 }
@@ -270,7 +270,7 @@ namespace Ventas
                     if (iva < 0) throw new Exception("El IVA no puede ser menor que cero");
                     IVA = iva.ToString();
                 }
-                catch
+                catch (SystemException)
                 {
                     throw new Exception("El IVA debe ser numérico");
                 }
@@ -294,7 +294,7 @@ namespace Ventas
                         if (otros < 0) throw new Exception("Otros Impuestos no debe ser menor que cero");
                         OTROS_IMPUESTOS = otros.ToString();
                     }
-                    catch
+                    catch (SystemException)
                     {
                         throw new Exception("Otros Impuestos debe ser numérico");
                     }
@@ -315,7 +315,7 @@ namespace Ventas
                     if (total < 0) throw new Exception("El total no puede ser menor que cero");
                     TOTAL = total.ToString();
                 }
-                catch
+                catch (SystemException)
                 {
                     throw new Exception("El total debe ser numérico");
                 }
@@ -379,9 +379,10 @@ namespace Ventas
                 if (value.Length > maximoEnteros + maximoDecimales + 1) throw new Exception("La cantidad es muy larga\nFormato: 00000000,00");
                 try
                 {
-                    // Parsing assumes a comma-decimal culture; the result is written back with a
-                    // dot for SQL, e.g. "12.5" becomes "12,5", is parsed, and is stored as "12.5".
-                    CANTIDAD = decimal.Parse(value).ToString().Replace(",", ".");
+                    // Parsing uses the comma-decimal es-CL culture whatever the machine's; the result
+                    // is written back with a dot for SQL, e.g. "12.5" becomes "12,5", is parsed, and
+                    // is stored as "12.5".
+                    CANTIDAD = decimal.Parse(value, new System.Globalization.CultureInfo("es-CL")).ToString().Replace(",", ".");
                 }
                 catch (FormatException)
                 {
@@ -407,7 +408,7 @@ namespace Ventas
                 if (value.Length > maximoDecimales + maximoEnteros + 1) throw new Exception("El precio unitario es muy largo\nFormato: 00000000,00");
                 try
                 {
-                    PRECIO_UNITARIO = decimal.Parse(value).ToString().Replace(",", ".");
+                    PRECIO_UNITARIO = decimal.Parse(value, new System.Globalization.CultureInfo("es-CL")).ToString().Replace(",", ".");
                 }
                 catch (FormatException)
                 {

@@ -378,7 +378,7 @@ namespace Ventas
 				int longitudMaxima=18;
 				if(value==null)
                     this._TotalExento=System.DBNull.Value;
-				else if(value.ToString().Equals("null"))
+				else if(value.ToString().Equals("null")|value==System.DBNull.Value)
                     this._TotalExento=System.DBNull.Value;
 				else
 				{
@@ -831,7 +831,7 @@ namespace Ventas
 					this._DiasCredito = System.DBNull.Value;
 				else if (value.ToString().Equals("null") || value == System.DBNull.Value)
 					this._DiasCredito = System.DBNull.Value;
-				else if (((dte.Tipos.FormaPago)FormaPago) != dte.Tipos.FormaPago.Credito && value.ToString() == string.Empty)
+				else if (!Equals(FormaPago, dte.Tipos.FormaPago.Credito) && value.ToString() == string.Empty)
 					this._DiasCredito = System.DBNull.Value;
 				else
 				{
@@ -1045,7 +1045,7 @@ namespace Ventas
 		{
 			get
 			{
-				if(this._DTE == null)
+				if(this._DTE == null || this._DTE == System.DBNull.Value)
 					return System.DBNull.Value;
 				else
 				{
@@ -1094,7 +1094,7 @@ namespace Ventas
 					// For an electronic invoice the DTE must be set before this is read. For a
 					// non-electronic one, the missing value becomes DBNull, and DBNull's text
 					// holds no declaration.
-					if((bool)this.ELECTRONICA)
+					if((bool)this.Electronica)
 						throw new Exception("Error al obtener el XML DTE, debe establecer el valor de DTE antes de continuar");
 					else
 						this._DTE = System.DBNull.Value;
@@ -1376,7 +1376,7 @@ namespace Ventas
                     this._RutTransportista=System.DBNull.Value;
 				else if(value.ToString()==dte.Tipos.GlosaTransporte.OrigenPropiedadDestino.ToString() || value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.DevolucionEnvases))
 					this._RutTransportista = System.DBNull.Value;
-				else if(System.Convert.ToInt32(this._TipoDespacho)==(int)dte.Tipos.TipoDespacho.BodegadelClienteSucursal)
+				else if(this._TipoDespacho!=System.DBNull.Value && System.Convert.ToInt32(this._TipoDespacho)==(int)dte.Tipos.TipoDespacho.BodegadelClienteSucursal)
 					this._RutTransportista = System.DBNull.Value;
 				else{
 					if(value.ToString()==string.Empty)
@@ -1408,7 +1408,7 @@ namespace Ventas
 					this._Chofer=System.DBNull.Value;
 				else if(value.ToString()==dte.Tipos.GlosaTransporte.OrigenPropiedadDestino.ToString() || value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.DevolucionEnvases))
 					this._Chofer = System.DBNull.Value;
-				else if(System.Convert.ToInt32(this._TipoDespacho)==(int)dte.Tipos.TipoDespacho.BodegadelClienteSucursal)
+				else if(this._TipoDespacho!=System.DBNull.Value && System.Convert.ToInt32(this._TipoDespacho)==(int)dte.Tipos.TipoDespacho.BodegadelClienteSucursal)
 					this._Chofer = System.DBNull.Value;
 				else{
 					// The driver's name is required for ordinary dispatches. The 30-character
@@ -1441,7 +1441,7 @@ namespace Ventas
                     this._RutChofer=System.DBNull.Value;
 				else if(value.ToString()==dte.Tipos.GlosaTransporte.OrigenPropiedadDestino.ToString() || value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.DevolucionEnvases))
 					this._RutChofer = System.DBNull.Value;
-				else if(System.Convert.ToInt32(this._TipoDespacho)==(int)dte.Tipos.TipoDespacho.BodegadelClienteSucursal)
+				else if(this._TipoDespacho!=System.DBNull.Value && System.Convert.ToInt32(this._TipoDespacho)==(int)dte.Tipos.TipoDespacho.BodegadelClienteSucursal)
 					this._RutChofer = System.DBNull.Value;
 				else{
 					if(value.ToString()==string.Empty)
@@ -1476,7 +1476,7 @@ namespace Ventas
                     this._Patente = value;
                 else if (value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.DevolucionEnvases))
                     this._Patente = value;
-				else if(System.Convert.ToInt32(this._TipoDespacho)==(int)dte.Tipos.TipoDespacho.BodegadelClienteSucursal)
+				else if(this._TipoDespacho!=System.DBNull.Value && System.Convert.ToInt32(this._TipoDespacho)==(int)dte.Tipos.TipoDespacho.BodegadelClienteSucursal)
 					this._Patente = System.DBNull.Value;
 				else{
 					if(value.ToString()==string.Empty)
@@ -1510,7 +1510,7 @@ namespace Ventas
                         this._PatenteCarro = value;
                 else if (value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.DevolucionEnvases))
                     this._PatenteCarro = value;
-				else if(System.Convert.ToInt32(this._TipoDespacho)==(int)dte.Tipos.TipoDespacho.BodegadelClienteSucursal)
+				else if(this._TipoDespacho!=System.DBNull.Value && System.Convert.ToInt32(this._TipoDespacho)==(int)dte.Tipos.TipoDespacho.BodegadelClienteSucursal)
 					this._PatenteCarro = System.DBNull.Value;
 				else{
 					if(value.ToString().Length>longitudMaxima)
@@ -1537,7 +1537,7 @@ namespace Ventas
                     this._FechaSalida=System.DBNull.Value;
 				else if(value.ToString()==dte.Tipos.GlosaTransporte.OrigenPropiedadDestino.ToString() || value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.DevolucionEnvases))
 					this._FechaSalida = System.DBNull.Value;
-				else if(System.Convert.ToInt32(this._TipoDespacho)==(int)dte.Tipos.TipoDespacho.BodegadelClienteSucursal)
+				else if(this._TipoDespacho!=System.DBNull.Value && System.Convert.ToInt32(this._TipoDespacho)==(int)dte.Tipos.TipoDespacho.BodegadelClienteSucursal)
 					this._FechaSalida = System.DBNull.Value;
 				else{
 					if(value.ToString()==string.Empty)
@@ -1573,7 +1573,7 @@ namespace Ventas
 					this._FechaLlegada=System.DBNull.Value;
 				else if(value.ToString()==dte.Tipos.GlosaTransporte.OrigenPropiedadDestino.ToString() || value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.DevolucionEnvases))
 					this._FechaLlegada = System.DBNull.Value;
-				else if(System.Convert.ToInt32(this._TipoDespacho)==(int)dte.Tipos.TipoDespacho.BodegadelClienteSucursal)
+				else if(this._TipoDespacho!=System.DBNull.Value && System.Convert.ToInt32(this._TipoDespacho)==(int)dte.Tipos.TipoDespacho.BodegadelClienteSucursal)
 					this._FechaLlegada = System.DBNull.Value;
 				else{
 					if(value.ToString()==string.Empty)

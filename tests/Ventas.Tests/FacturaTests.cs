@@ -291,5 +291,28 @@ namespace Ventas.Tests
                 Assert.Single(Dialogos.Control<DataGridView>(d, "dataGridView_detalle").Rows);
             }
         }
+
+        [Fact]
+        public void Factura_sin_despacho_forma_de_pago_ni_electronica_acepta_transporte_dias_de_credito_y_DTE_vacio()
+        {
+            Obj_Factura f = new Obj_Factura();
+            Assert.Equal(DBNull.Value, f.DTE_SinDeclaracion);
+            f.DiasCredito = "30";
+            f.TipoDespacho = null;
+            f.Chofer = "Juan Pérez";
+            f.DTE = "";
+            f.TotalExento = f.TotalExento;
+            Assert.Equal(new object[] { 30, "Juan Pérez", DBNull.Value, DBNull.Value }, new[] { f.DiasCredito, f.Chofer, f.DTE, f.TotalExento });
+        }
+
+        [Fact]
+        public void Cotizacion_lee_la_coma_decimal_tambien_con_una_cultura_de_punto()
+        {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US", false);
+            Obj_Cotizacion c = new Obj_Cotizacion();
+            c.Cantidad = "12,5";
+            c.PrecioUnitario = "1500,25";
+            Assert.Equal("12.5 1500.25", c.Cantidad + " " + c.PrecioUnitario);
+        }
     }
 }
