@@ -306,9 +306,10 @@ namespace Ventas
                 string mensajeCero = "El número de la guía de despacho no puede ser menor que cero.";
 
                 //se reemplaza el punto por la coma para que se acepte un valor con decimales
-                value = value.ToString().Replace(".", this.separador);
+                if (value != null && value != DBNull.Value)
+                    value = value.ToString().Replace(".", this.separador);
 
-                string[] largos = value.ToString().Split(this.separador.ToCharArray());
+                string[] largos = (value == null ? string.Empty : value.ToString()).Split(this.separador.ToCharArray());
                 if (largos.GetLength(0) > 0) largoEntero = largos[0].Length;
                 if (largos.GetLength(0) > 1) largoDecimal = largos[1].Length;
 
@@ -501,7 +502,7 @@ namespace Ventas
                     this._FechaSalida = DBNull.Value;
                 else if (value.ToString() == (dte.Tipos.GlosaTransporte.Flete).ToString() || value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.FleteExterno))
                     this._FechaSalida = DBNull.Value;
-                else if (Convert.ToInt32(this._TipoDespacho) == 1) //Despacho a cliente domicilio
+                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == 1) //Despacho a cliente domicilio
                     this._FechaSalida = DBNull.Value;
                 else
                 {
@@ -539,13 +540,12 @@ namespace Ventas
                     this._FechaLlegada = DBNull.Value;
                 else if (value.ToString() == (dte.Tipos.GlosaTransporte.Flete).ToString() || value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.FleteExterno))
                     this._FechaLlegada = DBNull.Value;
-                else if (Convert.ToInt32(this._TipoDespacho) == 1) //Despacho a cliente domicilio
+                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == 1) //Despacho a cliente domicilio
+                    this._FechaLlegada = DBNull.Value;
+                else if (permiteValoresVacios && value.ToString() == string.Empty)
                     this._FechaLlegada = DBNull.Value;
                 else
                 {
-                    // When empty values are allowed, an empty string skips this check and still
-                    // reaches DateTime.Parse. That parse fails, so the result is the format
-                    // message rather than acceptance.
                     if (!permiteValoresVacios && value.ToString() == string.Empty)//validacion si esta vacia pero permite entegar valores vacios, no lanza error
                         throw new Exception("La fecha de llegada del transporte no puede estar vacía.");
 
@@ -858,8 +858,7 @@ namespace Ventas
 
         /// <summary>
         /// The driver name is at most 30 characters, counted before trimming. It is cleared for
-        /// freight markers and for dispatch type 1. A DBNull TipoDespacho makes Convert.ToInt32
-        /// throw.
+        /// freight markers and for dispatch type 1.
         /// </summary>
         public object Chofer
         {
@@ -881,7 +880,7 @@ namespace Ventas
                 else if (value.ToString() == (dte.Tipos.GlosaTransporte.Flete).ToString() ||
                          value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.FleteExterno))
                     _Chofer = DBNull.Value;
-                else if (Convert.ToInt32(this._TipoDespacho) == 1) //Despacho a cliente domicilio
+                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == 1) //Despacho a cliente domicilio
                     _Chofer = DBNull.Value;
                 else
                 {
@@ -905,8 +904,7 @@ namespace Ventas
                 return _RutChofer;
             }
 
-            // This follows the same rules as RutTransportista, except that dispatch type 1 is
-            // detected with Convert.ToInt32, which throws when TipoDespacho is DBNull.
+            // This follows the same rules as RutTransportista.
             set
             {
                 int maximo = 15;
@@ -918,7 +916,7 @@ namespace Ventas
                 else if (value.ToString() == (dte.Tipos.GlosaTransporte.Flete).ToString() ||
                          value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.FleteExterno))
                     _RutChofer = DBNull.Value;
-                else if (Convert.ToInt32(this._TipoDespacho) == 1) //Despacho a cliente domicilio
+                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == 1) //Despacho a cliente domicilio
                     _RutChofer = DBNull.Value;
                 else
                 {
@@ -956,7 +954,7 @@ namespace Ventas
                 else if (value.ToString() == (dte.Tipos.GlosaTransporte.Flete).ToString() ||
                          value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.FleteExterno))
                     _Patente = value;
-                else if (Convert.ToInt32(this._TipoDespacho) == 1) //Despacho a cliente domicilio
+                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == 1) //Despacho a cliente domicilio
                     _Patente = DBNull.Value;
                 else
                 {
@@ -994,7 +992,7 @@ namespace Ventas
                 else if (value.ToString() == (dte.Tipos.GlosaTransporte.Flete).ToString() ||
                          value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.FleteExterno))
                     _PatenteCarro = value;
-                else if (Convert.ToInt32(this._TipoDespacho) == 1) //Despacho a cliente domicilio
+                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == 1) //Despacho a cliente domicilio
                     _PatenteCarro = DBNull.Value;
                 else
                 {
@@ -1108,7 +1106,7 @@ namespace Ventas
         {
             get
             {
-                if (_DTE == null) return DBNull.Value;
+                if (_DTE == null || _DTE == DBNull.Value) return DBNull.Value;
                 else
                 {
                     // The check is an exact string match, so a declaration with different quoting
@@ -1577,9 +1575,10 @@ namespace Ventas
                 string mensajeCero = "El precio unitario neto del detalle de la guía no puede ser menor que cero.";
 
                 //se reemplaza el punto por la coma para que se acepte un valor con decimales
-                value = value.ToString().Replace(".", this.separador);
+                if (value != null && value != DBNull.Value)
+                    value = value.ToString().Replace(".", this.separador);
 
-                string[] largos = value.ToString().Split(this.separador.ToCharArray());
+                string[] largos = (value == null ? string.Empty : value.ToString()).Split(this.separador.ToCharArray());
                 if (largos.GetLength(0) > 0) largoEntero = largos[0].Length;
                 if (largos.GetLength(0) > 1) largoDecimal = largos[1].Length;
 
@@ -1628,8 +1627,7 @@ namespace Ventas
 
             set
             {
-                // List price is optional: an empty string becomes DBNull. A null value still
-                // throws at the Replace on the next step, before the null check.
+                // List price is optional: an empty string becomes DBNull.
                 int largoEntero = 0, largoDecimal = 0, maxEntero = 12, maxDecimal = 2;
                 string mensajeEntero = "El precio de lista no puede tener más de " + maxEntero.ToString() + " enteros.";
                 string mensajeDecimal = "El precio de lista no puede tener más de " + maxDecimal.ToString() + " decimales";
@@ -1637,9 +1635,10 @@ namespace Ventas
                 string mensajeCero = "El precio de lista no puede ser menor que cero.";
 
                 //se reemplaza el punto por la coma para que se acepte un valor con decimales
-                value = value.ToString().Replace(".", this.separador);
+                if (value != null && value != DBNull.Value)
+                    value = value.ToString().Replace(".", this.separador);
 
-                string[] largos = value.ToString().Split(this.separador.ToCharArray());
+                string[] largos = (value == null ? string.Empty : value.ToString()).Split(this.separador.ToCharArray());
                 if (largos.GetLength(0) > 0) largoEntero = largos[0].Length;
                 if (largos.GetLength(0) > 1) largoDecimal = largos[1].Length;
 

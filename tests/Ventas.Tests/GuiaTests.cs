@@ -270,5 +270,20 @@ namespace Ventas.Tests
             Assert.Equal(new[] { "52", "1", "3900", "741", "4641" }, new[] { "TipoDTE", "Folio", "MntNeto", "IVA", "MntTotal" }
                 .Select(n => doc.SelectSingleNode("//s:Documento//s:" + n, ns).InnerText));
         }
+
+        [Fact]
+        public void Guia_con_valores_nulos_o_vacios_los_guarda_nulos()
+        {
+            Obj_GuiaDespacho g = new Obj_GuiaDespacho(true);
+            g.NumeroGuia = null;
+            g.PrecioUnitarioNeto = DBNull.Value;
+            g.PrecioLista = null;
+            g.FechaLlegada = "";
+            g.TipoDespacho = null;
+            g.FechaSalida = "01-12-2026";
+            g.DTE = "";
+            Assert.Equal(new object[] { DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, new DateTime(2026, 12, 1), DBNull.Value },
+                new[] { g.NumeroGuia, g.PrecioUnitarioNeto, g.PrecioLista, g.FechaLlegada, g.FechaSalida, g.DTE });
+        }
     }
 }
