@@ -63,13 +63,13 @@ namespace Ventas
                 string coNum = "El código de la nota debe ser numérico.";
                 string coMenCero = "El código de la nota no puede ser menor que cero.";
 
-                // The normalisation and split run before the null check, so a null value throws
-                // NullReferenceException here instead of being stored as DBNull. Dots become the
-                // configured separator so the split below counts integer and decimal digits.
-                // Example: "12.5" gives 2 integer digits and 1 decimal, and any decimal fails the
+                // Dots become the configured separator so the split below counts integer and
+                // decimal digits; null and DBNull pass unchanged to the checks below. Example:
+                // "12.5" gives 2 integer digits and 1 decimal, and any decimal fails the
                 // zero-decimal limit.
-                value = value.ToString().Replace(".", separador);
-                String[] arrCodNota = value.ToString().Split(separador.ToCharArray());
+                if (value != null && value != DBNull.Value)
+                    value = value.ToString().Replace(".", separador);
+                String[] arrCodNota = (value == null ? string.Empty : value.ToString()).Split(separador.ToCharArray());
                 if (arrCodNota.GetLength(0) > 0)
                     enterosCodNota = arrCodNota[0].Length;
                 if (arrCodNota.GetLength(0) > 1)
@@ -116,8 +116,8 @@ namespace Ventas
             }
             set
             {
-                // Each assignment replaces dc. TipoDTRef replaces it too, so setting TipoDTRef
-                // afterwards changes what TipoDT returns.
+                // Each assignment replaces dc. TipoDTRef validates with its own instance, so it
+                // leaves TipoDT as it is.
                 dc = new Obj_DatosComunes(false);
                 dc.TipoDT = value;
             }
@@ -247,7 +247,7 @@ namespace Ventas
                 int maxDigitos = 18;
                 if (value == null)
                     _TotalExento = DBNull.Value;
-                else if (value.ToString().Equals("null"))
+                else if (value.ToString().Equals("null") | value == DBNull.Value)
                     _TotalExento = DBNull.Value;
                 else
                 {
@@ -697,9 +697,8 @@ namespace Ventas
             get
             {
                 // The getter writes back into the field, adding the XML declaration once if it is
-                // missing. A DBNull field gets the declaration prepended too, since its ToString
-                // is empty.
-                if (_DTE == null)
+                // missing.
+                if (_DTE == null || _DTE == DBNull.Value)
                     return DBNull.Value;
                 else
                     if (!_DTE.ToString().Contains("<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?>"))
@@ -739,11 +738,11 @@ namespace Ventas
         {
             get
             {
-                // When unset and Electronica is true, this throws. When ELECTRONICA is DBNull, the
-                // cast throws InvalidCastException instead.
+                // When unset and Electronica is true, this throws. An unset or DBNull ELECTRONICA
+                // counts as not electronic.
                 if (_DTE == null)
                 {
-                    if ((Boolean)ELECTRONICA)
+                    if (Equals(ELECTRONICA, true))
                         throw new Exception("Error al obtener el XML DTE, debe establecer el valor de DTE antes de continuar");
                     else
                          _DTE = DBNull.Value;
@@ -936,11 +935,11 @@ namespace Ventas
                 string coNum = "La cantidad del detalle debe ser numérica.";
                 string coMenCero = "La cantidad del detalle no puede ser menor que cero.";
 
-                // The normalisation runs before the null check, so a null value throws
-                // NullReferenceException here. Example: "3.25" splits into 1 integer digit and 2
-                // decimals, which is within the 8/2 limits.
-                value = value.ToString().Replace(".", separador);
-                String[] arrCantidad = value.ToString().Split(separador.ToCharArray());
+                // Null and DBNull pass unchanged to the checks below. Example: "3.25" splits into
+                // 1 integer digit and 2 decimals, which is within the 8/2 limits.
+                if (value != null && value != DBNull.Value)
+                    value = value.ToString().Replace(".", separador);
+                String[] arrCantidad = (value == null ? string.Empty : value.ToString()).Split(separador.ToCharArray());
                 if (arrCantidad.GetLength(0) > 0)
                     enterosCantidad = arrCantidad[0].Length;
                 if (arrCantidad.GetLength(0) > 1)
@@ -996,11 +995,11 @@ namespace Ventas
                 string coNum = "El precio unitario debe ser numérico.";
                 string coMenCero = "El precio unitario no puede ser menor que cero.";
 
-                // The normalisation runs before the null check, so a null value throws
-                // NullReferenceException here. Example: "1500.1234" splits into 4 integer digits
-                // and 4 decimals, which is within the 12/4 limits.
-                value = value.ToString().Replace(".", separador);
-                String[] arrPrecioUnitario = value.ToString().Split(separador.ToCharArray());
+                // Null and DBNull pass unchanged to the checks below. Example: "1500.1234" splits
+                // into 4 integer digits and 4 decimals, which is within the 12/4 limits.
+                if (value != null && value != DBNull.Value)
+                    value = value.ToString().Replace(".", separador);
+                String[] arrPrecioUnitario = (value == null ? string.Empty : value.ToString()).Split(separador.ToCharArray());
                 if (arrPrecioUnitario.GetLength(0) > 0)
                     enterosPrecioUnitario = arrPrecioUnitario[0].Length;
                 if (arrPrecioUnitario.GetLength(0) > 1)
@@ -1086,7 +1085,7 @@ namespace Ventas
                     return;
                 }
                 else
-                    if (value.ToString().Equals("null"))
+                    if (value.ToString().Equals("null") | value == DBNull.Value)
                 {
                     _CodigoReferenciaSII = DBNull.Value;
                     return;
@@ -1198,12 +1197,12 @@ namespace Ventas
             }
             set
             {
-                // This overwrites the shared dc that TipoDT reads, so TipoDT then returns the
-                // reference type. dc is used here only to validate and normalise the value.
-                dc = new Obj_DatosComunes(false);
-                dc.TipoDT = value;
+                // A separate Obj_DatosComunes validates and normalises the value, so the dc that
+                // TipoDT reads keeps the note's own type.
+                Obj_DatosComunes dcRef = new Obj_DatosComunes(false);
+                dcRef.TipoDT = value;
 
-                _TipoDTRef = dc.TipoDT;
+                _TipoDTRef = dcRef.TipoDT;
             }
         }
 
@@ -1302,13 +1301,13 @@ namespace Ventas
             }
             set
             {
-                // The empty check runs before the "null"/DBNull check; DBNull's ToString is empty,
-                // so DBNull throws the "vacía" message instead of clearing the date.
+                // The empty check runs before the "null"/DBNull check, so DBNull, whose ToString
+                // is empty, is left out of it.
                 if (value == null)
                     _FechaDocumentoReferencia = DBNull.Value;
                 else
                 {
-                    if (value.ToString() == string.Empty)
+                    if (value != DBNull.Value && value.ToString() == string.Empty)
                         throw new Exception("La fecha del documento de referencia no puede estar vacía.");
 
 

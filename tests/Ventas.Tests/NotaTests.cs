@@ -169,5 +169,23 @@ namespace Ventas.Tests
             Assert.False(Convert.ToBoolean(NotaGuardada()["Vigente"]));
             Assert.Equal("Anular", BaseDatos.Ejecutar("SELECT accion FROM registro WHERE documento='Nota " + n.CodNota + "' ORDER BY cod_registro DESC LIMIT 1;"));
         }
+
+        [Fact]
+        public void Nota_guarda_nulos_como_DBNull_y_su_tipo_aparte_del_de_la_referencia()
+        {
+            Obj_Nota n = new Obj_Nota();
+            n.CodNota = null;
+            n.Cantidad = null;
+            n.PrecioUnitario = null;
+            n.FechaDocumentoReferencia = n.FechaDocumentoReferencia;
+            n.TotalExento = n.TotalExento;
+            n.CodigoReferenciaSII = n.CodigoReferenciaSII;
+            n.DTE = "";
+            Assert.Equal(Enumerable.Repeat<object>(DBNull.Value, 7),
+                new[] { n.CodNota, n.Cantidad, n.PrecioUnitario, n.FechaDocumentoReferencia, n.TotalExento, n.CodigoReferenciaSII, n.DTE });
+            n.TipoDT = 61;
+            n.TipoDTRef = 33;
+            Assert.Equal("61 33", n.TipoDT + " " + n.TipoDTRef);
+        }
     }
 }
