@@ -260,7 +260,7 @@ namespace Ventas.Tests
         }
 
         [Fact]
-        public void Producto_guarda_DBNull_cuando_recibe_null_o_DBNull()
+        public void Producto_lista_de_precios_y_sucursal_guardan_DBNull_cuando_reciben_null_o_DBNull()
         {
             Obj_Producto p = new Obj_Producto();
             p.Merma = null;
@@ -276,11 +276,6 @@ namespace Ventas.Tests
             p.PesoBruto = DBNull.Value;
             p.Vigente = DBNull.Value;
             Assert.Equal(new object[] { DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value }, new[] { p.Tamano, p.Impuesto, p.PesoBruto, p.Vigente });
-        }
-
-        [Fact]
-        public void Lista_de_precios_y_sucursal_guardan_DBNull_de_una_fila_sin_valor()
-        {
             Obj_ListaPrecio l = new Obj_ListaPrecio();
             l.CodLista = DBNull.Value;
             l.Vigente = DBNull.Value;
