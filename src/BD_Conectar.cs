@@ -24,17 +24,12 @@ namespace Ventas
                     StaticHelper.permisosUsuario = new BD_Usuario().getPermisosUsuario(con.Nombre_Usuario, "Nombre Usuario", "", "[Código Permiso]");
                 }
             }
-            catch (SqlException eSql)
+            catch (SqlException eSql) when (eSql.Number == 18488)
             {
                 if (eSql.Number == 18488)    //Cambiar contraseña del usuario.
                 {
                     G_CambiaPassword cambiaPassword = new G_CambiaPassword(connectionString);
                     cambiaPassword.ShowDialog();
-                }
-                else
-                {
-                    new BD_Util().Desconectar();
-                    throw eSql;
                 }
             }
             catch (Exception e)
