@@ -379,10 +379,10 @@ namespace Ventas
                 if (value.Length > maximoEnteros + maximoDecimales + 1) throw new Exception("La cantidad es muy larga\nFormato: 00000000,00");
                 try
                 {
-                    // Parsing uses the comma-decimal es-CL culture whatever the machine's; the result
-                    // is written back with a dot for SQL, e.g. "12.5" becomes "12,5", is parsed, and
-                    // is stored as "12.5".
-                    CANTIDAD = decimal.Parse(value, new System.Globalization.CultureInfo("es-CL")).ToString().Replace(",", ".");
+                    // The comma becomes the culture's decimal separator for parsing, as in
+                    // Obj_UnidadMedida.Factor; the result is written back with a dot for SQL, e.g.
+                    // "12.5" becomes "12,5", is parsed, and is stored as "12.5".
+                    CANTIDAD = decimal.Parse(value.Replace(",", new BD_Util().getSeparadorDecimales())).ToString().Replace(",", ".");
                 }
                 catch (FormatException)
                 {
@@ -408,7 +408,7 @@ namespace Ventas
                 if (value.Length > maximoDecimales + maximoEnteros + 1) throw new Exception("El precio unitario es muy largo\nFormato: 00000000,00");
                 try
                 {
-                    PRECIO_UNITARIO = decimal.Parse(value, new System.Globalization.CultureInfo("es-CL")).ToString().Replace(",", ".");
+                    PRECIO_UNITARIO = decimal.Parse(value.Replace(",", new BD_Util().getSeparadorDecimales())).ToString().Replace(",", ".");
                 }
                 catch (FormatException)
                 {
