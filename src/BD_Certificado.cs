@@ -21,7 +21,7 @@ namespace Ventas {
 					filtroValor=" and ["+columna.Replace("]","]]")+"] like @valor"; 
 				// The original value is kept in valor because filtroValor is overwritten with SQL
 				// text; null becomes an empty string, which with "Cualquiera" matches every row.
-				cmd.Parameters.Add("@valor",System.Data.SqlDbType.VarChar).Value = (object)valor ?? "";
+				cmd.Parameters.Add("@valor",System.Data.SqlDbType.VarChar).Value = valor ?? "";
 				String and_vigentes="";
 				if(vigentes)
 					and_vigentes=" and Vigente=1 ";

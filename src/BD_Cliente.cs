@@ -164,7 +164,7 @@ namespace Ventas
                 cm.CommandText = "execute as user = 'usuario_app'" +
                     "select * from DatosComunes.dbo.getContribuyentesElectronicos where Rut like '%' + @rutCompleto " +
                     "revert";
-                cm.Parameters.Add("@rutCompleto", SqlDbType.VarChar).Value = (object)rutCompleto ?? "";
+                cm.Parameters.Add("@rutCompleto", SqlDbType.VarChar).Value = rutCompleto ?? "";
 
                 return ConsultaBD.GetTabla(cm);
             }

@@ -77,7 +77,7 @@ namespace Ventas
                 }
                 else
                 {
-                    cm.Parameters.Add("@filtroValor", SqlDbType.VarChar).Value = (object)filtroValor ?? "";
+                    cm.Parameters.Add("@filtroValor", SqlDbType.VarChar).Value = filtroValor ?? "";
                     filtroValor = " and [" + columna.Replace("]", "]]") + "] like @filtroValor";
                 }
 
@@ -141,7 +141,7 @@ namespace Ventas
         {
             try
             {
-                object valorFiltro = (object)filtroValor ?? "";
+                object valorFiltro = filtroValor ?? "";
                 if (filtroAdicional == null)
                 {
                     filtroAdicional = "";
@@ -253,8 +253,8 @@ namespace Ventas
                 SqlCommand cm = new SqlCommand("execute as user = 'usuario_app' select b.cod_bodega as [Código Bodega], b.descripcion as Bodega " +
                 " from Compras.dbo.bodega b, Compras.dbo.direccion d, Compras.dbo.empresa e where b.cod_direccion=d.cod_direccion and d.cod_empresa=e.cod_empresa and b.vigente=1 and e.nombre_fantasia=@empresa" +
                 " and d.direccion=@direccion revert", S_ConexionBD.getConexion());
-                cm.Parameters.Add("@empresa", SqlDbType.VarChar).Value = (object)empresa ?? "";
-                cm.Parameters.Add("@direccion", SqlDbType.VarChar).Value = (object)direccion ?? "";
+                cm.Parameters.Add("@empresa", SqlDbType.VarChar).Value = empresa ?? "";
+                cm.Parameters.Add("@direccion", SqlDbType.VarChar).Value = direccion ?? "";
                 return ConsultaBD.GetTabla(cm);
             }
             catch (Exception e)

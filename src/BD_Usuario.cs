@@ -53,7 +53,7 @@ namespace Ventas
                 string sql = " update usuario set version=@version where nombre_usuario=@nombre";
                 SqlCommand cmd = new SqlCommand(sql, conexion);
                 cmd.Parameters.Add("@version", SqlDbType.VarChar).Value = Assembly.GetExecutingAssembly().GetName().Version.ToString();
-                cmd.Parameters.Add("@nombre", SqlDbType.VarChar).Value = (object)S_NivelAcceso.Nombre_Usuario ?? string.Empty;
+                cmd.Parameters.Add("@nombre", SqlDbType.VarChar).Value = S_NivelAcceso.Nombre_Usuario ?? string.Empty;
                 cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
@@ -151,7 +151,7 @@ namespace Ventas
                 transaccion = conexion.BeginTransaction();
 
                 SqlCommand cmd = new SqlCommand(" delete from usuario_autorizado where nombre_usuario=@nombre", conexion, transaccion);
-                cmd.Parameters.Add("@nombre", SqlDbType.VarChar).Value = (object)u.Nombre_usuario ?? string.Empty;
+                cmd.Parameters.Add("@nombre", SqlDbType.VarChar).Value = u.Nombre_usuario ?? string.Empty;
                 cmd.ExecuteNonQuery();
 
                 foreach (DataRow da_row in usuario_autorizado.Rows)
