@@ -215,7 +215,7 @@ namespace Ventas
                 DTE dte2 = new DTE();
                 XmlDocument XMLDoc = dte2.crearDTEXML(docE, doct, null, refe, aut, cert);
                 string timbre = dte2.TimbreTED;
-                string d1 = Helper.IndentarXML(XMLDoc, false);
+                string dteIndentado = Helper.IndentarXML(XMLDoc, false);
 
 
                 EnvioDTE_Caratula caratulaE = new EnvioDTE_Caratula();
@@ -235,11 +235,11 @@ namespace Ventas
                 envelope.Caratula = caratulaE;
                 envelope.DTEincluidos = DTEincluidos;
 
-                XmlDocument xml3 = envelope.crearEnvioDTEXML(envelope);
-                string dde = Helper.IndentarXML(xml3, false);
+                XmlDocument xmlEnvio = envelope.crearEnvioDTEXML(envelope);
+                string envioIndentado = Helper.IndentarXML(xmlEnvio, false);
 
                 Obj_EnvioDTE e = new Obj_EnvioDTE();
-                e.EnvioDTEXML = xml3.OuterXml;
+                e.EnvioDTEXML = xmlEnvio.OuterXml;
                 e.RutEmisor = caratulaE.RutEmisor;
                 e.RutEnvia = caratulaE.RutEnvia;
                 e.RutReceptor = caratulaE.RutReceptor;
@@ -253,7 +253,7 @@ namespace Ventas
                 e.EnvioDTEXML = new BD_EnvioDTE().getEnvioDTE(e.CodEnvioDTE.ToString(), "Código EnvioDTE", true, "", "", true,null).Rows[0]["EnvioDTE"].ToString();
                 x.LoadXml(e.EnvioDTEXML.ToString());
 
-                string d2 = x.OuterXml; 
+                string envioLeido = x.OuterXml; 
             }
             catch (Exception ex)
             {
