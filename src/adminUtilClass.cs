@@ -71,7 +71,7 @@ namespace Ventas
         /// Sends stored envelope 5 to the tax authority with the first currently valid certificate
         /// 12 and stores the response under the "Respuesta" action.
         /// </summary>
-        public void envioar()
+        public void enviar()
         {
 
             dte.DTE documento = new dte.DTE();
