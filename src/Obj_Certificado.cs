@@ -48,12 +48,7 @@ namespace Ventas
                         throw new Exception("El código del certificado no puede estar vacío.");
                     if (value.ToString().Length > num)
                     {
-                        object[] objArray = (object[])new string[2]
-                        {
-            "El código del certificado no puede tener más de ",
-            num.ToString()
-                        };
-                        throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                        throw new Exception("El código del certificado no puede tener más de " + num.ToString() + " dígitos.");
                     }
                     else
                     {
@@ -95,12 +90,7 @@ namespace Ventas
                         throw new Exception("El nombre descriptivo no puede estar vacío.");
                     if (value.ToString().Length > num)
                     {
-                        object[] objArray = (object[])new string[2]
-                        {
-            "El nombre descriptivo no puede tener más de ",
-            num.ToString()
-                        };
-                        throw new Exception((string)objArray[0] + (string)objArray[1] + " carácteres");
+                        throw new Exception("El nombre descriptivo no puede tener más de " + num.ToString() + " carácteres");
                     }
                     else
                         this._NombreDescriptivo = (object)value.ToString().Trim();
@@ -129,12 +119,7 @@ namespace Ventas
                         throw new Exception("El número de serie no puede estar vacío.");
                     if (value.ToString().Length > num)
                     {
-                        object[] objArray = (object[])new string[2]
-                        {
-            "El número de serie no puede tener más de ",
-            num.ToString()
-                        };
-                        throw new Exception((string)objArray[0] + (string)objArray[1] + " carácteres");
+                        throw new Exception("El número de serie no puede tener más de " + num.ToString() + " carácteres");
                     }
                     else
                         this._NumeroSerie = (object)value.ToString().Trim();
@@ -163,12 +148,7 @@ namespace Ventas
                         throw new Exception("Emitido por no puede estar vacío.");
                     if (value.ToString().Length > num)
                     {
-                        object[] objArray = (object[])new string[2]
-                        {
-            "Emitido por no puede tener más de ",
-            num.ToString()
-                        };
-                        throw new Exception((string)objArray[0] + (string)objArray[1] + " carácteres");
+                        throw new Exception("Emitido por no puede tener más de " + num.ToString() + " carácteres");
                     }
                     else
                         this._EmitidoPor = (object)value.ToString().Trim();
@@ -197,12 +177,7 @@ namespace Ventas
                         throw new Exception("Emitido para no puede estar vacío.");
                     if (value.ToString().Length > num)
                     {
-                        object[] objArray = (object[])new string[2]
-                        {
-            "Emitido para no puede tener más de ",
-            num.ToString()
-                        };
-                        throw new Exception((string)objArray[0] + (string)objArray[1] + " carácteres");
+                        throw new Exception("Emitido para no puede tener más de " + num.ToString() + " carácteres");
                     }
                     else
                         this._EmitidoPara = (object)value.ToString().Trim();
@@ -236,12 +211,7 @@ namespace Ventas
                         throw new Exception("El rut del certificado no puede estar vacío.");
                     if (value.ToString().Length > num)
                     {
-                        object[] objArray = (object[])new string[2]
-                        {
-            "El rut del certificado no puede tener más de ",
-            num.ToString()
-                        };
-                        throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                        throw new Exception("El rut del certificado no puede tener más de " + num.ToString() + " dígitos.");
                     }
                     else
                     {
@@ -374,12 +344,7 @@ namespace Ventas
                         throw new Exception("La contraseña no puede estar vacía.");
                     if (value.ToString().Length > num)
                     {
-                        object[] objArray = (object[])new string[2]
-                        {
-            "La contraseña no puede tener más de ",
-            num.ToString()
-                        };
-                        throw new Exception((string)objArray[0] + (string)objArray[1] + " carácteres");
+                        throw new Exception("La contraseña no puede tener más de " + num.ToString() + " carácteres");
                     }
                     else
                         this._Contrasena = (object)value.ToString().Trim();
