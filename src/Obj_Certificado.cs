@@ -29,7 +29,7 @@ namespace Ventas
             get
             {
                 if (this._CodCertificado == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._CodCertificado;
             }
@@ -39,9 +39,9 @@ namespace Ventas
                 // and the real upper bound is 9999.
                 int num = 4;
                 if (value == null)
-                    this._CodCertificado = (object)DBNull.Value;
+                    this._CodCertificado = DBNull.Value;
                 else if (value.ToString().Equals("null"))
-                    this._CodCertificado = (object)DBNull.Value;
+                    this._CodCertificado = DBNull.Value;
                 else
                 {
                     if (value.ToString().Equals(""))
@@ -57,7 +57,7 @@ namespace Ventas
                             int num1 = int.Parse(value.ToString());
                             if (num1 < 0)
                                 throw new Exception("El código del certificado no debe ser menor que cero.");
-                            this._CodCertificado = (object)num1;
+                            this._CodCertificado = num1;
                         }
                         catch
                         {
@@ -73,7 +73,7 @@ namespace Ventas
             get
             {
                 if (this._NombreDescriptivo == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._NombreDescriptivo;
             }
@@ -81,19 +81,19 @@ namespace Ventas
             {
                 int num = 100;
                 if (value == null)
-                    this._NombreDescriptivo = (object)DBNull.Value;
-                else if (value.Equals((object)"null") || value == DBNull.Value)
-                    this._NombreDescriptivo = (object)DBNull.Value;
+                    this._NombreDescriptivo = DBNull.Value;
+                else if (value.Equals("null") || value == DBNull.Value)
+                    this._NombreDescriptivo = DBNull.Value;
                 else
                 {
-                    if (value.Equals((object)""))
+                    if (value.Equals(""))
                         throw new Exception("El nombre descriptivo no puede estar vacío.");
                     if (value.ToString().Length > num)
                     {
                         throw new Exception("El nombre descriptivo no puede tener más de " + num.ToString() + " carácteres");
                     }
                     else
-                        this._NombreDescriptivo = (object)value.ToString().Trim();
+                        this._NombreDescriptivo = value.ToString().Trim();
                 }
             }
         }
@@ -102,7 +102,7 @@ namespace Ventas
             get
             {
                 if (this._NumeroSerie == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._NumeroSerie;
             }
@@ -110,19 +110,19 @@ namespace Ventas
             {
                 int num = 50;
                 if (value == null)
-                    this._NumeroSerie = (object)DBNull.Value;
-                else if (value.Equals((object)"null") || value == DBNull.Value)
-                    this._NumeroSerie = (object)DBNull.Value;
+                    this._NumeroSerie = DBNull.Value;
+                else if (value.Equals("null") || value == DBNull.Value)
+                    this._NumeroSerie = DBNull.Value;
                 else
                 {
-                    if (value.Equals((object)""))
+                    if (value.Equals(""))
                         throw new Exception("El número de serie no puede estar vacío.");
                     if (value.ToString().Length > num)
                     {
                         throw new Exception("El número de serie no puede tener más de " + num.ToString() + " carácteres");
                     }
                     else
-                        this._NumeroSerie = (object)value.ToString().Trim();
+                        this._NumeroSerie = value.ToString().Trim();
                 }
             }
         }
@@ -131,7 +131,7 @@ namespace Ventas
             get
             {
                 if (this._EmitidoPor == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._EmitidoPor;
             }
@@ -139,19 +139,19 @@ namespace Ventas
             {
                 int num = 200;
                 if (value == null)
-                    this._EmitidoPor = (object)DBNull.Value;
-                else if (value.Equals((object)"null") || value == DBNull.Value)
-                    this._EmitidoPor = (object)DBNull.Value;
+                    this._EmitidoPor = DBNull.Value;
+                else if (value.Equals("null") || value == DBNull.Value)
+                    this._EmitidoPor = DBNull.Value;
                 else
                 {
-                    if (value.Equals((object)""))
+                    if (value.Equals(""))
                         throw new Exception("Emitido por no puede estar vacío.");
                     if (value.ToString().Length > num)
                     {
                         throw new Exception("Emitido por no puede tener más de " + num.ToString() + " carácteres");
                     }
                     else
-                        this._EmitidoPor = (object)value.ToString().Trim();
+                        this._EmitidoPor = value.ToString().Trim();
                 }
             }
         }
@@ -160,7 +160,7 @@ namespace Ventas
             get
             {
                 if (this._EmitidoPara == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._EmitidoPara;
             }
@@ -168,19 +168,19 @@ namespace Ventas
             {
                 int num = 200;
                 if (value == null)
-                    this._EmitidoPara = (object)DBNull.Value;
-                else if (value.Equals((object)"null") || value == DBNull.Value)
-                    this._EmitidoPara = (object)DBNull.Value;
+                    this._EmitidoPara = DBNull.Value;
+                else if (value.Equals("null") || value == DBNull.Value)
+                    this._EmitidoPara = DBNull.Value;
                 else
                 {
-                    if (value.Equals((object)""))
+                    if (value.Equals(""))
                         throw new Exception("Emitido para no puede estar vacío.");
                     if (value.ToString().Length > num)
                     {
                         throw new Exception("Emitido para no puede tener más de " + num.ToString() + " carácteres");
                     }
                     else
-                        this._EmitidoPara = (object)value.ToString().Trim();
+                        this._EmitidoPara = value.ToString().Trim();
                 }
             }
         }
@@ -189,7 +189,7 @@ namespace Ventas
             get
             {
                 if (this._RutPara == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._RutPara;
             }
@@ -199,12 +199,12 @@ namespace Ventas
                 // is validated as "123456789" and the 9-character limit applies to the cleaned
                 // text.
                 if (value != null)
-                    value = (object)value.ToString().Replace(".", "").Replace(",", "").Replace("-", "").Replace(" ", "");
+                    value = value.ToString().Replace(".", "").Replace(",", "").Replace("-", "").Replace(" ", "");
                 int num = 9;
                 if (value == null)
-                    this._RutPara = (object)DBNull.Value;
+                    this._RutPara = DBNull.Value;
                 else if (value.ToString().Equals("null"))
-                    this._RutPara = (object)DBNull.Value;
+                    this._RutPara = DBNull.Value;
                 else
                 {
                     if (value.ToString().Equals(""))
@@ -222,7 +222,7 @@ namespace Ventas
                             // The dash is put back before the last character. "123456789" is
                             // stored as "12345678-9", so the stored value is one character longer
                             // than the validated one.
-                            this._RutPara = (object)value.ToString().Insert(value.ToString().Length - 1, "-");
+                            this._RutPara = value.ToString().Insert(value.ToString().Length - 1, "-");
                         }
                         catch
                         {
@@ -237,30 +237,30 @@ namespace Ventas
             get
             {
                 if (this._ValidoDesde == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._ValidoDesde;
             }
             set
             {
                 if (value == null)
-                    this._ValidoDesde = (object)DBNull.Value;
+                    this._ValidoDesde = DBNull.Value;
                 else
                 {
                     // An empty string throws, but DBNull.Value and "null" are accepted as absent.
                     // The empty check must stay before the DBNull test, because only the exact
                     // string "" is caught here.
-                    if (value.Equals((object)""))
+                    if (value.Equals(""))
                         throw new Exception("La fecha de validez desde no puede estar vacío.");
-                    if (value == DBNull.Value || value.Equals((object)"null"))
-                        this._ValidoDesde = (object)DBNull.Value;
+                    if (value == DBNull.Value || value.Equals("null"))
+                        this._ValidoDesde = DBNull.Value;
                     else
                     {
                         try
                         {
                             // Parsing is culture-dependent, like Periodo in Obj_Boleta. No check
                             // orders ValidoDesde against ValidoHasta.
-                            this._ValidoDesde = (object)DateTime.Parse(value.ToString());
+                            this._ValidoDesde = DateTime.Parse(value.ToString());
                         }
                         catch
                         {
@@ -275,25 +275,25 @@ namespace Ventas
             get
             {
                 if (this._ValidoHasta == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._ValidoHasta;
             }
             set
             {
                 if (value == null)
-                    this._ValidoHasta = (object)DBNull.Value;
+                    this._ValidoHasta = DBNull.Value;
                 else
                 {
-                    if (value.Equals((object)""))
+                    if (value.Equals(""))
                         throw new Exception("La fecha de validez hasta no puede estar vacío.");
-                    if (value == DBNull.Value || value.Equals((object)"null"))
-                        this._ValidoHasta = (object)DBNull.Value;
+                    if (value == DBNull.Value || value.Equals("null"))
+                        this._ValidoHasta = DBNull.Value;
                     else
                     {
                         try
                         {
-                            this._ValidoHasta = (object)DateTime.Parse(value.ToString());
+                            this._ValidoHasta = DateTime.Parse(value.ToString());
                         }
                         catch
                         {
@@ -327,7 +327,7 @@ namespace Ventas
             get
             {
                 if (this._Contrasena == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._Contrasena;
             }
@@ -335,19 +335,19 @@ namespace Ventas
             {
                 int num = 100;
                 if (value == null)
-                    this._Contrasena = (object)DBNull.Value;
-                else if (value.Equals((object)"null") || value == DBNull.Value)
-                    this._Contrasena = (object)DBNull.Value;
+                    this._Contrasena = DBNull.Value;
+                else if (value.Equals("null") || value == DBNull.Value)
+                    this._Contrasena = DBNull.Value;
                 else
                 {
-                    if (value.Equals((object)""))
+                    if (value.Equals(""))
                         throw new Exception("La contraseña no puede estar vacía.");
                     if (value.ToString().Length > num)
                     {
                         throw new Exception("La contraseña no puede tener más de " + num.ToString() + " carácteres");
                     }
                     else
-                        this._Contrasena = (object)value.ToString().Trim();
+                        this._Contrasena = value.ToString().Trim();
                 }
             }
         }
@@ -359,7 +359,7 @@ namespace Ventas
                 // this guard passes and the text given to Desencriptar is empty.
                 if (this._Contrasena == null)
                     throw new Exception("Debe proporcionar la contraseña primero");
-                return (object)new S_Cifrado().Desencriptar(this._Contrasena.ToString());
+                return new S_Cifrado().Desencriptar(this._Contrasena.ToString());
             }
         }
         /// <summary>
@@ -376,21 +376,21 @@ namespace Ventas
             get
             {
                 if (this._Vigente == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._Vigente;
             }
             set
             {
                 if (value == null)
-                    this._Vigente = (object)DBNull.Value;
+                    this._Vigente = DBNull.Value;
                 else
                 {
                     try
                     {
                         // bool.Parse rules apply: only "True" or "False" text. A DBNull.Value
                         // input throws here, because its text is empty.
-                        this._Vigente = (object)bool.Parse(value.ToString());
+                        this._Vigente = bool.Parse(value.ToString());
                     }
                     catch
                     {
