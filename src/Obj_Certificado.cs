@@ -37,7 +37,7 @@ namespace Ventas
             {
                 // The length check on the raw text runs before the parse, so "0012" passes as 12,
                 // and the real upper bound is 9999.
-                int num = 4;
+                int maximoDigitos = 4;
                 if (value == null)
                     this._CodCertificado = DBNull.Value;
                 else if (value.ToString().Equals("null"))
@@ -46,18 +46,18 @@ namespace Ventas
                 {
                     if (value.ToString().Equals(""))
                         throw new Exception("El código del certificado no puede estar vacío.");
-                    if (value.ToString().Length > num)
+                    if (value.ToString().Length > maximoDigitos)
                     {
-                        throw new Exception("El código del certificado no puede tener más de " + num.ToString() + " dígitos.");
+                        throw new Exception("El código del certificado no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     }
                     else
                     {
                         try
                         {
-                            int num1 = int.Parse(value.ToString());
-                            if (num1 < 0)
+                            int codCertificado = int.Parse(value.ToString());
+                            if (codCertificado < 0)
                                 throw new Exception("El código del certificado no debe ser menor que cero.");
-                            this._CodCertificado = num1;
+                            this._CodCertificado = codCertificado;
                         }
                         catch
                         {
@@ -79,7 +79,7 @@ namespace Ventas
             }
             set
             {
-                int num = 100;
+                int maximoCaracteres = 100;
                 if (value == null)
                     this._NombreDescriptivo = DBNull.Value;
                 else if (value.Equals("null") || value == DBNull.Value)
@@ -88,9 +88,9 @@ namespace Ventas
                 {
                     if (value.Equals(""))
                         throw new Exception("El nombre descriptivo no puede estar vacío.");
-                    if (value.ToString().Length > num)
+                    if (value.ToString().Length > maximoCaracteres)
                     {
-                        throw new Exception("El nombre descriptivo no puede tener más de " + num.ToString() + " carácteres");
+                        throw new Exception("El nombre descriptivo no puede tener más de " + maximoCaracteres.ToString() + " carácteres");
                     }
                     else
                         this._NombreDescriptivo = value.ToString().Trim();
@@ -108,7 +108,7 @@ namespace Ventas
             }
             set
             {
-                int num = 50;
+                int maximoCaracteres = 50;
                 if (value == null)
                     this._NumeroSerie = DBNull.Value;
                 else if (value.Equals("null") || value == DBNull.Value)
@@ -117,9 +117,9 @@ namespace Ventas
                 {
                     if (value.Equals(""))
                         throw new Exception("El número de serie no puede estar vacío.");
-                    if (value.ToString().Length > num)
+                    if (value.ToString().Length > maximoCaracteres)
                     {
-                        throw new Exception("El número de serie no puede tener más de " + num.ToString() + " carácteres");
+                        throw new Exception("El número de serie no puede tener más de " + maximoCaracteres.ToString() + " carácteres");
                     }
                     else
                         this._NumeroSerie = value.ToString().Trim();
@@ -137,7 +137,7 @@ namespace Ventas
             }
             set
             {
-                int num = 200;
+                int maximoCaracteres = 200;
                 if (value == null)
                     this._EmitidoPor = DBNull.Value;
                 else if (value.Equals("null") || value == DBNull.Value)
@@ -146,9 +146,9 @@ namespace Ventas
                 {
                     if (value.Equals(""))
                         throw new Exception("Emitido por no puede estar vacío.");
-                    if (value.ToString().Length > num)
+                    if (value.ToString().Length > maximoCaracteres)
                     {
-                        throw new Exception("Emitido por no puede tener más de " + num.ToString() + " carácteres");
+                        throw new Exception("Emitido por no puede tener más de " + maximoCaracteres.ToString() + " carácteres");
                     }
                     else
                         this._EmitidoPor = value.ToString().Trim();
@@ -166,7 +166,7 @@ namespace Ventas
             }
             set
             {
-                int num = 200;
+                int maximoCaracteres = 200;
                 if (value == null)
                     this._EmitidoPara = DBNull.Value;
                 else if (value.Equals("null") || value == DBNull.Value)
@@ -175,9 +175,9 @@ namespace Ventas
                 {
                     if (value.Equals(""))
                         throw new Exception("Emitido para no puede estar vacío.");
-                    if (value.ToString().Length > num)
+                    if (value.ToString().Length > maximoCaracteres)
                     {
-                        throw new Exception("Emitido para no puede tener más de " + num.ToString() + " carácteres");
+                        throw new Exception("Emitido para no puede tener más de " + maximoCaracteres.ToString() + " carácteres");
                     }
                     else
                         this._EmitidoPara = value.ToString().Trim();
@@ -200,7 +200,7 @@ namespace Ventas
                 // text.
                 if (value != null)
                     value = value.ToString().Replace(".", "").Replace(",", "").Replace("-", "").Replace(" ", "");
-                int num = 9;
+                int maximoDigitos = 9;
                 if (value == null)
                     this._RutPara = DBNull.Value;
                 else if (value.ToString().Equals("null"))
@@ -209,9 +209,9 @@ namespace Ventas
                 {
                     if (value.ToString().Equals(""))
                         throw new Exception("El rut del certificado no puede estar vacío.");
-                    if (value.ToString().Length > num)
+                    if (value.ToString().Length > maximoDigitos)
                     {
-                        throw new Exception("El rut del certificado no puede tener más de " + num.ToString() + " dígitos.");
+                        throw new Exception("El rut del certificado no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     }
                     else
                     {
@@ -333,7 +333,7 @@ namespace Ventas
             }
             set
             {
-                int num = 100;
+                int maximoCaracteres = 100;
                 if (value == null)
                     this._Contrasena = DBNull.Value;
                 else if (value.Equals("null") || value == DBNull.Value)
@@ -342,9 +342,9 @@ namespace Ventas
                 {
                     if (value.Equals(""))
                         throw new Exception("La contraseña no puede estar vacía.");
-                    if (value.ToString().Length > num)
+                    if (value.ToString().Length > maximoCaracteres)
                     {
-                        throw new Exception("La contraseña no puede tener más de " + num.ToString() + " carácteres");
+                        throw new Exception("La contraseña no puede tener más de " + maximoCaracteres.ToString() + " carácteres");
                     }
                     else
                         this._Contrasena = value.ToString().Trim();
