@@ -510,15 +510,15 @@ namespace Ventas
                     this._CodPunto = DBNull.Value;
                 else
                 {
-                    int num = 0;
+                    int codPunto = 0;
                     // TryParse rejects decimals and values beyond the int range; the trimmed text
                     // is what gets parsed.
-                    if (!int.TryParse(value.ToString().Trim(), out num)) throw new Exception("El código del punto de consumo debe ser numérico, entero y menor a 2147 millones");
-                    if (num < 0) throw new Exception("El código del punto de consumo no debe ser menor que cero.");
+                    if (!int.TryParse(value.ToString().Trim(), out codPunto)) throw new Exception("El código del punto de consumo debe ser numérico, entero y menor a 2147 millones");
+                    if (codPunto < 0) throw new Exception("El código del punto de consumo no debe ser menor que cero.");
                     // This limits the value to 0–99999; leading zeros are dropped by parsing, so
                     // "000123" becomes 123.
-                    if (num.ToString().Length > maximoDigitos) throw new Exception("El código del punto de consumo no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
-                    this._CodPunto = num;
+                    if (codPunto.ToString().Length > maximoDigitos) throw new Exception("El código del punto de consumo no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
+                    this._CodPunto = codPunto;
                 }
             }
         }
