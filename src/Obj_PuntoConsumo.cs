@@ -35,7 +35,7 @@ namespace Ventas
                 const String ex_vacio = "El código del punto de consumo no puede estar vacío.";
                 const String ex_numerico = "El código del punto de consumo debe ser numérico, entero y menor a 32000";
                 const String ex_menor_que_cero = "El código del punto de consumo no debe ser menor que cero.";
-                string max_length = "El código del punto de consumo no puede tener más de " + max_posiciones.ToString() + " dígitos."; 
+                string ex_largo = "El código del punto de consumo no puede tener más de " + max_posiciones.ToString() + " dígitos."; 
 
                 if (value == null) _CodPunto = DBNull.Value;
                 else if (value.ToString().Equals("null") | value == DBNull.Value) _CodPunto = DBNull.Value;
@@ -53,7 +53,7 @@ namespace Ventas
                     // Int16 has at most 5 digits, so this length check cannot fail once the parse
                     // has succeeded.
                     if (codPunto.ToString().Length > max_posiciones)
-                        throw new Exception(max_length);
+                        throw new Exception(ex_largo);
 
                     // Stored widened to Int32 even though it was parsed as Int16.
                     _CodPunto= (Int32)codPunto;
