@@ -16,15 +16,15 @@ namespace Ventas
                 else return COD_LISTA;
             }
             set {
-                int Integers = 0;
-                int Decimals = 0;
-                int TamIntegers = 3;
-                int TamDecimals = 0;
-                string Err1 = "El código de la lista de precios no puede estar vacío.";
-                string Err2 = "El código de la lista de precios no puede tener más de " + TamIntegers.ToString() + " enteros.";
-                string Err3 = "El código de la lista de precios no puede tener más de " + TamDecimals.ToString() + " decimales";
-                string Err4 = "El código de la lista de precios debe ser numérico.";
-                string Err5 = "El código de la lista de precios no puede ser menor que cero.";
+                int largo_entero = 0;
+                int largo_decimal = 0;
+                int max_entero = 3;
+                int max_decimal = 0;
+                string ex_vacio = "El código de la lista de precios no puede estar vacío.";
+                string ex_largo_entero = "El código de la lista de precios no puede tener más de " + max_entero.ToString() + " enteros.";
+                string ex_largo_decimal = "El código de la lista de precios no puede tener más de " + max_decimal.ToString() + " decimales";
+                string ex_numerico = "El código de la lista de precios debe ser numérico.";
+                string ex_menor_que_cero = "El código de la lista de precios no puede ser menor que cero.";
 
                 string[] parts = new string[0];
                 if (value != null && value != DBNull.Value)
@@ -37,27 +37,27 @@ namespace Ventas
 
                 // The digit limits are counted on the text before parsing, so a leading sign or
                 // leading zeros use up integer places: "0012" has 4 and fails.
-                if (parts.GetLength(0) > 0) Integers = parts[0].Length;
-                if (parts.GetLength(0) > 1) Decimals = parts[1].Length;
+                if (parts.GetLength(0) > 0) largo_entero = parts[0].Length;
+                if (parts.GetLength(0) > 1) largo_decimal = parts[1].Length;
                 
                 if (value == null) COD_LISTA = DBNull.Value;
                 else if (value.ToString().Equals("null") | value == DBNull.Value) COD_LISTA = DBNull.Value;
                 else 
                 {
-                    if (value.ToString().Equals("")) throw new Exception(Err1);
-                    if (Integers > TamIntegers) throw new Exception(Err2);
+                    if (value.ToString().Equals("")) throw new Exception(ex_vacio);
+                    if (largo_entero > max_entero) throw new Exception(ex_largo_entero);
                     // The decimal limit is zero, so any value with a fractional part, such as
                     // "1.5", is refused here before parsing.
-                    if (Decimals > TamDecimals) throw new Exception(Err3);
+                    if (largo_decimal > max_decimal) throw new Exception(ex_largo_decimal);
 
                     try {
                         // Decimal.Parse uses the current culture, which is why the separator was
                         // normalised above.
                         decimal d = Decimal.Parse(value.ToString());
-                        if (d < 0) throw new Exception(Err5);
+                        if (d < 0) throw new Exception(ex_menor_que_cero);
                         else COD_LISTA = d;
                     }
-                    catch (FormatException) { throw new Exception(Err4); }
+                    catch (FormatException) { throw new Exception(ex_numerico); }
                 }
                 
                 
