@@ -29,7 +29,7 @@ namespace Ventas
             get
             {
                 if (this._CodCertificado == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._CodCertificado;
             }
@@ -37,32 +37,27 @@ namespace Ventas
             {
                 // The length check on the raw text runs before the parse, so "0012" passes as 12,
                 // and the real upper bound is 9999.
-                int num = 4;
+                int maximoDigitos = 4;
                 if (value == null)
-                    this._CodCertificado = (object)DBNull.Value;
+                    this._CodCertificado = DBNull.Value;
                 else if (value.ToString().Equals("null"))
-                    this._CodCertificado = (object)DBNull.Value;
+                    this._CodCertificado = DBNull.Value;
                 else
                 {
                     if (value.ToString().Equals(""))
                         throw new Exception("El código del certificado no puede estar vacío.");
-                    if (value.ToString().Length > num)
+                    if (value.ToString().Length > maximoDigitos)
                     {
-                        object[] objArray = (object[])new string[2]
-                        {
-            "El código del certificado no puede tener más de ",
-            num.ToString()
-                        };
-                        throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                        throw new Exception("El código del certificado no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     }
                     else
                     {
                         try
                         {
-                            int num1 = int.Parse(value.ToString());
-                            if (num1 < 0)
+                            int codCertificado = int.Parse(value.ToString());
+                            if (codCertificado < 0)
                                 throw new Exception("El código del certificado no debe ser menor que cero.");
-                            this._CodCertificado = (object)num1;
+                            this._CodCertificado = codCertificado;
                         }
                         catch
                         {
@@ -78,32 +73,27 @@ namespace Ventas
             get
             {
                 if (this._NombreDescriptivo == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._NombreDescriptivo;
             }
             set
             {
-                int num = 100;
+                int maximoCaracteres = 100;
                 if (value == null)
-                    this._NombreDescriptivo = (object)DBNull.Value;
-                else if (value.Equals((object)"null") || value == DBNull.Value)
-                    this._NombreDescriptivo = (object)DBNull.Value;
+                    this._NombreDescriptivo = DBNull.Value;
+                else if (value.Equals("null") || value == DBNull.Value)
+                    this._NombreDescriptivo = DBNull.Value;
                 else
                 {
-                    if (value.Equals((object)""))
+                    if (value.Equals(""))
                         throw new Exception("El nombre descriptivo no puede estar vacío.");
-                    if (value.ToString().Length > num)
+                    if (value.ToString().Length > maximoCaracteres)
                     {
-                        object[] objArray = (object[])new string[2]
-                        {
-            "El nombre descriptivo no puede tener más de ",
-            num.ToString()
-                        };
-                        throw new Exception((string)objArray[0] + (string)objArray[1] + " carácteres");
+                        throw new Exception("El nombre descriptivo no puede tener más de " + maximoCaracteres.ToString() + " carácteres");
                     }
                     else
-                        this._NombreDescriptivo = (object)value.ToString().Trim();
+                        this._NombreDescriptivo = value.ToString().Trim();
                 }
             }
         }
@@ -112,32 +102,27 @@ namespace Ventas
             get
             {
                 if (this._NumeroSerie == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._NumeroSerie;
             }
             set
             {
-                int num = 50;
+                int maximoCaracteres = 50;
                 if (value == null)
-                    this._NumeroSerie = (object)DBNull.Value;
-                else if (value.Equals((object)"null") || value == DBNull.Value)
-                    this._NumeroSerie = (object)DBNull.Value;
+                    this._NumeroSerie = DBNull.Value;
+                else if (value.Equals("null") || value == DBNull.Value)
+                    this._NumeroSerie = DBNull.Value;
                 else
                 {
-                    if (value.Equals((object)""))
+                    if (value.Equals(""))
                         throw new Exception("El número de serie no puede estar vacío.");
-                    if (value.ToString().Length > num)
+                    if (value.ToString().Length > maximoCaracteres)
                     {
-                        object[] objArray = (object[])new string[2]
-                        {
-            "El número de serie no puede tener más de ",
-            num.ToString()
-                        };
-                        throw new Exception((string)objArray[0] + (string)objArray[1] + " carácteres");
+                        throw new Exception("El número de serie no puede tener más de " + maximoCaracteres.ToString() + " carácteres");
                     }
                     else
-                        this._NumeroSerie = (object)value.ToString().Trim();
+                        this._NumeroSerie = value.ToString().Trim();
                 }
             }
         }
@@ -146,32 +131,27 @@ namespace Ventas
             get
             {
                 if (this._EmitidoPor == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._EmitidoPor;
             }
             set
             {
-                int num = 200;
+                int maximoCaracteres = 200;
                 if (value == null)
-                    this._EmitidoPor = (object)DBNull.Value;
-                else if (value.Equals((object)"null") || value == DBNull.Value)
-                    this._EmitidoPor = (object)DBNull.Value;
+                    this._EmitidoPor = DBNull.Value;
+                else if (value.Equals("null") || value == DBNull.Value)
+                    this._EmitidoPor = DBNull.Value;
                 else
                 {
-                    if (value.Equals((object)""))
+                    if (value.Equals(""))
                         throw new Exception("Emitido por no puede estar vacío.");
-                    if (value.ToString().Length > num)
+                    if (value.ToString().Length > maximoCaracteres)
                     {
-                        object[] objArray = (object[])new string[2]
-                        {
-            "Emitido por no puede tener más de ",
-            num.ToString()
-                        };
-                        throw new Exception((string)objArray[0] + (string)objArray[1] + " carácteres");
+                        throw new Exception("Emitido por no puede tener más de " + maximoCaracteres.ToString() + " carácteres");
                     }
                     else
-                        this._EmitidoPor = (object)value.ToString().Trim();
+                        this._EmitidoPor = value.ToString().Trim();
                 }
             }
         }
@@ -180,32 +160,27 @@ namespace Ventas
             get
             {
                 if (this._EmitidoPara == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._EmitidoPara;
             }
             set
             {
-                int num = 200;
+                int maximoCaracteres = 200;
                 if (value == null)
-                    this._EmitidoPara = (object)DBNull.Value;
-                else if (value.Equals((object)"null") || value == DBNull.Value)
-                    this._EmitidoPara = (object)DBNull.Value;
+                    this._EmitidoPara = DBNull.Value;
+                else if (value.Equals("null") || value == DBNull.Value)
+                    this._EmitidoPara = DBNull.Value;
                 else
                 {
-                    if (value.Equals((object)""))
+                    if (value.Equals(""))
                         throw new Exception("Emitido para no puede estar vacío.");
-                    if (value.ToString().Length > num)
+                    if (value.ToString().Length > maximoCaracteres)
                     {
-                        object[] objArray = (object[])new string[2]
-                        {
-            "Emitido para no puede tener más de ",
-            num.ToString()
-                        };
-                        throw new Exception((string)objArray[0] + (string)objArray[1] + " carácteres");
+                        throw new Exception("Emitido para no puede tener más de " + maximoCaracteres.ToString() + " carácteres");
                     }
                     else
-                        this._EmitidoPara = (object)value.ToString().Trim();
+                        this._EmitidoPara = value.ToString().Trim();
                 }
             }
         }
@@ -214,7 +189,7 @@ namespace Ventas
             get
             {
                 if (this._RutPara == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._RutPara;
             }
@@ -224,24 +199,19 @@ namespace Ventas
                 // is validated as "123456789" and the 9-character limit applies to the cleaned
                 // text.
                 if (value != null)
-                    value = (object)value.ToString().Replace(".", "").Replace(",", "").Replace("-", "").Replace(" ", "");
-                int num = 9;
+                    value = value.ToString().Replace(".", "").Replace(",", "").Replace("-", "").Replace(" ", "");
+                int maximoDigitos = 9;
                 if (value == null)
-                    this._RutPara = (object)DBNull.Value;
+                    this._RutPara = DBNull.Value;
                 else if (value.ToString().Equals("null"))
-                    this._RutPara = (object)DBNull.Value;
+                    this._RutPara = DBNull.Value;
                 else
                 {
                     if (value.ToString().Equals(""))
                         throw new Exception("El rut del certificado no puede estar vacío.");
-                    if (value.ToString().Length > num)
+                    if (value.ToString().Length > maximoDigitos)
                     {
-                        object[] objArray = (object[])new string[2]
-                        {
-            "El rut del certificado no puede tener más de ",
-            num.ToString()
-                        };
-                        throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                        throw new Exception("El rut del certificado no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     }
                     else
                     {
@@ -252,7 +222,7 @@ namespace Ventas
                             // The dash is put back before the last character. "123456789" is
                             // stored as "12345678-9", so the stored value is one character longer
                             // than the validated one.
-                            this._RutPara = (object)value.ToString().Insert(value.ToString().Length - 1, "-");
+                            this._RutPara = value.ToString().Insert(value.ToString().Length - 1, "-");
                         }
                         catch
                         {
@@ -267,30 +237,30 @@ namespace Ventas
             get
             {
                 if (this._ValidoDesde == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._ValidoDesde;
             }
             set
             {
                 if (value == null)
-                    this._ValidoDesde = (object)DBNull.Value;
+                    this._ValidoDesde = DBNull.Value;
                 else
                 {
                     // An empty string throws, but DBNull.Value and "null" are accepted as absent.
                     // The empty check must stay before the DBNull test, because only the exact
                     // string "" is caught here.
-                    if (value.Equals((object)""))
+                    if (value.Equals(""))
                         throw new Exception("La fecha de validez desde no puede estar vacío.");
-                    if (value == DBNull.Value || value.Equals((object)"null"))
-                        this._ValidoDesde = (object)DBNull.Value;
+                    if (value == DBNull.Value || value.Equals("null"))
+                        this._ValidoDesde = DBNull.Value;
                     else
                     {
                         try
                         {
                             // Parsing is culture-dependent, like Periodo in Obj_Boleta. No check
                             // orders ValidoDesde against ValidoHasta.
-                            this._ValidoDesde = (object)DateTime.Parse(value.ToString());
+                            this._ValidoDesde = DateTime.Parse(value.ToString());
                         }
                         catch
                         {
@@ -305,25 +275,25 @@ namespace Ventas
             get
             {
                 if (this._ValidoHasta == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._ValidoHasta;
             }
             set
             {
                 if (value == null)
-                    this._ValidoHasta = (object)DBNull.Value;
+                    this._ValidoHasta = DBNull.Value;
                 else
                 {
-                    if (value.Equals((object)""))
+                    if (value.Equals(""))
                         throw new Exception("La fecha de validez hasta no puede estar vacío.");
-                    if (value == DBNull.Value || value.Equals((object)"null"))
-                        this._ValidoHasta = (object)DBNull.Value;
+                    if (value == DBNull.Value || value.Equals("null"))
+                        this._ValidoHasta = DBNull.Value;
                     else
                     {
                         try
                         {
-                            this._ValidoHasta = (object)DateTime.Parse(value.ToString());
+                            this._ValidoHasta = DateTime.Parse(value.ToString());
                         }
                         catch
                         {
@@ -357,32 +327,27 @@ namespace Ventas
             get
             {
                 if (this._Contrasena == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._Contrasena;
             }
             set
             {
-                int num = 100;
+                int maximoCaracteres = 100;
                 if (value == null)
-                    this._Contrasena = (object)DBNull.Value;
-                else if (value.Equals((object)"null") || value == DBNull.Value)
-                    this._Contrasena = (object)DBNull.Value;
+                    this._Contrasena = DBNull.Value;
+                else if (value.Equals("null") || value == DBNull.Value)
+                    this._Contrasena = DBNull.Value;
                 else
                 {
-                    if (value.Equals((object)""))
+                    if (value.Equals(""))
                         throw new Exception("La contraseña no puede estar vacía.");
-                    if (value.ToString().Length > num)
+                    if (value.ToString().Length > maximoCaracteres)
                     {
-                        object[] objArray = (object[])new string[2]
-                        {
-            "La contraseña no puede tener más de ",
-            num.ToString()
-                        };
-                        throw new Exception((string)objArray[0] + (string)objArray[1] + " carácteres");
+                        throw new Exception("La contraseña no puede tener más de " + maximoCaracteres.ToString() + " carácteres");
                     }
                     else
-                        this._Contrasena = (object)value.ToString().Trim();
+                        this._Contrasena = value.ToString().Trim();
                 }
             }
         }
@@ -394,7 +359,7 @@ namespace Ventas
                 // this guard passes and the text given to Desencriptar is empty.
                 if (this._Contrasena == null)
                     throw new Exception("Debe proporcionar la contraseña primero");
-                return (object)new S_Cifrado().Desencriptar(this._Contrasena.ToString());
+                return new S_Cifrado().Desencriptar(this._Contrasena.ToString());
             }
         }
         /// <summary>
@@ -411,21 +376,21 @@ namespace Ventas
             get
             {
                 if (this._Vigente == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 else
                     return this._Vigente;
             }
             set
             {
                 if (value == null)
-                    this._Vigente = (object)DBNull.Value;
+                    this._Vigente = DBNull.Value;
                 else
                 {
                     try
                     {
                         // bool.Parse rules apply: only "True" or "False" text. A DBNull.Value
                         // input throws here, because its text is empty.
-                        this._Vigente = (object)bool.Parse(value.ToString());
+                        this._Vigente = bool.Parse(value.ToString());
                     }
                     catch
                     {
