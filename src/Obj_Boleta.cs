@@ -49,15 +49,15 @@ namespace Ventas
             }
             set
             {
-                int num1 = 0;
-                int num2 = 0;
-                int num3 = 18;
-                int num4 = 0;
-                string str1 = "El código de la boleta no puede estar vacío.";
-                string str2 = "El código de la boleta no puede tener más de " + num3.ToString() + " enteros.";
-                string str3 = "El código de la boleta no puede tener más de " + num4.ToString() + " decimales";
-                string str4 = "El código de la boleta debe ser numérico.";
-                string str5 = "El código de la boleta no puede ser menor que cero.";
+                int totalIzquierda = 0;
+                int totalDerecha = 0;
+                int maxIzquierda = 18;
+                int maxDerecha = 0;
+                string campoVacio = "El código de la boleta no puede estar vacío.";
+                string campoIzquierda = "El código de la boleta no puede tener más de " + maxIzquierda.ToString() + " enteros.";
+                string campoDerecha = "El código de la boleta no puede tener más de " + maxDerecha.ToString() + " decimales";
+                string campoNumerico = "El código de la boleta debe ser numérico.";
+                string campoNegativo = "El código de la boleta no puede ser menor que cero.";
                 if (value == null)
                     this._CodBoleta = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
@@ -67,14 +67,14 @@ namespace Ventas
                 else
                 {
                     if (!this.permiteValoresVacios && value.ToString() == string.Empty)
-                        throw new Exception(str1);
-                    string str6 = string.Empty;
+                        throw new Exception(campoVacio);
+                    string signo = string.Empty;
                     // Only a leading minus marks the value as negative, but Replace strips every
                     // '-' in the text, so "5-3" is read as 53.
                     if (value.ToString().StartsWith("-"))
                     {
                         value = (object)value.ToString().Replace("-", "");
-                        str6 = "-";
+                        signo = "-";
                     }
                     // Every non-digit character, including a '.' or ',' of either culture, becomes
                     // the configured separator. Then the split counts digit groups. With separator
@@ -83,31 +83,31 @@ namespace Ventas
                     value = (object)Regex.Replace(value.ToString(), "\\D", this.separador);
                     // Only the first two groups are measured. In "1,2,3" the third group is never
                     // counted toward either limit.
-                    string[] strArray = value.ToString().Split(this.separador.ToCharArray());
-                    if (strArray.GetLength(0) > 0)
-                        num1 = strArray[0].Length;
-                    if (strArray.GetLength(0) > 1)
-                        num2 = strArray[1].Length;
-                    if (num1 > num3)
-                        throw new Exception(str2);
+                    string[] partes = value.ToString().Split(this.separador.ToCharArray());
+                    if (partes.GetLength(0) > 0)
+                        totalIzquierda = partes[0].Length;
+                    if (partes.GetLength(0) > 1)
+                        totalDerecha = partes[1].Length;
+                    if (totalIzquierda > maxIzquierda)
+                        throw new Exception(campoIzquierda);
                     // The decimal limit is 0 here, so any separator followed by digits is rejected
                     // before parsing.
-                    if (num2 > num4)
-                        throw new Exception(str3);
+                    if (totalDerecha > maxDerecha)
+                        throw new Exception(campoDerecha);
                     try
                     {
                         // Parsing uses the current culture. It runs on the rewritten text, where
                         // every non-digit character became the separator. The sign is put back
                         // only for the negative check, which follows.
-                        decimal num6 = decimal.Parse(str6 + value.ToString());
-                        if (num6 < 0M)
-                            throw new Exception(str5);
+                        decimal codigo = decimal.Parse(signo + value.ToString());
+                        if (codigo < 0M)
+                            throw new Exception(campoNegativo);
                         // Stored as decimal, not int, so codes of up to 18 digits fit.
-                        this._CodBoleta = (object)num6;
+                        this._CodBoleta = (object)codigo;
                     }
                     catch (FormatException ex)
                     {
-                        throw new Exception(str4);
+                        throw new Exception(campoNumerico);
                     }
                 }
             }
@@ -255,17 +255,17 @@ namespace Ventas
             }
             set
             {
-                int num1 = 0;
-                int num2 = 0;
+                int totalIzquierda = 0;
+                int totalDerecha = 0;
                 // At most 2 integer digits and 2 decimal digits, so the accepted range is 0 to
                 // 99.99. For example, 19 and 19.5 pass, and 100 fails.
-                int num3 = 2;
-                int num4 = 2;
-                string str1 = "La tasa del IVA no puede estar vacía.";
-                string str2 = "La tasa del IVA no puede tener más de " + num3.ToString() + " enteros.";
-                string str3 = "La tasa del IVA no puede tener más de " + num4.ToString() + " decimales";
-                string str4 = "La tasa del IVA debe ser numérica.";
-                string str5 = "La tasa del IVA no puede ser menor que cero.";
+                int maxIzquierda = 2;
+                int maxDerecha = 2;
+                string campoVacio = "La tasa del IVA no puede estar vacía.";
+                string campoIzquierda = "La tasa del IVA no puede tener más de " + maxIzquierda.ToString() + " enteros.";
+                string campoDerecha = "La tasa del IVA no puede tener más de " + maxDerecha.ToString() + " decimales";
+                string campoNumerico = "La tasa del IVA debe ser numérica.";
+                string campoNegativo = "La tasa del IVA no puede ser menor que cero.";
                 if (value == null)
                     this._TasaIVA = (object)DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
@@ -275,36 +275,36 @@ namespace Ventas
                 else
                 {
                     if (!this.permiteValoresVacios && value.ToString() == string.Empty)
-                        throw new Exception(str1);
+                        throw new Exception(campoVacio);
                     // Surrounding spaces are dropped first, as the whole-number setters trim, so a
                     // leading space does not become the separator.
                     value = (object)value.ToString().Trim();
-                    string str6 = string.Empty;
+                    string signo = string.Empty;
                     if (value.ToString().StartsWith("-"))
                     {
                         value = (object)value.ToString().Replace("-", "");
-                        str6 = "-";
+                        signo = "-";
                     }
                     value = (object)Regex.Replace(value.ToString(), "\\D", this.separador);
-                    string[] strArray = value.ToString().Split(this.separador.ToCharArray());
-                    if (strArray.GetLength(0) > 0)
-                        num1 = strArray[0].Length;
-                    if (strArray.GetLength(0) > 1)
-                        num2 = strArray[1].Length;
-                    if (num1 > num3)
-                        throw new Exception(str2);
-                    if (num2 > num4)
-                        throw new Exception(str3);
+                    string[] partes = value.ToString().Split(this.separador.ToCharArray());
+                    if (partes.GetLength(0) > 0)
+                        totalIzquierda = partes[0].Length;
+                    if (partes.GetLength(0) > 1)
+                        totalDerecha = partes[1].Length;
+                    if (totalIzquierda > maxIzquierda)
+                        throw new Exception(campoIzquierda);
+                    if (totalDerecha > maxDerecha)
+                        throw new Exception(campoDerecha);
                     try
                     {
-                        decimal num6 = decimal.Parse(str6 + value.ToString());
-                        if (num6 < 0M)
-                            throw new Exception(str5);
-                        this._TasaIVA = (object)num6;
+                        decimal tasa = decimal.Parse(signo + value.ToString());
+                        if (tasa < 0M)
+                            throw new Exception(campoNegativo);
+                        this._TasaIVA = (object)tasa;
                     }
                     catch (FormatException ex)
                     {
-                        throw new Exception(str4);
+                        throw new Exception(campoNumerico);
                     }
                 }
             }
