@@ -183,7 +183,7 @@ namespace Ventas
             {
                 // Caps the count at 9 digits. Combined with the int parse, the upper bound is
                 // 999,999,999.
-                int num = 9;
+                int maximoDigitos = 9;
                 if (value == null)
                     this._CantidadBoletas = (object)DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
@@ -192,21 +192,21 @@ namespace Ventas
                     this._CantidadBoletas = (object)DBNull.Value;
                 else if (!this.permiteValoresVacios && value.ToString() == string.Empty)
                     throw new Exception("La cantidad de boletas no puede estar vacía.");
-                else if (!int.TryParse(value.ToString().Trim(), out int num1))
+                else if (!int.TryParse(value.ToString().Trim(), out int cantidad))
                     throw new Exception("La cantidad de boletas debe ser numérica, entera y menor a 2147 millones");
-                else if (num1 < 0)
+                else if (cantidad < 0)
                     throw new Exception("La cantidad de boletas no debe ser menor que cero.");
-                else if (num1.ToString().Length > num)
+                else if (cantidad.ToString().Length > maximoDigitos)
                 {
                     object[] objArray = (object[])new string[2]
                     {
             "La cantidad de boletas no puede tener más de ",
-            num.ToString()
+            maximoDigitos.ToString()
                     };
                     throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
                 }
                 else
-                    this._CantidadBoletas = (object)num1;
+                    this._CantidadBoletas = (object)cantidad;
             }
         }
 
@@ -220,28 +220,28 @@ namespace Ventas
             }
             set
             {
-                int num = 9;
+                int maximoDigitos = 9;
                 if (value == null)
                     this._CantidadBoletasAnuladas = (object)DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
                     this._CantidadBoletasAnuladas = (object)DBNull.Value;
                 else if (value.ToString() == string.Empty)
                     this._CantidadBoletasAnuladas = (object)DBNull.Value;
-                else if (!int.TryParse(value.ToString().Trim(), out int num1))
+                else if (!int.TryParse(value.ToString().Trim(), out int cantidad))
                     throw new Exception("La cantidad de boletas anuladas debe ser numérica, entera y menor a 2147 millones");
-                else if (num1 < 0)
+                else if (cantidad < 0)
                     throw new Exception("La cantidad de boletas anuladas no debe ser menor que cero.");
-                else if (num1.ToString().Length > num)
+                else if (cantidad.ToString().Length > maximoDigitos)
                 {
                     object[] objArray = (object[])new string[2]
                     {
             "La cantidad de boletas anuladas no puede tener más de ",
-            num.ToString()
+            maximoDigitos.ToString()
                     };
                     throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
                 }
                 else
-                    this._CantidadBoletasAnuladas = (object)num1;
+                    this._CantidadBoletasAnuladas = (object)cantidad;
             }
         }
 
@@ -323,28 +323,28 @@ namespace Ventas
                 // long.TryParse with the default culture and style rejects decimal points and
                 // thousands separators, so amounts are whole units only. 18 digits stays within
                 // long's range.
-                int num = 18;
+                int maximoDigitos = 18;
                 if (value == null)
                     this._TotalExento = (object)DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
                     this._TotalExento = (object)DBNull.Value;
                 else if (value.ToString() == string.Empty)
                     this._TotalExento = (object)DBNull.Value;
-                else if (!long.TryParse(value.ToString().Trim(), out long num1))
+                else if (!long.TryParse(value.ToString().Trim(), out long monto))
                     throw new Exception("El total exento debe ser numérico y entero.");
-                else if (num1 < 0L)
+                else if (monto < 0L)
                     throw new Exception("El total exento no debe ser menor que cero.");
-                else if (num1.ToString().Length > num)
+                else if (monto.ToString().Length > maximoDigitos)
                 {
                     object[] objArray = (object[])new string[2]
                     {
             "El total exento no puede tener más de ",
-            num.ToString()
+            maximoDigitos.ToString()
                     };
                     throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
                 }
                 else
-                    this._TotalExento = (object)num1;
+                    this._TotalExento = (object)monto;
             }
         }
 
@@ -358,28 +358,28 @@ namespace Ventas
             }
             set
             {
-                int num = 18;
+                int maximoDigitos = 18;
                 if (value == null)
                     this._TotalNeto = (object)DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
                     this._TotalNeto = (object)DBNull.Value;
                 else if (value.ToString() == string.Empty)
                     this._TotalNeto = (object)DBNull.Value;
-                else if (!long.TryParse(value.ToString().Trim(), out long num1))
+                else if (!long.TryParse(value.ToString().Trim(), out long monto))
                     throw new Exception("El total neto debe ser numérico y entero.");
-                else if (num1 < 0L)
+                else if (monto < 0L)
                     throw new Exception("El total neto no debe ser menor que cero.");
-                else if (num1.ToString().Length > num)
+                else if (monto.ToString().Length > maximoDigitos)
                 {
                     object[] objArray = (object[])new string[2]
                     {
             "El total neto no puede tener más de ",
-            num.ToString()
+            maximoDigitos.ToString()
                     };
                     throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
                 }
                 else
-                    this._TotalNeto = (object)num1;
+                    this._TotalNeto = (object)monto;
             }
         }
 
@@ -393,28 +393,28 @@ namespace Ventas
             }
             set
             {
-                int num = 18;
+                int maximoDigitos = 18;
                 if (value == null)
                     this._TotalIVA = (object)DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
                     this._TotalIVA = (object)DBNull.Value;
                 else if (value.ToString() == string.Empty)
                     this._TotalIVA = (object)DBNull.Value;
-                else if (!long.TryParse(value.ToString().Trim(), out long num1))
+                else if (!long.TryParse(value.ToString().Trim(), out long monto))
                     throw new Exception("El total IVA debe ser numérico y entero.");
-                else if (num1 < 0L)
+                else if (monto < 0L)
                     throw new Exception("El total IVA no debe ser menor que cero.");
-                else if (num1.ToString().Length > num)
+                else if (monto.ToString().Length > maximoDigitos)
                 {
                     object[] objArray = (object[])new string[2]
                     {
             "El total IVA no puede tener más de ",
-            num.ToString()
+            maximoDigitos.ToString()
                     };
                     throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
                 }
                 else
-                    this._TotalIVA = (object)num1;
+                    this._TotalIVA = (object)monto;
             }
         }
 
@@ -428,7 +428,7 @@ namespace Ventas
             }
             set
             {
-                int num = 18;
+                int maximoDigitos = 18;
                 if (value == null)
                     this._Total = (object)DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
@@ -437,21 +437,21 @@ namespace Ventas
                     this._Total = (object)DBNull.Value;
                 else if (!this.permiteValoresVacios && value.ToString() == string.Empty)
                     throw new Exception("El total no puede estar vacío.");
-                else if (!long.TryParse(value.ToString().Trim(), out long num1))
+                else if (!long.TryParse(value.ToString().Trim(), out long monto))
                     throw new Exception("El total debe ser numérico y entero.");
-                else if (num1 < 0L)
+                else if (monto < 0L)
                     throw new Exception("El total no debe ser menor que cero.");
-                else if (num1.ToString().Length > num)
+                else if (monto.ToString().Length > maximoDigitos)
                 {
                     object[] objArray = (object[])new string[2]
                     {
             "El total no puede tener más de ",
-            num.ToString()
+            maximoDigitos.ToString()
                     };
                     throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
                 }
                 else
-                    this._Total = (object)num1;
+                    this._Total = (object)monto;
             }
         }
 
@@ -468,26 +468,26 @@ namespace Ventas
                 // The short parse already bounds the value to -32768 to 32767, so the 5-digit
                 // check, which leaves out the sign, never rejects a value that parsed. The
                 // adjustment may be negative, unlike the other amounts.
-                int num = 5;
+                int maximoDigitos = 5;
                 if (value == null)
                     this._AjusteIVA = (object)DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
                     this._AjusteIVA = (object)DBNull.Value;
                 else if (value.ToString() == string.Empty)
                     this._AjusteIVA = (object)DBNull.Value;
-                else if (!short.TryParse(value.ToString().Trim(), out short num1))
+                else if (!short.TryParse(value.ToString().Trim(), out short ajuste))
                     throw new Exception("El ajuste de IVA debe ser numérico, entero");
-                else if (num1.ToString().TrimStart('-').Length > num)
+                else if (ajuste.ToString().TrimStart('-').Length > maximoDigitos)
                 {
                     object[] objArray = (object[])new string[2]
                     {
             "El ajuste de IVA no puede tener más de ",
-            num.ToString()
+            maximoDigitos.ToString()
                     };
                     throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
                 }
                 else
-                    this._AjusteIVA = (object)(int)num1;
+                    this._AjusteIVA = (object)(int)ajuste;
             }
         }
 
@@ -532,19 +532,19 @@ namespace Ventas
             }
             set
             {
-                int num = 1000;
+                int longitudMaxima = 1000;
                 if (value == null)
                     this._Observacion = (object)DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
                     this._Observacion = (object)DBNull.Value;
                 else if (value.ToString() == string.Empty)
                     this._Observacion = (object)DBNull.Value;
-                else if (value.ToString().Length > num)
+                else if (value.ToString().Length > longitudMaxima)
                 {
                     object[] objArray = (object[])new string[2]
                     {
             "La observación del resumen de boletas no puede tener más de ",
-            num.ToString()
+            longitudMaxima.ToString()
                     };
                     throw new Exception((string)objArray[0] + (string)objArray[1] + " carácteres");
                 }
