@@ -198,12 +198,7 @@ namespace Ventas
                     throw new Exception("La cantidad de boletas no debe ser menor que cero.");
                 else if (cantidad.ToString().Length > maximoDigitos)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "La cantidad de boletas no puede tener más de ",
-            maximoDigitos.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                    throw new Exception("La cantidad de boletas no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
                     this._CantidadBoletas = (object)cantidad;
@@ -233,12 +228,7 @@ namespace Ventas
                     throw new Exception("La cantidad de boletas anuladas no debe ser menor que cero.");
                 else if (cantidad.ToString().Length > maximoDigitos)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "La cantidad de boletas anuladas no puede tener más de ",
-            maximoDigitos.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                    throw new Exception("La cantidad de boletas anuladas no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
                     this._CantidadBoletasAnuladas = (object)cantidad;
@@ -336,12 +326,7 @@ namespace Ventas
                     throw new Exception("El total exento no debe ser menor que cero.");
                 else if (monto.ToString().Length > maximoDigitos)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "El total exento no puede tener más de ",
-            maximoDigitos.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                    throw new Exception("El total exento no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
                     this._TotalExento = (object)monto;
@@ -371,12 +356,7 @@ namespace Ventas
                     throw new Exception("El total neto no debe ser menor que cero.");
                 else if (monto.ToString().Length > maximoDigitos)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "El total neto no puede tener más de ",
-            maximoDigitos.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                    throw new Exception("El total neto no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
                     this._TotalNeto = (object)monto;
@@ -406,12 +386,7 @@ namespace Ventas
                     throw new Exception("El total IVA no debe ser menor que cero.");
                 else if (monto.ToString().Length > maximoDigitos)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "El total IVA no puede tener más de ",
-            maximoDigitos.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                    throw new Exception("El total IVA no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
                     this._TotalIVA = (object)monto;
@@ -443,12 +418,7 @@ namespace Ventas
                     throw new Exception("El total no debe ser menor que cero.");
                 else if (monto.ToString().Length > maximoDigitos)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "El total no puede tener más de ",
-            maximoDigitos.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                    throw new Exception("El total no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
                     this._Total = (object)monto;
@@ -479,12 +449,7 @@ namespace Ventas
                     throw new Exception("El ajuste de IVA debe ser numérico, entero");
                 else if (ajuste.ToString().TrimStart('-').Length > maximoDigitos)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "El ajuste de IVA no puede tener más de ",
-            maximoDigitos.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                    throw new Exception("El ajuste de IVA no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
                     this._AjusteIVA = (object)(int)ajuste;
@@ -541,12 +506,7 @@ namespace Ventas
                     this._Observacion = (object)DBNull.Value;
                 else if (value.ToString().Length > longitudMaxima)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "La observación del resumen de boletas no puede tener más de ",
-            longitudMaxima.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " carácteres");
+                    throw new Exception("La observación del resumen de boletas no puede tener más de " + longitudMaxima.ToString() + " carácteres");
                 }
                 else
                     this._Observacion = (object)value.ToString().Trim();
