@@ -73,14 +73,14 @@ namespace Ventas
                     // '-' in the text, so "5-3" is read as 53.
                     if (value.ToString().StartsWith("-"))
                     {
-                        value = (object)value.ToString().Replace("-", "");
+                        value = value.ToString().Replace("-", "");
                         signo = "-";
                     }
                     // Every non-digit character, including a '.' or ',' of either culture, becomes
                     // the configured separator. Then the split counts digit groups. With separator
                     // "," the input "12.345" becomes "12,345": 2 integer digits and 3 decimal
                     // digits.
-                    value = (object)Regex.Replace(value.ToString(), "\\D", this.separador);
+                    value = Regex.Replace(value.ToString(), "\\D", this.separador);
                     // Only the first two groups are measured. In "1,2,3" the third group is never
                     // counted toward either limit.
                     string[] partes = value.ToString().Split(this.separador.ToCharArray());
@@ -103,7 +103,7 @@ namespace Ventas
                         if (codigo < 0M)
                             throw new Exception(campoNegativo);
                         // Stored as decimal, not int, so codes of up to 18 digits fit.
-                        this._CodBoleta = (object)codigo;
+                        this._CodBoleta = codigo;
                     }
                     catch (FormatException ex)
                     {
@@ -141,7 +141,7 @@ namespace Ventas
                             // DateTime.Parse follows the current culture. The message's dd-mm-aaaa
                             // format is not enforced, and any other format that parses is
                             // accepted.
-                            this._Periodo = (object)DateTime.Parse(value.ToString());
+                            this._Periodo = DateTime.Parse(value.ToString());
                         }
                         catch
                         {
@@ -161,7 +161,7 @@ namespace Ventas
             get
             {
                 if (this.dc == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 return this.dc.TipoDT;
             }
             set
@@ -176,7 +176,7 @@ namespace Ventas
             get
             {
                 if (this._CantidadBoletas == null)
-                    this._CantidadBoletas = (object)DBNull.Value;
+                    this._CantidadBoletas = DBNull.Value;
                 return this._CantidadBoletas;
             }
             set
@@ -185,11 +185,11 @@ namespace Ventas
                 // 999,999,999.
                 int maximoDigitos = 9;
                 if (value == null)
-                    this._CantidadBoletas = (object)DBNull.Value;
+                    this._CantidadBoletas = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._CantidadBoletas = (object)DBNull.Value;
+                    this._CantidadBoletas = DBNull.Value;
                 else if (this.permiteValoresVacios && value.ToString() == string.Empty)
-                    this._CantidadBoletas = (object)DBNull.Value;
+                    this._CantidadBoletas = DBNull.Value;
                 else if (!this.permiteValoresVacios && value.ToString() == string.Empty)
                     throw new Exception("La cantidad de boletas no puede estar vacía.");
                 else if (!int.TryParse(value.ToString().Trim(), out int cantidad))
@@ -201,7 +201,7 @@ namespace Ventas
                     throw new Exception("La cantidad de boletas no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
-                    this._CantidadBoletas = (object)cantidad;
+                    this._CantidadBoletas = cantidad;
             }
         }
 
@@ -210,18 +210,18 @@ namespace Ventas
             get
             {
                 if (this._CantidadBoletasAnuladas == null)
-                    this._CantidadBoletasAnuladas = (object)DBNull.Value;
+                    this._CantidadBoletasAnuladas = DBNull.Value;
                 return this._CantidadBoletasAnuladas;
             }
             set
             {
                 int maximoDigitos = 9;
                 if (value == null)
-                    this._CantidadBoletasAnuladas = (object)DBNull.Value;
+                    this._CantidadBoletasAnuladas = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._CantidadBoletasAnuladas = (object)DBNull.Value;
+                    this._CantidadBoletasAnuladas = DBNull.Value;
                 else if (value.ToString() == string.Empty)
-                    this._CantidadBoletasAnuladas = (object)DBNull.Value;
+                    this._CantidadBoletasAnuladas = DBNull.Value;
                 else if (!int.TryParse(value.ToString().Trim(), out int cantidad))
                     throw new Exception("La cantidad de boletas anuladas debe ser numérica, entera y menor a 2147 millones");
                 else if (cantidad < 0)
@@ -231,7 +231,7 @@ namespace Ventas
                     throw new Exception("La cantidad de boletas anuladas no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
-                    this._CantidadBoletasAnuladas = (object)cantidad;
+                    this._CantidadBoletasAnuladas = cantidad;
             }
         }
 
@@ -240,7 +240,7 @@ namespace Ventas
             get
             {
                 if (this._TasaIVA == null)
-                    this._TasaIVA = (object)DBNull.Value;
+                    this._TasaIVA = DBNull.Value;
                 return this._TasaIVA;
             }
             set
@@ -257,25 +257,25 @@ namespace Ventas
                 string campoNumerico = "La tasa del IVA debe ser numérica.";
                 string campoNegativo = "La tasa del IVA no puede ser menor que cero.";
                 if (value == null)
-                    this._TasaIVA = (object)DBNull.Value;
+                    this._TasaIVA = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._TasaIVA = (object)DBNull.Value;
+                    this._TasaIVA = DBNull.Value;
                 else if (this.permiteValoresVacios && value.ToString() == string.Empty)
-                    this._TasaIVA = (object)DBNull.Value;
+                    this._TasaIVA = DBNull.Value;
                 else
                 {
                     if (!this.permiteValoresVacios && value.ToString() == string.Empty)
                         throw new Exception(campoVacio);
                     // Surrounding spaces are dropped first, as the whole-number setters trim, so a
                     // leading space does not become the separator.
-                    value = (object)value.ToString().Trim();
+                    value = value.ToString().Trim();
                     string signo = string.Empty;
                     if (value.ToString().StartsWith("-"))
                     {
-                        value = (object)value.ToString().Replace("-", "");
+                        value = value.ToString().Replace("-", "");
                         signo = "-";
                     }
-                    value = (object)Regex.Replace(value.ToString(), "\\D", this.separador);
+                    value = Regex.Replace(value.ToString(), "\\D", this.separador);
                     string[] partes = value.ToString().Split(this.separador.ToCharArray());
                     if (partes.GetLength(0) > 0)
                         totalIzquierda = partes[0].Length;
@@ -290,7 +290,7 @@ namespace Ventas
                         decimal tasa = decimal.Parse(signo + value.ToString());
                         if (tasa < 0M)
                             throw new Exception(campoNegativo);
-                        this._TasaIVA = (object)tasa;
+                        this._TasaIVA = tasa;
                     }
                     catch (FormatException ex)
                     {
@@ -305,7 +305,7 @@ namespace Ventas
             get
             {
                 if (this._TotalExento == null)
-                    this._TotalExento = (object)DBNull.Value;
+                    this._TotalExento = DBNull.Value;
                 return this._TotalExento;
             }
             set
@@ -315,11 +315,11 @@ namespace Ventas
                 // long's range.
                 int maximoDigitos = 18;
                 if (value == null)
-                    this._TotalExento = (object)DBNull.Value;
+                    this._TotalExento = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._TotalExento = (object)DBNull.Value;
+                    this._TotalExento = DBNull.Value;
                 else if (value.ToString() == string.Empty)
-                    this._TotalExento = (object)DBNull.Value;
+                    this._TotalExento = DBNull.Value;
                 else if (!long.TryParse(value.ToString().Trim(), out long monto))
                     throw new Exception("El total exento debe ser numérico y entero.");
                 else if (monto < 0L)
@@ -329,7 +329,7 @@ namespace Ventas
                     throw new Exception("El total exento no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
-                    this._TotalExento = (object)monto;
+                    this._TotalExento = monto;
             }
         }
 
@@ -338,18 +338,18 @@ namespace Ventas
             get
             {
                 if (this._TotalNeto == null)
-                    this._TotalNeto = (object)DBNull.Value;
+                    this._TotalNeto = DBNull.Value;
                 return this._TotalNeto;
             }
             set
             {
                 int maximoDigitos = 18;
                 if (value == null)
-                    this._TotalNeto = (object)DBNull.Value;
+                    this._TotalNeto = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._TotalNeto = (object)DBNull.Value;
+                    this._TotalNeto = DBNull.Value;
                 else if (value.ToString() == string.Empty)
-                    this._TotalNeto = (object)DBNull.Value;
+                    this._TotalNeto = DBNull.Value;
                 else if (!long.TryParse(value.ToString().Trim(), out long monto))
                     throw new Exception("El total neto debe ser numérico y entero.");
                 else if (monto < 0L)
@@ -359,7 +359,7 @@ namespace Ventas
                     throw new Exception("El total neto no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
-                    this._TotalNeto = (object)monto;
+                    this._TotalNeto = monto;
             }
         }
 
@@ -368,18 +368,18 @@ namespace Ventas
             get
             {
                 if (this._TotalIVA == null)
-                    this._TotalIVA = (object)DBNull.Value;
+                    this._TotalIVA = DBNull.Value;
                 return this._TotalIVA;
             }
             set
             {
                 int maximoDigitos = 18;
                 if (value == null)
-                    this._TotalIVA = (object)DBNull.Value;
+                    this._TotalIVA = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._TotalIVA = (object)DBNull.Value;
+                    this._TotalIVA = DBNull.Value;
                 else if (value.ToString() == string.Empty)
-                    this._TotalIVA = (object)DBNull.Value;
+                    this._TotalIVA = DBNull.Value;
                 else if (!long.TryParse(value.ToString().Trim(), out long monto))
                     throw new Exception("El total IVA debe ser numérico y entero.");
                 else if (monto < 0L)
@@ -389,7 +389,7 @@ namespace Ventas
                     throw new Exception("El total IVA no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
-                    this._TotalIVA = (object)monto;
+                    this._TotalIVA = monto;
             }
         }
 
@@ -398,18 +398,18 @@ namespace Ventas
             get
             {
                 if (this._Total == null)
-                    this._Total = (object)DBNull.Value;
+                    this._Total = DBNull.Value;
                 return this._Total;
             }
             set
             {
                 int maximoDigitos = 18;
                 if (value == null)
-                    this._Total = (object)DBNull.Value;
+                    this._Total = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._Total = (object)DBNull.Value;
+                    this._Total = DBNull.Value;
                 else if (this.permiteValoresVacios && value.ToString() == string.Empty)
-                    this._Total = (object)DBNull.Value;
+                    this._Total = DBNull.Value;
                 else if (!this.permiteValoresVacios && value.ToString() == string.Empty)
                     throw new Exception("El total no puede estar vacío.");
                 else if (!long.TryParse(value.ToString().Trim(), out long monto))
@@ -421,7 +421,7 @@ namespace Ventas
                     throw new Exception("El total no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
-                    this._Total = (object)monto;
+                    this._Total = monto;
             }
         }
 
@@ -430,7 +430,7 @@ namespace Ventas
             get
             {
                 if (this._AjusteIVA == null)
-                    this._AjusteIVA = (object)DBNull.Value;
+                    this._AjusteIVA = DBNull.Value;
                 return this._AjusteIVA;
             }
             set
@@ -440,11 +440,11 @@ namespace Ventas
                 // adjustment may be negative, unlike the other amounts.
                 int maximoDigitos = 5;
                 if (value == null)
-                    this._AjusteIVA = (object)DBNull.Value;
+                    this._AjusteIVA = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._AjusteIVA = (object)DBNull.Value;
+                    this._AjusteIVA = DBNull.Value;
                 else if (value.ToString() == string.Empty)
-                    this._AjusteIVA = (object)DBNull.Value;
+                    this._AjusteIVA = DBNull.Value;
                 else if (!short.TryParse(value.ToString().Trim(), out short ajuste))
                     throw new Exception("El ajuste de IVA debe ser numérico, entero");
                 else if (ajuste.ToString().TrimStart('-').Length > maximoDigitos)
@@ -452,7 +452,7 @@ namespace Ventas
                     throw new Exception("El ajuste de IVA no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
-                    this._AjusteIVA = (object)(int)ajuste;
+                    this._AjusteIVA = (int)ajuste;
             }
         }
 
@@ -462,22 +462,22 @@ namespace Ventas
             {
                 // Defaults to false rather than DBNull.Value, so the flag always unboxes as bool.
                 if (this._Eliminar == null)
-                    this._Eliminar = (object)false;
+                    this._Eliminar = false;
                 return this._Eliminar;
             }
             set
             {
                 if (value == null)
-                    this._Eliminar = (object)false;
+                    this._Eliminar = false;
                 else if (value.ToString() == string.Empty)
-                    this._Eliminar = (object)false;
+                    this._Eliminar = false;
                 else
                 {
                     try
                     {
                         // bool.Parse accepts only "True" or "False", case-insensitive, with
                         // surrounding spaces. "1", "si" and similar values throw.
-                        this._Eliminar = (object)bool.Parse(value.ToString());
+                        this._Eliminar = bool.Parse(value.ToString());
                     }
                     catch
                     {
@@ -492,24 +492,24 @@ namespace Ventas
             get
             {
                 if (this._Observacion == null)
-                    this._Observacion = (object)DBNull.Value;
+                    this._Observacion = DBNull.Value;
                 return this._Observacion;
             }
             set
             {
                 int longitudMaxima = 1000;
                 if (value == null)
-                    this._Observacion = (object)DBNull.Value;
+                    this._Observacion = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._Observacion = (object)DBNull.Value;
+                    this._Observacion = DBNull.Value;
                 else if (value.ToString() == string.Empty)
-                    this._Observacion = (object)DBNull.Value;
+                    this._Observacion = DBNull.Value;
                 else if (value.ToString().Length > longitudMaxima)
                 {
                     throw new Exception("La observación del resumen de boletas no puede tener más de " + longitudMaxima.ToString() + " carácteres");
                 }
                 else
-                    this._Observacion = (object)value.ToString().Trim();
+                    this._Observacion = value.ToString().Trim();
             }
         }
     }
