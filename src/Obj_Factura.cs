@@ -1698,8 +1698,8 @@ namespace Ventas
 				int maxDerecha=2;
 				//INICIO: Textos para el MasterEditor
 				string campoVacio="La cantidad no puede estar vacía.";
-				string campoDerecha="La cantidad no puede tener más de "+maxIzquierda.ToString()+" enteros.";
-				string campoIzquierda="La cantidad no puede tener más de "+maxDerecha.ToString()+" decimales";
+				string campoIzquierda="La cantidad no puede tener más de "+maxIzquierda.ToString()+" enteros.";
+				string campoDerecha="La cantidad no puede tener más de "+maxDerecha.ToString()+" decimales";
 				string campoNumerico="La cantidad debe ser numerica.";
 				//FIN: Textos para el MasterEditor
 
@@ -1724,9 +1724,9 @@ namespace Ventas
 					if(value.ToString().Equals(""))
 						throw new Exception(campoVacio);
 					else if(totalIzquierda>maxIzquierda)
-						throw new Exception(campoDerecha);
-					else if(totalDerecha>maxDerecha)
 						throw new Exception(campoIzquierda);
+					else if(totalDerecha>maxDerecha)
+						throw new Exception(campoDerecha);
 					else
 					{
 						try
