@@ -89,7 +89,7 @@ namespace Ventas
             }
             set
             {
-                int decimales = 10;
+                int maximoDigitos = 10;
 
                 // The null check must come first, because every later branch calls
                 // value.ToString().
@@ -115,8 +115,8 @@ namespace Ventas
                         throw new Exception("El código del libro debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El código del libro no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El código del libro no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El código del libro no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _CodLibro = v;
                 }
@@ -254,7 +254,7 @@ namespace Ventas
             {
                 // Three digits on a short give a range of 0 to 999. Values from 1000 to 32767
                 // parse but fail the digit check. Larger values fail TryParse.
-                int decimales = 3;
+                int maximoDigitos = 3;
 
                 if (value == null)
                     _FolioNotificacion = DBNull.Value;
@@ -272,8 +272,8 @@ namespace Ventas
                         throw new Exception("El folio de notificacion debe ser numérico, entero y menor a 32000");
                     else if (v < 0)
                         throw new Exception("El folio de notificacion no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El folio de notificacion no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El folio de notificacion no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _FolioNotificacion = (int)v;
                 }
@@ -365,7 +365,7 @@ namespace Ventas
             {
                 // Ten digits on the parsed value, so leading zeros are ignored and the maximum is
                 // 9999999999.
-                int decimales = 10;
+                int maximoDigitos = 10;
 
                 if (value == null)
                     _NumeroDocumento = DBNull.Value;
@@ -383,8 +383,8 @@ namespace Ventas
                         throw new Exception("El número de documento debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El número de documento no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El número de documento no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El número de documento no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _NumeroDocumento = v;
                 }
@@ -434,7 +434,7 @@ namespace Ventas
                 // One digit, so the accepted range is 0 to 9. Empty text still reaches
                 // short.TryParse when the flag is true and fails as non-numeric, because there is
                 // no branch that maps empty text to DBNull.
-                int decimales = 1;
+                int maximoDigitos = 1;
 
                 if (value == null)
                     _TipoImpuesto = DBNull.Value;
@@ -452,8 +452,8 @@ namespace Ventas
                         throw new Exception("El tipo de impuesto debe ser numérico, entero y menor a 32000");
                     else if (v < 0)
                         throw new Exception("El tipo de impuesto no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El tipo de impuesto no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El tipo de impuesto no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _TipoImpuesto = (int)v;
                 }
@@ -702,7 +702,7 @@ namespace Ventas
                 // Eighteen digits on a long allow up to 999999999999999999. A long can hold
                 // nineteen digits, so the digit check is the binding limit below long.MaxValue.
                 // Amounts are whole numbers with no decimal part; "100.50" fails TryParse.
-                int decimales = 18;
+                int maximoDigitos = 18;
 
                 if (value == null)
                     _MontoExento = DBNull.Value;
@@ -720,8 +720,8 @@ namespace Ventas
                         throw new Exception("El monto exento debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El monto exento no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El monto exento no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El monto exento no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _MontoExento = v;
                 }
@@ -740,7 +740,7 @@ namespace Ventas
             {
                 // Same rules as MontoExento: whole number, zero or more, at most eighteen digits
                 // after leading zeros are dropped.
-                int decimales = 18;
+                int maximoDigitos = 18;
 
                 if (value == null)
                     _MontoNeto = DBNull.Value;
@@ -758,8 +758,8 @@ namespace Ventas
                         throw new Exception("El monto neto debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El monto neto no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El monto neto no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El monto neto no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _MontoNeto = v;
                 }
@@ -777,7 +777,7 @@ namespace Ventas
             set
             {
                 // Same rules as MontoExento.
-                int decimales = 18;
+                int maximoDigitos = 18;
 
                 if (value == null)
                     _MontoIVA = DBNull.Value;
@@ -795,8 +795,8 @@ namespace Ventas
                         throw new Exception("El monto del IVA debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El monto del IVA no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El monto del IVA no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El monto del IVA no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _MontoIVA = v;
                 }
@@ -817,7 +817,7 @@ namespace Ventas
             }
             set
             {
-                int decimales = 18;
+                int maximoDigitos = 18;
 
                 if (value == null)
                     _MontoIVARetenido = DBNull.Value;
@@ -839,8 +839,8 @@ namespace Ventas
                             throw new Exception("El monto del IVA retenido debe ser numérico y entero.");
                         else if (v < 0)
                             throw new Exception("El monto del IVA retenido no debe ser menor que cero.");
-                        else if (v.ToString().Length > decimales)
-                            throw new Exception("El monto del IVA retenido no puede tener más de " + decimales.ToString() + " dígitos.");
+                        else if (v.ToString().Length > maximoDigitos)
+                            throw new Exception("El monto del IVA retenido no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                         else
                             _MontoIVARetenido = v;
                     }
@@ -860,7 +860,7 @@ namespace Ventas
             {
                 // Same rules as MontoExento. No relation to the other amounts is checked, so the
                 // total is not required to equal net plus VAT plus exempt.
-                int decimales = 18;
+                int maximoDigitos = 18;
 
                 if (value == null)
                     _MontoTotal = DBNull.Value;
@@ -878,8 +878,8 @@ namespace Ventas
                         throw new Exception("El monto total debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El monto total no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El monto total no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El monto total no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _MontoTotal = v;
                 }
@@ -898,7 +898,7 @@ namespace Ventas
             {
                 // One digit, so the range is 0 to 9. Empty text always maps to DBNull here
                 // regardless of the flag.
-                int decimales = 1;
+                int maximoDigitos = 1;
 
                 if (value == null)
                     _CodIVANoRecuperable = DBNull.Value;
@@ -914,8 +914,8 @@ namespace Ventas
                         throw new Exception("El código de IVA No Recuperable debe ser numérico, entero y menor a 32000");
                     else if (v < 0)
                         throw new Exception("El código de IVA No Recuperable no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El código de IVA No Recuperable no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El código de IVA No Recuperable no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _CodIVANoRecuperable = (int)v;
                 }
@@ -934,7 +934,7 @@ namespace Ventas
             {
                 // Whole number, zero or more, at most eighteen digits. Empty text is always stored
                 // as DBNull.
-                int decimales = 18;
+                int maximoDigitos = 18;
 
                 if (value == null)
                     _MontoIVANoRecuperable = DBNull.Value;
@@ -950,8 +950,8 @@ namespace Ventas
                         throw new Exception("El monto del IVA No Recuperable debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El monto del IVA No Recuperable no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El monto del IVA No Recuperable no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El monto del IVA No Recuperable no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _MontoIVANoRecuperable = v;
                 }
@@ -969,7 +969,7 @@ namespace Ventas
             set
             {
                 // Same rules as MontoIVANoRecuperable.
-                int decimales = 18;
+                int maximoDigitos = 18;
 
                 if (value == null)
                     _IVAUsoComun = DBNull.Value;
@@ -985,8 +985,8 @@ namespace Ventas
                         throw new Exception("El IVA de uso común debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El IVA de uso común no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El IVA de uso común no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El IVA de uso común no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _IVAUsoComun = v;
                 }
@@ -1006,7 +1006,7 @@ namespace Ventas
                 // Five digits is wider than a short can hold, so the effective range is 0 to
                 // 32767. Anything above 32767 fails TryParse with the "less than 32000" message
                 // before the digit check runs.
-                int decimales = 5;
+                int maximoDigitos = 5;
 
                 if (value == null)
                     _CodOtroImpuestoConCredito = DBNull.Value;
@@ -1022,8 +1022,8 @@ namespace Ventas
                         throw new Exception("El código de otro impuesto con crédito debe ser numérico, entero y menor a 32000");
                     else if (v < 0)
                         throw new Exception("El código de otro impuesto con crédito no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El código de otro impuesto con crédito no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El código de otro impuesto con crédito no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _CodOtroImpuestoConCredito = (int)v;
                 }
@@ -1112,7 +1112,7 @@ namespace Ventas
             set
             {
                 // Same rules as MontoIVANoRecuperable.
-                int decimales = 18;
+                int maximoDigitos = 18;
 
                 if (value == null)
                     _MontoOtroImpuestoConCredito = DBNull.Value;
@@ -1128,8 +1128,8 @@ namespace Ventas
                         throw new Exception("El monto de otro impuesto con crédito debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El monto de otro impuesto con crédito no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El monto de otro impuesto con crédito no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El monto de otro impuesto con crédito no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _MontoOtroImpuestoConCredito = v;
                 }
@@ -1147,7 +1147,7 @@ namespace Ventas
             set
             {
                 // Same rules as MontoIVANoRecuperable.
-                int decimales = 18;
+                int maximoDigitos = 18;
 
                 if (value == null)
                     _MontoOtroImpuestoSinCredito = DBNull.Value;
@@ -1163,8 +1163,8 @@ namespace Ventas
                         throw new Exception("El monto de otro impuesto sin credito debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El monto de otro impuesto sin credito no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El monto de otro impuesto sin credito no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El monto de otro impuesto sin credito no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _MontoOtroImpuestoSinCredito = v;
                 }
@@ -1182,7 +1182,7 @@ namespace Ventas
             set
             {
                 // Same rules as MontoIVANoRecuperable.
-                int decimales = 18;
+                int maximoDigitos = 18;
 
                 if (value == null)
                     _MontoActivoFijo = DBNull.Value;
@@ -1198,8 +1198,8 @@ namespace Ventas
                         throw new Exception("El monto en activo fijo debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El monto en activo fijo no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El monto en activo fijo no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El monto en activo fijo no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _MontoActivoFijo = v;
                 }
@@ -1217,7 +1217,7 @@ namespace Ventas
             set
             {
                 // Same rules as MontoIVANoRecuperable.
-                int decimales = 18;
+                int maximoDigitos = 18;
 
                 if (value == null)
                     _MontoIVAActivoFijo = DBNull.Value;
@@ -1233,8 +1233,8 @@ namespace Ventas
                         throw new Exception("El monto IVA de activo fijo debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El monto IVA de activo fijo no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El monto IVA de activo fijo no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El monto IVA de activo fijo no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _MontoIVAActivoFijo = v;
                 }
@@ -1252,7 +1252,7 @@ namespace Ventas
             set
             {
                 // Same rules as MontoIVANoRecuperable.
-                int decimales = 18;
+                int maximoDigitos = 18;
 
                 if (value == null)
                     _IVANoRetenido = DBNull.Value;
@@ -1268,8 +1268,8 @@ namespace Ventas
                         throw new Exception("El IVA No Retendio debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El IVA No Retendio no debe ser menor que cero.");
-                    else if (v.ToString().Length > decimales)
-                        throw new Exception("El IVA No Retendio no puede tener más de " + decimales.ToString() + " dígitos.");
+                    else if (v.ToString().Length > maximoDigitos)
+                        throw new Exception("El IVA No Retendio no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                     else
                         _IVANoRetenido = v;
                 }
