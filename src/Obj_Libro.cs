@@ -520,11 +520,11 @@ namespace Ventas
                     // this try passes straight through, and so would an OverflowException.
                     try
                     {
-                        decimal a = decimal.Parse(signo + value.ToString());
-                        if (a < 0)
+                        decimal tasa = decimal.Parse(signo + value.ToString());
+                        if (tasa < 0)
                             throw new Exception(mensaje5);
                         else
-                            _TasaImpuesto = a;
+                            _TasaImpuesto = tasa;
                     }
                     catch (FormatException)
                     {
@@ -1087,11 +1087,11 @@ namespace Ventas
                         // The remembered sign is put back before parsing. "-5" parses to -5, which
                         // then throws the below-zero message; that Exception is not caught by the
                         // FormatException handler.
-                        decimal a = decimal.Parse(signo + value.ToString());
-                        if (a < 0)
+                        decimal tasa = decimal.Parse(signo + value.ToString());
+                        if (tasa < 0)
                             throw new Exception(mensaje5);
                         else
-                            _TasaOtroImpuestoConCredito = a;
+                            _TasaOtroImpuestoConCredito = tasa;
                     }
                     catch (FormatException)
                     {
