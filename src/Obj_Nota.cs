@@ -188,19 +188,19 @@ namespace Ventas
                     _NumeroDesignado = DBNull.Value;
                 else
                 {
-                    Int32 int1 = 0;
+                    Int32 numero = 0;
                     // The value is trimmed before TryParse, and the 9-digit limit applies to the
                     // parsed number, so leading zeros do not count toward it.
-                    if (!Int32.TryParse(value.ToString().Trim(), out int1))
+                    if (!Int32.TryParse(value.ToString().Trim(), out numero))
                         throw new Exception("El número designado debe ser numérico, entero y menor a 2147 millones");
 
-                    if (int1 < 0)
+                    if (numero < 0)
                         throw new Exception("El número designado no debe ser menor que cero.");
 
-                    if (int1.ToString().Length > maxCaracteres)
+                    if (numero.ToString().Length > maxCaracteres)
                         throw new Exception("El número designado no puede tener más de " + maxCaracteres.ToString() + " dígitos.");
 
-                    _NumeroDesignado = int1;
+                    _NumeroDesignado = numero;
                 }
             }
         }
@@ -1106,7 +1106,7 @@ namespace Ventas
                 { //error no encontrado, el valor ya es un codigo definido.
                 }
 
-                int int1;
+                int codigo;
                 // A value that IsDefined accepts, either an enum member or a member name as a
                 // string, is converted to its integer text.
                 if (Enum.IsDefined(typeof(dte.Tipos.CodigoReferencia), value))
@@ -1120,11 +1120,11 @@ namespace Ventas
                 else
                 {
                     //no es un enumerado, validamos si es un int y corresponde a uno de los valores.
-                    if (int.TryParse(value.ToString(), out int1))
+                    if (int.TryParse(value.ToString(), out codigo))
                     {
                         // The integer is cast to the enum and its ToString is tested. An undefined
                         // number prints as digits, not as a name, so IsDefined fails for it.
-                        if (!Enum.IsDefined(typeof(dte.Tipos.CodigoReferencia), ((dte.Tipos.CodigoReferencia)(int1)).ToString()))
+                        if (!Enum.IsDefined(typeof(dte.Tipos.CodigoReferencia), ((dte.Tipos.CodigoReferencia)(codigo)).ToString()))
                             throw new Util.S_Excepcion("E", "El código de la referencia no corresponde a ninguno de los códigos disponibles");
                     }
                     else
