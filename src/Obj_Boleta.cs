@@ -49,15 +49,15 @@ namespace Ventas
             }
             set
             {
-                int num1 = 0;
-                int num2 = 0;
-                int num3 = 18;
-                int num4 = 0;
-                string str1 = "El código de la boleta no puede estar vacío.";
-                string str2 = "El código de la boleta no puede tener más de " + num3.ToString() + " enteros.";
-                string str3 = "El código de la boleta no puede tener más de " + num4.ToString() + " decimales";
-                string str4 = "El código de la boleta debe ser numérico.";
-                string str5 = "El código de la boleta no puede ser menor que cero.";
+                int totalIzquierda = 0;
+                int totalDerecha = 0;
+                int maxIzquierda = 18;
+                int maxDerecha = 0;
+                string campoVacio = "El código de la boleta no puede estar vacío.";
+                string campoIzquierda = "El código de la boleta no puede tener más de " + maxIzquierda.ToString() + " enteros.";
+                string campoDerecha = "El código de la boleta no puede tener más de " + maxDerecha.ToString() + " decimales";
+                string campoNumerico = "El código de la boleta debe ser numérico.";
+                string campoNegativo = "El código de la boleta no puede ser menor que cero.";
                 if (value == null)
                     this._CodBoleta = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
@@ -67,47 +67,47 @@ namespace Ventas
                 else
                 {
                     if (!this.permiteValoresVacios && value.ToString() == string.Empty)
-                        throw new Exception(str1);
-                    string str6 = string.Empty;
+                        throw new Exception(campoVacio);
+                    string signo = string.Empty;
                     // Only a leading minus marks the value as negative, but Replace strips every
                     // '-' in the text, so "5-3" is read as 53.
                     if (value.ToString().StartsWith("-"))
                     {
-                        value = (object)value.ToString().Replace("-", "");
-                        str6 = "-";
+                        value = value.ToString().Replace("-", "");
+                        signo = "-";
                     }
                     // Every non-digit character, including a '.' or ',' of either culture, becomes
                     // the configured separator. Then the split counts digit groups. With separator
                     // "," the input "12.345" becomes "12,345": 2 integer digits and 3 decimal
                     // digits.
-                    value = (object)Regex.Replace(value.ToString(), "\\D", this.separador);
+                    value = Regex.Replace(value.ToString(), "\\D", this.separador);
                     // Only the first two groups are measured. In "1,2,3" the third group is never
                     // counted toward either limit.
-                    string[] strArray = value.ToString().Split(this.separador.ToCharArray());
-                    if (strArray.GetLength(0) > 0)
-                        num1 = strArray[0].Length;
-                    if (strArray.GetLength(0) > 1)
-                        num2 = strArray[1].Length;
-                    if (num1 > num3)
-                        throw new Exception(str2);
+                    string[] partes = value.ToString().Split(this.separador.ToCharArray());
+                    if (partes.GetLength(0) > 0)
+                        totalIzquierda = partes[0].Length;
+                    if (partes.GetLength(0) > 1)
+                        totalDerecha = partes[1].Length;
+                    if (totalIzquierda > maxIzquierda)
+                        throw new Exception(campoIzquierda);
                     // The decimal limit is 0 here, so any separator followed by digits is rejected
                     // before parsing.
-                    if (num2 > num4)
-                        throw new Exception(str3);
+                    if (totalDerecha > maxDerecha)
+                        throw new Exception(campoDerecha);
                     try
                     {
                         // Parsing uses the current culture. It runs on the rewritten text, where
                         // every non-digit character became the separator. The sign is put back
                         // only for the negative check, which follows.
-                        decimal num6 = decimal.Parse(str6 + value.ToString());
-                        if (num6 < 0M)
-                            throw new Exception(str5);
+                        decimal codigo = decimal.Parse(signo + value.ToString());
+                        if (codigo < 0M)
+                            throw new Exception(campoNegativo);
                         // Stored as decimal, not int, so codes of up to 18 digits fit.
-                        this._CodBoleta = (object)num6;
+                        this._CodBoleta = codigo;
                     }
                     catch (FormatException ex)
                     {
-                        throw new Exception(str4);
+                        throw new Exception(campoNumerico);
                     }
                 }
             }
@@ -141,7 +141,7 @@ namespace Ventas
                             // DateTime.Parse follows the current culture. The message's dd-mm-aaaa
                             // format is not enforced, and any other format that parses is
                             // accepted.
-                            this._Periodo = (object)DateTime.Parse(value.ToString());
+                            this._Periodo = DateTime.Parse(value.ToString());
                         }
                         catch
                         {
@@ -161,7 +161,7 @@ namespace Ventas
             get
             {
                 if (this.dc == null)
-                    return (object)DBNull.Value;
+                    return DBNull.Value;
                 return this.dc.TipoDT;
             }
             set
@@ -176,37 +176,32 @@ namespace Ventas
             get
             {
                 if (this._CantidadBoletas == null)
-                    this._CantidadBoletas = (object)DBNull.Value;
+                    this._CantidadBoletas = DBNull.Value;
                 return this._CantidadBoletas;
             }
             set
             {
                 // Caps the count at 9 digits. Combined with the int parse, the upper bound is
                 // 999,999,999.
-                int num = 9;
+                int maximoDigitos = 9;
                 if (value == null)
-                    this._CantidadBoletas = (object)DBNull.Value;
+                    this._CantidadBoletas = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._CantidadBoletas = (object)DBNull.Value;
+                    this._CantidadBoletas = DBNull.Value;
                 else if (this.permiteValoresVacios && value.ToString() == string.Empty)
-                    this._CantidadBoletas = (object)DBNull.Value;
+                    this._CantidadBoletas = DBNull.Value;
                 else if (!this.permiteValoresVacios && value.ToString() == string.Empty)
                     throw new Exception("La cantidad de boletas no puede estar vacía.");
-                else if (!int.TryParse(value.ToString().Trim(), out int num1))
+                else if (!int.TryParse(value.ToString().Trim(), out int cantidad))
                     throw new Exception("La cantidad de boletas debe ser numérica, entera y menor a 2147 millones");
-                else if (num1 < 0)
+                else if (cantidad < 0)
                     throw new Exception("La cantidad de boletas no debe ser menor que cero.");
-                else if (num1.ToString().Length > num)
+                else if (cantidad.ToString().Length > maximoDigitos)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "La cantidad de boletas no puede tener más de ",
-            num.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                    throw new Exception("La cantidad de boletas no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
-                    this._CantidadBoletas = (object)num1;
+                    this._CantidadBoletas = cantidad;
             }
         }
 
@@ -215,33 +210,28 @@ namespace Ventas
             get
             {
                 if (this._CantidadBoletasAnuladas == null)
-                    this._CantidadBoletasAnuladas = (object)DBNull.Value;
+                    this._CantidadBoletasAnuladas = DBNull.Value;
                 return this._CantidadBoletasAnuladas;
             }
             set
             {
-                int num = 9;
+                int maximoDigitos = 9;
                 if (value == null)
-                    this._CantidadBoletasAnuladas = (object)DBNull.Value;
+                    this._CantidadBoletasAnuladas = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._CantidadBoletasAnuladas = (object)DBNull.Value;
+                    this._CantidadBoletasAnuladas = DBNull.Value;
                 else if (value.ToString() == string.Empty)
-                    this._CantidadBoletasAnuladas = (object)DBNull.Value;
-                else if (!int.TryParse(value.ToString().Trim(), out int num1))
+                    this._CantidadBoletasAnuladas = DBNull.Value;
+                else if (!int.TryParse(value.ToString().Trim(), out int cantidad))
                     throw new Exception("La cantidad de boletas anuladas debe ser numérica, entera y menor a 2147 millones");
-                else if (num1 < 0)
+                else if (cantidad < 0)
                     throw new Exception("La cantidad de boletas anuladas no debe ser menor que cero.");
-                else if (num1.ToString().Length > num)
+                else if (cantidad.ToString().Length > maximoDigitos)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "La cantidad de boletas anuladas no puede tener más de ",
-            num.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                    throw new Exception("La cantidad de boletas anuladas no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
-                    this._CantidadBoletasAnuladas = (object)num1;
+                    this._CantidadBoletasAnuladas = cantidad;
             }
         }
 
@@ -250,61 +240,61 @@ namespace Ventas
             get
             {
                 if (this._TasaIVA == null)
-                    this._TasaIVA = (object)DBNull.Value;
+                    this._TasaIVA = DBNull.Value;
                 return this._TasaIVA;
             }
             set
             {
-                int num1 = 0;
-                int num2 = 0;
+                int totalIzquierda = 0;
+                int totalDerecha = 0;
                 // At most 2 integer digits and 2 decimal digits, so the accepted range is 0 to
                 // 99.99. For example, 19 and 19.5 pass, and 100 fails.
-                int num3 = 2;
-                int num4 = 2;
-                string str1 = "La tasa del IVA no puede estar vacía.";
-                string str2 = "La tasa del IVA no puede tener más de " + num3.ToString() + " enteros.";
-                string str3 = "La tasa del IVA no puede tener más de " + num4.ToString() + " decimales";
-                string str4 = "La tasa del IVA debe ser numérica.";
-                string str5 = "La tasa del IVA no puede ser menor que cero.";
+                int maxIzquierda = 2;
+                int maxDerecha = 2;
+                string campoVacio = "La tasa del IVA no puede estar vacía.";
+                string campoIzquierda = "La tasa del IVA no puede tener más de " + maxIzquierda.ToString() + " enteros.";
+                string campoDerecha = "La tasa del IVA no puede tener más de " + maxDerecha.ToString() + " decimales";
+                string campoNumerico = "La tasa del IVA debe ser numérica.";
+                string campoNegativo = "La tasa del IVA no puede ser menor que cero.";
                 if (value == null)
-                    this._TasaIVA = (object)DBNull.Value;
+                    this._TasaIVA = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._TasaIVA = (object)DBNull.Value;
+                    this._TasaIVA = DBNull.Value;
                 else if (this.permiteValoresVacios && value.ToString() == string.Empty)
-                    this._TasaIVA = (object)DBNull.Value;
+                    this._TasaIVA = DBNull.Value;
                 else
                 {
                     if (!this.permiteValoresVacios && value.ToString() == string.Empty)
-                        throw new Exception(str1);
+                        throw new Exception(campoVacio);
                     // Surrounding spaces are dropped first, as the whole-number setters trim, so a
                     // leading space does not become the separator.
-                    value = (object)value.ToString().Trim();
-                    string str6 = string.Empty;
+                    value = value.ToString().Trim();
+                    string signo = string.Empty;
                     if (value.ToString().StartsWith("-"))
                     {
-                        value = (object)value.ToString().Replace("-", "");
-                        str6 = "-";
+                        value = value.ToString().Replace("-", "");
+                        signo = "-";
                     }
-                    value = (object)Regex.Replace(value.ToString(), "\\D", this.separador);
-                    string[] strArray = value.ToString().Split(this.separador.ToCharArray());
-                    if (strArray.GetLength(0) > 0)
-                        num1 = strArray[0].Length;
-                    if (strArray.GetLength(0) > 1)
-                        num2 = strArray[1].Length;
-                    if (num1 > num3)
-                        throw new Exception(str2);
-                    if (num2 > num4)
-                        throw new Exception(str3);
+                    value = Regex.Replace(value.ToString(), "\\D", this.separador);
+                    string[] partes = value.ToString().Split(this.separador.ToCharArray());
+                    if (partes.GetLength(0) > 0)
+                        totalIzquierda = partes[0].Length;
+                    if (partes.GetLength(0) > 1)
+                        totalDerecha = partes[1].Length;
+                    if (totalIzquierda > maxIzquierda)
+                        throw new Exception(campoIzquierda);
+                    if (totalDerecha > maxDerecha)
+                        throw new Exception(campoDerecha);
                     try
                     {
-                        decimal num6 = decimal.Parse(str6 + value.ToString());
-                        if (num6 < 0M)
-                            throw new Exception(str5);
-                        this._TasaIVA = (object)num6;
+                        decimal tasa = decimal.Parse(signo + value.ToString());
+                        if (tasa < 0M)
+                            throw new Exception(campoNegativo);
+                        this._TasaIVA = tasa;
                     }
                     catch (FormatException ex)
                     {
-                        throw new Exception(str4);
+                        throw new Exception(campoNumerico);
                     }
                 }
             }
@@ -315,7 +305,7 @@ namespace Ventas
             get
             {
                 if (this._TotalExento == null)
-                    this._TotalExento = (object)DBNull.Value;
+                    this._TotalExento = DBNull.Value;
                 return this._TotalExento;
             }
             set
@@ -323,28 +313,23 @@ namespace Ventas
                 // long.TryParse with the default culture and style rejects decimal points and
                 // thousands separators, so amounts are whole units only. 18 digits stays within
                 // long's range.
-                int num = 18;
+                int maximoDigitos = 18;
                 if (value == null)
-                    this._TotalExento = (object)DBNull.Value;
+                    this._TotalExento = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._TotalExento = (object)DBNull.Value;
+                    this._TotalExento = DBNull.Value;
                 else if (value.ToString() == string.Empty)
-                    this._TotalExento = (object)DBNull.Value;
-                else if (!long.TryParse(value.ToString().Trim(), out long num1))
+                    this._TotalExento = DBNull.Value;
+                else if (!long.TryParse(value.ToString().Trim(), out long monto))
                     throw new Exception("El total exento debe ser numérico y entero.");
-                else if (num1 < 0L)
+                else if (monto < 0L)
                     throw new Exception("El total exento no debe ser menor que cero.");
-                else if (num1.ToString().Length > num)
+                else if (monto.ToString().Length > maximoDigitos)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "El total exento no puede tener más de ",
-            num.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                    throw new Exception("El total exento no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
-                    this._TotalExento = (object)num1;
+                    this._TotalExento = monto;
             }
         }
 
@@ -353,33 +338,28 @@ namespace Ventas
             get
             {
                 if (this._TotalNeto == null)
-                    this._TotalNeto = (object)DBNull.Value;
+                    this._TotalNeto = DBNull.Value;
                 return this._TotalNeto;
             }
             set
             {
-                int num = 18;
+                int maximoDigitos = 18;
                 if (value == null)
-                    this._TotalNeto = (object)DBNull.Value;
+                    this._TotalNeto = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._TotalNeto = (object)DBNull.Value;
+                    this._TotalNeto = DBNull.Value;
                 else if (value.ToString() == string.Empty)
-                    this._TotalNeto = (object)DBNull.Value;
-                else if (!long.TryParse(value.ToString().Trim(), out long num1))
+                    this._TotalNeto = DBNull.Value;
+                else if (!long.TryParse(value.ToString().Trim(), out long monto))
                     throw new Exception("El total neto debe ser numérico y entero.");
-                else if (num1 < 0L)
+                else if (monto < 0L)
                     throw new Exception("El total neto no debe ser menor que cero.");
-                else if (num1.ToString().Length > num)
+                else if (monto.ToString().Length > maximoDigitos)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "El total neto no puede tener más de ",
-            num.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                    throw new Exception("El total neto no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
-                    this._TotalNeto = (object)num1;
+                    this._TotalNeto = monto;
             }
         }
 
@@ -388,33 +368,28 @@ namespace Ventas
             get
             {
                 if (this._TotalIVA == null)
-                    this._TotalIVA = (object)DBNull.Value;
+                    this._TotalIVA = DBNull.Value;
                 return this._TotalIVA;
             }
             set
             {
-                int num = 18;
+                int maximoDigitos = 18;
                 if (value == null)
-                    this._TotalIVA = (object)DBNull.Value;
+                    this._TotalIVA = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._TotalIVA = (object)DBNull.Value;
+                    this._TotalIVA = DBNull.Value;
                 else if (value.ToString() == string.Empty)
-                    this._TotalIVA = (object)DBNull.Value;
-                else if (!long.TryParse(value.ToString().Trim(), out long num1))
+                    this._TotalIVA = DBNull.Value;
+                else if (!long.TryParse(value.ToString().Trim(), out long monto))
                     throw new Exception("El total IVA debe ser numérico y entero.");
-                else if (num1 < 0L)
+                else if (monto < 0L)
                     throw new Exception("El total IVA no debe ser menor que cero.");
-                else if (num1.ToString().Length > num)
+                else if (monto.ToString().Length > maximoDigitos)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "El total IVA no puede tener más de ",
-            num.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                    throw new Exception("El total IVA no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
-                    this._TotalIVA = (object)num1;
+                    this._TotalIVA = monto;
             }
         }
 
@@ -423,35 +398,30 @@ namespace Ventas
             get
             {
                 if (this._Total == null)
-                    this._Total = (object)DBNull.Value;
+                    this._Total = DBNull.Value;
                 return this._Total;
             }
             set
             {
-                int num = 18;
+                int maximoDigitos = 18;
                 if (value == null)
-                    this._Total = (object)DBNull.Value;
+                    this._Total = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._Total = (object)DBNull.Value;
+                    this._Total = DBNull.Value;
                 else if (this.permiteValoresVacios && value.ToString() == string.Empty)
-                    this._Total = (object)DBNull.Value;
+                    this._Total = DBNull.Value;
                 else if (!this.permiteValoresVacios && value.ToString() == string.Empty)
                     throw new Exception("El total no puede estar vacío.");
-                else if (!long.TryParse(value.ToString().Trim(), out long num1))
+                else if (!long.TryParse(value.ToString().Trim(), out long monto))
                     throw new Exception("El total debe ser numérico y entero.");
-                else if (num1 < 0L)
+                else if (monto < 0L)
                     throw new Exception("El total no debe ser menor que cero.");
-                else if (num1.ToString().Length > num)
+                else if (monto.ToString().Length > maximoDigitos)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "El total no puede tener más de ",
-            num.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                    throw new Exception("El total no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
-                    this._Total = (object)num1;
+                    this._Total = monto;
             }
         }
 
@@ -460,7 +430,7 @@ namespace Ventas
             get
             {
                 if (this._AjusteIVA == null)
-                    this._AjusteIVA = (object)DBNull.Value;
+                    this._AjusteIVA = DBNull.Value;
                 return this._AjusteIVA;
             }
             set
@@ -468,26 +438,21 @@ namespace Ventas
                 // The short parse already bounds the value to -32768 to 32767, so the 5-digit
                 // check, which leaves out the sign, never rejects a value that parsed. The
                 // adjustment may be negative, unlike the other amounts.
-                int num = 5;
+                int maximoDigitos = 5;
                 if (value == null)
-                    this._AjusteIVA = (object)DBNull.Value;
+                    this._AjusteIVA = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._AjusteIVA = (object)DBNull.Value;
+                    this._AjusteIVA = DBNull.Value;
                 else if (value.ToString() == string.Empty)
-                    this._AjusteIVA = (object)DBNull.Value;
-                else if (!short.TryParse(value.ToString().Trim(), out short num1))
+                    this._AjusteIVA = DBNull.Value;
+                else if (!short.TryParse(value.ToString().Trim(), out short ajuste))
                     throw new Exception("El ajuste de IVA debe ser numérico, entero");
-                else if (num1.ToString().TrimStart('-').Length > num)
+                else if (ajuste.ToString().TrimStart('-').Length > maximoDigitos)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "El ajuste de IVA no puede tener más de ",
-            num.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " dígitos.");
+                    throw new Exception("El ajuste de IVA no puede tener más de " + maximoDigitos.ToString() + " dígitos.");
                 }
                 else
-                    this._AjusteIVA = (object)(int)num1;
+                    this._AjusteIVA = (int)ajuste;
             }
         }
 
@@ -497,22 +462,22 @@ namespace Ventas
             {
                 // Defaults to false rather than DBNull.Value, so the flag always unboxes as bool.
                 if (this._Eliminar == null)
-                    this._Eliminar = (object)false;
+                    this._Eliminar = false;
                 return this._Eliminar;
             }
             set
             {
                 if (value == null)
-                    this._Eliminar = (object)false;
+                    this._Eliminar = false;
                 else if (value.ToString() == string.Empty)
-                    this._Eliminar = (object)false;
+                    this._Eliminar = false;
                 else
                 {
                     try
                     {
                         // bool.Parse accepts only "True" or "False", case-insensitive, with
                         // surrounding spaces. "1", "si" and similar values throw.
-                        this._Eliminar = (object)bool.Parse(value.ToString());
+                        this._Eliminar = bool.Parse(value.ToString());
                     }
                     catch
                     {
@@ -527,29 +492,24 @@ namespace Ventas
             get
             {
                 if (this._Observacion == null)
-                    this._Observacion = (object)DBNull.Value;
+                    this._Observacion = DBNull.Value;
                 return this._Observacion;
             }
             set
             {
-                int num = 1000;
+                int longitudMaxima = 1000;
                 if (value == null)
-                    this._Observacion = (object)DBNull.Value;
+                    this._Observacion = DBNull.Value;
                 else if (value.ToString().Equals("null") || value == DBNull.Value)
-                    this._Observacion = (object)DBNull.Value;
+                    this._Observacion = DBNull.Value;
                 else if (value.ToString() == string.Empty)
-                    this._Observacion = (object)DBNull.Value;
-                else if (value.ToString().Length > num)
+                    this._Observacion = DBNull.Value;
+                else if (value.ToString().Length > longitudMaxima)
                 {
-                    object[] objArray = (object[])new string[2]
-                    {
-            "La observación del resumen de boletas no puede tener más de ",
-            num.ToString()
-                    };
-                    throw new Exception((string)objArray[0] + (string)objArray[1] + " carácteres");
+                    throw new Exception("La observación del resumen de boletas no puede tener más de " + longitudMaxima.ToString() + " carácteres");
                 }
                 else
-                    this._Observacion = (object)value.ToString().Trim();
+                    this._Observacion = value.ToString().Trim();
             }
         }
     }
