@@ -9,9 +9,6 @@ using Util;
 using System.Windows.Forms;
 using Util;
 using System.Xml;
-using SDecimal = System.Decimal;
-using SString = System.String;
-using SInt32 = System.Int32;
 
 namespace Ventas
 {
@@ -170,8 +167,8 @@ namespace Ventas
                 // column's cell type. Its value is the enum description, or empty when the stored
                 // code is not an integer.
                 dgvc = (DataGridViewCell)dataGridView_referencias.Columns["DGVCodReferencia"].CellTemplate.Clone();
-                SInt32 x = 0;
-                if (SInt32.TryParse(row["Código Referencia SII"].ToString(), out x)) dgvc.Value = Tipos.GetDescription((Tipos.CodigoReferencia)x).ToString();
+                int x = 0;
+                if (int.TryParse(row["Código Referencia SII"].ToString(), out x)) dgvc.Value = Tipos.GetDescription((Tipos.CodigoReferencia)x).ToString();
                 else dgvc.Value = String.Empty;
                 dgvr.Cells.Add(dgvc);
 
@@ -243,7 +240,7 @@ namespace Ventas
             List<DTE_DescuentosRecargos> descr = new List<DTE_DescuentosRecargos>();
             List<DTE_ReferenciaDocumento> refer = new List<DTE_ReferenciaDocumento>();
 
-            SInt32 nl = 1, ndr = 1, nr = 1;
+            int nl = 1, ndr = 1, nr = 1;
 
             foreach (DataRow dr in detalle.Rows)
             {
@@ -251,7 +248,7 @@ namespace Ventas
                 // A negative price becomes a global discount whose value is quantity × price × -1.
                 // A zero price becomes a text-only line with amount 0. A blank or non-numeric
                 // price throws here.
-                SDecimal precio = decimal.Parse(dr["DGVPrecioUnitario"].ToString());
+                decimal precio = decimal.Parse(dr["DGVPrecioUnitario"].ToString());
                 if (precio > 0)
                 {
                     det.Add(new DTE_DetalleDocumento(true)
@@ -266,7 +263,7 @@ namespace Ventas
                 }
                 else if (precio < 0)
                 {
-                    SString glosa = dr["DGVDetalle"].ToString();
+                    String glosa = dr["DGVDetalle"].ToString();
                     // Discount descriptions are cut to 45 characters; longer text is truncated
                     // silently.
                     if (glosa.Length > 45) glosa = glosa.Substring(0, 45);
@@ -403,11 +400,11 @@ namespace Ventas
                 ro["Número Documento"] = dr["Número Documento"];
                 ro["Tipo Documento"] = dr["Tipo Documento"];
                 ro["Fecha Documento"] = dr["Fecha Documento"];
-                SInt32 x = 0;
-                SString s = String.Empty;
+                int x = 0;
+                String s = String.Empty;
                 // The reason text is the enum name with spaces added before each capital, not its
                 // description. An unparseable code leaves the text empty.
-                if (SInt32.TryParse(dr["Código Referencia SII"].ToString(), out x)) s = ((Tipos.CodigoReferencia)x).ToString().AgregarEspaciosEnLetraCapital();
+                if (int.TryParse(dr["Código Referencia SII"].ToString(), out x)) s = ((Tipos.CodigoReferencia)x).ToString().AgregarEspaciosEnLetraCapital();
                 ro["Razón Referencia"] = s;
                 ret.Rows.Add(ro);
             }
@@ -448,7 +445,7 @@ namespace Ventas
                         edte.RespuestaXML = eled[0];
                         new BD_EnvioDTE().setEnvioDTE(edte, "Recepcion");
                         resultado = DialogResult.No;
-                        SString err = String.Empty;
+                        String err = String.Empty;
                         // Each reported error is appended on its own line to the detail of the
                         // result message.
                         foreach (String s in edte.Errores) err = err + "\nError: " + s;
