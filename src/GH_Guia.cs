@@ -313,7 +313,7 @@ namespace Ventas
                             NumeroLinea = nLinDR++,
                             TipoMovimiento = Tipos.TipoDescuentoRecargo.Descuento,
                             TipoValor = Tipos.TipoValor.Monto,
-                            Valor = decimal.Round(System.Convert.ToDecimal(dp.Cantidad) * precioArt * (decimal)(-1), 0, MidpointRounding.AwayFromZero),
+                            Valor = decimal.Round(System.Convert.ToDecimal(dp.Cantidad) * precioArt * -1, 0, MidpointRounding.AwayFromZero),
                             Glosa = glosaDR,
                         }
                         );

@@ -556,7 +556,7 @@ namespace Ventas
                             dgvr.Cells[this.DGVExento.Name].Value = true;
                 }
                 #endregion
-                checkElectronica((string)this.comboBox_tipoDocumento.Text);
+                checkElectronica(this.comboBox_tipoDocumento.Text);
                 validar();
                 this.tabControl1_Selected(sender, new TabControlEventArgs(this.tabPage_factura, this.tabControl1.TabPages.IndexOf(this.tabPage_factura), TabControlAction.Selected));
             }
@@ -619,7 +619,7 @@ namespace Ventas
             // types; any other button runs the default, which saves, sends and prints.
             if (e.Button == System.Windows.Forms.MouseButtons.Right)
             {
-                if (checkElectronica((string)this.comboBox_tipoDocumento.Text))
+                if (checkElectronica(this.comboBox_tipoDocumento.Text))
                     this.contextMenuStrip1.Show(this.button_imprimir, e.Location.X, -this.contextMenuStrip1.Height + 10);
             }
             else
