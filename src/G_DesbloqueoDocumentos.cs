@@ -246,9 +246,9 @@ namespace Ventas
                         // its own TipoDT value. The numbers must stay in step with the item texts
                         // in InitializeComponent.
                         if (comboBox_tipoDocumentoAN.Text == "Factura electrónica")
-                            factura.TipoDT = 33;
+                            factura.TipoDT = (int)dte.Tipos.TipoDT.FacturaElectronica;
                         else
-                            factura.TipoDT = 34;
+                            factura.TipoDT = (int)dte.Tipos.TipoDT.FacturaExentaElectronica;
                         Obj_Empresa empresa = new Obj_Empresa();
                         // Companies are matched by their display name. If two rows share a name,
                         // the last match wins. If nothing matches and the combo is not blank,
@@ -271,9 +271,9 @@ namespace Ventas
                         nota.CodNota = textBox_codDocumento.Text;
                         nota.NumeroDesignado = textBox_numeroAsignado.Text;
                         if (comboBox_tipoDocumentoAN.Text == "Nota de Crédito electrónica")
-                            nota.TipoDT = 61;
+                            nota.TipoDT = (int)dte.Tipos.TipoDT.NotaCreditoElectronica;
                         else
-                            nota.TipoDT = 56;
+                            nota.TipoDT = (int)dte.Tipos.TipoDT.NotaDebitoElectronica;
                         Obj_Empresa empresa = new Obj_Empresa();
                         foreach (DataRow row in this.empresa.Rows)
                             if (row["Nombre Fantasía"].ToString() == comboBox_empresa.Text)
