@@ -49,7 +49,7 @@ namespace Ventas
                     }
                 }
                 // The customer is saved before the guide, so the guide save can refer to it.
-                Obj_Cliente oBJDespacho = this.guardarCliente();
+                Obj_Cliente oBJCliente = this.guardarCliente();
                 Obj_GuiaDespacho oBJGuiaDespacho = this.guardarGuia(true);
                 EnvioDTE eDTE = new EnvioDTE();
                 Obj_EnvioDTE oBJEDTE = new Obj_EnvioDTE();
@@ -93,7 +93,7 @@ namespace Ventas
                             FechaReferencia = this.dateTimePicker_fechaNP.Value.ToShortDateString()
                         });
                     }
-                    eDTE = this.ghg.getEnvioDTE(oBJGuiaDespacho, oBJDespacho, this.empresaDireccion, listaReferencia);
+                    eDTE = this.ghg.getEnvioDTE(oBJGuiaDespacho, oBJCliente, this.empresaDireccion, listaReferencia);
                     // Only the first included document is read, because the envelope carries this
                     // one guide.
                     oBJGuiaDespacho.DTE = eDTE.DTEincluidos.ElementAt(0).DTETimbradoFirmado;
@@ -103,8 +103,8 @@ namespace Ventas
                     oBJEDTE.RazonSocialEmisor = this.empresaDireccion.Rows[0]["Razón Social"].ToString();
                     oBJEDTE.RutEnvia = eDTE.Caratula.RutEnvia;
                     oBJEDTE.RutReceptor = eDTE.Caratula.RutReceptor;
-                    oBJEDTE.RutCliente = oBJDespacho.RutCompleto;
-                    oBJEDTE.RazonSocialCliente = oBJDespacho.RazonSocial;
+                    oBJEDTE.RutCliente = oBJCliente.RutCompleto;
+                    oBJEDTE.RazonSocialCliente = oBJCliente.RazonSocial;
                     try
                     {
                         DataTable emailFacturacionDTE = new BD_Cliente().getEmailFacturacionDTE(oBJEDTE.RutCliente.ToString());
@@ -134,7 +134,7 @@ namespace Ventas
                 }
                 // For a new guide the returned text is the new guide code, and it is used below to
                 // read the guide back for printing.
-                string text = new BD_GuiaDespacho().setGuiaDespacho(oBJGuiaDespacho, oBJEmpresa, oBJDespacho, oBJSucursal, this.contexto);
+                string text = new BD_GuiaDespacho().setGuiaDespacho(oBJGuiaDespacho, oBJEmpresa, oBJCliente, oBJSucursal, this.contexto);
                 new S_Excepcion("I", "Guía de despacho código " + text + " guardada con éxito.\nHaga click en aceptar para comenzar la impresión.");
                 // This is a second call to checkElectronica, which again reads the
                 // authorized-document codes and resets the guide-number box and item limit.
