@@ -134,8 +134,8 @@ namespace Ventas
                 }
                 // For a new guide the returned text is the new guide code, and it is used below to
                 // read the guide back for printing.
-                string text = new BD_GuiaDespacho().setGuiaDespacho(oBJGuiaDespacho, oBJEmpresa, oBJCliente, oBJSucursal, this.contexto);
-                new S_Excepcion("I", "Guía de despacho código " + text + " guardada con éxito.\nHaga click en aceptar para comenzar la impresión.");
+                string codGuia = new BD_GuiaDespacho().setGuiaDespacho(oBJGuiaDespacho, oBJEmpresa, oBJCliente, oBJSucursal, this.contexto);
+                new S_Excepcion("I", "Guía de despacho código " + codGuia + " guardada con éxito.\nHaga click en aceptar para comenzar la impresión.");
                 // This is a second call to checkElectronica, which again reads the
                 // authorized-document codes and resets the guide-number box and item limit.
                 if (!this.checkElectronica(this.comboBox_tipoDocumento.Text))
@@ -144,20 +144,20 @@ namespace Ventas
                     {
                         // When editing, the guide already has its code, so it is only filled in
                         // here for a new guide.
-                        oBJGuiaDespacho.CodGuia = text;
+                        oBJGuiaDespacho.CodGuia = codGuia;
                     }
                     DataTable guiaDespacho = new BD_GuiaDespacho().getGuiaDespacho(oBJGuiaDespacho.CodGuia.ToString(), "Código Guía", false, null, false);
                     DataTable detalleGuia = new BD_GuiaDespacho().getDetalleGuia(oBJGuiaDespacho);
                     // The order matters to the print layout: driver, driver RUT, vehicle plate,
                     // trailer plate, guide type, dispatch type.
-                    List<string> list = new List<string>();
-                    list.Add(this.comboBox_chofer.Text);
-                    list.Add(this.textBox_rutChofer.Text);
-                    list.Add(this.comboBox_patenteVehiculo.Text);
-                    list.Add(this.textBox_patenteAcoplado.Text);
-                    list.Add(this.comboBox_tipoGuia.Text);
-                    list.Add(this.comboBox_tipoDespacho.Text);
-                    new P_PrintHelper(new P_GuiaDespacho(), guiaDespacho, detalleGuia, null, list).ShowDialog(this);
+                    List<string> datosImpresion = new List<string>();
+                    datosImpresion.Add(this.comboBox_chofer.Text);
+                    datosImpresion.Add(this.textBox_rutChofer.Text);
+                    datosImpresion.Add(this.comboBox_patenteVehiculo.Text);
+                    datosImpresion.Add(this.textBox_patenteAcoplado.Text);
+                    datosImpresion.Add(this.comboBox_tipoGuia.Text);
+                    datosImpresion.Add(this.comboBox_tipoDespacho.Text);
+                    new P_PrintHelper(new P_GuiaDespacho(), guiaDespacho, detalleGuia, null, datosImpresion).ShowDialog(this);
                     S_Excepcion s_Excepcion = new S_Excepcion();
                     if (DialogResult.Yes == s_Excepcion.Pregunta("¿Desea imprimir la planilla FIFO para estos productos?\nOjo: NO use papel timbrado SII", "¿Imprimir FIFO?"))
                     {
