@@ -158,8 +158,7 @@ namespace Ventas
                     datosImpresion.Add(this.comboBox_tipoGuia.Text);
                     datosImpresion.Add(this.comboBox_tipoDespacho.Text);
                     new P_PrintHelper(new P_GuiaDespacho(), guiaDespacho, detalleGuia, null, datosImpresion).ShowDialog(this);
-                    S_Excepcion s_Excepcion = new S_Excepcion();
-                    if (DialogResult.Yes == s_Excepcion.Pregunta("¿Desea imprimir la planilla FIFO para estos productos?\nOjo: NO use papel timbrado SII", "¿Imprimir FIFO?"))
+                    if (DialogResult.Yes == new S_Excepcion().Pregunta("¿Desea imprimir la planilla FIFO para estos productos?\nOjo: NO use papel timbrado SII", "¿Imprimir FIFO?"))
                     {
                         new P_Fifo().Imprimir(detalleGuia, oBJGuiaDespacho.NumeroGuia.ToString());
                     }
