@@ -165,14 +165,14 @@ namespace Ventas
                 }
                 else
                 {
-                    this.ghg.ImprimiryEnviarGuiaElectronica(oBJGuiaDespacho, this.empresaDireccion, oBJEDTE, eDTE, this.p, opcion);
+                    this.ghg.ImprimiryEnviarGuiaElectronica(oBJGuiaDespacho, this.empresaDireccion, oBJEDTE, eDTE, this.principal, opcion);
                 }
                 // Disposing here closes this form before a new one is shown, so every save starts
                 // from a fresh form.
                 base.Dispose();
                 if (this.contexto == Listados.Opciones.Insertar)
                 {
-                    new G_GuiaDespacho(this.contexto, this.p).Show(this.p);
+                    new G_GuiaDespacho(this.contexto, this.principal).Show(this.principal);
                 }
             }
             catch (Exception ex)
@@ -235,7 +235,7 @@ namespace Ventas
         }
 
         private Listados.Opciones contexto;
-        private G_Principal p;
+        private G_Principal principal;
         private GH_Guia ghg = new GH_Guia();
         private DataTable guia_update;
         private DataTable empresaDireccion;
@@ -248,7 +248,7 @@ namespace Ventas
         {
             InitializeComponent();
             this.contexto = contexto;
-            this.p = principal;
+            this.principal = principal;
             try
             {
                 this.DGVUnidadReferencia.Items.Add(string.Empty);
