@@ -50,18 +50,18 @@ namespace Ventas
                     // each guide appears there a single time however many product lines it has.
                     if (dr["Código Guía"].ToString() != string.Empty)
                     {
-                        // Here "existe" is true while the guide is not yet in the reference grid;
+                        // Here "noExiste" is true while the guide is not yet in the reference grid;
                         // it turns false on the first match.
-                        bool existe = true;
+                        bool noExiste = true;
                         foreach (DataGridViewRow dgvr in documentosReferencia.Rows)
                         {
                             if (dr["Código Guía"].ToString() == dgvr.Cells["DGVRFCodGuia"].Value.ToString())
                             {
-                                existe = false;
+                                noExiste = false;
                                 break;
                             }
                         }
-                        if (existe)
+                        if (noExiste)
                         {
                             cell = new DataGridViewTextBoxCell();
                             cell.Value = dr["Código Guía"].ToString();
