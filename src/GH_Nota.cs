@@ -441,16 +441,16 @@ namespace Ventas
                         // preserved, not the in-memory object; reformatting the XML before sending
                         // could break its signature. The loop repeats only while the user answers
                         // Yes after a failure.
-                        List<string> eled = Helper.EnviarDocumento(xml, new BD_EnvioDTE().getToken(envioDTE.Certificado), empresa.Rows[0]["Sitio Web"].ToString(), Tipos.TipoDocumentoEnvioSII.Set);
-                        edte.RespuestaXML = eled[0];
+                        List<string> respuesta = Helper.EnviarDocumento(xml, new BD_EnvioDTE().getToken(envioDTE.Certificado), empresa.Rows[0]["Sitio Web"].ToString(), Tipos.TipoDocumentoEnvioSII.Set);
+                        edte.RespuestaXML = respuesta[0];
                         new BD_EnvioDTE().setEnvioDTE(edte, "Recepcion");
                         resultado = DialogResult.No;
                         String err = String.Empty;
                         // Each reported error is appended on its own line to the detail of the
                         // result message.
                         foreach (String s in edte.Errores) err = err + "\nError: " + s;
-                        new Mensaje(TipoMensaje.Informacion, eled[1],
-                            new Exception("Mensaje: " + eled[1] + "\nStatus: " + edte.Status + "\nTrack ID: " + edte.TrackID + "\nFecha: " + edte.FechaEnvio + err),prin);
+                        new Mensaje(TipoMensaje.Informacion, respuesta[1],
+                            new Exception("Mensaje: " + respuesta[1] + "\nStatus: " + edte.Status + "\nTrack ID: " + edte.TrackID + "\nFecha: " + edte.FechaEnvio + err),prin);
                     }
                     catch
                     {
