@@ -107,18 +107,18 @@ namespace Ventas
         {
             try
             {
-                ArrayList l0 = new ArrayList();
+                ArrayList listas = new ArrayList();
                 // The leading empty item stands for "no list". The selection handlers test for ""
                 // to disable the editing controls.
-                l0.Add("");
+                listas.Add("");
 
                 foreach (string s in new BD_ListaPrecio().getNombresListas(true))
-                    l0.Add(s.ToString());
+                    listas.Add(s.ToString());
 
                 // Each combo gets its own copy of the list. With one shared DataSource on the same
                 // BindingContext, both combos would follow the same current item.
-                comboBox_listaPrecio.DataSource = l0.Clone();
-                comboBox_listaPrecio2.DataSource = l0.Clone();
+                comboBox_listaPrecio.DataSource = listas.Clone();
+                comboBox_listaPrecio2.DataSource = listas.Clone();
 
                 ayuda = new HelpProvider();
                 ayuda.HelpNamespace = rutaAyuda;
@@ -290,12 +290,12 @@ namespace Ventas
                 // The row is picked by grid index, so the converted table must list rows in grid
                 // order.
                 DataTable dt = conversor.DataGridView_a_DataTable(dataGridView_precios);
-                DataTable dt2 = dt.Clone();
+                DataTable dtEliminar = dt.Clone();
 
-                dt2.ImportRow(dt.Rows[dataGridView_precios.SelectedCells[0].OwningRow.Index]);
+                dtEliminar.ImportRow(dt.Rows[dataGridView_precios.SelectedCells[0].OwningRow.Index]);
                 // The price is deleted from the database before the grid row goes. If the delete
                 // throws, the row stays visible.
-                new BD_Producto().setPrecioProducto(dt2, Opciones.Eliminar);
+                new BD_Producto().setPrecioProducto(dtEliminar, Opciones.Eliminar);
                 dataGridView_precios.Rows.Remove(dataGridView_precios.SelectedCells[0].OwningRow);
             }
             catch (Exception ex)
@@ -409,9 +409,9 @@ namespace Ventas
         {
             try
             {
-                Obj_ListaPrecio l0 = new Obj_ListaPrecio();
-                l0.Descripcion = comboBox_listaPrecio.Text;
-                new G_PrecioClonar(l0).Show(this);
+                Obj_ListaPrecio lista = new Obj_ListaPrecio();
+                lista.Descripcion = comboBox_listaPrecio.Text;
+                new G_PrecioClonar(lista).Show(this);
             }
             catch { }
         }
