@@ -475,7 +475,7 @@ namespace Ventas
             {
                 Email email = StaticHelper.GetEmailConfigFacturacion();
                 new Mensaje("Login facturacion terminado\nAhora comenzará el login de sistema.", this);
-                Email email2 = StaticHelper.GetEmailConfigSistema();
+                Email emailSistema = StaticHelper.GetEmailConfigSistema();
                 new Mensaje("Login sistema terminado", this);
             }
             catch (S_Excepcion) { }
