@@ -59,14 +59,14 @@ namespace Ventas
                 }
                 else
                 {
-                    List<string> list = new List<string>();
-                    list.Add(g["Chofer"].ToString());
-                    list.Add(g["Rut Chofer"].ToString());
-                    list.Add(g["Patente"].ToString());
-                    list.Add(g["Patente Acoplado"].ToString());
-                    list.Add(g["Tipo Guía"] == DBNull.Value ? "" : ((Tipos.TipoGuia)Convert.ToInt32(g["Tipo Guía"])).GetDescription());
-                    list.Add(g["Tipo Despacho"] == DBNull.Value ? "" : ((Tipos.TipoDespacho)Convert.ToInt32(g["Tipo Despacho"])).GetDescription());
-                    new P_PrintHelper(new P_GuiaDespacho(), this.cabecera, this.detalle, null, list).ShowDialog(this);
+                    List<string> datosImpresion = new List<string>();
+                    datosImpresion.Add(g["Chofer"].ToString());
+                    datosImpresion.Add(g["Rut Chofer"].ToString());
+                    datosImpresion.Add(g["Patente"].ToString());
+                    datosImpresion.Add(g["Patente Acoplado"].ToString());
+                    datosImpresion.Add(g["Tipo Guía"] == DBNull.Value ? "" : ((Tipos.TipoGuia)Convert.ToInt32(g["Tipo Guía"])).GetDescription());
+                    datosImpresion.Add(g["Tipo Despacho"] == DBNull.Value ? "" : ((Tipos.TipoDespacho)Convert.ToInt32(g["Tipo Despacho"])).GetDescription());
+                    new P_PrintHelper(new P_GuiaDespacho(), this.cabecera, this.detalle, null, datosImpresion).ShowDialog(this);
                 }
             }
             catch (Exception ex)
