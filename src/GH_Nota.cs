@@ -7,7 +7,6 @@ using System.Data;
 using dte;
 using Util;
 using System.Windows.Forms;
-using Util;
 using System.Xml;
 
 namespace Ventas
