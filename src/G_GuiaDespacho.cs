@@ -49,7 +49,7 @@ namespace Ventas
                     }
                 }
                 // The customer is saved before the guide, so the guide save can refer to it.
-                Obj_Cliente oBJDespacho = this.guardarCliente();
+                Obj_Cliente oBJCliente = this.guardarCliente();
                 Obj_GuiaDespacho oBJGuiaDespacho = this.guardarGuia(true);
                 EnvioDTE eDTE = new EnvioDTE();
                 Obj_EnvioDTE oBJEDTE = new Obj_EnvioDTE();
@@ -93,7 +93,7 @@ namespace Ventas
                             FechaReferencia = this.dateTimePicker_fechaNP.Value.ToShortDateString()
                         });
                     }
-                    eDTE = this.ghg.getEnvioDTE(oBJGuiaDespacho, oBJDespacho, this.empresaDireccion, listaReferencia);
+                    eDTE = this.ghg.getEnvioDTE(oBJGuiaDespacho, oBJCliente, this.empresaDireccion, listaReferencia);
                     // Only the first included document is read, because the envelope carries this
                     // one guide.
                     oBJGuiaDespacho.DTE = eDTE.DTEincluidos.ElementAt(0).DTETimbradoFirmado;
@@ -103,8 +103,8 @@ namespace Ventas
                     oBJEDTE.RazonSocialEmisor = this.empresaDireccion.Rows[0]["Razón Social"].ToString();
                     oBJEDTE.RutEnvia = eDTE.Caratula.RutEnvia;
                     oBJEDTE.RutReceptor = eDTE.Caratula.RutReceptor;
-                    oBJEDTE.RutCliente = oBJDespacho.RutCompleto;
-                    oBJEDTE.RazonSocialCliente = oBJDespacho.RazonSocial;
+                    oBJEDTE.RutCliente = oBJCliente.RutCompleto;
+                    oBJEDTE.RazonSocialCliente = oBJCliente.RazonSocial;
                     try
                     {
                         DataTable emailFacturacionDTE = new BD_Cliente().getEmailFacturacionDTE(oBJEDTE.RutCliente.ToString());
@@ -134,8 +134,8 @@ namespace Ventas
                 }
                 // For a new guide the returned text is the new guide code, and it is used below to
                 // read the guide back for printing.
-                string text = new BD_GuiaDespacho().setGuiaDespacho(oBJGuiaDespacho, oBJEmpresa, oBJDespacho, oBJSucursal, this.contexto);
-                new S_Excepcion("I", "Guía de despacho código " + text + " guardada con éxito.\nHaga click en aceptar para comenzar la impresión.");
+                string codGuia = new BD_GuiaDespacho().setGuiaDespacho(oBJGuiaDespacho, oBJEmpresa, oBJCliente, oBJSucursal, this.contexto);
+                new S_Excepcion("I", "Guía de despacho código " + codGuia + " guardada con éxito.\nHaga click en aceptar para comenzar la impresión.");
                 // This is a second call to checkElectronica, which again reads the
                 // authorized-document codes and resets the guide-number box and item limit.
                 if (!this.checkElectronica(this.comboBox_tipoDocumento.Text))
@@ -144,36 +144,35 @@ namespace Ventas
                     {
                         // When editing, the guide already has its code, so it is only filled in
                         // here for a new guide.
-                        oBJGuiaDespacho.CodGuia = text;
+                        oBJGuiaDespacho.CodGuia = codGuia;
                     }
                     DataTable guiaDespacho = new BD_GuiaDespacho().getGuiaDespacho(oBJGuiaDespacho.CodGuia.ToString(), "Código Guía", false, null, false);
                     DataTable detalleGuia = new BD_GuiaDespacho().getDetalleGuia(oBJGuiaDespacho);
                     // The order matters to the print layout: driver, driver RUT, vehicle plate,
                     // trailer plate, guide type, dispatch type.
-                    List<string> list = new List<string>();
-                    list.Add(this.comboBox_chofer.Text);
-                    list.Add(this.textBox_rutChofer.Text);
-                    list.Add(this.comboBox_patenteVehiculo.Text);
-                    list.Add(this.textBox_patenteAcoplado.Text);
-                    list.Add(this.comboBox_tipoGuia.Text);
-                    list.Add(this.comboBox_tipoDespacho.Text);
-                    new P_PrintHelper(new P_GuiaDespacho(), guiaDespacho, detalleGuia, null, list).ShowDialog(this);
-                    S_Excepcion s_Excepcion = new S_Excepcion();
-                    if (DialogResult.Yes == s_Excepcion.Pregunta("¿Desea imprimir la planilla FIFO para estos productos?\nOjo: NO use papel timbrado SII", "¿Imprimir FIFO?"))
+                    List<string> datosImpresion = new List<string>();
+                    datosImpresion.Add(this.comboBox_chofer.Text);
+                    datosImpresion.Add(this.textBox_rutChofer.Text);
+                    datosImpresion.Add(this.comboBox_patenteVehiculo.Text);
+                    datosImpresion.Add(this.textBox_patenteAcoplado.Text);
+                    datosImpresion.Add(this.comboBox_tipoGuia.Text);
+                    datosImpresion.Add(this.comboBox_tipoDespacho.Text);
+                    new P_PrintHelper(new P_GuiaDespacho(), guiaDespacho, detalleGuia, null, datosImpresion).ShowDialog(this);
+                    if (DialogResult.Yes == new S_Excepcion().Pregunta("¿Desea imprimir la planilla FIFO para estos productos?\nOjo: NO use papel timbrado SII", "¿Imprimir FIFO?"))
                     {
                         new P_Fifo().Imprimir(detalleGuia, oBJGuiaDespacho.NumeroGuia.ToString());
                     }
                 }
                 else
                 {
-                    this.ghg.ImprimiryEnviarGuiaElectronica(oBJGuiaDespacho, this.empresaDireccion, oBJEDTE, eDTE, this.p, opcion);
+                    this.ghg.ImprimiryEnviarGuiaElectronica(oBJGuiaDespacho, this.empresaDireccion, oBJEDTE, eDTE, this.principal, opcion);
                 }
                 // Disposing here closes this form before a new one is shown, so every save starts
                 // from a fresh form.
                 base.Dispose();
                 if (this.contexto == Listados.Opciones.Insertar)
                 {
-                    new G_GuiaDespacho(this.contexto, this.p).Show(this.p);
+                    new G_GuiaDespacho(this.contexto, this.principal).Show(this.principal);
                 }
             }
             catch (Exception ex)
@@ -236,7 +235,7 @@ namespace Ventas
         }
 
         private Listados.Opciones contexto;
-        private G_Principal p;
+        private G_Principal principal;
         private GH_Guia ghg = new GH_Guia();
         private DataTable guia_update;
         private DataTable empresaDireccion;
@@ -249,7 +248,7 @@ namespace Ventas
         {
             InitializeComponent();
             this.contexto = contexto;
-            this.p = principal;
+            this.principal = principal;
             try
             {
                 this.DGVUnidadReferencia.Items.Add(string.Empty);
