@@ -58,7 +58,7 @@ namespace Ventas
                     if (!opcion.Contains("NO Enviar"))
                     {
                         // This saves an envelope row before the envelope exists, only to get a
-                        // code for the guide. The save at 113 stores the full envelope.
+                        // code for the guide. The second setEnvioDTE call below stores the full envelope.
                         oBJEDTE.CodEnvioDTE = new BD_EnvioDTE().setEnvioDTE(oBJEDTE, "Guardar");
                         oBJGuiaDespacho.CodEnvioDTE = oBJEDTE.CodEnvioDTE;
                     }
