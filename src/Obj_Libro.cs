@@ -472,7 +472,7 @@ namespace Ventas
             {
                 // Up to three integer digits and two decimal digits, for example 19 or 100.00. The
                 // counts come from splitting on the separator, not from the parsed decimal.
-                int decimalesIzquierda = 0, decimalesDerecha = 0, largoPermitidoEnteros = 3, largoPermitidoDecimales = 2;
+                int largoEnteros = 0, largoDecimales = 0, largoPermitidoEnteros = 3, largoPermitidoDecimales = 2;
                 string mensaje1 = "La tasa del impuesto no puede estar vacía.", mensaje2 = "La tasa del impuesto no puede tener más de " + largoPermitidoEnteros.ToString() + " enteros.",
                     mensaje3 = "La tasa del impuesto no puede tener más de " + largoPermitidoDecimales.ToString() + " decimales",
                 mensaje4 = "La tasa del impuesto debe ser numérica.", mensaje5 = "La tasa del impuesto no puede ser menor que cero.";
@@ -505,15 +505,15 @@ namespace Ventas
                     string[] texto = value.ToString().Split(separador.ToCharArray());
 
                     if (texto.GetLength(0) > 0)
-                        decimalesIzquierda = texto[0].Length;
+                        largoEnteros = texto[0].Length;
                     if (texto.GetLength(0) > 1)
-                        decimalesDerecha = texto[1].Length;
+                        largoDecimales = texto[1].Length;
                     
                     // The integer count is checked before the decimal count, so "1234.567" reports
                     // the integer error.
-                    if (decimalesIzquierda > largoPermitidoEnteros)
+                    if (largoEnteros > largoPermitidoEnteros)
                         throw new Exception(mensaje2);
-                    if (decimalesDerecha > largoPermitidoDecimales)
+                    if (largoDecimales > largoPermitidoDecimales)
                         throw new Exception(mensaje3);
 
                     // Only FormatException is translated. The "below zero" Exception thrown inside
@@ -1040,7 +1040,7 @@ namespace Ventas
             }
             set
             {
-                int decimalesIzquierda = 0, decimalesDerecha = 0, largoPermitidoEnteros = 3, largoPermitidoDecimales = 2;
+                int largoEnteros = 0, largoDecimales = 0, largoPermitidoEnteros = 3, largoPermitidoDecimales = 2;
                 string  mensaje2 = "La tasa de otro impuesto con crédito no puede tener más de " + largoPermitidoEnteros.ToString() + " enteros.",
                     mensaje3 = "La tasa de otro impuesto con crédito no puede tener más de " + largoPermitidoDecimales.ToString() + " decimales",
                 mensaje4 = "La tasa de otro impuesto con crédito debe ser numérica.", mensaje5 = "La tasa de otro impuesto con crédito no puede ser menor que cero.";
@@ -1073,13 +1073,13 @@ namespace Ventas
                     string[] texto = value.ToString().Split(separador.ToCharArray());
 
                     if (texto.GetLength(0) > 0)
-                        decimalesIzquierda = texto[0].Length;
+                        largoEnteros = texto[0].Length;
                     if (texto.GetLength(0) > 1)
-                        decimalesDerecha = texto[1].Length;
+                        largoDecimales = texto[1].Length;
 
-                    if (decimalesIzquierda > largoPermitidoEnteros)
+                    if (largoEnteros > largoPermitidoEnteros)
                         throw new Exception(mensaje2);
-                    if (decimalesDerecha > largoPermitidoDecimales)
+                    if (largoDecimales > largoPermitidoDecimales)
                         throw new Exception(mensaje3);
 
                     try
