@@ -502,12 +502,12 @@ namespace Ventas
                     value = System.Text.RegularExpressions.Regex.Replace(value.ToString(), "[^0-9]", separador);
                     // Only the first two pieces are measured. For "1.2.3" the pieces are "1", "2"
                     // and "3", so both counts pass and the rejection is left to decimal.Parse.
-                    string[] texto = value.ToString().Split(separador.ToCharArray());
+                    string[] partes = value.ToString().Split(separador.ToCharArray());
 
-                    if (texto.GetLength(0) > 0)
-                        largoEnteros = texto[0].Length;
-                    if (texto.GetLength(0) > 1)
-                        largoDecimales = texto[1].Length;
+                    if (partes.GetLength(0) > 0)
+                        largoEnteros = partes[0].Length;
+                    if (partes.GetLength(0) > 1)
+                        largoDecimales = partes[1].Length;
                     
                     // The integer count is checked before the decimal count, so "1234.567" reports
                     // the integer error.
@@ -1070,12 +1070,12 @@ namespace Ventas
                     // For "5" the pieces are just "5": the integer count is 1 and the decimal
                     // count is 0, so it passes. For "12,345" the decimal count is 3, which exceeds
                     // 2 and throws.
-                    string[] texto = value.ToString().Split(separador.ToCharArray());
+                    string[] partes = value.ToString().Split(separador.ToCharArray());
 
-                    if (texto.GetLength(0) > 0)
-                        largoEnteros = texto[0].Length;
-                    if (texto.GetLength(0) > 1)
-                        largoDecimales = texto[1].Length;
+                    if (partes.GetLength(0) > 0)
+                        largoEnteros = partes[0].Length;
+                    if (partes.GetLength(0) > 1)
+                        largoDecimales = partes[1].Length;
 
                     if (largoEnteros > largoPermitidoEnteros)
                         throw new Exception(mensaje2);
