@@ -111,7 +111,7 @@ namespace Ventas
                     // text. Leading zeros do not count: "0000000000042" parses to 42, has two
                     // digits, and is accepted. Ten digits allow up to 9999999999, which fits in a
                     // long.
-                    if (!long.TryParse(value.ToString().Trim().ToString(), out v))
+                    if (!long.TryParse(value.ToString().Trim(), out v))
                         throw new Exception("El código del libro debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El código del libro no debe ser menor que cero.");
@@ -379,7 +379,7 @@ namespace Ventas
                         throw new Exception("El número de documento no puede estar vacío.");
 
                     long v = 0;
-                    if (!long.TryParse(value.ToString().Trim().ToString(), out v))
+                    if (!long.TryParse(value.ToString().Trim(), out v))
                         throw new Exception("El número de documento debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El número de documento no debe ser menor que cero.");
@@ -716,7 +716,7 @@ namespace Ventas
                         throw new Exception("El monto exento no puede estar vacío.");
 
                     long v = 0;
-                    if (!long.TryParse(value.ToString().Trim().ToString(), out v))
+                    if (!long.TryParse(value.ToString().Trim(), out v))
                         throw new Exception("El monto exento debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El monto exento no debe ser menor que cero.");
@@ -754,7 +754,7 @@ namespace Ventas
                         throw new Exception("El monto neto no puede estar vacío.");
 
                     long v = 0;
-                    if (!long.TryParse(value.ToString().Trim().ToString(), out v))
+                    if (!long.TryParse(value.ToString().Trim(), out v))
                         throw new Exception("El monto neto debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El monto neto no debe ser menor que cero.");
@@ -791,7 +791,7 @@ namespace Ventas
                         throw new Exception("El monto del IVA no puede estar vacío.");
 
                     long v = 0;
-                    if (!long.TryParse(value.ToString().Trim().ToString(), out v))
+                    if (!long.TryParse(value.ToString().Trim(), out v))
                         throw new Exception("El monto del IVA debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El monto del IVA no debe ser menor que cero.");
@@ -835,7 +835,7 @@ namespace Ventas
                     else
                     {
                         long v = 0;
-                        if (!long.TryParse(value.ToString().Trim().ToString(), out v))
+                        if (!long.TryParse(value.ToString().Trim(), out v))
                             throw new Exception("El monto del IVA retenido debe ser numérico y entero.");
                         else if (v < 0)
                             throw new Exception("El monto del IVA retenido no debe ser menor que cero.");
@@ -874,7 +874,7 @@ namespace Ventas
                         throw new Exception("El monto total no puede estar vacío.");
 
                     long v = 0;
-                    if (!long.TryParse(value.ToString().Trim().ToString(), out v))
+                    if (!long.TryParse(value.ToString().Trim(), out v))
                         throw new Exception("El monto total debe ser numérico y entero.");
                     else if (v < 0)
                         throw new Exception("El monto total no debe ser menor que cero.");
@@ -1066,7 +1066,7 @@ namespace Ventas
                     }
 
                     // Remplazar cualquier carácter distinto a un número por el separador establecido
-                    value = System.Text.RegularExpressions.Regex.Replace(value.ToString(), @"\D", separador.ToString());
+                    value = System.Text.RegularExpressions.Regex.Replace(value.ToString(), @"\D", separador);
                     // For "5" the pieces are just "5": the integer count is 1 and the decimal
                     // count is 0, so it passes. For "12,345" the decimal count is 3, which exceeds
                     // 2 and throws.
