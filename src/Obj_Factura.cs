@@ -390,11 +390,11 @@ namespace Ventas
 					{
 						try
 						{
-							Int64 neto=Int64.Parse(value.ToString());
-							if(neto<0)
+							Int64 exento=Int64.Parse(value.ToString());
+							if(exento<0)
 								throw new Exception("El total exento no debe ser menor que cero.");
 							else
-								this._TotalExento=neto;
+								this._TotalExento=exento;
 						}
 						catch
 						{
