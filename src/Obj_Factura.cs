@@ -1209,13 +1209,13 @@ namespace Ventas
 					}
 					else // si no, valida el valor como código numérico
 					{
-						int i;
-						if (int.TryParse(value.ToString(), out i))
+						int codigo;
+						if (int.TryParse(value.ToString(), out codigo))
 						{
 							// A numeric code is accepted only if the cast to the enum yields a
 							// named member. An undefined number prints as digits, and IsDefined on
 							// that text is false.
-							if (!System.Enum.IsDefined(typeof(dte.Tipos.TipoTransaccionVenta), ((dte.Tipos.TipoTransaccionVenta)i).ToString()))
+							if (!System.Enum.IsDefined(typeof(dte.Tipos.TipoTransaccionVenta), ((dte.Tipos.TipoTransaccionVenta)codigo).ToString()))
 								throw new Exception("El tipo de venta no corresponde a ninguno de los códigos disponibles");
 						}
 						else
