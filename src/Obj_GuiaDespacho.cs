@@ -1129,16 +1129,16 @@ namespace Ventas
                     // Loading the value proves it is well-formed XML, and PreserveWhitespace keeps
                     // the text as it was given. Invalid XML throws XmlException directly, because
                     // this setter has no try.
-                    XmlDocument XML = new XmlDocument();
-                    XML.PreserveWhitespace = true;
+                    XmlDocument doc = new XmlDocument();
+                    doc.PreserveWhitespace = true;
                     // When an XmlDocument is passed in, that document is used directly and its own
                     // PreserveWhitespace setting applies, not the one set above.
                     if (value.GetType() == typeof(System.Xml.XmlDocument))
-                        XML = (System.Xml.XmlDocument)value;
+                        doc = (System.Xml.XmlDocument)value;
                     else
-                        XML.LoadXml(value.ToString());
+                        doc.LoadXml(value.ToString());
                     // OuterXml includes an XML declaration only if the loaded text had one.
-                    _DTE = XML.OuterXml;
+                    _DTE = doc.OuterXml;
                 }
             }
         }
@@ -1186,12 +1186,12 @@ namespace Ventas
                 {
                     try
                     {
-                        XmlDocument XML = new XmlDocument();
-                        XML.PreserveWhitespace = true;
+                        XmlDocument doc = new XmlDocument();
+                        doc.PreserveWhitespace = true;
                         if (value.GetType() == typeof(System.Xml.XmlDocument))
                             throw new Exception("Error interno, se esperaba un valor de tipo string y se ha entregado un valor de tipo XmlDocument para la propiedad TED");
                         else
-                            XML.LoadXml(value.ToString());
+                            doc.LoadXml(value.ToString());
                         _TED = value;
                     }
                     catch
