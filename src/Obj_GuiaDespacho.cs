@@ -502,7 +502,7 @@ namespace Ventas
                     this._FechaSalida = DBNull.Value;
                 else if (value.ToString() == (dte.Tipos.GlosaTransporte.Flete).ToString() || value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.FleteExterno))
                     this._FechaSalida = DBNull.Value;
-                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == (int)dte.Tipos.TipoDespacho.PorCuentaDelReceptor) //Despacho a cliente domicilio
+                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == (int)dte.Tipos.TipoDespacho.PorCuentaDelReceptor)
                     this._FechaSalida = DBNull.Value;
                 else
                 {
@@ -540,7 +540,7 @@ namespace Ventas
                     this._FechaLlegada = DBNull.Value;
                 else if (value.ToString() == (dte.Tipos.GlosaTransporte.Flete).ToString() || value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.FleteExterno))
                     this._FechaLlegada = DBNull.Value;
-                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == (int)dte.Tipos.TipoDespacho.PorCuentaDelReceptor) //Despacho a cliente domicilio
+                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == (int)dte.Tipos.TipoDespacho.PorCuentaDelReceptor)
                     this._FechaLlegada = DBNull.Value;
                 else if (permiteValoresVacios && value.ToString() == string.Empty)
                     this._FechaLlegada = DBNull.Value;
@@ -834,7 +834,7 @@ namespace Ventas
                 else
                 {
                     if (_TipoDespacho != null && _TipoDespacho != DBNull.Value &&
-                        Convert.ToInt32(_TipoDespacho) == (int)dte.Tipos.TipoDespacho.PorCuentaDelReceptor) //Despacho a cliente domicilio
+                        Convert.ToInt32(_TipoDespacho) == (int)dte.Tipos.TipoDespacho.PorCuentaDelReceptor)
                         _RutTransportista = DBNull.Value;
                     else
                     {
@@ -880,7 +880,7 @@ namespace Ventas
                 else if (value.ToString() == (dte.Tipos.GlosaTransporte.Flete).ToString() ||
                          value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.FleteExterno))
                     _Chofer = DBNull.Value;
-                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == (int)dte.Tipos.TipoDespacho.PorCuentaDelReceptor) //Despacho a cliente domicilio
+                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == (int)dte.Tipos.TipoDespacho.PorCuentaDelReceptor)
                     _Chofer = DBNull.Value;
                 else
                 {
@@ -916,7 +916,7 @@ namespace Ventas
                 else if (value.ToString() == (dte.Tipos.GlosaTransporte.Flete).ToString() ||
                          value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.FleteExterno))
                     _RutChofer = DBNull.Value;
-                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == (int)dte.Tipos.TipoDespacho.PorCuentaDelReceptor) //Despacho a cliente domicilio
+                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == (int)dte.Tipos.TipoDespacho.PorCuentaDelReceptor)
                     _RutChofer = DBNull.Value;
                 else
                 {
@@ -954,7 +954,7 @@ namespace Ventas
                 else if (value.ToString() == (dte.Tipos.GlosaTransporte.Flete).ToString() ||
                          value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.FleteExterno))
                     _Patente = value;
-                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == (int)dte.Tipos.TipoDespacho.PorCuentaDelReceptor) //Despacho a cliente domicilio
+                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == (int)dte.Tipos.TipoDespacho.PorCuentaDelReceptor)
                     _Patente = DBNull.Value;
                 else
                 {
@@ -992,7 +992,7 @@ namespace Ventas
                 else if (value.ToString() == (dte.Tipos.GlosaTransporte.Flete).ToString() ||
                          value.ToString() == dte.Tipos.GetDescription(dte.Tipos.GlosaTransporte.FleteExterno))
                     _PatenteCarro = value;
-                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == (int)dte.Tipos.TipoDespacho.PorCuentaDelReceptor) //Despacho a cliente domicilio
+                else if (this._TipoDespacho != DBNull.Value && Convert.ToInt32(this._TipoDespacho) == (int)dte.Tipos.TipoDespacho.PorCuentaDelReceptor)
                     _PatenteCarro = DBNull.Value;
                 else
                 {
