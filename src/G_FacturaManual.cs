@@ -569,12 +569,12 @@ namespace Ventas
             // credit-days box stays as it was.
             int formaPago = Convert.ToInt32(this.comboBox_formaPago.SelectedValue ?? 0);
             // Payment forms 1 and 3 force credit days to 0 and lock the field; form 2 unlocks it.
-            if (formaPago == 1 || formaPago == 3)
+            if (formaPago == (int)dte.Tipos.FormaPago.Contado || formaPago == (int)dte.Tipos.FormaPago.SinCosto)
             {
                 this.textBox_diasCredito.Text = "0";
                 this.textBox_diasCredito.Enabled = false;
             }
-            else if (formaPago == 2)
+            else if (formaPago == (int)dte.Tipos.FormaPago.Credito)
             {
                 this.textBox_diasCredito.Enabled = true;
             }

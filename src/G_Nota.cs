@@ -155,7 +155,7 @@ namespace Ventas
                 n.CodNota = nota_update.Rows[0]["Código Nota"].ToString();
             n.TipoDT = tipoDT();
             n.Electronica = checkElectronica();
-            n.DebitoCredito = tipoDT() == "55" || tipoDT() == "56" ? "D" : "C";
+            n.DebitoCredito = tipoDT() == ((int)Tipos.TipoDT.NotaDebito).ToString() || tipoDT() == ((int)Tipos.TipoDT.NotaDebitoElectronica).ToString() ? "D" : "C";
             // Una proforma de papel puede guardarse aún sin el número del formulario.
             if (!checkElectronica() && (imprimir || textBox_numeroNota.Text.Trim() != String.Empty))
                 n.NumeroNota = textBox_numeroNota.Text.Trim();
