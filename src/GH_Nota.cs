@@ -56,10 +56,10 @@ namespace Ventas
                 dgvr.Cells.Add(dgvc);
 
                 dgvc = new DataGridViewCheckBoxCell();
-                Boolean e = false;
+                Boolean exento = false;
                 // An unparseable Exento value leaves the checkbox unchecked.
-                Boolean.TryParse(row["Exento"].ToString(), out e);
-                dgvc.Value = e;
+                Boolean.TryParse(row["Exento"].ToString(), out exento);
+                dgvc.Value = exento;
                 dgvr.Cells.Add(dgvc);
 
                 dataGridView_detalleNota.Rows.Add(dgvr);
@@ -166,8 +166,8 @@ namespace Ventas
                 // column's cell type. Its value is the enum description, or empty when the stored
                 // code is not an integer.
                 dgvc = (DataGridViewCell)dataGridView_referencias.Columns["DGVCodReferencia"].CellTemplate.Clone();
-                int x = 0;
-                if (int.TryParse(row["Código Referencia SII"].ToString(), out x)) dgvc.Value = Tipos.GetDescription((Tipos.CodigoReferencia)x).ToString();
+                int codigo = 0;
+                if (int.TryParse(row["Código Referencia SII"].ToString(), out codigo)) dgvc.Value = Tipos.GetDescription((Tipos.CodigoReferencia)codigo).ToString();
                 else dgvc.Value = String.Empty;
                 dgvr.Cells.Add(dgvc);
 
@@ -310,8 +310,8 @@ namespace Ventas
             carat.NumeroResolucion  = empresa.Rows[0]["Número Resolución SII"].ToString();
             carat.FechaResolucion = DateTime.Parse(empresa.Rows[0]["Fecha Resolución SII"].ToString());
 
-            List<DTE> lisd = new List<DTE>();
-            lisd.Add(d);
+            List<DTE> listaDTE = new List<DTE>();
+            listaDTE.Add(d);
 
 
             // An empty envelope code gives the ID "SetDoc"; otherwise the code is prefixed with
@@ -322,7 +322,7 @@ namespace Ventas
                 ret.IDEnvioDTE = "Codigo" + n.CodEnvioDTE.ToString();
 
             ret.Caratula = carat;
-            ret.DTEincluidos = lisd;
+            ret.DTEincluidos = listaDTE;
 
             // Signing requires the certificate and included DTEs assigned above to be set before
             // this call.
@@ -399,11 +399,11 @@ namespace Ventas
                 ro["Número Documento"] = dr["Número Documento"];
                 ro["Tipo Documento"] = dr["Tipo Documento"];
                 ro["Fecha Documento"] = dr["Fecha Documento"];
-                int x = 0;
+                int codigo = 0;
                 String s = String.Empty;
                 // The reason text is the enum name with spaces added before each capital, not its
                 // description. An unparseable code leaves the text empty.
-                if (int.TryParse(dr["Código Referencia SII"].ToString(), out x)) s = ((Tipos.CodigoReferencia)x).ToString().AgregarEspaciosEnLetraCapital();
+                if (int.TryParse(dr["Código Referencia SII"].ToString(), out codigo)) s = ((Tipos.CodigoReferencia)codigo).ToString().AgregarEspaciosEnLetraCapital();
                 ro["Razón Referencia"] = s;
                 ret.Rows.Add(ro);
             }
@@ -492,21 +492,21 @@ namespace Ventas
                     // The file name is built from folio, type and a timestamp to the second, e.g.
                     // folio 120, type 61 gives DTE_F120T61P plus the current time. This keeps
                     // repeated prints from overwriting one another in the temp folder.
-                    Obj_Archivo pa = new Obj_Archivo(Path.GetTempPath(),
+                    Obj_Archivo archivo = new Obj_Archivo(Path.GetTempPath(),
                                                         "DTE_F" + dtDocumentos.Rows[0]["Número Documento"].ToString() +
                                                         "T" + dtDocumentos.Rows[0]["Tipo Documento"].ToString() +
                                                         "P" + DateTime.Now.ToString("yyyyMMddHHmmss")
                                                         , "pdf");
-                    pa.NumeroDocumento = dtDocumentos.Rows[0]["Número Documento"].ToString();
-                    pa.TipoDocumento = dtDocumentos.Rows[0]["Tipo Documento"].ToString();
+                    archivo.NumeroDocumento = dtDocumentos.Rows[0]["Número Documento"].ToString();
+                    archivo.TipoDocumento = dtDocumentos.Rows[0]["Tipo Documento"].ToString();
                     // The document type must parse as an integer, or this throws.
-                    pa.DescripcionTipoDocumento = ((Tipos.TipoDT)int.Parse(dtDocumentos.Rows[0]["Tipo Documento"].ToString())).ToString().AgregarEspaciosEnLetraCapital();
-                    pa.FechaDocumento = dtDocumentos.Rows[0]["Fecha Documento"].ToString();
-                    pa.MontoTotal = dtDocumentos.Rows[0]["Total"].ToString();
+                    archivo.DescripcionTipoDocumento = ((Tipos.TipoDT)int.Parse(dtDocumentos.Rows[0]["Tipo Documento"].ToString())).ToString().AgregarEspaciosEnLetraCapital();
+                    archivo.FechaDocumento = dtDocumentos.Rows[0]["Fecha Documento"].ToString();
+                    archivo.MontoTotal = dtDocumentos.Rows[0]["Total"].ToString();
 
-                    new P_DocumentoElectronicoPDF().Imprimir(dtDocumentos, empresa, dtReferencias, false, pa.RutaCompleta);
-                    pa.DatosArchivo = Utilidades.GetBytesDesdeArchivo(pa.RutaCompleta);
-                    edte.ArchivosPDF = new List<Obj_Archivo>() { pa };
+                    new P_DocumentoElectronicoPDF().Imprimir(dtDocumentos, empresa, dtReferencias, false, archivo.RutaCompleta);
+                    archivo.DatosArchivo = Utilidades.GetBytesDesdeArchivo(archivo.RutaCompleta);
+                    edte.ArchivosPDF = new List<Obj_Archivo>() { archivo };
 
                     // The email is sent only when the customer has an email address.
                     if (!String.IsNullOrEmpty(edte.EmailCliente.ToString()))
