@@ -154,7 +154,7 @@ namespace Ventas
         /// Adds one negative line for each valid return guide that points at a guide already on the
         /// invoice and is not itself on the invoice yet.
         /// </summary>
-        internal void agregaDevolucion(DataGridView dataGridView_detalleFactura, DataGridView documentosRefencia)
+        internal void agregaDevolucion(DataGridView dataGridView_detalleFactura, DataGridView documentosReferencia)
         {
             string codigosGuias = "";
             foreach (DataGridViewRow dgvr in dataGridView_detalleFactura.Rows)
@@ -222,7 +222,7 @@ namespace Ventas
                     dt.Rows.Add(dri);
                 }
             }
-            setDetalleFactura(dt, dataGridView_detalleFactura, documentosRefencia);
+            setDetalleFactura(dt, dataGridView_detalleFactura, documentosReferencia);
         }
 
         /// <summary>
