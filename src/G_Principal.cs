@@ -473,7 +473,7 @@ namespace Ventas
         {
             try
             {
-                Email email = StaticHelper.GetEmailConfigFacturacion();
+                Email emailFacturacion = StaticHelper.GetEmailConfigFacturacion();
                 new Mensaje("Login facturacion terminado\nAhora comenzará el login de sistema.", this);
                 Email emailSistema = StaticHelper.GetEmailConfigSistema();
                 new Mensaje("Login sistema terminado", this);
