@@ -168,10 +168,10 @@ namespace Ventas
                     foreach (DataRow dr in dt.Rows)
                     {
                         DataRow fila = dt_clonado.NewRow();
-                        Obj_Producto pred = new Obj_Producto();
+                        Obj_Producto pt = new Obj_Producto();
 
-                        pred.Tamano = dr["Tamaño"].ToString(); 
-                        pred.UnidadMedida = dr["Unidad Medida"].ToString();
+                        pt.Tamano = dr["Tamaño"].ToString(); 
+                        pt.UnidadMedida = dr["Unidad Medida"].ToString();
                         fila["Código Producto"] = dr["Código Producto"].ToString();
                         fila["Código Lista"] = dr["Código Lista"].ToString();
                         fila["Producto"] = dr["Producto"].ToString();
@@ -184,7 +184,7 @@ namespace Ventas
                         fila["Precio Actual"] = dr["Precio"].ToString();
                         fila["Fecha Precio"] = dr["Fecha Precio"].ToString();
                         fila["Precio Nuevo"] = dr["Precio"].ToString();
-                        fila["Precio Granel"] = getPrecioGranel(pred, dr["Precio"].ToString());
+                        fila["Precio Granel"] = getPrecioGranel(pt, dr["Precio"].ToString());
 
                         dt_clonado.Rows.Add(fila);
                     }
