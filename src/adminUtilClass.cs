@@ -82,7 +82,7 @@ namespace Ventas
             documento.Certificado = new BD_Certificado().getCertificado((byte[])dt1.Rows[0]["Certificado"], new Util.S_Cifrado().Desencriptar(dt1.Rows[0]["Contraseña Certificado"].ToString()));
 
             Obj_EnvioDTE e = new Obj_EnvioDTE();
-            var dOper = DialogResult.Yes;
+            var intentarNuevamente = DialogResult.Yes;
             XmlDocument xml = new XmlDocument();
             xml.PreserveWhitespace = true;
 
@@ -92,7 +92,7 @@ namespace Ventas
             xml.LoadXml(Helper.ConvertirISO88591(e.EnvioDTEXML.ToString()));
             // Retries until a send and the response save both succeed, or until the user answers
             // anything other than Yes to the retry question.
-            while (dOper == DialogResult.Yes)
+            while (intentarNuevamente == DialogResult.Yes)
             {
                 try
                 {
@@ -112,11 +112,11 @@ namespace Ventas
                     new BD_EnvioDTE().setEnvioDTE(e, "Respuesta");
                     // Setting No ends the loop; any exception in the attempt, including the save,
                     // leads to the retry question instead.
-                    dOper = DialogResult.No;
+                    intentarNuevamente = DialogResult.No;
                 }
                 catch
                 {
-                    dOper = new S_Excepcion().Pregunta("Ocurrió un error al intentar subir el DTE al SII,\n¿Desea intentarlo nuevamente?", "¿Intentarlo de nuevo?");
+                    intentarNuevamente = new S_Excepcion().Pregunta("Ocurrió un error al intentar subir el DTE al SII,\n¿Desea intentarlo nuevamente?", "¿Intentarlo de nuevo?");
                 }
             }
         }
